@@ -1,0 +1,11 @@
+namespace Browse
+{
+    public class BrowseForceTri : Browse
+    {
+        public override bool DoitOnTrier()
+        {
+            return true;
+        }
+
+    }
+}

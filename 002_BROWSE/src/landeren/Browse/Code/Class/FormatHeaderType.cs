@@ -1,0 +1,71 @@
+using System;
+using System.Windows.Forms;
+
+namespace Browse {
+    /// <summary>
+    /// Type de complément que l'on peut rajouter dans l'entête d'une colonne d'un browse
+    /// Le type est ajouté avec un séparateur "-" qui indique qu'il ne faut pas triater ce que cela rajoute lors de la création des requêtes
+    /// </summary>
+    public enum FormatHeaderType
+    {
+        Categorie1,
+        Categorie2,
+        Categorie3,
+        Categorie4,
+        Code_Ent,
+        Code_Ligne,
+        CodeFacture,
+        Critere,
+        Famille,
+        Fax,
+        LibelleReglement,
+        LibelleCourtReglement,
+        Magasin,
+        Membre,
+        Modele,
+        ModeleCritmod,
+        MoyPonderee,
+        N_Debit,
+        Niveau1,
+        Niveau2,
+        Niveau3,
+        Niveau4,
+        Pays,
+        Prix,
+        Rayon,
+        Saison,
+        Sous_famille,
+        Sexe,
+        TarificationA,
+        TarificationB,
+        TarificationC,
+        TarificationD,
+        TarificationE,
+        TarificationF,
+        Telephone1,
+        Telephone2,
+        Telephone3,
+        Theme,
+        TypeCde,
+        TypeRecep,
+        TypeReglement,
+        Vendeur,
+        Collection,
+        Marque,
+        Code_Modele,
+        Taille,
+        EtatCdeInternet,
+        Code_CommandeInternet,
+        TyepDeclencheurGuelte,
+        AddSymboleMonnaies,
+        SymboleMonnaies,
+        Fournisseur,
+        UTypeMvt,
+        ModeleCriteres,
+        Criteres,
+        Code_Rf,
+        Rev_User,
+        Classification,
+        Grille_tailles
+    }
+}
