@@ -40,7 +40,7 @@ namespace update
 
 			if (rep != "")
 			{
-				rep = System.IO.Path.Combine(ToPath, rep.Trim('\\'));
+				rep = System.IO.Path.Combine(ToPath, rep.Trim('\\', '/'));
 				if (!Directory.Exists(rep))
 				{
 					Directory.CreateDirectory(rep);
@@ -53,8 +53,8 @@ namespace update
 			{
 				nb++;
 				ret = false;
-				string filenameFrom = System.IO.Path.Combine(FromPath, Filename.Trim('\\'));
-				string filenameTo = System.IO.Path.Combine(ToPath, Filename.Trim('\\'));
+				string filenameFrom = System.IO.Path.Combine(FromPath, Filename.Trim('\\', '/'));
+				string filenameTo = System.IO.Path.Combine(ToPath, Filename.Trim('\\', '/'));
 
 				Logs(String.Format("Copie de «{0}» vers «{1}» - Tentative n°{2}", filenameFrom, filenameTo, nb), false);
 				try
@@ -97,12 +97,12 @@ namespace update
 			}
 			else
 			{
+				System.Console.WriteLine(Txt);
 				try
 				{
 					StreamWriter w = new StreamWriter(GetLogFileName(), true);
 					try
 					{
-						System.Console.WriteLine(Txt);
 						w.WriteLine(DateTime.Now.ToString() + " - " + Txt);
 						if (_EventLog != null)
 						{
@@ -296,6 +296,7 @@ namespace update
 				if (fichs.Count < 10)
 				{
 					Logs("il n'y a pas acces de fichier");
+					StopUpdate(-1);
 					return;
 				}
 
@@ -602,16 +603,17 @@ namespace update
 							{
 								if (s.FileName.StartsWith("/"))
 								{
-									s.FileName = "mono " + s.FileName;
+									s.Arguments = "\"" + s.FileName + "\" ";
 								}
 								else
 								{
-									s.FileName = "mono " + Params.WorkingDir + s.FileName;
+									s.Arguments = "\"" + Params.WorkingDir + s.FileName + "\" ";
 								}
+								s.FileName = "mono";
 							}
 							if (Params.ExeMode == UpdateParams.ExecutingMethod.FrontEnd && Params.Host != "")
 							{
-								s.Arguments = string.Format("\"host={0}\" port={1} \"user={2}\" \"pass={3}\"", Params.Host, Params.Port, Params.User, Params.Password);
+								s.Arguments += string.Format("\"host={0}\" port={1} \"user={2}\" \"pass={3}\"", Params.Host, Params.Port, Params.User, Params.Password);
 								s.Verb = "open";
 								s.UseShellExecute = true;
 							}
@@ -619,7 +621,7 @@ namespace update
 							{
 								if (Params.ConfFile != "")
 								{
-									s.Arguments = string.Format("\"conf={0}\"", Params.ConfFile);
+									s.Arguments += string.Format("\"conf={0}\"", Params.ConfFile);
 								}
 							}
 							Logs(String.Format("Lancement «{0}»...", s.FileName));
@@ -722,11 +724,12 @@ namespace update
 				Logs(current.DirectoryName + " " + d);
 
 				if (current.DirectoryName == d) continue;
-				if (ExeMode == UpdateParams.ExecutingMethod.FrontEnd && (d.ToLower().Contains("cache") || d.ToLower().Contains("local") || d.ToLower().Contains("log")))
+				string n = Path.GetFileName(d).ToLower();
+				if (ExeMode == UpdateParams.ExecutingMethod.FrontEnd && (n.Contains("cache") || n.Contains("local") || n.Contains("log")))
 				{
 					continue;
 				}
-				if (d.ToLower().Contains("update") || d.ToLower().Contains("tmp")) continue;
+				if (n.Contains("update") || n.Contains("tmp")) continue;
 				try
 				{
 					Directory.Delete(d, true);
