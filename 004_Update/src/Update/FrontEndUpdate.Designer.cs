@@ -22,24 +22,23 @@ namespace update
 			// lblStep
 			// 
 			this.lblStep.AutoEllipsis = true;
-			this.lblStep.Location = new System.Drawing.Point(12, 12);
+			this.lblStep.Location = new System.Drawing.Point(12, 8);
 			this.lblStep.Name = "lblStep";
-			this.lblStep.Size = new System.Drawing.Size(460, 40);
+			this.lblStep.Size = new System.Drawing.Size(460, 36);
 			this.lblStep.TabIndex = 0;
 			this.lblStep.Text = "Mise à jour de Polaris en cours...";
 			// 
 			// pbProgress
 			// 
-			this.pbProgress.Location = new System.Drawing.Point(12, 60);
+			this.pbProgress.Location = new System.Drawing.Point(12, 48);
 			this.pbProgress.Name = "pbProgress";
 			this.pbProgress.Size = new System.Drawing.Size(460, 23);
 			this.pbProgress.TabIndex = 1;
 			// 
 			// FrontEndUpdate
 			// 
-			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(484, 95);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+			this.ClientSize = new System.Drawing.Size(484, 120);
 			this.ControlBox = false;
 			this.Controls.Add(this.pbProgress);
 			this.Controls.Add(this.lblStep);
