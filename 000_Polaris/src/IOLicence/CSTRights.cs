@@ -1,0 +1,7 @@
+namespace IOLicence
+{
+	public enum CSTRights
+	{
+		Access
+	}
+}

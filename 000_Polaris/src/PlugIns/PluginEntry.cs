@@ -1,0 +1,6 @@
+namespace PlugIns
+{
+	public abstract class PluginEntry
+	{
+	}
+}

@@ -1,0 +1,4 @@
+namespace ralrifen_Systeme.ListImage { }
+namespace RepMetier { }
+namespace RepGestionBase.Classes { }
+namespace RepGestionBase.Personalisateur { }

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using LoadResources;
+using Npgsql;
+
+namespace Polaris
+{
+	internal static class Program
+	{
+		// Noms d'assemblage sous lesquels les parties désignent leurs types : tous sont dans Polaris.exe.
+		private static readonly string[] _Parties = { "AvSaisie", "BaseSetup", "CleanBase", "Clients", "Factures", "FicheStock", "Referencier", "StockIdeal" };
+
+		[STAThread]
+		static int Main(string[] args)
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+				Array.IndexOf(_Parties, new AssemblyName(e.Name).Name) >= 0 ? typeof(Program).Assembly : null;
+
+			Dictionary<string, string> arguments = new Dictionary<string, string>();
+			foreach (string arg in args)
+			{
+				int egal = arg.IndexOf('=');
+				if (egal > 0)
+				{
+					arguments[arg.Substring(0, egal).ToLower()] = arg.Substring(egal + 1);
+				}
+			}
+
+			try
+			{
+				if (arguments.ContainsKey("conf"))
+				{
+					new RepDaemon.RepDaemon(arguments["conf"]).Run();
+					return 0;
+				}
+				if (arguments.ContainsKey("host") && arguments.ContainsKey("port") && arguments.ContainsKey("user") && arguments.ContainsKey("pass"))
+				{
+					NpgsqlConnectionStringBuilder chaine = new NpgsqlConnectionStringBuilder
+					{
+						Host = arguments["host"],
+						Port = int.Parse(arguments["port"]),
+						Username = arguments["user"],
+						Password = arguments["pass"]
+					};
+					using (NpgsqlConnection connexion = new NpgsqlConnection(chaine.ConnectionString))
+					{
+						try
+						{
+							connexion.Open();
+						}
+						catch (Exception ex)
+						{
+							throw new Exception(LoadPack.StringFormat("Connexion impossible à la base {0} : {1}", connexion.Database, ex.Message));
+						}
+					}
+					return 0;
+				}
+				Console.Error.WriteLine(LoadPack.Translate("Usage : Polaris.exe conf=FICHIER (tâches planifiées) ou Polaris.exe host=H port=P user=U pass=W (poste de travail)"));
+				return 1;
+			}
+			catch (Exception ex)
+			{
+				Console.Error.WriteLine(LoadPack.StringFormat("{0} : {1}", LoadPack.ProductName, ex.Message));
+				return 1;
+			}
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System.Data.Common;
+using NetworkLayer.Comm;
+
+namespace RepGestionBase
+{
+	public class ContexteReplicateur : ContexteMetier
+	{
+		public VNWDaemon Daemon { get; }
+
+		public ContexteReplicateur(VNWDaemon Daemon, DbConnection Connexion) : base(Connexion)
+		{
+			this.Daemon = Daemon;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace TemplateObjet.ParamsControl
+{
+	public interface IParamsValues
+	{
+		string GetParametre(string Nom);
+	}
+}

@@ -1,0 +1,6 @@
+namespace ralrifen_Systeme
+{
+	public static class Constantes
+	{
+	}
+}
