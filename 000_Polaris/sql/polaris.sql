@@ -1,0 +1,336 @@
+-- Schéma de Polaris (PostgreSQL 15) : les tables et colonnes que lit le code, les fonctions qu'appellent ses requêtes.
+
+-- Démon : tâches planifiées (planification : minutes entre deux exécutions) et paramètres
+CREATE TABLE crontache (
+	no_crontache bigserial PRIMARY KEY,
+	classe text NOT NULL,
+	arguments text NOT NULL,
+	planification integer NOT NULL,
+	no_profil bigint,
+	derniere_execution timestamp,
+	derniere_execution_ok timestamp,
+	message text,
+	erreur boolean NOT NULL DEFAULT false
+);
+
+CREATE TABLE parametre (
+	nom text PRIMARY KEY,
+	valeur text
+);
+
+-- Référentiel
+CREATE TABLE fournisseur (
+	no_fournisseur bigint PRIMARY KEY,
+	nom text,
+	gln text,
+	siret text,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE marque (
+	no_marque bigint PRIMARY KEY,
+	nom text
+);
+
+CREATE TABLE lienfourmarque (
+	no_fournisseur bigint,
+	no_marque bigint,
+	PRIMARY KEY (no_fournisseur, no_marque)
+);
+
+CREATE TABLE collection (
+	no_collection bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE niveau1 (
+	no_niveau1 bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE niveau2 (
+	no_niveau2 bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE niveau3 (
+	no_niveau3 bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE niveau4 (
+	no_niveau4 bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE classification (
+	no_classification bigint PRIMARY KEY,
+	no_classificationlien bigint,
+	libelle text,
+	t_niveau integer
+);
+
+CREATE TABLE taxe (
+	no_taxe bigint PRIMARY KEY,
+	no_groupe_taxe bigint,
+	no_pays bigint
+);
+
+CREATE TABLE tauxtaxe (
+	no_tauxtaxe bigint PRIMARY KEY,
+	no_taxe bigint,
+	taux numeric,
+	date_debut date,
+	date_fin date
+);
+
+CREATE TABLE modele (
+	no_modele bigint PRIMARY KEY,
+	libelle text,
+	code_modele text,
+	no_marque bigint,
+	no_groupe_taxe bigint,
+	no_classification bigint,
+	t_lastmaj timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE critmod (
+	no_critmod bigint PRIMARY KEY,
+	no_modele bigint,
+	no_collection bigint,
+	no_niveau1 bigint,
+	no_niveau2 bigint,
+	no_niveau3 bigint,
+	no_niveau4 bigint,
+	t_lastmaj timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE libtaille (
+	no_libtaille bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE code (
+	no_code bigint PRIMARY KEY,
+	code text,
+	type integer
+);
+
+CREATE TABLE critcode (
+	no_critcode bigint PRIMARY KEY,
+	no_code bigint,
+	no_dispotaille bigint
+);
+
+CREATE TABLE monnaies (
+	no_monnaies bigint PRIMARY KEY,
+	code_int_a text
+);
+
+CREATE TABLE magasin (
+	no_magasin bigint PRIMARY KEY,
+	code_magasin integer,
+	no_monnaies bigint
+);
+
+CREATE TABLE article (
+	no_article bigint PRIMARY KEY,
+	no_critmod bigint,
+	no_dispotaille bigint,
+	no_magasin bigint,
+	no_libtaille bigint,
+	stock integer NOT NULL DEFAULT 0,
+	qsm integer NOT NULL DEFAULT 0,
+	pa numeric NOT NULL DEFAULT 0,
+	pamp numeric NOT NULL DEFAULT 0,
+	pvaht numeric NOT NULL DEFAULT 0,
+	pva numeric NOT NULL DEFAULT 0,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+-- Clients et cartes
+CREATE TABLE pays (
+	no_pays bigint PRIMARY KEY,
+	iso_3166a3 text,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE adresses (
+	no_adresses bigint PRIMARY KEY,
+	no_pays bigint,
+	code_postal text,
+	ville text,
+	t_lastmaj timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE familleclient (
+	no_familleclient bigint PRIMARY KEY,
+	no_adresses bigint
+);
+
+CREATE TABLE membre (
+	no_membre bigint PRIMARY KEY,
+	no_familleclient bigint,
+	t_lastmaj timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE typecarte (
+	no_typecarte bigint PRIMARY KEY,
+	libelle text,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE carte (
+	no_carte bigint PRIMARY KEY,
+	no_membre bigint,
+	no_typecarte bigint,
+	date_emit date,
+	date_validite date,
+	date_passage date,
+	total_passage integer NOT NULL DEFAULT 0,
+	n_point integer NOT NULL DEFAULT 0,
+	quarantaine integer NOT NULL DEFAULT 0,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+-- Ventes
+CREATE TABLE entvte (
+	no_entvte bigint PRIMARY KEY,
+	no_magasin bigint,
+	date_vte date
+);
+
+CREATE TABLE ligvte (
+	no_ligvte bigint PRIMARY KEY,
+	no_entvte bigint,
+	no_carte bigint,
+	no_ligvteann bigint,
+	no_ligvtemodif bigint,
+	annulation boolean NOT NULL DEFAULT false,
+	code_postal text,
+	n_debit integer,
+	heure timestamp,
+	pvtht numeric NOT NULL DEFAULT 0,
+	pvtttc numeric NOT NULL DEFAULT 0,
+	remisettc numeric,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE detvte (
+	no_detvte bigint PRIMARY KEY,
+	no_ligvte bigint,
+	no_article bigint,
+	code_ligne integer,
+	qt_vte integer NOT NULL DEFAULT 0,
+	pvtttc numeric NOT NULL DEFAULT 0,
+	pvtht numeric NOT NULL DEFAULT 0,
+	pamp numeric NOT NULL DEFAULT 0,
+	taxe1 numeric NOT NULL DEFAULT 1,
+	tva numeric NOT NULL DEFAULT 0,
+	remise numeric NOT NULL DEFAULT 0,
+	remiseartttc numeric NOT NULL DEFAULT 0,
+	defectueux boolean NOT NULL DEFAULT false,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE ligvtecdecli (
+	no_ligvtecdecli bigint PRIMARY KEY,
+	no_ligvte bigint
+);
+
+CREATE TABLE reglement (
+	no_reglement bigint PRIMARY KEY,
+	libelle text
+);
+
+CREATE TABLE modreg (
+	no_modreg bigint PRIMARY KEY,
+	no_ligvte bigint,
+	no_monnaies bigint,
+	no_reglement bigint,
+	valeurdevise numeric NOT NULL DEFAULT 0,
+	rg numeric NOT NULL DEFAULT 0,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+-- Achats et mouvements de stock
+CREATE TABLE entcde (
+	no_entcde bigint PRIMARY KEY,
+	no_magasin bigint,
+	no_fournisseur bigint,
+	annulation boolean NOT NULL DEFAULT false,
+	maj integer NOT NULL DEFAULT 0,
+	date_ent date,
+	tag text,
+	qt_cde integer NOT NULL DEFAULT 0,
+	qt_ann integer NOT NULL DEFAULT 0,
+	pa numeric NOT NULL DEFAULT 0,
+	patheo_ann numeric NOT NULL DEFAULT 0,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE ligcde (
+	no_ligcde bigint PRIMARY KEY,
+	no_entcde bigint
+);
+
+CREATE TABLE detcde (
+	no_detcde bigint PRIMARY KEY,
+	no_ligcde bigint,
+	pa numeric NOT NULL DEFAULT 0,
+	qt_cde integer NOT NULL DEFAULT 0,
+	qt_ann integer NOT NULL DEFAULT 0,
+	t_taxe1 numeric NOT NULL DEFAULT 1
+);
+
+CREATE TABLE entmvt (
+	no_entmvt bigint PRIMARY KEY,
+	no_magasin bigint,
+	no_fournisseur bigint,
+	no_entcde bigint,
+	flag_type integer NOT NULL DEFAULT 0,
+	maj integer NOT NULL DEFAULT 0,
+	annulation boolean NOT NULL DEFAULT false,
+	date_ent date,
+	qt_liv integer NOT NULL DEFAULT 0,
+	pa numeric NOT NULL DEFAULT 0,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE ligmvt (
+	no_ligmvt bigint PRIMARY KEY,
+	no_entmvt bigint
+);
+
+CREATE TABLE detmvt (
+	no_detmvt bigint PRIMARY KEY,
+	no_ligmvt bigint,
+	no_article bigint,
+	qt_liv integer NOT NULL DEFAULT 0,
+	pa numeric NOT NULL DEFAULT 0,
+	t_taxe1 numeric NOT NULL DEFAULT 1,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
+
+CREATE TABLE mvtmagasin (
+	no_mvtmagasin bigint PRIMARY KEY,
+	no_magasin bigint,
+	typeent integer NOT NULL DEFAULT 0,
+	maj integer NOT NULL DEFAULT 0,
+	datevaleur date
+);
+
+CREATE TABLE mvtlig (
+	no_mvtlig bigint PRIMARY KEY,
+	no_mvtmagasin bigint
+);
+
+CREATE TABLE mvtdet (
+	no_mvtdet bigint PRIMARY KEY,
+	no_mvtlig bigint,
+	no_article bigint,
+	qt_mvt integer NOT NULL DEFAULT 0,
+	t_sens integer NOT NULL DEFAULT 1,
+	paht numeric NOT NULL DEFAULT 0,
+	t_lastmodif timestamp NOT NULL DEFAULT now()
+);
