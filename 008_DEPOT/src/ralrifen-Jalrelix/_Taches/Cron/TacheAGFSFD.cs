@@ -146,11 +146,11 @@ namespace galreTo
 
 		private String GetMontant(Decimal montant)
 		{
-			return String.Format(new CultureInfo("en-EN") { NumberFormat = { NumberGroupSeparator = "" } }, "{0:n2}", montant);
+			return String.Format(new CultureInfo("en-US") { NumberFormat = { NumberGroupSeparator = "" } }, "{0:n2}", montant);
 		}
 		private String GetMontantTVA(Decimal montant)
 		{
-			return String.Format(new CultureInfo("en-EN") { NumberFormat = { NumberGroupSeparator = "" } }, "{0:n4}", montant);
+			return String.Format(new CultureInfo("en-US") { NumberFormat = { NumberGroupSeparator = "" } }, "{0:n4}", montant);
 		}
 
 		private String GetBoolean(Boolean? b)
@@ -585,7 +585,7 @@ LEFT JOIN reglement as r USING(no_reglement) WHERE mr.t_lastmodif >= '{0}' and e
 			zip.PutNextEntry(new ZipEntry(GetNameFile("FLX")));
 			using (var file = new System.IO.StreamWriter(new NonClosingStream(zip), System.Text.Encoding.UTF8, 512))
 			{
-				file.WriteLine("id;date_modification;type;date_mouvement;id_article;id_livraison;quantité;montant_ht;montant_ttc");
+				file.WriteLine("id;date_modification;type;date_mouvement;id_article;id_livraison;quantité;montant_ht");
 				ctx.SQLReader(String.Format(
 @"SELECT '' || d.no_detmvt, d.t_lastmodif, 'RTF', e.date_ent, d.no_article, '' || e.no_entmvt, d.qt_liv, d.qt_liv*d.pa
 FROM detmvt as d LEFT JOIN ligmvt USING(no_ligmvt) LEFT JOIN entmvt as e USING(no_entmvt) WHERE (e.flag_type = 133 or e.flag_type = 134) and maj = 2 and d.t_lastmodif >= '{0}' and e.no_magasin IN({1}) and e.date_ent >= '{2}'
