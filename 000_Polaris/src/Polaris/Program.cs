@@ -39,6 +39,7 @@ namespace Polaris
 					NpgsqlConnectionStringBuilder chaine = new NpgsqlConnectionStringBuilder
 					{
 						Host = arguments["host"],
+						Database = "polaris",
 						Port = int.Parse(arguments["port"]),
 						Username = arguments["user"],
 						Password = arguments["pass"]

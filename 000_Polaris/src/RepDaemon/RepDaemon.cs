@@ -64,7 +64,7 @@ namespace RepDaemon
 		// Exécute l'une après l'autre les tâches dues ; rend l'heure de la prochaine tâche due.
 		public DateTime ExecuteTachesDues()
 		{
-			DateTime prochaine = DateTime.Now.AddMinutes(1);
+			DateTime prochaine = DateTime.MaxValue;
 			using (NpgsqlConnection connexion = new NpgsqlConnection(_ChaineConnexion))
 			{
 				try
@@ -76,17 +76,17 @@ namespace RepDaemon
 					throw new Exception(LoadPack.StringFormat("Connexion impossible à la base {0} : {1}", connexion.Database, ex.Message));
 				}
 				ContexteReplicateur ctx = new ContexteReplicateur(this, connexion);
-				List<object[]> taches = new List<object[]>();
+				var taches = new List<(string No, string Classe, string Arguments, string NoProfil, DateTime DerniereOk, DateTime Echeance)>();
 				ctx.SQLReader("SELECT no_crontache, classe, arguments, no_profil, derniere_execution_ok, derniere_execution + planification * interval '1 minute' FROM crontache ORDER BY no_crontache", data =>
 				{
-					taches.Add(new object[] { data.DataReader.GetString(0), data.DataReader.GetString(1), data.DataReader.GetString(2), data.DataReader.GetString(3), data.DataReader.GetDateTime(4), data.DataReader.GetDateTime(5) });
+					taches.Add((data.DataReader.GetString(0), data.DataReader.GetString(1), data.DataReader.GetString(2), data.DataReader.GetString(3), data.DataReader.GetDateTime(4), data.DataReader.GetDateTime(5)));
 				});
-				foreach (object[] tache in taches)
+				foreach (var tache in taches)
 				{
-					DateTime echeance = (DateTime)tache[5];
+					DateTime echeance = tache.Echeance;
 					if (echeance <= DateTime.Now)
 					{
-						echeance = _Execute(connexion, ctx, (string)tache[0], (string)tache[1], (string)tache[2], (string)tache[3], (DateTime)tache[4]);
+						echeance = _Execute(connexion, ctx, tache.No, tache.Classe, tache.Arguments, tache.NoProfil, tache.DerniereOk);
 					}
 					if (echeance < prochaine)
 					{

@@ -18,9 +18,7 @@ namespace RepGestionBase
 
 		protected abstract void Run(ContexteReplicateur ctx, CronTacheRunOutArgs OutArgs);
 
-		internal virtual void LoadArguments(string XML)
-		{
-		}
+		internal abstract void LoadArguments(string XML);
 
 		internal CronTacheRunOutArgs Execute(ContexteReplicateur ctx, string Arguments, string NoProfil, DateTime LastExecutionWithoutError)
 		{
