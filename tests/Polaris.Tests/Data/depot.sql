@@ -1,0 +1,43 @@
+-- Un magasin (16384) et ce qu'exporte TacheAGFSFD ; le magasin 32768 n'est pas exporté.
+INSERT INTO parametre VALUES ('PClassifications', '<PClassifications><ParametreClassification><Niveau><Nom>Univers</Nom></Niveau><Niveau><Nom>Famille</Nom></Niveau></ParametreClassification></PClassifications>');
+INSERT INTO monnaies VALUES (1, 'EUR');
+INSERT INTO magasin VALUES (16384, 12, 1), (32768, 13, 1);
+INSERT INTO pays VALUES (1949696, 'FRA', '2024-01-10 10:00:00');
+INSERT INTO fournisseur VALUES (100, 'Tissages "du Nord"', '3012345000007', '12345678900011', '2024-03-01 09:00:00');
+INSERT INTO marque VALUES (200, 'Nordik');
+INSERT INTO lienfourmarque VALUES (100, 200);
+INSERT INTO collection VALUES (300, 'Hiver 2024');
+INSERT INTO niveau1 VALUES (11, 'Laine');
+INSERT INTO niveau2 VALUES (21, 'Rouge');
+INSERT INTO niveau3 VALUES (31, 'Homme');
+INSERT INTO niveau4 VALUES (41, 'Long');
+INSERT INTO classification VALUES (500, NULL, 'Prêt-à-porter', 0), (501, 500, 'Pulls', 1);
+INSERT INTO taxe VALUES (600, 1, 1949696);
+INSERT INTO tauxtaxe VALUES (601, 600, 0.2, '2014-01-01', '2099-12-31');
+INSERT INTO modele VALUES (700, 'Pull col roulé', 'PCR-01', 200, 1, 501, '2024-03-01 09:00:00');
+INSERT INTO critmod VALUES (800, 700, 300, 11, 21, 31, 41, '2024-03-01 09:00:00');
+INSERT INTO libtaille VALUES (900, 'M');
+INSERT INTO code VALUES (1000, '3760001000011', 0), (1001, '03760001000011', 1);
+INSERT INTO critcode VALUES (1100, 1000, 1200), (1101, 1001, 1200);
+INSERT INTO article VALUES (1300, 800, 1200, 16384, 900, 5, 2, 20, 21.5, 41.67, 50, '2024-03-01 09:00:00'),
+	(1301, 800, 1200, 32768, 900, 7, 0, 20, 20, 41.67, 50, '2024-03-01 09:00:00');
+INSERT INTO adresses VALUES (1400, 1949696, '59000', 'Lille', '2024-01-10 10:00:00');
+INSERT INTO familleclient VALUES (1500, 1400);
+INSERT INTO membre VALUES (1600, 1500, '2024-01-10 10:00:00');
+INSERT INTO typecarte VALUES (1700, 'Fidélité', 0);
+INSERT INTO carte VALUES (1800, 1600, 1700, '2024-01-15', NULL, '2024-03-02', 3, 120, 0, '2024-03-02 15:30:00');
+INSERT INTO entvte VALUES (1900, 16384, '2024-03-02'), (1901, 32768, '2024-03-02');
+INSERT INTO ligvte VALUES (2000, 1900, 1800, NULL, NULL, false, '', (42 << 14) | 3, '2024-03-02 15:30:00', 41.67, 50, NULL, '2024-03-02 15:30:00'),
+	(2001, 1901, NULL, NULL, NULL, false, '75001', (43 << 14) | 3, '2024-03-02 16:00:00', 41.67, 50, NULL, '2024-03-02 16:00:00');
+INSERT INTO detvte VALUES (2100, 2000, 1300, 1, 1, 50, 41.67, 21.5, 1.2, 8.33, 0, 0, false, '2024-03-02 15:30:00');
+INSERT INTO reglement VALUES (2200, 'Carte bancaire');
+INSERT INTO modreg VALUES (2300, 2000, NULL, 2200, 50, 50, '2024-03-02 15:30:00');
+INSERT INTO entcde VALUES (2400, 16384, 100, false, 2, '2024-02-01', 'BC-2024-7', 10, 0, 200, 0, '2024-02-01 11:00:00');
+INSERT INTO ligcde VALUES (2500, 2400);
+INSERT INTO detcde VALUES (2600, 2500, 20, 10, 0, 1.2);
+INSERT INTO entmvt VALUES (2700, 16384, 100, 2400, 1, 2, false, '2024-02-10', 10, 200, '2024-02-10 14:00:00');
+INSERT INTO ligmvt VALUES (2800, 2700);
+INSERT INTO detmvt VALUES (2900, 2800, 1300, 10, 20, 1.2, '2024-02-10 14:00:00');
+INSERT INTO mvtmagasin VALUES (3000, 16384, 64, 2, '2024-02-20');
+INSERT INTO mvtlig VALUES (3100, 3000);
+INSERT INTO mvtdet VALUES (3200, 3100, 1300, 2, -1, 20, '2024-02-20 10:00:00');
