@@ -2,6 +2,7 @@ namespace IOLicence
 {
 	public enum CSTRights
 	{
-		Access
+		Access,
+		SuppressionMagasinAlpine
 	}
 }
