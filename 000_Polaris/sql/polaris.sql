@@ -18,6 +18,18 @@ CREATE TABLE parametre (
 	valeur text
 );
 
+-- Poste de travail : le profil de chaque login (rôle PostgreSQL) et les droits du profil (noms de IOLicence.CSTRights)
+CREATE TABLE utilisateur (
+	login text PRIMARY KEY,
+	no_profil bigint NOT NULL
+);
+
+CREATE TABLE droitprofil (
+	no_profil bigint NOT NULL,
+	droit text NOT NULL,
+	PRIMARY KEY (no_profil, droit)
+);
+
 -- Référentiel
 CREATE TABLE fournisseur (
 	no_fournisseur bigint PRIMARY KEY,

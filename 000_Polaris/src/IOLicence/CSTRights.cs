@@ -3,6 +3,7 @@ namespace IOLicence
 	public enum CSTRights
 	{
 		Access,
-		SuppressionMagasinAlpine
+		SuppressionMagasinAlpine,
+		Fonction_TachesAutomatisees
 	}
 }
