@@ -33,9 +33,6 @@ namespace Polaris.Tests
 
 				Assert.NotEqual(0, RunPolaris("conf=" + db.Conf(TestSmtpServer.FreePort(), "wrong"), out error));
 				Assert.Contains("Connexion impossible à la base " + db.Name, error);
-
-				Assert.NotEqual(0, RunPolaris("host=127.0.0.1 port=5432 user=polaris pass=wrong", out error));
-				Assert.Contains("Connexion impossible à la base", error);
 			}
 		}
 

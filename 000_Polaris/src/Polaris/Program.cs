@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Windows.Forms;
 using LoadResources;
 using Npgsql;
 
@@ -39,30 +40,25 @@ namespace Polaris
 					NpgsqlConnectionStringBuilder chaine = new NpgsqlConnectionStringBuilder
 					{
 						Host = arguments["host"],
-						Database = "polaris",
+						Database = arguments.ContainsKey("base") ? arguments["base"] : "polaris",
 						Port = int.Parse(arguments["port"]),
 						Username = arguments["user"],
 						Password = arguments["pass"]
 					};
-					using (NpgsqlConnection connexion = new NpgsqlConnection(chaine.ConnectionString))
-					{
-						try
-						{
-							connexion.Open();
-						}
-						catch (Exception ex)
-						{
-							throw new Exception(LoadPack.StringFormat("Connexion impossible à la base {0} : {1}", connexion.Database, ex.Message));
-						}
-					}
+					Utilisateur.Courant = new Utilisateur(chaine.ConnectionString);
+					Application.Run(new FenetrePrincipale());
 					return 0;
 				}
-				Console.Error.WriteLine(LoadPack.Translate("Usage : Polaris.exe conf=FICHIER (tâches planifiées) ou Polaris.exe host=H port=P user=U pass=W (poste de travail)"));
+				Console.Error.WriteLine(LoadPack.Translate("Usage : Polaris.exe conf=FICHIER (tâches planifiées) ou Polaris.exe host=H port=P user=U pass=W [base=polaris] (poste de travail)"));
 				return 1;
 			}
 			catch (Exception ex)
 			{
 				Console.Error.WriteLine(LoadPack.StringFormat("{0} : {1}", LoadPack.ProductName, ex.Message));
+				if (!arguments.ContainsKey("conf"))
+				{
+					MessageBox.Show(ex.Message, LoadPack.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 				return 1;
 			}
 		}
