@@ -20,6 +20,9 @@ namespace RepGestionBase
 
 		internal abstract void LoadArguments(string XML);
 
+		// Le XML des arguments d'une nouvelle tâche de ce type.
+		internal abstract string ArgumentsParDefaut();
+
 		internal CronTacheRunOutArgs Execute(ContexteReplicateur ctx, string Arguments, string NoProfil, DateTime LastExecutionWithoutError)
 		{
 			this.NoProfil = NoProfil;

@@ -1,3 +1,4 @@
+using System;
 using TemplateObjet;
 
 namespace RepGestionBase
@@ -9,6 +10,11 @@ namespace RepGestionBase
 		internal override void LoadArguments(string XML)
 		{
 			_Configuration = (T)SerializableXml<T>.LoadFromXMLWithError(XML);
+		}
+
+		internal override string ArgumentsParDefaut()
+		{
+			return Activator.CreateInstance<T>().ToXml();
 		}
 	}
 }
