@@ -32,6 +32,7 @@ namespace CronDesigner.CronDesign
 					categorie.DropDownItems.Add(entree.Titre, null, (sender, e) => _Edite(entree, null, ((CronTache)Activator.CreateInstance(entree.Tache)).ArgumentsParDefaut(), 1440));
 				}
 			}
+			vButtonCreer.Enabled = vMenuCreer.Items.Count > 0;
 			_Rafraichit();
 		}
 
