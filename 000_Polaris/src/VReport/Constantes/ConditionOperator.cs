@@ -1,0 +1,7 @@
+namespace VReport.Constantes
+{
+	public enum ConditionOperator
+	{
+		IsDifferent
+	}
+}

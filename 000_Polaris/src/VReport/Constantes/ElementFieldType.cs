@@ -1,0 +1,12 @@
+namespace VReport.Constantes
+{
+	public enum ElementFieldType
+	{
+		eNone,
+		eText,
+		eMonetary,
+		eQuantity,
+		eValue,
+		eDate
+	}
+}

@@ -1,0 +1,10 @@
+namespace VReport.Constantes
+{
+	public enum LineType
+	{
+		Header,
+		Detail,
+		Total,
+		GrandTotal
+	}
+}

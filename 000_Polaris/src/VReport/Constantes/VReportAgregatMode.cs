@@ -1,0 +1,9 @@
+namespace VReport.Constantes
+{
+	public enum VReportAgregatMode
+	{
+		None,
+		Total,
+		Average
+	}
+}
