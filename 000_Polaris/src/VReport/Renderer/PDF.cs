@@ -1,0 +1,160 @@
+using System;
+using System.Diagnostics;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using TemplateObjet;
+using TemplateObjet.ParamsControl;
+using VReport.Constantes;
+using VReport.Formaters;
+
+namespace VReport.Renderer
+{
+	public class PDF
+	{
+		private const double Marge = 40;
+		private const double Espace = 12;
+		private const double Interligne = 13;
+		private const double Retrait = 12;
+
+		private PrintableFormater _Formater;
+		private PdfDocument _Document;
+		private XGraphics _Graphics;
+		private XFont _Police;
+		private XFont _PoliceGras;
+		private double[] _Largeurs;
+		private double _Y;
+		private bool _PageVide;
+
+		public PDF(PrintableFormater Formater)
+		{
+			_Formater = Formater;
+		}
+
+		public void Render(ProgressTraitment Source, IParamsValues UserParams, string OutputFile, string MotDePasse, bool Ouvrir)
+		{
+			DejaVuFontResolver.Install();
+			_Police = new XFont("DejaVu Sans", 9);
+			_PoliceGras = new XFont("DejaVu Sans", 9, XFontStyleEx.Bold);
+			_Document = new PdfDocument();
+			_Document.Info.Title = _Formater.Title;
+
+			try
+			{
+				NouvellePage();
+				Largeurs();
+				if(_Formater.Title != "")
+				{
+					_Graphics.DrawString(_Formater.Title, new XFont("DejaVu Sans", 14, XFontStyleEx.Bold), XBrushes.Black, Marge, _Y, XStringFormats.TopLeft);
+					_Y += 2 * Interligne;
+				}
+				EnTetes();
+
+				foreach(PrintableLine line in _Formater.Lines)
+				{
+					if((line.BreakPage && !_PageVide) || _Y + 2 * Interligne > _Document.Pages[_Document.PageCount - 1].Height.Point - Marge)
+					{
+						NouvellePage();
+						EnTetes();
+					}
+					else if(_Formater.MultiList && line.Type == LineType.Header && line.Depth == 0 && !_PageVide)
+					{
+						_Y += Interligne;
+						EnTetes();
+					}
+					Ligne(line);
+				}
+			}
+			finally
+			{
+				if(_Graphics != null)
+					_Graphics.Dispose();
+			}
+
+			if(!string.IsNullOrEmpty(MotDePasse))
+				_Document.SecuritySettings.UserPassword = MotDePasse;
+			_Document.Save(OutputFile);
+			if(Ouvrir)
+				Process.Start(OutputFile);
+		}
+
+		private double Droite
+		{
+			get { return _Document.Pages[_Document.PageCount - 1].Width.Point - Marge; }
+		}
+
+		private void NouvellePage()
+		{
+			if(_Graphics != null)
+				_Graphics.Dispose();
+			PdfPage page = _Document.AddPage();
+			_Graphics = XGraphics.FromPdfPage(page);
+			_Y = Marge;
+		}
+
+		private void EnTetes()
+		{
+			string[] titles = _Formater.ColumnTitles;
+			_Graphics.DrawString(_Formater.RefTitle, _PoliceGras, XBrushes.Black, Marge, _Y, XStringFormats.TopLeft);
+			Cellules(titles, _PoliceGras);
+			_Y += Interligne;
+			_Graphics.DrawLine(XPens.Black, Marge, _Y, Droite, _Y);
+			_Y += 4;
+			_PageVide = true;
+		}
+
+		private void Ligne(PrintableLine Line)
+		{
+			double x = Marge + Line.Depth * Retrait;
+			XFont font = Line.Type == LineType.Detail ? _Police : _PoliceGras;
+			double largeur = Droite - x;
+			if(Line.Type != LineType.Header)
+				foreach(double colonne in _Largeurs)
+					largeur -= colonne;
+
+			if(Line.Type == LineType.Header && Line.Depth == 0 && !_PageVide)
+				_Y += Interligne / 2;
+			if(Line.Type == LineType.GrandTotal)
+			{
+				_Y += Interligne / 2;
+				_Graphics.DrawLine(XPens.Black, Marge, _Y, Droite, _Y);
+				_Y += 2;
+			}
+
+			_Graphics.DrawString(Tronque(Line.Text, font, largeur - 4), font, XBrushes.Black, x, _Y, XStringFormats.TopLeft);
+			if(Line.Type != LineType.Header)
+				Cellules(Line.Cells, font);
+			_Y += Interligne;
+			_PageVide = false;
+		}
+
+		// Chaque colonne est aussi large que son titre ou sa plus longue valeur
+		private void Largeurs()
+		{
+			_Largeurs = new double[_Formater.ColumnTitles.Length];
+			for(int i = 0; i < _Largeurs.Length; i++)
+				_Largeurs[i] = _Graphics.MeasureString(_Formater.ColumnTitles[i], _PoliceGras).Width + Espace;
+			foreach(PrintableLine line in _Formater.Lines)
+				for(int i = 0; i < _Largeurs.Length; i++)
+					_Largeurs[i] = Math.Max(_Largeurs[i], _Graphics.MeasureString(line.Cells[i], _PoliceGras).Width + Espace);
+		}
+
+		private void Cellules(string[] Cells, XFont Font)
+		{
+			double droite = Droite;
+			for(int i = Cells.Length - 1; i >= 0; i--)
+			{
+				_Graphics.DrawString(Cells[i], Font, XBrushes.Black, new XRect(droite - _Largeurs[i], _Y, _Largeurs[i], Interligne), XStringFormats.TopRight);
+				droite -= _Largeurs[i];
+			}
+		}
+
+		private string Tronque(string Text, XFont Font, double Largeur)
+		{
+			if(_Graphics.MeasureString(Text, Font).Width <= Largeur)
+				return Text;
+			while(Text.Length > 1 && _Graphics.MeasureString(Text + "…", Font).Width > Largeur)
+				Text = Text.Substring(0, Text.Length - 1);
+			return Text + "…";
+		}
+	}
+}
