@@ -1,0 +1,8 @@
+namespace IOLicence
+{
+	public enum CSTRights
+	{
+		Access,
+		SuppressionMagasinAlpine
+	}
+}
