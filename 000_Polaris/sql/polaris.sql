@@ -334,3 +334,6 @@ CREATE TABLE mvtdet (
 	paht numeric NOT NULL DEFAULT 0,
 	t_lastmodif timestamp NOT NULL DEFAULT now()
 );
+
+-- UPPER d'une date (005, 006) : son texte aaaa-mm-jj, que relit StringSQL.FromSQLDateTime
+CREATE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;

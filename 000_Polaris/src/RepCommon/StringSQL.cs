@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace RepCommon
 {
@@ -13,6 +14,12 @@ namespace RepCommon
 		public static string FormatSQLDateTime(DateTime Date)
 		{
 			return Date.ToString("yyyy-MM-dd HH:mm:ss");
+		}
+
+		// Une date lue en texte (UPPER(date) : aaaa-mm-jj), avec ou sans heure
+		public static DateTime FromSQLDateTime(string Texte)
+		{
+			return DateTime.Parse(Texte, CultureInfo.InvariantCulture);
 		}
 
 		public static string GenerationIN<T>(IEnumerable<T> Liste)

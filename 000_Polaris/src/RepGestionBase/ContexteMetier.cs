@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using RepGestionSQL;
+using TemplateObjet;
 using TemplateObjet.ParamsControl;
 
 namespace RepGestionBase
@@ -10,10 +11,13 @@ namespace RepGestionBase
 		protected DbConnection _Connexion;
 
 		public IParamsValues UserParams { get; }
+		public ISqlConnectionsPool Pool { get; }
+		public ProgressTraitment ProgressTraitment { get; } = new ProgressTraitment();
 
 		public ContexteMetier(DbConnection Connexion)
 		{
 			_Connexion = Connexion;
+			Pool = new SqlConnectionsPool(Connexion);
 			UserParams = new ParamsValues(this);
 		}
 

@@ -5,10 +5,16 @@ namespace RepGestionSQL
 	public class SQLReaderResult
 	{
 		public IDataReader DataReader { get; }
+		public SQLQuery Query { get; }
 
 		public SQLReaderResult(IDataReader DataReader)
 		{
 			this.DataReader = DataReader;
+		}
+
+		public SQLReaderResult(IDataReader DataReader, SQLQuery Query) : this(DataReader)
+		{
+			this.Query = Query;
 		}
 	}
 }
