@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Globalization;
+
+namespace RepGestionBase.Replication
+{
+	public class InstructionInsert : Instruction
+	{
+		private Field[] _Fields;
+
+		public InstructionInsert(string Table, Field[] Fields) : base(Table)
+		{
+			_Fields = Fields;
+		}
+
+		protected internal override string Applique(DbCommand Command, Field CleParent)
+		{
+			List<string> noms = new List<string>();
+			List<string> valeurs = new List<string>();
+			foreach (KeyValuePair<string, string> valeur in Valeurs(_Fields, CleParent))
+			{
+				noms.Add(valeur.Key);
+				valeurs.Add(valeur.Value);
+			}
+			Command.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING {3}", Table, string.Join(", ", noms), string.Join(", ", valeurs), Cle);
+			return Convert.ToString(Command.ExecuteScalar(), CultureInfo.InvariantCulture);
+		}
+	}
+}
