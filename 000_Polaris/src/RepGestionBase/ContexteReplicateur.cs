@@ -11,5 +11,10 @@ namespace RepGestionBase
 		{
 			this.Daemon = Daemon;
 		}
+
+		public Filters.UserFilterComponent CreateFilter(string XMLForcedFilter)
+		{
+			return new Filters.UserFilterComponent(Pool, UserParams, XMLForcedFilter);
+		}
 	}
 }

@@ -20,5 +20,10 @@ namespace TemplateObjet.ParamsControl
 			string valeur;
 			return _Parametres.TryGetValue(Nom, out valeur) ? valeur : null;
 		}
+
+		public string XmlFilter
+		{
+			get { return GetParametre("XmlFilter") ?? ""; }
+		}
 	}
 }
