@@ -20,6 +20,8 @@ namespace VReport
 		public List<LevelParameter> LevelsDesc { get { return _LevelsDesc; } }
 		public LocalizableString RefTitle { get; set; }
 		public ReportOptions Options { get; set; }
+		// Culture des valeurs rendues, celle du jeu de données si null
+		public CultureInfo RenderCulture { get; set; }
 
 		public void SetName(CultureInfo Culture, string Name)
 		{

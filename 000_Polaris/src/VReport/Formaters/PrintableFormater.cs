@@ -48,7 +48,7 @@ namespace VReport.Formaters
 			{
 				string key = "";
 				if(line.Level >= 0 && line.Level < report.LevelsDesc.Count)
-					key = Format(line.Key, report.LevelsDesc[line.Level].FieldType, culture);
+					key = Format(line.Key, report.LevelsDesc[line.Level].FieldType, report.RenderCulture ?? culture);
 
 				string text;
 				switch(line.Type)
@@ -69,7 +69,7 @@ namespace VReport.Formaters
 
 				string[] cells = new string[visibles.Count];
 				for(int i = 0; i < visibles.Count; i++)
-					cells[i] = line.Values == null ? "" : Format(line.Values[visibles[i]], report.ColumnsDesc[visibles[i]].FieldType, culture);
+					cells[i] = line.Values == null ? "" : Format(line.Values[visibles[i]], report.ColumnsDesc[visibles[i]].FieldType, report.RenderCulture ?? culture);
 
 				_Lines.Add(new PrintableLine(line.Type, Math.Max(line.Level, 0), text, cells, line.BreakPage));
 			}

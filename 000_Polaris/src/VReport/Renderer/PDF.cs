@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using TemplateObjet;
@@ -70,11 +69,7 @@ namespace VReport.Renderer
 					_Graphics.Dispose();
 			}
 
-			if(!string.IsNullOrEmpty(MotDePasse))
-				_Document.SecuritySettings.UserPassword = MotDePasse;
 			_Document.Save(OutputFile);
-			if(Ouvrir)
-				Process.Start(OutputFile);
 		}
 
 		private double Droite
