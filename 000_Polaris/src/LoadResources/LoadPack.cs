@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace LoadResources
 {
 	public static class LoadPack
@@ -5,6 +7,11 @@ namespace LoadResources
 		public static string ProductName
 		{
 			get { return "Polaris"; }
+		}
+
+		public static CultureInfo CurrentCulture
+		{
+			get { return CultureInfo.GetCultureInfo("fr-FR"); }
 		}
 
 		public static string Translate(string Texte)

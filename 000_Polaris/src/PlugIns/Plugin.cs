@@ -5,6 +5,11 @@ namespace PlugIns
 {
 	public abstract class Plugin
 	{
+		protected virtual string GetName()
+		{
+			return GetType().Namespace;
+		}
+
 		protected abstract PluginEntry[] GetEntries();
 
 		public static List<PluginEntry> GetAllEntries()
