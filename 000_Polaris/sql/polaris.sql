@@ -337,3 +337,49 @@ CREATE TABLE mvtdet (
 
 -- UPPER d'une date (005, 006) : son texte aaaa-mm-jj, que relit StringSQL.FromSQLDateTime
 CREATE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;
+
+-- 005 Gueltes : plans d'intéressement et leurs paliers, vendeurs, objectifs, ce que lisent ses requêtes sur les ventes
+CREATE TABLE planguelte (
+	no_planguelte bigserial PRIMARY KEY,
+	libelle text,
+	datedebut date,
+	datefin date,
+	filtre text NOT NULL DEFAULT '',
+	typedeclencheur integer NOT NULL DEFAULT 0,
+	typegain integer NOT NULL DEFAULT 0,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE palierguelte (
+	no_palierguelte bigserial PRIMARY KEY,
+	no_planguelte bigint REFERENCES planguelte ON DELETE CASCADE,
+	valeur integer NOT NULL DEFAULT 0,
+	gain numeric NOT NULL DEFAULT 0
+);
+
+CREATE TABLE vendeur (
+	no_vendeur bigint PRIMARY KEY,
+	no_magasin bigint,
+	nom text,
+	prenom text,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE objectif (
+	no_objectif bigint PRIMARY KEY,
+	no_magasin bigint,
+	date_vte date,
+	ca_prev numeric NOT NULL DEFAULT 0
+);
+
+CREATE TABLE objectifs_vendeur (
+	no_objectifs_vendeur bigint PRIMARY KEY,
+	no_vendeur bigint,
+	date_vte date,
+	ca_prev numeric NOT NULL DEFAULT 0
+);
+
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text;
+ALTER TABLE entvte ADD COLUMN IF NOT EXISTS caisse integer;
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_vendeur bigint,
+	ADD COLUMN IF NOT EXISTS pvt numeric NOT NULL DEFAULT 0;
