@@ -134,13 +134,12 @@ namespace cyvaVia
 		{
 			string newLib = "";
 			libelle = libelle.Trim();
-			if(libelle.Contains("(") && libelle.Contains(")") && libelle.EndsWith(")"))
+			int num;
+			if(libelle.EndsWith(")") && libelle.LastIndexOf('(') >= 0 && int.TryParse(libelle.Substring(libelle.LastIndexOf('(') + 1).TrimEnd(')'), out num))
 			{
 				// Le libelle fini par une parenthese, on recupere sa valeur numerique pour l'incrementer
-				string[] fractionLibelle = libelle.Split(new char[]{'(',')'});
-				int num = Convert.ToInt32(fractionLibelle[1]);
 				num++;
-				newLib = string.Format("{0} ({1})", fractionLibelle[0].Trim(), num.ToString());
+				newLib = string.Format("{0} ({1})", libelle.Substring(0, libelle.LastIndexOf('(')).Trim(), num.ToString());
 			}
 			else
 			{
@@ -225,7 +224,7 @@ namespace cyvaVia
 																					_DateFin = DateReconduction,
 																					_FiltreXML = this._FiltreXML,
 																					_LibellePlan = this.GetNewLibelle(this._LibellePlan),
-																					_ListPaliers = this._ListPaliers,
+																					_ListPaliers = this._ListPaliers.FindAll(p => !p.Deleted).ConvertAll(p => new Palier(p.Valeur) { Gain = p.Gain }),
 																					_TypeDeclencheur = this._TypeDeclencheur,
 																					_TypeGain = this._TypeGain } );
 			}
@@ -403,7 +402,8 @@ namespace cyvaVia
 
 				case TypeDeclencheur.PourcentObjVendeur:
 					{
-						string query = "SELECT o.no_vendeur, SUM(ca_prev) FROM objectifs_vendeur AS o WHERE ";
+						string cle = workEnv.GetTypeBeneficiaire() == BeneficiaireGueltes.Magasin ? "v.no_magasin" : "o.no_vendeur";
+						string query = "SELECT " + cle + ", SUM(ca_prev) FROM objectifs_vendeur AS o LEFT JOIN vendeur AS v ON (v.no_vendeur = o.no_vendeur) WHERE " + cle + " IS NOT NULL AND ";
 						if(_DateFin == new System.DateTime(1, 1, 1))
 						{
 							query += string.Format("o.date_vte >= '{0}'", StringSQL.FormatSQLDate(this._DateDebut));
@@ -412,7 +412,7 @@ namespace cyvaVia
 						{
 							query += string.Format("o.date_vte BETWEEN '{0}' AND '{1}'", StringSQL.FormatSQLDate(this._DateDebut), StringSQL.FormatSQLDate(this._DateFin));
 						}
-						query += " GROUP BY o.no_vendeur";
+						query += " GROUP BY " + cle;
 						SQLDirectReader readerObjectifs = new SQLDirectReader(SqlPool, query);
 						readerObjectifs.ContextData = workEnv;
 						readerObjectifs.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(readObjectif_DatasTraitment);
