@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace TemplateObjet
@@ -17,7 +18,12 @@ namespace TemplateObjet
 		{
 			using (StringWriter writer = new StringWriter())
 			{
-				new XmlSerializer(typeof(T)).Serialize(writer, this);
+				using (XmlWriter xml = XmlWriter.Create(writer, new XmlWriterSettings { OmitXmlDeclaration = true, Indent = true }))
+				{
+					XmlSerializerNamespaces espaces = new XmlSerializerNamespaces();
+					espaces.Add("", "");
+					new XmlSerializer(typeof(T)).Serialize(xml, this, espaces);
+				}
 				return writer.ToString();
 			}
 		}
