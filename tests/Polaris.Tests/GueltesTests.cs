@@ -164,9 +164,9 @@ namespace Polaris.Tests
 				ContexteMetier ctx = new ContexteMetier(connection);
 				Assert.Throws<ArgumentException>(() => new ManageGuelte(ctx.UserParams).LoadFromNoPlanGuelte(ctx.ProgressTraitment, ctx.Pool, ""));
 
-				AddPlan(db, "mars", "2024-03-01", "2024-03-31", TypeDeclencheur.CAVente, TypeGain.MontantFixe, "", 100, 5);
+				AddPlan(db, "mars", "2024-03-01", "2024-03-31", TypeDeclencheur.PanierMoyen, TypeGain.MontantFixe, "", 100, 5);
 				string copies = AddTask(db, "");
-				Assert.Equal("Total général 0,00 0,00", Line(Run(db, smtp.Port, copies)["Rapport intéressements «mars».pdf"], "Total général"));
+				Assert.Equal("Total général 0,00", Line(Run(db, smtp.Port, copies)["Rapport intéressements «mars».pdf"], "Total général"));
 
 				db.Execute("UPDATE crontache SET derniere_execution = NULL, arguments = replace(arguments, '<RenderCultureCode>fr-FR</RenderCultureCode>', '<RenderCultureCode>xx-inconnue</RenderCultureCode>')");
 				new RepDaemon.RepDaemon(db.Conf(smtp.Port)).ExecuteTachesDues();
