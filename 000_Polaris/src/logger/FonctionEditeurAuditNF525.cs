@@ -1,0 +1,7 @@
+namespace logger
+{
+	public enum FonctionEditeurAuditNF525
+	{
+		Maintenance
+	}
+}
