@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace RepGestionSQL
+{
+	// Les colonnes d'une table, dans leur ordre.
+	public class DescriptionChamps : List<DescriptionChamp>
+	{
+	}
+}
