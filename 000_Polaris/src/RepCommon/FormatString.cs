@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+
+namespace RepCommon
+{
+	public static class FormatString
+	{
+		// Les parties non vides, séparées d'une espace.
+		public static string SansChaineVide(params string[] Chaines)
+		{
+			List<string> parties = new List<string>();
+			foreach (string chaine in Chaines)
+			{
+				if (!string.IsNullOrWhiteSpace(chaine))
+				{
+					parties.Add(chaine.Trim());
+				}
+			}
+			return string.Join(" ", parties);
+		}
+
+		// Majuscule initiale, le reste en minuscules.
+		public static string Style(string Chaine)
+		{
+			if (string.IsNullOrEmpty(Chaine))
+			{
+				return "";
+			}
+			return Chaine.Substring(0, 1).ToUpper() + Chaine.Substring(1).ToLower();
+		}
+
+		// Chaque partie d'un prénom composé avec sa majuscule : « jean-marie » donne « Jean-Marie ».
+		public static string StylePrenom(string Prenom)
+		{
+			char[] lettres = (Prenom ?? "").ToLower().ToCharArray();
+			for (int i = 0; i < lettres.Length; i++)
+			{
+				if (i == 0 || lettres[i - 1] == ' ' || lettres[i - 1] == '-')
+				{
+					lettres[i] = char.ToUpper(lettres[i]);
+				}
+			}
+			return new string(lettres);
+		}
+	}
+}
