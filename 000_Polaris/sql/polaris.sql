@@ -334,3 +334,234 @@ CREATE TABLE mvtdet (
 	paht numeric NOT NULL DEFAULT 0,
 	t_lastmodif timestamp NOT NULL DEFAULT now()
 );
+
+-- 006 Travaux de fin de saison : les tables qu'il met en quarantaine (quarantaine <> 0), les clés étrangères que suit sa deuxième passe
+ALTER TABLE crontache ADD COLUMN IF NOT EXISTS rapport text;
+
+CREATE TABLE auditnf525 (
+	no_auditnf525 bigserial PRIMARY KEY,
+	date_audit timestamp NOT NULL DEFAULT now(),
+	fonction text NOT NULL,
+	information text
+);
+
+ALTER TABLE collection ADD COLUMN IF NOT EXISTS date_debut date;
+ALTER TABLE modele ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE critmod ADD COLUMN IF NOT EXISTS t_n_artenstock integer NOT NULL DEFAULT 0,
+	ADD COLUMN IF NOT EXISTS no_sequencephoto bigint,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE article ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE familleclient ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS nom text,
+	ADD COLUMN IF NOT EXISTS prenom text,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE entvte ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS date_vte date,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE entcde ADD COLUMN IF NOT EXISTS no_collection bigint,
+	ADD COLUMN IF NOT EXISTS code_ent text,
+	ADD COLUMN IF NOT EXISTS qt_liv integer NOT NULL DEFAULT 0,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE entmvt ADD COLUMN IF NOT EXISTS no_collection bigint,
+	ADD COLUMN IF NOT EXISTS code_ent text,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE mvtmagasin ADD COLUMN IF NOT EXISTS no_collection bigint,
+	ADD COLUMN IF NOT EXISTS no_mvtent bigint,
+	ADD COLUMN IF NOT EXISTS code_ent text,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+CREATE TABLE mvtent (
+	no_mvtent bigint PRIMARY KEY,
+	no_collection bigint,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE entplan (
+	no_entplan bigint PRIMARY KEY,
+	no_collection bigint,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE soldeentete (
+	no_soldeentete bigint PRIMARY KEY,
+	date_fin date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE compterpassage (
+	no_compterpassage bigint PRIMARY KEY,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE entremisebanque (
+	no_entremisebanque bigint PRIMARY KEY,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE remisebanque (
+	no_remisebanque bigint PRIMARY KEY,
+	date_vte date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE si_colis (
+	no_si_colis bigint PRIMARY KEY,
+	date_recu date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+-- etat : RepCommon.Constantes.EtatEntcdecli (1 réappro, 2 réceptionnée, 3 expédiée)
+CREATE TABLE si_entcdecli (
+	no_si_entcdecli bigint PRIMARY KEY,
+	date_cde timestamp,
+	etat integer NOT NULL DEFAULT 0,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+-- Fichiers saisis par codes barres : changements de prix, retours fournisseur, réceptions, transferts, inventaires
+CREATE TABLE entprixbar (
+	no_entprixbar bigint PRIMARY KEY,
+	no_collection bigint,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE entmvtbar (
+	no_entmvtbar bigint PRIMARY KEY,
+	no_collection bigint,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE entrecbar (
+	no_entrecbar bigint PRIMARY KEY,
+	no_collection bigint,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE enttrabar (
+	no_enttrabar bigint PRIMARY KEY,
+	no_collection bigint,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE entinvbar (
+	no_entinvbar bigint PRIMARY KEY,
+	date date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE lotplan (
+	no_lotplan bigint PRIMARY KEY,
+	datefin date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE lot (
+	no_lot bigint PRIMARY KEY,
+	no_lotplan bigint,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE promogroup (
+	no_promogroup bigint PRIMARY KEY,
+	no_lotplan bigint,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE lotcomposant (
+	no_lotcomposant bigint PRIMARY KEY,
+	no_lot bigint,
+	no_critmod bigint REFERENCES critmod ON DELETE CASCADE,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE bon (
+	no_bon bigint PRIMARY KEY,
+	no_code bigint,
+	date_emis date,
+	date_validite date,
+	date_retour date,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE cp_carte (
+	no_cp_carte bigint PRIMARY KEY,
+	date_emit date,
+	date_validite date,
+	verrou boolean NOT NULL DEFAULT false,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE historique (
+	no_historique bigint PRIMARY KEY,
+	date timestamp,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE sequencephoto (
+	no_sequencephoto bigint PRIMARY KEY,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE photo (
+	no_photo bigint PRIMARY KEY,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE listesequencephoto (
+	no_listesequencephoto bigint PRIMARY KEY,
+	no_sequencephoto bigint,
+	no_photo bigint
+);
+
+CREATE TABLE societe (
+	no_societe bigint PRIMARY KEY,
+	no_sequencephoto bigint,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE magasinphoto (
+	no_magasinphoto bigint PRIMARY KEY,
+	no_magasin bigint,
+	no_sequencephoto bigint
+);
+
+-- Tables que d'autres parties décrivent aussi : les colonnes que lit 006
+CREATE TABLE IF NOT EXISTS profil (
+	no_profil bigint PRIMARY KEY
+);
+ALTER TABLE profil ADD COLUMN IF NOT EXISTS no_sequencephoto bigint,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+CREATE TABLE IF NOT EXISTS planguelte (
+	no_planguelte bigint PRIMARY KEY
+);
+ALTER TABLE planguelte ADD COLUMN IF NOT EXISTS datefin date,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+CREATE TABLE IF NOT EXISTS objectif (
+	no_objectif bigint PRIMARY KEY
+);
+ALTER TABLE objectif ADD COLUMN IF NOT EXISTS date_vte date,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+CREATE TABLE IF NOT EXISTS objectifs_vendeur (
+	no_objectifs_vendeur bigint PRIMARY KEY
+);
+ALTER TABLE objectifs_vendeur ADD COLUMN IF NOT EXISTS date_vte date,
+	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+
+-- Un modèle (critmod) sert tant qu'un article d'un magasin hors quarantaine le désigne ; un article, tant qu'une ligne de vente le désigne
+ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod ON DELETE CASCADE,
+	ADD FOREIGN KEY (no_magasin) REFERENCES magasin,
+	ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille;
+ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article ON DELETE CASCADE;
+
+-- Dates rendues en texte, comme les lit StringSQL.FromSQLDateTime
+CREATE OR REPLACE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;
