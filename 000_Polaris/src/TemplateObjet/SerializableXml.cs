@@ -12,5 +12,14 @@ namespace TemplateObjet
 				return new XmlSerializer(typeof(T)).Deserialize(reader);
 			}
 		}
+
+		public string ToXml()
+		{
+			using (StringWriter writer = new StringWriter())
+			{
+				new XmlSerializer(typeof(T)).Serialize(writer, this);
+				return writer.ToString();
+			}
+		}
 	}
 }
