@@ -335,6 +335,9 @@ CREATE TABLE mvtdet (
 	t_lastmodif timestamp NOT NULL DEFAULT now()
 );
 
+-- UPPER d'une date (005, 006) : son texte aaaa-mm-jj, que relit StringSQL.FromSQLDateTime
+CREATE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;
+
 -- 006 Travaux de fin de saison : les tables qu'il met en quarantaine (quarantaine <> 0), les clés étrangères que suit sa deuxième passe
 ALTER TABLE crontache ADD COLUMN IF NOT EXISTS rapport text;
 
@@ -562,6 +565,3 @@ ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod ON DELETE CA
 	ADD FOREIGN KEY (no_magasin) REFERENCES magasin,
 	ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille;
 ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article ON DELETE CASCADE;
-
--- Dates rendues en texte, comme les lit StringSQL.FromSQLDateTime
-CREATE OR REPLACE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;
