@@ -1,0 +1,7 @@
+namespace RepCommon.Constantes
+{
+	public enum RepPriorities
+	{
+		RootPriority
+	}
+}

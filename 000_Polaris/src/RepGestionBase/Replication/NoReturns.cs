@@ -1,0 +1,7 @@
+namespace RepGestionBase.Replication
+{
+	// Ce que rend une opération du réplicateur ; les parties ne le lisent pas.
+	public class NoReturns
+	{
+	}
+}
