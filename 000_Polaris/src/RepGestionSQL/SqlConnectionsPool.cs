@@ -7,6 +7,13 @@ namespace RepGestionSQL
 	public class SqlConnectionsPool : ISqlConnectionsPool
 	{
 		private DbConnection _Modele;
+		private BaseSchema _BaseSchema;
+
+		// Le schéma de la base, lu à la première demande.
+		public BaseSchema BaseSchema
+		{
+			get { return _BaseSchema ?? (_BaseSchema = new BaseSchema(_Modele)); }
+		}
 
 		public SqlConnectionsPool(DbConnection Modele)
 		{
