@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Threading;
 using System.Xml;
 using LoadResources;
@@ -7,12 +8,15 @@ using NetworkLayer.Comm;
 using Npgsql;
 using PlugIns;
 using RepGestionBase;
+using RepGestionSQL;
 
 namespace RepDaemon
 {
 	public class RepDaemon : VNWDaemon
 	{
 		private string _ChaineConnexion;
+
+		public SqlConnectionsPool SqlPool { get; private set; }
 
 		public RepDaemon(string FichierConfiguration)
 		{
@@ -75,6 +79,7 @@ namespace RepDaemon
 				{
 					throw new Exception(LoadPack.StringFormat("Connexion impossible à la base {0} : {1}", connexion.Database, ex.Message));
 				}
+				SqlPool = new SqlConnectionsPool(connexion);
 				ContexteReplicateur ctx = new ContexteReplicateur(this, connexion);
 				var taches = new List<(string No, string Classe, string Arguments, string NoProfil, DateTime DerniereOk, DateTime Echeance)>();
 				ctx.SQLReader("SELECT no_crontache, classe, arguments, no_profil, derniere_execution_ok, derniere_execution + planification * interval '1 minute' FROM crontache ORDER BY no_crontache", data =>
@@ -86,7 +91,7 @@ namespace RepDaemon
 					DateTime echeance = tache.Echeance;
 					if (echeance <= DateTime.Now)
 					{
-						echeance = _Execute(connexion, ctx, tache.No, tache.Classe, tache.Arguments, tache.NoProfil, tache.DerniereOk);
+						echeance = _Execute(connexion, new ContexteReplicateur(this, connexion), tache.No, tache.Classe, tache.Arguments, tache.NoProfil, tache.DerniereOk);
 					}
 					if (echeance < prochaine)
 					{
@@ -118,13 +123,29 @@ namespace RepDaemon
 				}
 			}
 			Console.WriteLine(LoadPack.StringFormat("{0:yyyy-MM-dd HH:mm:ss} tâche {1} ({2}) : {3} {4}", debut, no, classe, LoadPack.Translate(erreur ? "erreur" : "exécutée"), message));
-			using (NpgsqlCommand command = new NpgsqlCommand("UPDATE crontache SET derniere_execution = @debut, derniere_execution_ok = CASE WHEN @erreur THEN derniere_execution_ok ELSE @debut END, message = @message, erreur = @erreur WHERE no_crontache = @no RETURNING derniere_execution + planification * interval '1 minute'", connexion))
+			string rapport = ctx.ProgressTraitment.Logs.ToString();
+			if (rapport != "")
 			{
+				Console.WriteLine(rapport);
+			}
+			using (NpgsqlCommand command = new NpgsqlCommand("UPDATE crontache SET derniere_execution = @debut, derniere_execution_ok = CASE WHEN @erreur THEN derniere_execution_ok ELSE @debut END, message = @message, erreur = @erreur, rapport = @rapport WHERE no_crontache = @no RETURNING derniere_execution + planification * interval '1 minute'", connexion))
+			{
+				command.Parameters.AddWithValue("rapport", rapport);
 				command.Parameters.AddWithValue("debut", debut);
 				command.Parameters.AddWithValue("erreur", erreur);
 				command.Parameters.AddWithValue("message", message);
 				command.Parameters.AddWithValue("no", long.Parse(no));
 				return (DateTime)command.ExecuteScalar();
+			}
+		}
+
+		// Resynchronisation générale : les tâches qui ne reprennent que ce qui a changé depuis leur dernière exécution réussie (l'export de 008) reprennent tout à la prochaine.
+		public void GeneralResync(ContexteReplicateur ctx)
+		{
+			using (DbCommand command = ctx.SqlConnection.CreateCommand())
+			{
+				command.CommandText = "UPDATE crontache SET derniere_execution_ok = NULL WHERE derniere_execution_ok IS NOT NULL";
+				ctx.ProgressTraitment.Logs.Info(LoadPack.StringFormat("Resynchronisation générale : {0} tâche(s) reprendront tout à leur prochaine exécution.", command.ExecuteNonQuery()));
 			}
 		}
 

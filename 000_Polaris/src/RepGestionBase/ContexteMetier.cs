@@ -12,12 +12,13 @@ namespace RepGestionBase
 
 		public IParamsValues UserParams { get; }
 		public ISqlConnectionsPool Pool { get; }
-		public ProgressTraitment ProgressTraitment { get; } = new ProgressTraitment();
+		public ProgressTraitment ProgressTraitment { get; }
 
 		public ContexteMetier(DbConnection Connexion)
 		{
 			_Connexion = Connexion;
 			Pool = new SqlConnectionsPool(Connexion);
+			ProgressTraitment = new ProgressTraitment(new logger.ULog(Connexion));
 			UserParams = new ParamsValues(this);
 		}
 

@@ -6,6 +6,8 @@ namespace RepGestionBase
 	public class ContexteReplicateur : ContexteMetier
 	{
 		public VNWDaemon Daemon { get; }
+		public DbConnection SqlConnection => _Connexion;
+		public RepEnvironment RepEnvironment => new RepEnvironment((RepDaemon.RepDaemon)Daemon, UserParams);
 
 		public ContexteReplicateur(VNWDaemon Daemon, DbConnection Connexion) : base(Connexion)
 		{

@@ -1,7 +1,15 @@
+using logger;
+
 namespace TemplateObjet
 {
-	// Suivi d'un traitement ; le démon n'en affiche rien.
+	// Suivi d'un traitement : son journal.
 	public class ProgressTraitment
 	{
+		public ULog Logs { get; }
+
+		public ProgressTraitment(ULog Logs)
+		{
+			this.Logs = Logs;
+		}
 	}
 }
