@@ -7,6 +7,12 @@ namespace PlugIns
 	{
 		protected abstract PluginEntry[] GetEntries();
 
+		// Nom du plugin (celui de son assemblage d'origine)
+		protected virtual string GetName()
+		{
+			return GetType().Namespace;
+		}
+
 		public static List<PluginEntry> GetAllEntries()
 		{
 			List<PluginEntry> entries = new List<PluginEntry>();

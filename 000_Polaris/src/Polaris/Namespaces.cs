@@ -2,3 +2,4 @@ namespace ralrifen_Systeme.ListImage { }
 namespace RepMetier { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
+namespace TemplateObjet.API { }
