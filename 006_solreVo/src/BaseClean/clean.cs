@@ -461,8 +461,8 @@ namespace solreVo
 						InstructionsTables.Add(new InstructionsTable("entplan", "no_collection", _DonneeTFS.ListeDesCollection));
 						InstructionsTables.Add(new InstructionsTable("entprixbar", "no_collection", _DonneeTFS.ListeDesCollection));
 						InstructionsTables.Add(new InstructionsTable("entmvtbar", "no_collection", _DonneeTFS.ListeDesCollection));
-						InstructionsTables.Add(new InstructionsTable("entrecbar ", "no_collection", _DonneeTFS.ListeDesCollection));
-						InstructionsTables.Add(new InstructionsTable("enttrabar ", "no_collection", _DonneeTFS.ListeDesCollection));
+						InstructionsTables.Add(new InstructionsTable("entrecbar", "no_collection", _DonneeTFS.ListeDesCollection));
+						InstructionsTables.Add(new InstructionsTable("enttrabar", "no_collection", _DonneeTFS.ListeDesCollection));
 						InstructionsTables.Add(new InstructionsTable("entinvbar", "date", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("planguelte", "datefin", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("lotplan", "datefin", _WorkDate));
