@@ -450,7 +450,7 @@ namespace solreVo
 						}
 						InstructionsTables.Add(new InstructionsTable("soldeentete", "date_fin", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("entvte", "date_vte", _WorkDate));
-						InstructionsTables.Add(new InstructionsTable("detvte", "date_vte IS NULL OR no_ligvte IS NULL"));
+						InstructionsTables.Add(new InstructionsTable("detvte", "(date_vte IS NULL OR no_ligvte IS NULL)"));
 						InstructionsTables.Add(new InstructionsTable("compterpassage", "date", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("entremisebanque", "date", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("remisebanque", "date_vte", _WorkDate));
@@ -470,8 +470,8 @@ namespace solreVo
 						InstructionsTables.Add(new InstructionsTable("promogroup", "promogroup.no_promogroup IN(SELECT pg.no_promogroup FROM promogroup AS pg LEFT JOIN lotplan AS pl ON(pl.no_lotplan = pg.no_lotplan) WHERE pl.datefin < '" + StringSQL.FormatSQLDate(_WorkDate) + "')"));
 						#endregion // Phase pour les modeles //
 
-						InstructionsTables.Add(new InstructionsTable("bon", string.Format("(date_validite < '{0}' AND date_validite IS not null) OR date_retour < '{0}' ORDER BY no_bon ", StringSQL.FormatSQLDate(_WorkDate))));
-						InstructionsTables.Add(new InstructionsTable("cp_carte", string.Format("(date_validite < '{0}' AND date_validite IS not null) OR verrou" , StringSQL.FormatSQLDate(_WorkDate))));
+						InstructionsTables.Add(new InstructionsTable("bon", string.Format("((date_validite < '{0}' AND date_validite IS not null) OR date_retour < '{0}') ORDER BY no_bon ", StringSQL.FormatSQLDate(_WorkDate))));
+						InstructionsTables.Add(new InstructionsTable("cp_carte", string.Format("((date_validite < '{0}' AND date_validite IS not null) OR verrou)" , StringSQL.FormatSQLDate(_WorkDate))));
 						InstructionsTables.Add(new InstructionsTable("entinvbar", string.Format("date < '{0}' ORDER BY no_entinvbar", StringSQL.FormatSQLDate(_WorkDate))));
 						InstructionsTables.Add(new InstructionsTable("entmvtbar", string.Format("date < '{0}' ORDER BY no_entmvtbar", StringSQL.FormatSQLDate(_WorkDate))));
 						InstructionsTables.Add(new InstructionsTable("entprixbar", string.Format("date < '{0}' ORDER BY no_entprixbar", StringSQL.FormatSQLDate(_WorkDate))));
