@@ -50,13 +50,13 @@ namespace solreVo
         public InstructionsTable(string Table, string Champ, List<string> Nos,String AddWhere) : this(Table)
         {
             _Query = string.Format("SELECT no_{0} FROM {0} WHERE {1} IN({2}) AND quarantaine = 0 AND {3}"
-                , Table.ToLower(), Champ.ToLower(), StringSQL.GenerationIN(Nos), AddWhere.ToLower());
+                , Table.ToLower(), Champ.ToLower(), StringSQL.GenerationIN(Nos), AddWhere);
         }
 
         public InstructionsTable(string Table, string AddWhere) : this(Table)
         {
             _Query = string.Format("SELECT no_{0} FROM {0} WHERE quarantaine = 0 AND {1}"
-                , Table.ToLower(), AddWhere.ToLower());
+                , Table.ToLower(), AddWhere);
         }
 
         public static InstructionsTable CreateForQuery(string Table, String Query)
