@@ -82,9 +82,12 @@ namespace solreVo
 						InstQuarMasse.Add(ins.InstructionsWrite(Traitment, SqlConnection));
 
 					int nbInst = 0;
+					HashSet<string> DejaEnvoyes = new HashSet<string>();
 					foreach (InstQuarantaineMasse instructQuar in InstQuarMasse)
 					{
 						nbInst += 1;
+						instructQuar.ListNo.RemoveAll(no => !DejaEnvoyes.Add(instructQuar.Table + "." + no));
+						if (instructQuar.ListNo.Count == 0) continue;
 
 						switch (instructQuar.Table)
 						{
