@@ -292,6 +292,7 @@ namespace solreVo
 							case "enttrabar": NbEnttrabar += instructQuar.ListNo.Count; break;
 							case "entmvtbar": NbEntmvtbar += instructQuar.ListNo.Count; break;
 							case "entprixbar": NbEntprixbar += instructQuar.ListNo.Count; break;
+							case "historique": NbJournal += instructQuar.ListNo.Count; break;
 						}
 
 						SendToReplicateur(Traitment, instructQuar);
