@@ -150,5 +150,22 @@ namespace Polaris.Tests
 				Assert.Equal(0L, db.Execute("SELECT count(*) FROM auditnf525"));
 			}
 		}
+
+		// Without collections, only the options by age apply and nothing guards them; an empty client filter takes no one.
+		// Then the orders of the collections: without RelicatCde, those with a balance go too.
+		[Fact]
+		public void PassRules_OptionsByAgeWithoutCollections_ThenOrdersWithBalance()
+		{
+			using (TestDatabase db = new TestDatabase("clean.sql"))
+			{
+				Assert.Equal("false|", Run(db, Args("<TraitementBon>true</TraitementBon><MoisBon>24</MoisBon><TraitementCarteP>true</TraitementCarteP><MoisCarteP>12</MoisCarteP>"
+					+ "<Barres>true</Barres><MoisBarres>120</MoisBarres><Historique>true</Historique><TraiementClient>true</TraiementClient><Photo>true</Photo>")));
+				Assert.Equal("bon:830,831,832,934 cp_carte:840,841,842,944 detvte:907 entinvbar:780,782 entmvtbar:750,751,752 entprixbar:740,741,742 entrecbar:760,761,762 "
+					+ "enttrabar:770,771,772 familleclient:862 historique:850 magasin:2 photo:890,891 sequencephoto:881,984", Quarantaine(db));
+
+				Assert.Equal("false|", Run(db, Args("<TraitementArticle>true</TraitementArticle>", "10", "11")));
+				Assert.Contains(" entcde:600,901 ", Quarantaine(db));
+			}
+		}
 	}
 }
