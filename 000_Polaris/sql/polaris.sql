@@ -18,6 +18,18 @@ CREATE TABLE parametre (
 	valeur text
 );
 
+-- Poste de travail : le profil de chaque login (rôle PostgreSQL) et les droits du profil (noms de IOLicence.CSTRights)
+CREATE TABLE utilisateur (
+	login text PRIMARY KEY,
+	no_profil bigint NOT NULL
+);
+
+CREATE TABLE droitprofil (
+	no_profil bigint NOT NULL,
+	droit text NOT NULL,
+	PRIMARY KEY (no_profil, droit)
+);
+
 -- Référentiel
 CREATE TABLE fournisseur (
 	no_fournisseur bigint PRIMARY KEY,
@@ -338,6 +350,52 @@ CREATE TABLE mvtdet (
 -- UPPER d'une date (005, 006) : son texte aaaa-mm-jj, que relit StringSQL.FromSQLDateTime
 CREATE FUNCTION upper(date) RETURNS text AS $$ SELECT to_char($1, 'YYYY-MM-DD') $$ LANGUAGE sql IMMUTABLE;
 
+-- 005 Gueltes : plans d'intéressement et leurs paliers, vendeurs, objectifs, ce que lisent ses requêtes sur les ventes
+CREATE TABLE planguelte (
+	no_planguelte bigserial PRIMARY KEY,
+	libelle text,
+	datedebut date,
+	datefin date,
+	filtre text NOT NULL DEFAULT '',
+	typedeclencheur integer NOT NULL DEFAULT 0,
+	typegain integer NOT NULL DEFAULT 0,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE palierguelte (
+	no_palierguelte bigserial PRIMARY KEY,
+	no_planguelte bigint REFERENCES planguelte ON DELETE CASCADE,
+	valeur integer NOT NULL DEFAULT 0,
+	gain numeric NOT NULL DEFAULT 0
+);
+
+CREATE TABLE vendeur (
+	no_vendeur bigint PRIMARY KEY,
+	no_magasin bigint,
+	nom text,
+	prenom text,
+	quarantaine integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE objectif (
+	no_objectif bigint PRIMARY KEY,
+	no_magasin bigint,
+	date_vte date,
+	ca_prev numeric NOT NULL DEFAULT 0
+);
+
+CREATE TABLE objectifs_vendeur (
+	no_objectifs_vendeur bigint PRIMARY KEY,
+	no_vendeur bigint,
+	date_vte date,
+	ca_prev numeric NOT NULL DEFAULT 0
+);
+
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text;
+ALTER TABLE entvte ADD COLUMN IF NOT EXISTS caisse integer;
+ALTER TABLE detvte ADD COLUMN IF NOT EXISTS no_vendeur bigint,
+	ADD COLUMN IF NOT EXISTS pvt numeric NOT NULL DEFAULT 0;
+
 -- 006 Travaux de fin de saison : les tables qu'il met en quarantaine (quarantaine <> 0), les clés étrangères que suit sa deuxième passe
 ALTER TABLE crontache ADD COLUMN IF NOT EXISTS rapport text;
 
@@ -535,30 +593,14 @@ CREATE TABLE magasinphoto (
 	no_sequencephoto bigint
 );
 
--- Tables que d'autres parties décrivent aussi : les colonnes que lit 006
-CREATE TABLE IF NOT EXISTS profil (
-	no_profil bigint PRIMARY KEY
+CREATE TABLE profil (
+	no_profil bigint PRIMARY KEY,
+	no_sequencephoto bigint,
+	quarantaine integer NOT NULL DEFAULT 0
 );
-ALTER TABLE profil ADD COLUMN IF NOT EXISTS no_sequencephoto bigint,
-	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
 
-CREATE TABLE IF NOT EXISTS planguelte (
-	no_planguelte bigint PRIMARY KEY
-);
-ALTER TABLE planguelte ADD COLUMN IF NOT EXISTS datefin date,
-	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
-
-CREATE TABLE IF NOT EXISTS objectif (
-	no_objectif bigint PRIMARY KEY
-);
-ALTER TABLE objectif ADD COLUMN IF NOT EXISTS date_vte date,
-	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
-
-CREATE TABLE IF NOT EXISTS objectifs_vendeur (
-	no_objectifs_vendeur bigint PRIMARY KEY
-);
-ALTER TABLE objectifs_vendeur ADD COLUMN IF NOT EXISTS date_vte date,
-	ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE objectif ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
+ALTER TABLE objectifs_vendeur ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;
 
 -- Un modèle (critmod) sert tant qu'un article d'un magasin hors quarantaine le désigne ; un article, tant qu'une ligne de vente le désigne
 ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod ON DELETE CASCADE,

@@ -5,13 +5,12 @@ namespace PlugIns
 {
 	public abstract class Plugin
 	{
-		protected abstract PluginEntry[] GetEntries();
-
-		// Nom du plugin (celui de son assemblage d'origine)
 		protected virtual string GetName()
 		{
 			return GetType().Namespace;
 		}
+
+		protected abstract PluginEntry[] GetEntries();
 
 		public static List<PluginEntry> GetAllEntries()
 		{
