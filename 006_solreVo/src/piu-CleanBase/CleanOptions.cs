@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Windows.Forms;
 
 using CronDesigner.CronDesign;
+using Polaris;
+using RepGestionSQL;
 using TemplateObjet;
 using VegaControl;
 using solreVo;
@@ -16,6 +19,23 @@ namespace CleanBase
 		{
 			InitializeComponent();
 			checkedListCollections.DisplayMember = "Value";
+
+			// Les collections de la base, les plus anciennes en tête
+			if (Utilisateur.Courant != null)
+			{
+				using (DbConnection connexion = Utilisateur.Courant.Connexion())
+				{
+					SQLDirectReader reader = new SQLDirectReader(connexion, "SELECT no_collection, libelle || COALESCE(to_char(date_debut, ' (DD/MM/YYYY)'), '') FROM collection ORDER BY date_debut NULLS FIRST, no_collection");
+					reader.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
+					{
+						while (SqlDataResult.DataReader.Read())
+						{
+							checkedListCollections.Items.Add(new KeyValuePair<string, string>(SqlDataResult.DataReader.GetString(0), SqlDataResult.DataReader.GetString(1)));
+						}
+					};
+					reader.Execute(null);
+				}
+			}
 		}
 
 		public void LoadFromString(string XML)
