@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CleanBase;
 using CronDesigner.CronDesign;
@@ -165,6 +167,46 @@ namespace Polaris.Tests
 
 				Assert.Equal("false|", Run(db, Args("<TraitementArticle>true</TraitementArticle>", "10", "11")));
 				Assert.Contains(" entcde:600,901 ", Quarantaine(db));
+			}
+		}
+
+		// In Tâches automatisées, the kind "Travaux de fin de saison" is offered only to a profile with SuppressionMagasinAlpine;
+		// it opens CleanOptions, which lists the collections, and the task saved there runs.
+		[Fact]
+		public void Job4_OnlyAProfileWithSuppressionMagasinAlpine_IsOfferedTheTask()
+		{
+			// As Polaris.exe's start does, the part name CleanBase is answered with Polaris.exe.
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "CleanBase" ? typeof(CleanOptions).Assembly : null;
+			using (TestDatabase db = new TestDatabase("clean.sql"))
+			{
+				foreach (string droits in new[] { "'Access'), (7, 'Fonction_TachesAutomatisees'", "'Access'), (7, 'Fonction_TachesAutomatisees'), (7, 'SuppressionMagasinAlpine'" })
+				{
+					db.Execute("DELETE FROM utilisateur; DELETE FROM droitprofil; INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, " + droits + ")");
+					Utilisateur.Courant = new Utilisateur(db.ConnectionString());
+					using (FenetrePrincipale fenetre = new FenetrePrincipale())
+					{
+						fenetre.Show();
+						ToolStripMenuItem outils = fenetre.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Outils");
+						outils.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Tâches automatisées").PerformClick();
+						TachesAutomatisees taches = fenetre.OwnedForms.OfType<TachesAutomatisees>().Single();
+						ToolStripMenuItem historiques = ((Button)taches.Controls.Find("vButtonCreer", true).Single()).ContextMenuStrip.Items.OfType<ToolStripMenuItem>().SingleOrDefault(i => i.Text == "Historiques");
+						if (!droits.Contains("SuppressionMagasinAlpine"))
+						{
+							Assert.Null(historiques);
+							continue;
+						}
+						historiques.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Travaux de fin de saison").PerformClick();
+						EditionTache edition = taches.OwnedForms.OfType<EditionTache>().Single();
+						CheckedListBox collections = (CheckedListBox)edition.Controls.Find("checkedListCollections", true).Single();
+						Assert.Equal(new[] { "Capsule", "Hiver 2012 (01/09/2012)", "Été 2013 (01/03/2013)", "Hiver 2013 (01/09/2013)" }, collections.Items.Cast<KeyValuePair<string, string>>().Take(4).Select(c => c.Value));
+						collections.SetItemChecked(1, true);
+						((CheckBox)edition.Controls.Find("checkBoxArticle", true).Single()).Checked = true;
+						((Button)edition.Controls.Find("vButtonEnregistrer", true).Single()).PerformClick();
+					}
+				}
+				new RepDaemon.RepDaemon(db.Conf(TestSmtpServer.FreePort())).ExecuteTachesDues();
+				Assert.Equal("7|false|", db.Execute("SELECT no_profil || '|' || erreur || '|' || message FROM crontache WHERE classe = 'solreVo.TacheTFS'"));
+				Assert.Contains(" entcde:600 ", Quarantaine(db));
 			}
 		}
 	}
