@@ -57,16 +57,16 @@ namespace CleanBase
 			this.checkedListCollections.CheckOnClick = true;
 			this.checkedListCollections.Location = new System.Drawing.Point(3, 20);
 			this.checkedListCollections.Name = "checkedListCollections";
-			this.checkedListCollections.Size = new System.Drawing.Size(200, 400);
+			this.checkedListCollections.Size = new System.Drawing.Size(170, 305);
 			this.checkedListCollections.TabIndex = 1;
 			// 
 			// checkBoxArticle
 			// 
 			this.checkBoxArticle.AutoSize = true;
-			this.checkBoxArticle.Location = new System.Drawing.Point(215, 3);
+			this.checkBoxArticle.Location = new System.Drawing.Point(185, 3);
 			this.checkBoxArticle.Name = "checkBoxArticle";
 			this.checkBoxArticle.TabIndex = 2;
-			this.checkBoxArticle.Text = "Modèles, articles, mouvements et ventes des collections choisies";
+			this.checkBoxArticle.Text = "Modèles, articles, mouvements et ventes des collections";
 			this.checkBoxArticle.UseVisualStyleBackColor = true;
 			this.checkBoxArticle.CheckedChanged += new System.EventHandler(this.checkBoxArticle_CheckedChanged);
 			// 
@@ -74,7 +74,7 @@ namespace CleanBase
 			// 
 			this.checkBoxRelicat.AutoSize = true;
 			this.checkBoxRelicat.Enabled = false;
-			this.checkBoxRelicat.Location = new System.Drawing.Point(235, 26);
+			this.checkBoxRelicat.Location = new System.Drawing.Point(203, 24);
 			this.checkBoxRelicat.Name = "checkBoxRelicat";
 			this.checkBoxRelicat.TabIndex = 3;
 			this.checkBoxRelicat.Text = "Commandes sans reliquat uniquement";
@@ -83,7 +83,7 @@ namespace CleanBase
 			// checkBoxTableArticle
 			// 
 			this.checkBoxTableArticle.AutoSize = true;
-			this.checkBoxTableArticle.Location = new System.Drawing.Point(215, 49);
+			this.checkBoxTableArticle.Location = new System.Drawing.Point(185, 45);
 			this.checkBoxTableArticle.Name = "checkBoxTableArticle";
 			this.checkBoxTableArticle.TabIndex = 4;
 			this.checkBoxTableArticle.Text = "Articles sans stock en double (un par modèle et taille reste)";
@@ -92,7 +92,7 @@ namespace CleanBase
 			// checkBoxBon
 			// 
 			this.checkBoxBon.AutoSize = true;
-			this.checkBoxBon.Location = new System.Drawing.Point(215, 80);
+			this.checkBoxBon.Location = new System.Drawing.Point(185, 72);
 			this.checkBoxBon.Name = "checkBoxBon";
 			this.checkBoxBon.TabIndex = 5;
 			this.checkBoxBon.Text = "Bons émis depuis plus de";
@@ -102,16 +102,16 @@ namespace CleanBase
 			// numericMoisBon
 			// 
 			this.numericMoisBon.Enabled = false;
-			this.numericMoisBon.Location = new System.Drawing.Point(470, 79);
+			this.numericMoisBon.Location = new System.Drawing.Point(450, 71);
 			this.numericMoisBon.Maximum = new decimal(new int[] { 999, 0, 0, 0 });
 			this.numericMoisBon.Name = "numericMoisBon";
-			this.numericMoisBon.Size = new System.Drawing.Size(60, 20);
+			this.numericMoisBon.Size = new System.Drawing.Size(50, 20);
 			this.numericMoisBon.TabIndex = 6;
 			// 
 			// labelMoisBon
 			// 
 			this.labelMoisBon.AutoSize = true;
-			this.labelMoisBon.Location = new System.Drawing.Point(540, 82);
+			this.labelMoisBon.Location = new System.Drawing.Point(505, 74);
 			this.labelMoisBon.Name = "labelMoisBon";
 			this.labelMoisBon.TabIndex = 7;
 			this.labelMoisBon.Text = "mois";
@@ -119,7 +119,7 @@ namespace CleanBase
 			// checkBoxCarteP
 			// 
 			this.checkBoxCarteP.AutoSize = true;
-			this.checkBoxCarteP.Location = new System.Drawing.Point(215, 106);
+			this.checkBoxCarteP.Location = new System.Drawing.Point(185, 96);
 			this.checkBoxCarteP.Name = "checkBoxCarteP";
 			this.checkBoxCarteP.TabIndex = 8;
 			this.checkBoxCarteP.Text = "Cartes prépayées émises depuis plus de";
@@ -129,16 +129,16 @@ namespace CleanBase
 			// numericMoisCarteP
 			// 
 			this.numericMoisCarteP.Enabled = false;
-			this.numericMoisCarteP.Location = new System.Drawing.Point(470, 105);
+			this.numericMoisCarteP.Location = new System.Drawing.Point(450, 95);
 			this.numericMoisCarteP.Maximum = new decimal(new int[] { 999, 0, 0, 0 });
 			this.numericMoisCarteP.Name = "numericMoisCarteP";
-			this.numericMoisCarteP.Size = new System.Drawing.Size(60, 20);
+			this.numericMoisCarteP.Size = new System.Drawing.Size(50, 20);
 			this.numericMoisCarteP.TabIndex = 9;
 			// 
 			// labelMoisCarteP
 			// 
 			this.labelMoisCarteP.AutoSize = true;
-			this.labelMoisCarteP.Location = new System.Drawing.Point(540, 108);
+			this.labelMoisCarteP.Location = new System.Drawing.Point(505, 98);
 			this.labelMoisCarteP.Name = "labelMoisCarteP";
 			this.labelMoisCarteP.TabIndex = 10;
 			this.labelMoisCarteP.Text = "mois";
@@ -146,7 +146,7 @@ namespace CleanBase
 			// checkBoxBarres
 			// 
 			this.checkBoxBarres.AutoSize = true;
-			this.checkBoxBarres.Location = new System.Drawing.Point(215, 132);
+			this.checkBoxBarres.Location = new System.Drawing.Point(185, 120);
 			this.checkBoxBarres.Name = "checkBoxBarres";
 			this.checkBoxBarres.TabIndex = 11;
 			this.checkBoxBarres.Text = "Fichiers par codes barres de plus de";
@@ -156,16 +156,16 @@ namespace CleanBase
 			// numericMoisBarres
 			// 
 			this.numericMoisBarres.Enabled = false;
-			this.numericMoisBarres.Location = new System.Drawing.Point(470, 131);
+			this.numericMoisBarres.Location = new System.Drawing.Point(450, 119);
 			this.numericMoisBarres.Maximum = new decimal(new int[] { 999, 0, 0, 0 });
 			this.numericMoisBarres.Name = "numericMoisBarres";
-			this.numericMoisBarres.Size = new System.Drawing.Size(60, 20);
+			this.numericMoisBarres.Size = new System.Drawing.Size(50, 20);
 			this.numericMoisBarres.TabIndex = 12;
 			// 
 			// labelMoisBarres
 			// 
 			this.labelMoisBarres.AutoSize = true;
-			this.labelMoisBarres.Location = new System.Drawing.Point(540, 134);
+			this.labelMoisBarres.Location = new System.Drawing.Point(505, 122);
 			this.labelMoisBarres.Name = "labelMoisBarres";
 			this.labelMoisBarres.TabIndex = 13;
 			this.labelMoisBarres.Text = "mois";
@@ -173,7 +173,7 @@ namespace CleanBase
 			// checkBoxHistorique
 			// 
 			this.checkBoxHistorique.AutoSize = true;
-			this.checkBoxHistorique.Location = new System.Drawing.Point(215, 158);
+			this.checkBoxHistorique.Location = new System.Drawing.Point(185, 144);
 			this.checkBoxHistorique.Name = "checkBoxHistorique";
 			this.checkBoxHistorique.TabIndex = 14;
 			this.checkBoxHistorique.Text = "Historique de plus de";
@@ -183,17 +183,17 @@ namespace CleanBase
 			// numericAnnee
 			// 
 			this.numericAnnee.Enabled = false;
-			this.numericAnnee.Location = new System.Drawing.Point(470, 157);
+			this.numericAnnee.Location = new System.Drawing.Point(450, 143);
 			this.numericAnnee.Maximum = new decimal(new int[] { 99, 0, 0, 0 });
 			this.numericAnnee.Name = "numericAnnee";
-			this.numericAnnee.Size = new System.Drawing.Size(60, 20);
+			this.numericAnnee.Size = new System.Drawing.Size(50, 20);
 			this.numericAnnee.TabIndex = 15;
 			this.numericAnnee.Value = new decimal(new int[] { 10, 0, 0, 0 });
 			// 
 			// labelAnnee
 			// 
 			this.labelAnnee.AutoSize = true;
-			this.labelAnnee.Location = new System.Drawing.Point(540, 160);
+			this.labelAnnee.Location = new System.Drawing.Point(505, 146);
 			this.labelAnnee.Name = "labelAnnee";
 			this.labelAnnee.TabIndex = 16;
 			this.labelAnnee.Text = "ans";
@@ -201,7 +201,7 @@ namespace CleanBase
 			// checkBoxPhoto
 			// 
 			this.checkBoxPhoto.AutoSize = true;
-			this.checkBoxPhoto.Location = new System.Drawing.Point(215, 189);
+			this.checkBoxPhoto.Location = new System.Drawing.Point(185, 170);
 			this.checkBoxPhoto.Name = "checkBoxPhoto";
 			this.checkBoxPhoto.TabIndex = 17;
 			this.checkBoxPhoto.Text = "Photos qui ne servent plus";
@@ -210,7 +210,7 @@ namespace CleanBase
 			// checkBoxClient
 			// 
 			this.checkBoxClient.AutoSize = true;
-			this.checkBoxClient.Location = new System.Drawing.Point(215, 215);
+			this.checkBoxClient.Location = new System.Drawing.Point(185, 194);
 			this.checkBoxClient.Name = "checkBoxClient";
 			this.checkBoxClient.TabIndex = 18;
 			this.checkBoxClient.Text = "Clients du filtre (XML) :";
@@ -220,17 +220,17 @@ namespace CleanBase
 			// textBoxFiltreClient
 			// 
 			this.textBoxFiltreClient.Enabled = false;
-			this.textBoxFiltreClient.Location = new System.Drawing.Point(215, 238);
+			this.textBoxFiltreClient.Location = new System.Drawing.Point(185, 215);
 			this.textBoxFiltreClient.Multiline = true;
 			this.textBoxFiltreClient.Name = "textBoxFiltreClient";
 			this.textBoxFiltreClient.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-			this.textBoxFiltreClient.Size = new System.Drawing.Size(400, 150);
+			this.textBoxFiltreClient.Size = new System.Drawing.Size(385, 80);
 			this.textBoxFiltreClient.TabIndex = 19;
 			// 
 			// checkBoxResync
 			// 
 			this.checkBoxResync.AutoSize = true;
-			this.checkBoxResync.Location = new System.Drawing.Point(215, 400);
+			this.checkBoxResync.Location = new System.Drawing.Point(185, 303);
 			this.checkBoxResync.Name = "checkBoxResync";
 			this.checkBoxResync.TabIndex = 20;
 			this.checkBoxResync.Text = "Resynchronisation générale après le traitement";
@@ -238,8 +238,7 @@ namespace CleanBase
 			// 
 			// CleanOptions
 			// 
-			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.Controls.Add(this.checkedListCollections);
 			this.Controls.Add(this.labelCollections);
 			this.Controls.Add(this.labelMoisBon);
@@ -262,7 +261,7 @@ namespace CleanBase
 			this.Controls.Add(this.numericAnnee);
 			this.Controls.Add(this.textBoxFiltreClient);
 			this.Name = "CleanOptions";
-			this.Size = new System.Drawing.Size(620, 430);
+			this.Size = new System.Drawing.Size(576, 330);
 			((System.ComponentModel.ISupportInitialize)(this.numericMoisBon)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericMoisCarteP)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericMoisBarres)).EndInit();
