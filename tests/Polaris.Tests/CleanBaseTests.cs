@@ -74,6 +74,8 @@ namespace Polaris.Tests
 		{
 			using (TestDatabase db = new TestDatabase("clean.sql"))
 			{
+				db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7)");
+				Utilisateur.Courant = new Utilisateur(db.ConnectionString());
 				CleanOptions options = new CleanOptions();
 				ICronConfControl conf = options;
 				conf.LoadFromString(Args("<TraitementArticle>true</TraitementArticle><Journaux>true</Journaux>", "10", "11"));
