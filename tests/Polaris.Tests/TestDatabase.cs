@@ -66,7 +66,20 @@ namespace Polaris.Tests
 
 		public void Dispose()
 		{
-			Execute("DROP DATABASE " + Name + " WITH (FORCE)", "postgres");
+			NpgsqlConnection.ClearAllPools();
+			// A login still being refused (42501: its backend has no role yet) keeps the drop from ending it: try again.
+			for (int i = 0; ; i++)
+			{
+				try
+				{
+					Execute("DROP DATABASE " + Name + " WITH (FORCE)", "postgres");
+					break;
+				}
+				catch (PostgresException ex) when (ex.SqlState == "42501" && i < 20)
+				{
+					System.Threading.Thread.Sleep(500);
+				}
+			}
 			Directory.Delete(Folder, true);
 		}
 	}

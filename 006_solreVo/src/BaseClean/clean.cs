@@ -82,9 +82,12 @@ namespace solreVo
 						InstQuarMasse.Add(ins.InstructionsWrite(Traitment, SqlConnection));
 
 					int nbInst = 0;
+					HashSet<string> DejaEnvoyes = new HashSet<string>();
 					foreach (InstQuarantaineMasse instructQuar in InstQuarMasse)
 					{
 						nbInst += 1;
+						instructQuar.ListNo.RemoveAll(no => !DejaEnvoyes.Add(instructQuar.Table + "." + no));
+						if (instructQuar.ListNo.Count == 0) continue;
 
 						switch (instructQuar.Table)
 						{
@@ -289,6 +292,7 @@ namespace solreVo
 							case "enttrabar": NbEnttrabar += instructQuar.ListNo.Count; break;
 							case "entmvtbar": NbEntmvtbar += instructQuar.ListNo.Count; break;
 							case "entprixbar": NbEntprixbar += instructQuar.ListNo.Count; break;
+							case "historique": NbJournal += instructQuar.ListNo.Count; break;
 						}
 
 						SendToReplicateur(Traitment, instructQuar);
@@ -450,7 +454,7 @@ namespace solreVo
 						}
 						InstructionsTables.Add(new InstructionsTable("soldeentete", "date_fin", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("entvte", "date_vte", _WorkDate));
-						InstructionsTables.Add(new InstructionsTable("detvte", "date_vte IS NULL OR no_ligvte IS NULL"));
+						InstructionsTables.Add(new InstructionsTable("detvte", "(date_vte IS NULL OR no_ligvte IS NULL)"));
 						InstructionsTables.Add(new InstructionsTable("compterpassage", "date", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("entremisebanque", "date", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("remisebanque", "date_vte", _WorkDate));
@@ -461,8 +465,8 @@ namespace solreVo
 						InstructionsTables.Add(new InstructionsTable("entplan", "no_collection", _DonneeTFS.ListeDesCollection));
 						InstructionsTables.Add(new InstructionsTable("entprixbar", "no_collection", _DonneeTFS.ListeDesCollection));
 						InstructionsTables.Add(new InstructionsTable("entmvtbar", "no_collection", _DonneeTFS.ListeDesCollection));
-						InstructionsTables.Add(new InstructionsTable("entrecbar ", "no_collection", _DonneeTFS.ListeDesCollection));
-						InstructionsTables.Add(new InstructionsTable("enttrabar ", "no_collection", _DonneeTFS.ListeDesCollection));
+						InstructionsTables.Add(new InstructionsTable("entrecbar", "no_collection", _DonneeTFS.ListeDesCollection));
+						InstructionsTables.Add(new InstructionsTable("enttrabar", "no_collection", _DonneeTFS.ListeDesCollection));
 						InstructionsTables.Add(new InstructionsTable("entinvbar", "date", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("planguelte", "datefin", _WorkDate));
 						InstructionsTables.Add(new InstructionsTable("lotplan", "datefin", _WorkDate));
@@ -470,8 +474,8 @@ namespace solreVo
 						InstructionsTables.Add(new InstructionsTable("promogroup", "promogroup.no_promogroup IN(SELECT pg.no_promogroup FROM promogroup AS pg LEFT JOIN lotplan AS pl ON(pl.no_lotplan = pg.no_lotplan) WHERE pl.datefin < '" + StringSQL.FormatSQLDate(_WorkDate) + "')"));
 						#endregion // Phase pour les modeles //
 
-						InstructionsTables.Add(new InstructionsTable("bon", string.Format("(date_validite < '{0}' AND date_validite IS not null) OR date_retour < '{0}' ORDER BY no_bon ", StringSQL.FormatSQLDate(_WorkDate))));
-						InstructionsTables.Add(new InstructionsTable("cp_carte", string.Format("(date_validite < '{0}' AND date_validite IS not null) OR verrou" , StringSQL.FormatSQLDate(_WorkDate))));
+						InstructionsTables.Add(new InstructionsTable("bon", string.Format("((date_validite < '{0}' AND date_validite IS not null) OR date_retour < '{0}') ORDER BY no_bon ", StringSQL.FormatSQLDate(_WorkDate))));
+						InstructionsTables.Add(new InstructionsTable("cp_carte", string.Format("((date_validite < '{0}' AND date_validite IS not null) OR verrou)" , StringSQL.FormatSQLDate(_WorkDate))));
 						InstructionsTables.Add(new InstructionsTable("entinvbar", string.Format("date < '{0}' ORDER BY no_entinvbar", StringSQL.FormatSQLDate(_WorkDate))));
 						InstructionsTables.Add(new InstructionsTable("entmvtbar", string.Format("date < '{0}' ORDER BY no_entmvtbar", StringSQL.FormatSQLDate(_WorkDate))));
 						InstructionsTables.Add(new InstructionsTable("entprixbar", string.Format("date < '{0}' ORDER BY no_entprixbar", StringSQL.FormatSQLDate(_WorkDate))));
