@@ -24,18 +24,15 @@ namespace RepGestionBase
 
 		public void SQLReader(string SQL, Action<SQLReaderResult> Traitement)
 		{
-			using (DbCommand command = _Connexion.CreateCommand())
+			SQLDirectReader reader = new SQLDirectReader(_Connexion, SQL);
+			reader.DatasTraitment += (r, result) =>
 			{
-				command.CommandText = SQL;
-				using (DbDataReader reader = command.ExecuteReader())
+				while (result.DataReader.Read())
 				{
-					SQLReaderResult result = new SQLReaderResult(new SQLDataReader(reader));
-					while (reader.Read())
-					{
-						Traitement(result);
-					}
+					Traitement(result);
 				}
-			}
+			};
+			reader.Execute(ProgressTraitment);
 		}
 	}
 }

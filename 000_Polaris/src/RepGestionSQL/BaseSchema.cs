@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.Common;
 
 namespace RepGestionSQL
@@ -62,19 +63,17 @@ namespace RepGestionSQL
 			return index;
 		}
 
-		private static void _Lit(DbConnection Connexion, string SQL, Action<DbDataReader> Ligne)
+		private static void _Lit(DbConnection Connexion, string SQL, Action<IDataReader> Ligne)
 		{
-			using (DbCommand command = Connexion.CreateCommand())
+			SQLDirectReader reader = new SQLDirectReader(Connexion, SQL);
+			reader.DatasTraitment += (r, result) =>
 			{
-				command.CommandText = SQL;
-				using (DbDataReader reader = command.ExecuteReader())
+				while (result.DataReader.Read())
 				{
-					while (reader.Read())
-					{
-						Ligne(reader);
-					}
+					Ligne(result.DataReader);
 				}
-			}
+			};
+			reader.Execute(null);
 		}
 	}
 }

@@ -7,13 +7,9 @@ namespace RepGestionSQL
 		public IDataReader DataReader { get; }
 		public SQLQuery Query { get; }
 
-		public SQLReaderResult(IDataReader DataReader)
+		public SQLReaderResult(IDataReader DataReader, SQLQuery Query)
 		{
 			this.DataReader = DataReader;
-		}
-
-		public SQLReaderResult(IDataReader DataReader, SQLQuery Query) : this(DataReader)
-		{
 			this.Query = Query;
 		}
 	}
