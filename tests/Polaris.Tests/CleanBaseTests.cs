@@ -211,5 +211,30 @@ namespace Polaris.Tests
 				Assert.Contains(" entcde:600 ", Quarantaine(db));
 			}
 		}
+
+		// A row the daemon accepts opens in its editor although its values lie outside the boxes' ranges, and saves back as it was.
+		[Fact]
+		public void Issue9_ATaskWithValuesOutsideTheBoxes_OpensAndSavesBack()
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "CleanBase" ? typeof(CleanOptions).Assembly : null;
+			using (TestDatabase db = new TestDatabase("clean.sql"))
+			{
+				db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, 'Fonction_TachesAutomatisees'), (7, 'SuppressionMagasinAlpine');"
+					+ "INSERT INTO crontache (classe, arguments, planification, no_profil) VALUES ('solreVo.TacheTFS', '<CronArgsTFS><Historique>true</Historique><Annee>150</Annee><MoisBon>-1</MoisBon></CronArgsTFS>', 0, 7)");
+				Utilisateur.Courant = new Utilisateur(db.ConnectionString());
+				using (FenetrePrincipale fenetre = new FenetrePrincipale())
+				{
+					fenetre.Show();
+					fenetre.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Outils").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Tâches automatisées").PerformClick();
+					TachesAutomatisees taches = fenetre.OwnedForms.OfType<TachesAutomatisees>().Single();
+					((ListView)taches.Controls.Find("vListeTaches", true).Single()).Items[0].Selected = true;
+					((Button)taches.Controls.Find("vButtonModifier", true).Single()).PerformClick();
+					EditionTache edition = taches.OwnedForms.OfType<EditionTache>().Single();
+					Assert.Equal(150, ((NumericUpDown)edition.Controls.Find("numericAnnee", true).Single()).Value);
+					((Button)edition.Controls.Find("vButtonEnregistrer", true).Single()).PerformClick();
+				}
+				Assert.Equal("0|150|-1", db.Execute("SELECT planification || '|' || (xpath('//Annee/text()', arguments::xml))[1] || '|' || (xpath('//MoisBon/text()', arguments::xml))[1] FROM crontache"));
+			}
+		}
 	}
 }

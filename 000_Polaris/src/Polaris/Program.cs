@@ -46,6 +46,9 @@ namespace Polaris
 						Password = arguments["pass"]
 					};
 					Utilisateur.Courant = new Utilisateur(chaine.ConnectionString);
+					// Une exception levée dans une fenêtre est montrée à l'utilisateur, et le programme continue.
+					Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+					Application.ThreadException += (sender, e) => Signale(e.Exception, true);
 					Application.Run(new FenetrePrincipale());
 					return 0;
 				}
@@ -54,12 +57,17 @@ namespace Polaris
 			}
 			catch (Exception ex)
 			{
-				Console.Error.WriteLine(LoadPack.StringFormat("{0} : {1}", LoadPack.ProductName, ex.Message));
-				if (!arguments.ContainsKey("conf"))
-				{
-					MessageBox.Show(ex.Message, LoadPack.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
-				}
+				Signale(ex, !arguments.ContainsKey("conf"));
 				return 1;
+			}
+		}
+
+		private static void Signale(Exception ex, bool Fenetre)
+		{
+			Console.Error.WriteLine(LoadPack.StringFormat("{0} : {1}", LoadPack.ProductName, ex.Message));
+			if (Fenetre)
+			{
+				MessageBox.Show(ex.Message, LoadPack.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 	}

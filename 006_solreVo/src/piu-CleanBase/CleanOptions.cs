@@ -63,13 +63,13 @@ namespace CleanBase
 			checkBoxRelicat.Checked = _Args.RelicatCde;
 			checkBoxTableArticle.Checked = _Args.TraitementTableArticle;
 			checkBoxBon.Checked = _Args.TraitementBon;
-			numericMoisBon.Value = _Args.MoisBon;
+			numericMoisBon.PrendValeur(_Args.MoisBon);
 			checkBoxCarteP.Checked = _Args.TraitementCarteP;
-			numericMoisCarteP.Value = _Args.MoisCarteP;
+			numericMoisCarteP.PrendValeur(_Args.MoisCarteP);
 			checkBoxBarres.Checked = _Args.Barres;
-			numericMoisBarres.Value = _Args.MoisBarres;
+			numericMoisBarres.PrendValeur(_Args.MoisBarres);
 			checkBoxHistorique.Checked = _Args.Historique;
-			numericAnnee.Value = _Args.Annee;
+			numericAnnee.PrendValeur(_Args.Annee);
 			checkBoxPhoto.Checked = _Args.Photo;
 			checkBoxClient.Checked = _Args.TraiementClient;
 			textBoxFiltreClient.Text = _Args.FiltreXMLClient;

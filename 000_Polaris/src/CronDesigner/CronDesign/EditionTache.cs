@@ -4,6 +4,7 @@ using LoadResources;
 using Npgsql;
 using PlugIns;
 using Polaris;
+using TemplateObjet;
 
 namespace CronDesigner.CronDesign
 {
@@ -21,7 +22,7 @@ namespace CronDesigner.CronDesign
 			_NoCronTache = NoCronTache;
 			Text = LoadPack.Translate(NoCronTache == null ? "Création d'une tâche automatisée" : "Modification d'une tâche automatisée");
 			vLabelTache.Text = Entree.Categorie + " : " + Entree.Titre;
-			vNumericPlanification.Value = Planification;
+			vNumericPlanification.PrendValeur(Planification);
 			Type type = string.IsNullOrEmpty(Entree.ConfControl) ? null : Type.GetType(Entree.ConfControl);
 			if (type != null)
 			{

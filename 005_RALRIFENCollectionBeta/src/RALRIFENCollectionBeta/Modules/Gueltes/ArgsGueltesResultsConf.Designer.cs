@@ -50,7 +50,7 @@ namespace Gueltes
 			| System.Windows.Forms.AnchorStyles.Right)));
 			this.textBoxEmail.Location = new System.Drawing.Point(150, 3);
 			this.textBoxEmail.Name = "textBoxEmail";
-			this.textBoxEmail.Size = new System.Drawing.Size(465, 20);
+			this.textBoxEmail.Size = new System.Drawing.Size(423, 20);
 			this.textBoxEmail.TabIndex = 1;
 			// 
 			// labelSujet
@@ -68,7 +68,7 @@ namespace Gueltes
 			| System.Windows.Forms.AnchorStyles.Right)));
 			this.textBoxSujet.Location = new System.Drawing.Point(150, 29);
 			this.textBoxSujet.Name = "textBoxSujet";
-			this.textBoxSujet.Size = new System.Drawing.Size(465, 20);
+			this.textBoxSujet.Size = new System.Drawing.Size(423, 20);
 			this.textBoxSujet.TabIndex = 3;
 			// 
 			// labelURL
@@ -86,7 +86,7 @@ namespace Gueltes
 			| System.Windows.Forms.AnchorStyles.Right)));
 			this.textBoxURL.Location = new System.Drawing.Point(150, 55);
 			this.textBoxURL.Name = "textBoxURL";
-			this.textBoxURL.Size = new System.Drawing.Size(465, 20);
+			this.textBoxURL.Size = new System.Drawing.Size(423, 20);
 			this.textBoxURL.TabIndex = 5;
 			// 
 			// labelCulture
@@ -115,7 +115,7 @@ namespace Gueltes
 			this.groupBoxOptions.Controls.Add(this.radioButtonMagasin);
 			this.groupBoxOptions.Location = new System.Drawing.Point(3, 110);
 			this.groupBoxOptions.Name = "groupBoxOptions";
-			this.groupBoxOptions.Size = new System.Drawing.Size(612, 118);
+			this.groupBoxOptions.Size = new System.Drawing.Size(570, 118);
 			this.groupBoxOptions.TabIndex = 8;
 			this.groupBoxOptions.TabStop = false;
 			this.groupBoxOptions.Text = "Résultats des plans d'intéressements";
@@ -174,13 +174,12 @@ namespace Gueltes
 			this.textBoxFiltre.Multiline = true;
 			this.textBoxFiltre.Name = "textBoxFiltre";
 			this.textBoxFiltre.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-			this.textBoxFiltre.Size = new System.Drawing.Size(612, 100);
+			this.textBoxFiltre.Size = new System.Drawing.Size(570, 72);
 			this.textBoxFiltre.TabIndex = 10;
 			// 
 			// ArgsGueltesResultsConf
 			// 
-			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.AutoScroll = true;
 			this.Controls.Add(this.textBoxFiltre);
 			this.Controls.Add(this.labelFiltre);
@@ -194,7 +193,7 @@ namespace Gueltes
 			this.Controls.Add(this.textBoxEmail);
 			this.Controls.Add(this.labelEmail);
 			this.Name = "ArgsGueltesResultsConf";
-			this.Size = new System.Drawing.Size(618, 360);
+			this.Size = new System.Drawing.Size(576, 330);
 			this.groupBoxOptions.ResumeLayout(false);
 			this.groupBoxOptions.PerformLayout();
 			this.ResumeLayout(false);
