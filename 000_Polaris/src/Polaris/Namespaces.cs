@@ -1,5 +1,4 @@
 namespace ralrifen_Systeme.ListImage { }
-namespace RepMetier { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
 namespace TemplateObjet.API { }

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using norteRo.Metier.BaseSetup;
+using Npgsql;
+using RepGestionBase;
+using RepMetier;
+using Xunit;
+
+namespace Polaris.Tests
+{
+	// The business objects (RepMetier.CMetier) of 001's record windows: load by key, checks, save through the replicator.
+	public class MetierTests
+	{
+		static List<CMetier.CheckError> Errors(CMetier metier, ContexteMetier ctx)
+		{
+			List<CMetier.CheckError> errors = new List<CMetier.CheckError>();
+			metier.CheckData(ctx, delegate (object sender, CMetier.CheckDataEventArgs e) { errors.Add(e.Erreur); });
+			return errors;
+		}
+
+		[Fact]
+		public void Collection_CreatedThenLoadedByKeyAndChanged_WritesOnlyWhatChanged()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierCollection creee = new MetierCollection(null);
+				creee.SetCollectionLibelle(" Été 2027 ");
+				creee.SetCollectionDateDebut(new DateTime(2027, 3, 1));
+				Assert.True(creee.CheckData(ctx, (CMetier.CheckDataEventHandler)null));
+				creee.Sauvegarde(ctx);
+				long no = (long)db.Execute("SELECT no_collection FROM collection WHERE libelle = 'Été 2027' AND date_debut = '2027-03-01'");
+
+				MetierCollection lue = MetierCollection.LoadFromCollection(ctx, no.ToString(), null);
+				Assert.Equal("Été 2027", lue.GetCollectionLibelle());
+				Assert.Equal(new DateTime(2027, 3, 1), lue.GetCollectionDateDebut());
+				db.Execute("UPDATE collection SET date_debut = '2027-04-01'");
+				lue.SetCollectionLibelle("Printemps 2027");
+				lue.Sauvegarde(ctx, true);
+				Assert.Equal("Printemps 2027|2027-04-01|1", db.Execute("SELECT string_agg(libelle || '|' || date_debut || '|' || (SELECT COUNT(*) FROM collection), ',') FROM collection"));
+				Assert.Equal(new DateTime(2027, 4, 1), lue.GetCollectionDateDebut());
+
+				// Saved again, the new object is the row it wrote, not a second one.
+				creee.SetCollectionLibelle("Hiver 2027");
+				creee.Sauvegarde(ctx);
+				Assert.Equal("Hiver 2027|1", db.Execute("SELECT libelle || '|' || COUNT(*) OVER () FROM collection"));
+			}
+		}
+
+		[Fact]
+		public void Collection_Check_EmptyLabelOrLabelOfAnotherCollection()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				db.Execute("INSERT INTO collection (no_collection, libelle) VALUES (10, 'Été 2026'), (11, 'Hiver 2026')");
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierCollection collection = MetierCollection.LoadFromCollection(ctx, "10", null);
+				Assert.Empty(Errors(collection, ctx));
+				collection.SetCollectionLibelle("Hiver 2026");
+				Assert.Equal((CMetier.CheckError)EnumCheckError.CHECK_ERROR_CODE_ALREADYEXIST, Assert.Single(Errors(collection, ctx)));
+				collection.SetCollectionLibelle("  ");
+				List<int> errors;
+				Assert.False(collection.CheckData(ctx, out errors));
+				Assert.Equal(new[] { (int)EnumCheckError.CHECK_ERROR_CODE }, errors);
+			}
+		}
+	}
+}
