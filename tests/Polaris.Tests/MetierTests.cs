@@ -66,5 +66,64 @@ namespace Polaris.Tests
 				Assert.Equal(new[] { (int)EnumCheckError.CHECK_ERROR_CODE }, errors);
 			}
 		}
+
+		[Fact]
+		public void Societe_Check_EachErrorReachesTheWindowsHandler()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				db.Execute("INSERT INTO pays (no_pays, pays) VALUES (1, 'France')");
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierSociete societe = new MetierSociete();
+				societe.SetSocietesNom(" ");
+				societe.SetSocietesNoPays(2);
+				societe.SetSocietesSiret("123 456 789 00012");
+				societe.RCS = "Lille B 123 456 789";
+				societe.CapitalSocial = "10 000 €";
+				List<MetierSociete.SOC_EToCheckData> errors = new List<MetierSociete.SOC_EToCheckData>();
+				Assert.False(societe.CheckData(ctx, (sender, e) => errors.Add(e.Erreur)));
+				Assert.Equal("NomInvalide NoPaysInvalide SiretTropLong DateExerciceInvalide FormeJuridiqueInvalid VilleDuGreffeInvalid", string.Join(" ", errors));
+
+				societe.SetSocietesNom("Polaris SA");
+				societe.SetSocietesNoPays(1);
+				societe.SetSocietesSiret("12345678900012");
+				societe.SetSocietesDateExercice(new DateTime(2026, 12, 31));
+				societe.FormeJuridique = "SA";
+				societe.VilleDuGreffe = "Lille";
+				List<int> none;
+				Assert.True(societe.CheckData(ctx, out none));
+			}
+		}
+
+		[Fact]
+		public void Societe_SavedAndReloaded_ChangeOfOrdreChequeIsLogged()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierSociete creee = new MetierSociete();
+				creee.SetSocietesNom("Polaris SA");
+				creee.SetSocietesOrdreCheque("Polaris");
+				creee.SetSocieteLibFacturation("Payable à 30 jours\r\nPas d'escompte");
+				creee.SetSocietesDateExercice(new DateTime(2026, 12, 31));
+				creee.Sauvegarde(ctx);
+				long no = (long)db.Execute("SELECT no_societe FROM societe");
+
+				List<string> logs = new List<string>();
+				MetierSociete lue = MetierSociete.LoadFromSocietes(ctx, no.ToString());
+				lue.EvLogChangementOrdre += (sender, e) => logs.Add(e.UMsgLogOrdre);
+				Assert.Equal(new[] { "Payable à 30 jours", "Pas d'escompte" }, lue.GetSocieteLibFacturation().Split('\n'));
+				Assert.Equal(new DateTime(2026, 12, 31), lue.GetSocietesDateExercice());
+				lue.SetSocietesVille("Lille");
+				lue.Sauvegarde(ctx);
+				Assert.Empty(logs);
+				lue.SetSocietesOrdreCheque("Polaris SA");
+				lue.Sauvegarde(ctx);
+				Assert.Equal("Ordre des chèques de la société Polaris SA : «Polaris» remplacé par «Polaris SA»", Assert.Single(logs));
+				Assert.Equal("Lille|Polaris SA", db.Execute("SELECT ville || '|' || ordrecheque FROM societe"));
+			}
+		}
 	}
 }

@@ -41,6 +41,18 @@ namespace RepMetier
 			set { _Valeurs[Champ] = value; }
 		}
 
+		// La valeur lue en base (null pour une ligne nouvelle)
+		public object GetOldValue(string Champ)
+		{
+			return _Anciennes == null ? null : _Valeur(_Anciennes, Champ);
+		}
+
+		// Vrai si la colonne diffère de la base (donnée, pour une ligne nouvelle)
+		public bool GetIsModifDonnee(string Champ)
+		{
+			return _Anciennes == null ? this[Champ] != null : !Equals(this[Champ], GetOldValue(Champ));
+		}
+
 		internal void Charge(IDataReader Reader)
 		{
 			_Valeurs.Clear();
@@ -56,7 +68,7 @@ namespace RepMetier
 		internal Instruction Instruction()
 		{
 			_NoEcrit = null;
-			Field[] champs = _Valeurs.Where(v => v.Key != Cle && Comportement.Ecrit(v.Key) && (_Anciennes == null ? v.Value != null : !Equals(v.Value, _Valeur(_Anciennes, v.Key))))
+			Field[] champs = _Valeurs.Where(v => v.Key != Cle && Comportement.Ecrit(v.Key) && GetIsModifDonnee(v.Key))
 				.Select(v => new Field(v.Key, v.Value)).ToArray();
 			if (_Anciennes == null)
 				return new InstructionInsertClasse(this, champs);
