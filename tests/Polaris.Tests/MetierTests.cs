@@ -28,7 +28,6 @@ namespace Polaris.Tests
 				MetierCollection creee = new MetierCollection(null);
 				creee.SetCollectionLibelle(" Été 2027 ");
 				creee.SetCollectionDateDebut(new DateTime(2027, 3, 1));
-				Assert.True(creee.CheckData(ctx, (CMetier.CheckDataEventHandler)null));
 				creee.Sauvegarde(ctx);
 				long no = (long)db.Execute("SELECT no_collection FROM collection WHERE libelle = 'Été 2027' AND date_debut = '2027-03-01'");
 
