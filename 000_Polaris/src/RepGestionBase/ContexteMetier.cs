@@ -1,5 +1,7 @@
 using System;
 using System.Data.Common;
+using RepCommon.Constantes;
+using RepGestionBase.Replication;
 using RepGestionSQL;
 using TemplateObjet;
 using TemplateObjet.ParamsControl;
@@ -9,6 +11,17 @@ namespace RepGestionBase
 	public class ContexteMetier
 	{
 		protected DbConnection _Connexion;
+		private TransactionMetier _Transaction;
+
+		public class ContextEventCommitArgs : EventArgs
+		{
+			public ContexteMetier ContexteMetier { get; }
+
+			public ContextEventCommitArgs(ContexteMetier ContexteMetier)
+			{
+				this.ContexteMetier = ContexteMetier;
+			}
+		}
 
 		public IParamsValues UserParams { get; }
 		public ISqlConnectionsPool Pool { get; }
@@ -33,6 +46,88 @@ namespace RepGestionBase
 				}
 			};
 			reader.Execute(ProgressTraitment);
+		}
+	
+		// La transaction en cours (Ouvre : en ouvre une s'il n'y en a pas) ; les envois au réplicateur y sont appliqués jusqu'à Commit ou RollBack.
+		public TransactionMetier Transaction(bool Ouvre)
+		{
+			if (_Transaction == null && Ouvre)
+				_Transaction = new TransactionMetier(Pool.GetConnection());
+			return _Transaction;
+		}
+
+		public bool EnTransaction
+		{
+			get { return _Transaction != null; }
+		}
+
+		public void Commit()
+		{
+			TransactionMetier transaction = _Termine();
+			if (transaction == null)
+				return;
+			transaction.DbTransaction.Commit();
+			_Libere(transaction);
+			transaction.Cloture(this);
+		}
+
+		public void RollBack()
+		{
+			TransactionMetier transaction = _Termine();
+			if (transaction == null)
+				return;
+			transaction.DbTransaction.Rollback();
+			_Libere(transaction);
+		}
+
+		private TransactionMetier _Termine()
+		{
+			TransactionMetier transaction = _Transaction;
+			_Transaction = null;
+			return transaction;
+		}
+
+		private void _Libere(TransactionMetier Transaction)
+		{
+			Transaction.DbTransaction.Dispose();
+			Pool.ReleaseConnection(Transaction.Connexion);
+		}
+
+		public void SendToReplicateur(Instruction Instruction, RepPriorities Priorite, JobTypes JobType)
+		{
+			SendToReplicateur(new Instructions { Instruction }, Priorite, JobType);
+		}
+
+		// Hors transaction, appliquées en une transaction ; Synchrone : le réplicateur les applique ici toujours aussitôt.
+		public void SendToReplicateur(Instructions Instructions, RepPriorities Priorite, JobTypes JobType, string[] Magasins = null, bool Synchrone = true)
+		{
+			if (Instructions.Count == 0)
+				return;
+			if (_Transaction != null)
+			{
+				Replicateur.Applique(_Transaction.DbTransaction, Instructions);
+				return;
+			}
+			DbConnection connexion = Pool.GetConnection();
+			try
+			{
+				Replicateur.Applique(connexion, Instructions);
+			}
+			finally
+			{
+				Pool.ReleaseConnection(connexion);
+			}
+		}
+
+		// Par blocs de Bloc instructions
+		public void SendToReplicateur(int Bloc, Instructions Instructions, RepPriorities Priorite, JobTypes JobType, string[] Magasins = null)
+		{
+			for (int i = 0; i < Instructions.Count; i += Bloc)
+			{
+				Instructions bloc = new Instructions();
+				bloc.AddRange(Instructions.GetRange(i, Math.Min(Bloc, Instructions.Count - i)));
+				SendToReplicateur(bloc, Priorite, JobType, Magasins);
+			}
 		}
 	}
 }

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
+using System.Linq;
 using RepCommon.Constantes;
 using RepGestionBase;
 using RepGestionBase.Replication;
+using TemplateObjet;
 
 namespace RepMetier
 {
@@ -28,6 +29,11 @@ namespace RepMetier
 		}
 
 		private TClassTable[] _Classes;
+		private ContexteMetier _ContexteTransaction;
+
+		public event EventHandler<ContexteMetierEventArgs> EvAvantSauvegarde;
+		// Après l'écriture de l'objet, avant le Commit de sa transaction
+		public event EventHandler<ContexteMetierNoReturnsEnTransactionEventArgs> EvApresSauvegardeAvantCommit;
 
 		public List<PluginMetier> PluginMetiers { get; }
 		// Sauvegarde dans la transaction du client plutôt que dans la sienne.
@@ -67,44 +73,115 @@ namespace RepMetier
 			return ok;
 		}
 
-		// Lit la première ligne de la table de ChampWhere qui réponde à sa condition dans la classe de cette table.
-		public void Load(ContexteMetier ContexteMetier, ChampWhere ChampWhere)
+		// Vrai tant que la première ligne de l'objet n'est pas en base.
+		public bool IsCreation()
 		{
-			foreach (TClassTable classe in _Classes)
-			{
-				if (classe.Ref.Table == ChampWhere.Table)
-					ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} LIMIT 1", ChampWhere.Table, ChampWhere.Where), result => classe.Charge(result.DataReader));
-			}
+			return _Classes[0].IsNouvelle;
 		}
 
-		// Écrit ce qui a changé, en une opération du réplicateur (une transaction) ; Reload relit ensuite les lignes.
+		// Lit la première ligne de la table de ChampWhere qui réponde à sa condition dans la classe de cette table,
+		// puis, de proche en proche, les lignes des autres classes qui portent sa clé ou dont elle porte la clé, et leurs lignes filles.
+		public void Load(ContexteMetier ContexteMetier, ChampWhere ChampWhere)
+		{
+			List<TClassTable> vues = new List<TClassTable>();
+			List<TClassTable> lues = new List<TClassTable>();
+			foreach (TClassTable classe in _Classes.Where(c => c.Ref.Table == ChampWhere.Table))
+			{
+				vues.Add(classe);
+				_Lit(ContexteMetier, classe, ChampWhere.Where, lues);
+			}
+			for (bool suite = vues.Count > 0; suite;)
+			{
+				suite = false;
+				foreach (TClassTable classe in _Classes.Except(vues).ToList())
+				{
+					string where = null;
+					if (lues.Contains(classe.Parent))
+						where = string.Format("{0}.no_{1} = {2}", classe.Ref.Table, classe.Parent.Ref.Table, classe.Parent[classe.Parent.Cle]);
+					foreach (TClassTable fille in lues.Where(c => c.Parent == classe && c["no_" + classe.Ref.Table] != null))
+						where = string.Format("{0}.{1} = {2}", classe.Ref.Table, classe.Cle, fille[classe.Cle]);
+					if (where != null)
+					{
+						vues.Add(classe);
+						_Lit(ContexteMetier, classe, where, lues);
+						suite = true;
+					}
+				}
+			}
+			foreach (TClassTable classe in lues)
+				classe.ChargeTables(ContexteMetier);
+		}
+
+		private static void _Lit(ContexteMetier ContexteMetier, TClassTable Classe, string Where, List<TClassTable> Lues)
+		{
+			ContexteMetier.SQLReader(string.Format("SELECT * FROM {0} WHERE {1} LIMIT 1", Classe.Ref.Table, Where), result =>
+			{
+				Classe.Charge(result.DataReader);
+				Lues.Add(Classe);
+			});
+		}
+
+		// Ouvre la transaction de l'objet sur le contexte (celle qu'il a déjà, s'il en a une).
+		public void BeginTransation(ContexteMetier ContexteMetier, bool Ouvre, bool Exclusive)
+		{
+			_ContexteTransaction = ContexteMetier;
+			ContexteMetier.Transaction(Ouvre);
+		}
+
+		public void Commit()
+		{
+			_ContexteTransaction?.Commit();
+			_ContexteTransaction = null;
+		}
+
+		public void RollBack()
+		{
+			_ContexteTransaction?.RollBack();
+			_ContexteTransaction = null;
+		}
+
+		// Envoie des instructions au réplicateur par blocs de Bloc, dans la transaction de l'objet.
+		public void SauvegardeParBlock(int Bloc, Instructions Instructions, string[] Magasins, ProgressTraitment Progression, JobTypes JobType)
+		{
+			_ContexteTransaction.SendToReplicateur(Bloc, Instructions, RepPriorities, JobType, Magasins);
+		}
+
+		// Écrit ce qui a changé, chaque ligne avant celles qui portent sa clé, en une transaction (celle du contexte s'il en a une ouverte) ;
+		// Reload relit ensuite l'objet.
 		public virtual void Sauvegarde(ContexteMetier ContexteMetier, bool Reload = false)
 		{
-			Operation operation = new Operation { Priority = RepPriorities };
-			foreach (TClassTable classe in _Classes)
+			EvAvantSauvegarde?.Invoke(this, new ContexteMetierEventArgs(ContexteMetier));
+			Instructions instructions = new Instructions();
+			foreach (TClassTable classe in _Classes.Where(c => !_Classes.Contains(c.Parent)))
 			{
-				Instruction instruction = classe.Instruction();
+				Instruction instruction = _Instruction(classe);
 				if (instruction != null)
-					operation.Instructions.Add(instruction);
+					instructions.Add(instruction);
 			}
-			if (operation.Instructions.Count > 0)
+			bool ouverte = ContexteMetier.EnTransaction;
+			ContexteMetier.Transaction(true);
+			try
 			{
-				DbConnection connexion = ContexteMetier.Pool.GetConnection();
-				try
-				{
-					operation.TraitementOperation(ContexteMetier.ProgressTraitment, null, connexion);
-				}
-				finally
-				{
-					ContexteMetier.Pool.ReleaseConnection(connexion);
-				}
+				ContexteMetier.SendToReplicateur(instructions, RepPriorities, JobTypes.Procedure);
+				EvApresSauvegardeAvantCommit?.Invoke(this, new ContexteMetierNoReturnsEnTransactionEventArgs(ContexteMetier));
+				if (!ouverte)
+					ContexteMetier.Commit();
+			}
+			catch
+			{
+				if (!ouverte)
+					ContexteMetier.RollBack();
+				throw;
 			}
 			foreach (TClassTable classe in _Classes)
-			{
 				classe.Sauvee();
-				if (Reload)
-					Load(ContexteMetier, new ChampWhere(classe.Ref.Table, string.Format("{0}.{1} = {2}", classe.Ref.Table, classe.Cle, classe[classe.Cle])));
-			}
+			if (Reload)
+				Load(ContexteMetier, new ChampWhere(_Classes[0].Ref.Table, string.Format("{0}.{1} = {2}", _Classes[0].Ref.Table, _Classes[0].Cle, _Classes[0][_Classes[0].Cle])));
+		}
+
+		private Instruction _Instruction(TClassTable Classe)
+		{
+			return Classe.Instruction(_Classes.Where(c => c.Parent == Classe).Select(_Instruction).Where(i => i != null).ToList());
 		}
 	}
 }

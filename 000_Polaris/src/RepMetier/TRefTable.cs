@@ -18,6 +18,7 @@ namespace RepMetier
 		public event EventHandler<EventArgsConstruction> EvConstruction;
 
 		public string Table { get; }
+		public TypeInsWrite TypeInsWrite { get; set; }
 
 		public TRefTable(string Table)
 		{

@@ -2,6 +2,10 @@ namespace RepCommon.Constantes
 {
 	public enum RepPriorities
 	{
-		RootPriority
+		RootPriority,
+		Normal,
+		NormalPRO,
+		// Dans la transaction en cours du contexte
+		TransactionCur
 	}
 }

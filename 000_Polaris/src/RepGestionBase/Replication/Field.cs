@@ -14,7 +14,12 @@ namespace RepGestionBase.Replication
 		}
 
 		public string Nom { get; }
-		public object Valeur { get; }
+		public object Valeur { get; internal set; }
+
+		internal virtual string Affectation(string SQL)
+		{
+			return Nom + " = " + SQL;
+		}
 
 		internal static string ToSQL(object Valeur)
 		{

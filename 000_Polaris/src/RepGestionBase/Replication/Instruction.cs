@@ -41,6 +41,26 @@ namespace RepGestionBase.Replication
 			return valeurs;
 		}
 
+		// « colonne = valeur » de chaque champ (un UField y ajoute sa valeur à celle de la colonne).
+		protected static string Affectations(Field[] Fields, Field CleParent)
+		{
+			List<KeyValuePair<string, string>> valeurs = Valeurs(Fields, CleParent);
+			List<string> affectations = new List<string>();
+			for (int i = 0; i < Fields.Length; i++)
+				affectations.Add(Fields[i].Affectation(valeurs[i].Value));
+			return string.Join(", ", affectations);
+		}
+
+		// Les MagicField de la clé de la table reçoivent le numéro de la ligne écrite.
+		protected void RenseigneMagic(IEnumerable<Field> Fields, string No)
+		{
+			foreach (Field field in Fields)
+			{
+				if (field is MagicField && field.Nom == Cle && field.Valeur as string == "")
+					field.Valeur = No;
+			}
+		}
+
 		protected int Execute(DbCommand Command, string SQL)
 		{
 			Command.CommandText = SQL;

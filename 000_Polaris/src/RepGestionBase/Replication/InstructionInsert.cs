@@ -18,13 +18,16 @@ namespace RepGestionBase.Replication
 		{
 			List<string> noms = new List<string>();
 			List<string> valeurs = new List<string>();
-			foreach (KeyValuePair<string, string> valeur in Valeurs(_Fields, CleParent))
+			Field[] fields = Array.FindAll(_Fields, f => !(f is MagicField && f.Nom == Cle && f.Valeur as string == ""));
+			foreach (KeyValuePair<string, string> valeur in Valeurs(fields, CleParent))
 			{
 				noms.Add(valeur.Key);
 				valeurs.Add(valeur.Value);
 			}
 			Command.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING {3}", Table, string.Join(", ", noms), string.Join(", ", valeurs), Cle);
-			return Convert.ToString(Command.ExecuteScalar(), CultureInfo.InvariantCulture);
+			string no = Convert.ToString(Command.ExecuteScalar(), CultureInfo.InvariantCulture);
+			RenseigneMagic(_Fields, no);
+			return no;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Data.Common;
 
 namespace RepGestionBase.Replication
@@ -16,10 +15,7 @@ namespace RepGestionBase.Replication
 
 		protected internal override string Applique(DbCommand Command, Field CleParent)
 		{
-			List<string> affectations = new List<string>();
-			foreach (KeyValuePair<string, string> valeur in Valeurs(_Fields, CleParent))
-				affectations.Add(valeur.Key + " = " + valeur.Value);
-			Execute(Command, string.Format("UPDATE {0} SET {1} WHERE {2} = {3}", Table, string.Join(", ", affectations), Cle, Field.ToSQL(_No)));
+			Execute(Command, string.Format("UPDATE {0} SET {1} WHERE {2} = {3}", Table, Affectations(_Fields, CleParent), Cle, Field.ToSQL(_No)));
 			return _No;
 		}
 	}

@@ -8,12 +8,20 @@ namespace RepGestionBase.Replication
 		public static void Applique(DbConnection Connexion, Instructions Instructions)
 		{
 			using (DbTransaction transaction = Connexion.BeginTransaction())
-			using (DbCommand command = Connexion.CreateCommand())
 			{
-				command.Transaction = transaction;
+				Applique(transaction, Instructions);
+				transaction.Commit();
+			}
+		}
+
+		// Dans une transaction ouverte, que l'appelant termine.
+		public static void Applique(DbTransaction Transaction, Instructions Instructions)
+		{
+			using (DbCommand command = Transaction.Connection.CreateCommand())
+			{
+				command.Transaction = Transaction;
 				foreach (Instruction instruction in Instructions)
 					Applique(command, instruction, null);
-				transaction.Commit();
 			}
 		}
 

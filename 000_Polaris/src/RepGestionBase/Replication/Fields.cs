@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace RepGestionBase.Replication
+{
+	public class Fields : List<Field>
+	{
+	}
+}
