@@ -2,4 +2,3 @@ namespace ralrifen_Systeme.ListImage { }
 namespace RepMetier { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
-namespace TemplateObjet.API { }

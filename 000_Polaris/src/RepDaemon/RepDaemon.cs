@@ -17,6 +17,9 @@ namespace RepDaemon
 		private string _ChaineConnexion;
 
 		public SqlConnectionsPool SqlPool { get; private set; }
+		// Port du service web (<WebService><Port>), 0 sans service
+		public int WebServicePort { get; }
+		public string WebServiceURI => WebServicePort > 0 ? "http://127.0.0.1:" + WebServicePort : null;
 
 		public RepDaemon(string FichierConfiguration)
 		{
@@ -50,10 +53,18 @@ namespace RepDaemon
 			SmtpPort = int.Parse(valeur("Smtp/Port"));
 			SmtpExpediteur = valeur("Smtp/Expediteur");
 			_DossierTemporaire = valeur("DossierTemporaire");
+			if (conf.SelectSingleNode("/RepDaemon/WebService") != null)
+			{
+				WebServicePort = int.Parse(valeur("WebService/Port"));
+			}
 		}
 
 		public void Run()
 		{
+			if (WebServicePort > 0)
+			{
+				new WebService2.ServiceWeb(this, WebServicePort).Start();
+			}
 			while (true)
 			{
 				TimeSpan attente = ExecuteTachesDues() - DateTime.Now;
@@ -69,16 +80,8 @@ namespace RepDaemon
 		public DateTime ExecuteTachesDues()
 		{
 			DateTime prochaine = DateTime.MaxValue;
-			using (NpgsqlConnection connexion = new NpgsqlConnection(_ChaineConnexion))
+			using (NpgsqlConnection connexion = Connexion())
 			{
-				try
-				{
-					connexion.Open();
-				}
-				catch (Exception ex)
-				{
-					throw new Exception(LoadPack.StringFormat("Connexion impossible à la base {0} : {1}", connexion.Database, ex.Message));
-				}
 				SqlPool = new SqlConnectionsPool(connexion);
 				ContexteReplicateur ctx = new ContexteReplicateur(this, connexion);
 				var taches = new List<(string No, string Classe, string Arguments, string NoProfil, DateTime DerniereOk, DateTime Echeance)>();
@@ -100,6 +103,22 @@ namespace RepDaemon
 				}
 			}
 			return prochaine;
+		}
+
+		// Une connexion ouverte à la base du démon
+		public NpgsqlConnection Connexion()
+		{
+			NpgsqlConnection connexion = new NpgsqlConnection(_ChaineConnexion);
+			try
+			{
+				connexion.Open();
+			}
+			catch (Exception ex)
+			{
+				connexion.Dispose();
+				throw new Exception(LoadPack.StringFormat("Connexion impossible à la base {0} : {1}", connexion.Database, ex.Message));
+			}
+			return connexion;
 		}
 
 		private DateTime _Execute(NpgsqlConnection connexion, ContexteReplicateur ctx, string no, string classe, string arguments, string noProfil, DateTime derniereExecutionOk)

@@ -12,6 +12,10 @@ namespace RepGestionBase
 		public ContexteReplicateur(VNWDaemon Daemon, DbConnection Connexion) : base(Connexion)
 		{
 			this.Daemon = Daemon;
+			if (((RepDaemon.RepDaemon)Daemon).WebServiceURI != null)
+			{
+				WebAPI = new TemplateObjet.API.WebAPI(((RepDaemon.RepDaemon)Daemon).WebServiceURI);
+			}
 		}
 
 		public Filters.UserFilterComponent CreateFilter(string XMLForcedFilter)

@@ -1,0 +1,7 @@
+namespace RepGestionSQL.AutoSql
+{
+	// Objet lu par AutoSqlQuery : ses champs marqués AutoSqlAttribute
+	public interface IAutoSql
+	{
+	}
+}
