@@ -607,3 +607,13 @@ ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod ON DELETE CA
 	ADD FOREIGN KEY (no_magasin) REFERENCES magasin,
 	ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille;
 ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article ON DELETE CASCADE;
+
+-- 009 Saisons (MetierSaison ; WebConnectSaison, que pagine le service web) : t_lastmodif suit chaque modification
+CREATE TABLE saison (
+	no_saison bigserial PRIMARY KEY,
+	libelle text,
+	t_lastmodif timestamp NOT NULL DEFAULT now(),
+	quarantaine integer NOT NULL DEFAULT 0
+);
+CREATE FUNCTION t_lastmodif() RETURNS trigger AS $$ BEGIN NEW.t_lastmodif := now(); RETURN NEW; END $$ LANGUAGE plpgsql;
+CREATE TRIGGER t_lastmodif BEFORE UPDATE ON saison FOR EACH ROW EXECUTE FUNCTION t_lastmodif();

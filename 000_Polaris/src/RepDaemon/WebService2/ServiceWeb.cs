@@ -162,6 +162,10 @@ namespace RepDaemon.WebService2
 			try
 			{
 				string texte = Argument.Type == JTokenType.String ? (string)Argument : null;
+				if (texte == "" && p.ParameterType != typeof(string) && (!p.ParameterType.IsValueType || Nullable.GetUnderlyingType(p.ParameterType) != null))
+				{
+					return null;
+				}
 				if (p.ParameterType != typeof(string) && texte != null && (texte.StartsWith("{") || texte.StartsWith("[")))
 				{
 					Argument = JToken.Parse(texte);
