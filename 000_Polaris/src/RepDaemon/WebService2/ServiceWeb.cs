@@ -122,14 +122,14 @@ namespace RepDaemon.WebService2
 			}
 
 			ParameterInfo[] parametres = methode.GetParameters();
-			using (NpgsqlConnection connexion = parametres.Any(p => p.ParameterType.IsAssignableFrom(typeof(ContexteReplicateur))) ? _Daemon.Connexion() : null)
+			using (NpgsqlConnection connexion = parametres.Any(_Contexte) ? _Daemon.Connexion() : null)
 			{
 				ContexteReplicateur ctx = connexion == null ? null : new ContexteReplicateur(_Daemon, connexion);
 				object[] valeurs = new object[parametres.Length];
 				for (int i = 0; i < parametres.Length; i++)
 				{
 					ParameterInfo p = parametres[i];
-					if (p.ParameterType.IsAssignableFrom(typeof(ContexteReplicateur)))
+					if (_Contexte(p))
 					{
 						valeurs[i] = ctx;
 					}
@@ -150,10 +150,15 @@ namespace RepDaemon.WebService2
 			}
 		}
 
+		private static bool _Contexte(ParameterInfo p)
+		{
+			return p.ParameterType == typeof(ContexteMetier) || p.ParameterType == typeof(ContexteReplicateur);
+		}
+
 		// Le contexte et la session : le service les fournit
 		private static bool _Fourni(ParameterInfo p)
 		{
-			return p.ParameterType.IsAssignableFrom(typeof(ContexteReplicateur)) || p.ParameterType == typeof(IWebServiceSession);
+			return _Contexte(p) || p.ParameterType == typeof(IWebServiceSession);
 		}
 
 		// Un argument dans le type du paramètre ; un objet ou un tableau peut venir de la requête en JSON
