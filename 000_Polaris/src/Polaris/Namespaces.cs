@@ -1,4 +1,5 @@
 namespace ralrifen_Systeme.ListImage { }
-namespace RepMetier { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
+namespace norteRo.Metier.Commun { }
+namespace norteRo.Metier.Modele { }
