@@ -92,7 +92,8 @@ namespace RepDaemon.WebService2
 			Dictionary<string, JToken> arguments = new Dictionary<string, JToken>(StringComparer.OrdinalIgnoreCase);
 			foreach (string cle in Requete.QueryString.AllKeys.Where(k => k != null))
 			{
-				arguments[cle] = new JValue(Requete.QueryString[cle]);
+				// Une valeur vide de la requête : null
+				arguments[cle] = Requete.QueryString[cle] == "" ? JValue.CreateNull() : new JValue(Requete.QueryString[cle]);
 			}
 			if (Requete.HasEntityBody)
 			{
@@ -167,10 +168,6 @@ namespace RepDaemon.WebService2
 			try
 			{
 				string texte = Argument.Type == JTokenType.String ? (string)Argument : null;
-				if (texte == "" && p.ParameterType != typeof(string) && (!p.ParameterType.IsValueType || Nullable.GetUnderlyingType(p.ParameterType) != null))
-				{
-					return null;
-				}
 				if (p.ParameterType != typeof(string) && texte != null && (texte.StartsWith("{") || texte.StartsWith("[")))
 				{
 					Argument = JToken.Parse(texte);
