@@ -3,6 +3,10 @@ namespace RepCommon.Constantes
 	public enum RepPriorities
 	{
 		RootPriority,
-		eLevel4
+		eLevel4,
+		Normal,
+		NormalPRO,
+		TransactionCur,
+		TLR
 	}
 }
