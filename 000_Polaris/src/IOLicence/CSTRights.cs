@@ -4,6 +4,8 @@ namespace IOLicence
 	{
 		Access,
 		SuppressionMagasinAlpine,
-		Fonction_TachesAutomatisees
+		Fonction_TachesAutomatisees,
+		modifier_ordre_facture,
+		modification_ordre_facture
 	}
 }

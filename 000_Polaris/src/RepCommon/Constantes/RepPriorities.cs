@@ -2,6 +2,7 @@ namespace RepCommon.Constantes
 {
 	public enum RepPriorities
 	{
-		RootPriority
+		RootPriority,
+		Normales
 	}
 }

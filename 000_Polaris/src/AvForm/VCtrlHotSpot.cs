@@ -1,0 +1,39 @@
+using System.Windows.Forms;
+using LoadResources;
+using logger;
+using TemplateObjet;
+
+namespace AvForm
+{
+	// Bulle d'erreur montrée sur le contrôle en faute.
+	public class VCtrlHotSpot
+	{
+		private static ToolTip _Bulle = new ToolTip { IsBalloon = true };
+
+		public VCtrlHotSpot(Control Ctrl, long NoMessage)
+		{
+			_Affiche(Ctrl, LoadPack.Translate("Erreur"), EnumDescription.ReturnDescription((EnumMessages)NoMessage), ToolTipIcon.Error);
+		}
+
+		public VCtrlHotSpot(Control Ctrl, UEG_Error Erreur) : this(Ctrl, Erreur.No)
+		{
+		}
+
+		public VCtrlHotSpot(Control Ctrl, VHotSpot.ControlError Erreur)
+		{
+			_Affiche(Ctrl, LoadPack.Translate("Erreur"), LoadPack.Translate("Aucune donnée saisie."), ToolTipIcon.Error);
+		}
+
+		public VCtrlHotSpot(Control Ctrl, string Titre, string Message, VCtrlHotSpotMode Mode)
+		{
+			_Affiche(Ctrl, Titre, Message, ToolTipIcon.Warning);
+		}
+
+		private static void _Affiche(Control Ctrl, string Titre, string Message, ToolTipIcon Icone)
+		{
+			_Bulle.ToolTipTitle = Titre;
+			_Bulle.ToolTipIcon = Icone;
+			_Bulle.Show(Message, Ctrl, Ctrl.Width / 2, Ctrl.Height, 5000);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace AvForm
+{
+	public enum VCtrlHotSpotMode
+	{
+		Warning
+	}
+}

@@ -1,0 +1,10 @@
+namespace AvForm
+{
+	public static class VHotSpot
+	{
+		public enum ControlError
+		{
+			DataVide
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace SqlPhotosCollection
+{
+	public enum DiaporamaModifiableState
+	{
+		CreationFromExplorerAndWebAccess
+	}
+}
