@@ -1,0 +1,7 @@
+namespace ralrifen_Referencier.Common
+{
+	public class InfoFiltreSupp
+	{
+		public string Filtre { get; set; }
+	}
+}

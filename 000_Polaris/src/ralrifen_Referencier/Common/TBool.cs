@@ -1,0 +1,8 @@
+namespace ralrifen_Referencier.Common
+{
+	public enum TBool
+	{
+		Non,
+		Oui
+	}
+}

@@ -1,0 +1,6 @@
+namespace ralrifen_Referencier.Common
+{
+	public enum TEncoding
+	{
+	}
+}
