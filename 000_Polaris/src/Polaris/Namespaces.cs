@@ -1,4 +1,3 @@
 namespace ralrifen_Systeme.ListImage { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
-namespace TemplateObjet.API { }
