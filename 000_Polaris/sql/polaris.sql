@@ -607,3 +607,22 @@ ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod ON DELETE CA
 	ADD FOREIGN KEY (no_magasin) REFERENCES magasin,
 	ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille;
 ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article ON DELETE CASCADE;
+
+-- Listes (issue 10) : les préférences des utilisateurs pour leurs listes (TemplateObjet.ConfortParams), les filtres gardés des profils
+CREATE TABLE confortparam (
+	no_confortparam bigserial PRIMARY KEY,
+	login text NOT NULL,
+	guid text NOT NULL,
+	nom text NOT NULL,
+	valeur text,
+	UNIQUE (login, guid, nom)
+);
+
+CREATE TABLE mr_filtre (
+	no_mr_filtre bigserial PRIMARY KEY,
+	nom text NOT NULL,
+	xml_def text NOT NULL,
+	no_profil bigint NOT NULL,
+	concerned_tables text NOT NULL DEFAULT '',
+	quarantaine integer NOT NULL DEFAULT 0
+);

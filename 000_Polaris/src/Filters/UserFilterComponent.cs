@@ -22,8 +22,8 @@ namespace Filters
 		private Extractor.Filters _RAWFilter = new Extractor.Filters();
 		private string _XMLFilter = "";
 		private List<string> _ImpossibleExtractions = new List<string>();
-		private List<KeyValuePair<string, string>> _Tables = new List<KeyValuePair<string, string>>();
-		private HashSet<string> _Colonnes = new HashSet<string>();
+		protected List<KeyValuePair<string, string>> _Tables = new List<KeyValuePair<string, string>>();
+		protected HashSet<string> _Colonnes = new HashSet<string>();
 
 		public UserFilterComponent(ISqlConnectionsPool Pool, IParamsValues UserParams, string XMLForcedFilter) : this(Pool, UserParams, XMLForcedFilter, "")
 		{
@@ -82,7 +82,7 @@ namespace Filters
 		}
 
 		// Les conditions du filtre imposé et du filtre choisi, jointes par AND ; "" s'il n'y en a pas
-		public string SQLFilter
+		public virtual string SQLFilter
 		{
 			get
 			{

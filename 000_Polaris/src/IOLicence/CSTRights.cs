@@ -4,6 +4,8 @@ namespace IOLicence
 	{
 		Access,
 		SuppressionMagasinAlpine,
-		Fonction_TachesAutomatisees
+		Fonction_TachesAutomatisees,
+		CST_UNDETERMINED,
+		Write
 	}
 }

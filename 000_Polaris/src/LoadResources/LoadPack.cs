@@ -14,6 +14,17 @@ namespace LoadResources
 			get { return CultureInfo.GetCultureInfo("fr-FR"); }
 		}
 
+		public static CultureInfo CurrentLangage
+		{
+			get { return CurrentCulture; }
+		}
+
+		// Les images du pack d'icônes : ici des images vides de 16 points
+		public static System.Drawing.Image GetImage(string Nom)
+		{
+			return new System.Drawing.Bitmap(16, 16);
+		}
+
 		public static string Translate(string Texte)
 		{
 			return Texte;

@@ -12,6 +12,7 @@ namespace Polaris
 		public FenetrePrincipale()
 		{
 			InitializeComponent();
+			WindowsManager.Manager.MainWindow = this;
 			Text = LoadPack.StringFormat("{0} - {1}", LoadPack.ProductName, Utilisateur.Courant.Login);
 			foreach (PluginEntry entry in Plugin.GetAllEntries())
 			{

@@ -3,3 +3,6 @@ namespace RepMetier { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
 namespace TemplateObjet.API { }
+namespace AvForm.FormFlottante { }
+namespace ZalvarenControl.Templates { }
+namespace RepClient { }

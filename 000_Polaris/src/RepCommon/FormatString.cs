@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace RepCommon
 {
@@ -40,6 +41,19 @@ namespace RepCommon
 				}
 			}
 			return new string(lettres);
+		}
+	
+		public static bool IsInt64(string Texte)
+		{
+			long valeur;
+			return long.TryParse(Texte, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out valeur);
+		}
+
+		// Un nombre, décimales après une virgule ou un point
+		public static bool IsNumeric(string Texte)
+		{
+			decimal valeur;
+			return decimal.TryParse((Texte ?? "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out valeur);
 		}
 	}
 }

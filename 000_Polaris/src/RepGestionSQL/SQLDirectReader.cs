@@ -5,7 +5,7 @@ using TemplateObjet;
 namespace RepGestionSQL
 {
 	// Exécute ses requêtes l'une après l'autre ; DatasTraitment reçoit le résultat de chacune et en lit les lignes.
-	public class SQLDirectReader
+	public class SQLDirectReader : ProgressTraitment
 	{
 		public delegate void DataTraitmentEventHandler(SQLDirectReader Reader, SQLReaderResult SqlDataResult);
 
@@ -19,13 +19,13 @@ namespace RepGestionSQL
 		{
 		}
 
-		public SQLDirectReader(ISqlConnectionsPool Pool, SQLQuery[] Queries)
+		public SQLDirectReader(ISqlConnectionsPool Pool, SQLQuery[] Queries) : base(null)
 		{
 			_Pool = Pool;
 			_Queries = Queries;
 		}
 
-		public SQLDirectReader(DbConnection Connexion, string SQL)
+		public SQLDirectReader(DbConnection Connexion, string SQL) : base(null)
 		{
 			_Connexion = Connexion;
 			_Queries = new SQLQuery[] { new SQLQuery(0, SQL) };
@@ -68,7 +68,7 @@ namespace RepGestionSQL
 		}
 
 		// Rien n'interrompt une lecture du démon.
-		public void CancelCheck()
+		public override void CancelCheck()
 		{
 		}
 

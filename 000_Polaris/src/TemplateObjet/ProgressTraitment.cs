@@ -11,5 +11,10 @@ namespace TemplateObjet
 		{
 			this.Logs = Logs;
 		}
+
+		// Ce qui peut être annulé le vérifie ici.
+		public virtual void CancelCheck()
+		{
+		}
 	}
 }

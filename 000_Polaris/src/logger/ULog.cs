@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data.Common;
 
@@ -8,6 +9,9 @@ namespace logger
 	{
 		private ULog _Parent;
 		private List<string> _Lignes = new List<string>();
+
+		// Le journal du poste de travail (sur la sortie d'erreur)
+		public static readonly ULog AppLog = new ULog((AuditNF525)null, null);
 
 		public AuditNF525 NF525 { get; }
 		public bool Propagate { get; set; }
@@ -30,6 +34,26 @@ namespace logger
 		public void Info(string Message)
 		{
 			_Ajoute(Message);
+		}
+
+		public void Debug(string Format, params object[] Args)
+		{
+			if (this != AppLog)
+				_Ajoute(string.Format(Format, Args));
+		}
+
+		public void Error(Exception Erreur)
+		{
+			_Ajoute(Erreur.ToString());
+			if (this == AppLog)
+				System.Console.Error.WriteLine(Erreur);
+		}
+
+		public void Warning(Exception Erreur, string Message)
+		{
+			_Ajoute(Message + " : " + Erreur.Message);
+			if (this == AppLog)
+				System.Console.Error.WriteLine(Message + " : " + Erreur);
 		}
 
 		private void _Ajoute(string Ligne)

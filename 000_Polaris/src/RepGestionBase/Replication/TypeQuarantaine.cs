@@ -5,6 +5,8 @@ namespace RepGestionBase.Replication
 		// La ligne passe en quarantaine (quarantaine = 1) : elle est supprimée pour l'utilisateur.
 		Quarantaine,
 		// La ligne en quarantaine est jetée : supprimée de la base.
-		JeterQuarantaine
+		JeterQuarantaine,
+		// La ligne sort de quarantaine (quarantaine = 0)
+		Restauration
 	}
 }

@@ -1685,7 +1685,7 @@ namespace Browse
                 string tmpwherelike = "";
                 string tmpRecherche = StringSQL.EncodeSlash(_Recherche.Trim().Replace('*', '%').Replace('?', '_')).ToLower();
 
-                if ((ActiveRecherche) && (tmpRecherche.Length > 0))
+                if ((ActiveRecherche) && (tmpRecherche.Length > 0) && (ForceAddWhere.Length == 0))
                 {
                     int m3 = -1;
                     List<string> lookforunesearch = new List<string>();

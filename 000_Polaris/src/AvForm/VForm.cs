@@ -1,0 +1,62 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace AvForm
+{
+	// Fenêtre du poste de travail : ouverte au-dessus de sa propriétaire (ShowOwned), qui reprend la main à sa fermeture (ApresParentReactive),
+	// avec une boîte à outils intégrée sur son côté (OpenIntegratedToolbox)
+	public class VForm : Form
+	{
+		public event EventHandler ApresParentReactive;
+
+		private Form _Toolbox;
+
+		public void ShowOwned(Form Proprietaire)
+		{
+			Owner = Proprietaire;
+			StartPosition = Proprietaire == null ? FormStartPosition.CenterScreen : FormStartPosition.CenterParent;
+			if (Proprietaire != null)
+				Location = new Point(Proprietaire.Left + Math.Max(0, (Proprietaire.Width - Width) / 2), Proprietaire.Top + Math.Max(0, (Proprietaire.Height - Height) / 2));
+			Show(Proprietaire);
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			CloseIntegratedToolbox(null);
+			base.OnFormClosed(e);
+			if (Owner != null && !Owner.IsDisposed)
+				Owner.Activate();
+			ApresParentReactive?.Invoke(this, EventArgs.Empty);
+		}
+
+		public void OpenIntegratedToolbox(string Titre, Func<Control, Control> Creation, Action<Control> Ouverture)
+		{
+			CloseIntegratedToolbox(null);
+			Control contenu = Creation(this);
+			_Toolbox = new Form
+			{
+				Text = Titre,
+				FormBorderStyle = FormBorderStyle.SizableToolWindow,
+				ShowInTaskbar = false,
+				StartPosition = FormStartPosition.Manual,
+				Location = new Point(Right, Top),
+				Size = new Size(contenu.Width + 16, Height)
+			};
+			contenu.Dock = DockStyle.Fill;
+			_Toolbox.Controls.Add(contenu);
+			_Toolbox.Show(this);
+			Ouverture?.Invoke(contenu);
+		}
+
+		public void CloseIntegratedToolbox(Control Contenu)
+		{
+			if (_Toolbox != null)
+			{
+				Form toolbox = _Toolbox;
+				_Toolbox = null;
+				toolbox.BeginInvoke(new Action(toolbox.Close));
+			}
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace TemplateRecord
+{
+	// La fenêtre d'une fiche
+	public interface IBrowseRecordFormTemplateContainer
+	{
+		IBrowseRecordFormTemplate GetContain();
+	}
+}

@@ -1,0 +1,14 @@
+namespace ZalvarenControl
+{
+	public enum VButtonTemplateType
+	{
+		Aucun,
+		Creer,
+		Modifier,
+		Supprimer,
+		Restaurer,
+		Selectionner,
+		Fermer,
+		Voir
+	}
+}
