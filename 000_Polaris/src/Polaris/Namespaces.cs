@@ -1,3 +1,6 @@
 namespace ralrifen_Systeme.ListImage { }
 namespace RepGestionBase.Classes { }
 namespace RepGestionBase.Personalisateur { }
+namespace AvForm.FormFlottante { }
+namespace ZalvarenControl.Templates { }
+namespace RepClient { }
