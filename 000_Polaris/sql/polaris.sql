@@ -645,3 +645,22 @@ CREATE TABLE saison (
 );
 CREATE FUNCTION t_lastmodif() RETURNS trigger AS $$ BEGIN NEW.t_lastmodif := now(); RETURN NEW; END $$ LANGUAGE plpgsql;
 CREATE TRIGGER t_lastmodif BEFORE UPDATE ON saison FOR EACH ROW EXECUTE FUNCTION t_lastmodif();
+
+-- Listes (issue 10) : les préférences des utilisateurs pour leurs listes (TemplateObjet.ConfortParams), les filtres gardés des profils
+CREATE TABLE confortparam (
+	no_confortparam bigserial PRIMARY KEY,
+	login text NOT NULL,
+	guid text NOT NULL,
+	nom text NOT NULL,
+	valeur text,
+	UNIQUE (login, guid, nom)
+);
+
+CREATE TABLE mr_filtre (
+	no_mr_filtre bigserial PRIMARY KEY,
+	nom text NOT NULL,
+	xml_def text NOT NULL,
+	no_profil bigint NOT NULL,
+	concerned_tables text NOT NULL DEFAULT '',
+	quarantaine integer NOT NULL DEFAULT 0
+);

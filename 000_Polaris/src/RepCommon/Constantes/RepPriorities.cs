@@ -3,6 +3,7 @@ namespace RepCommon.Constantes
 	public enum RepPriorities
 	{
 		RootPriority,
+		Normales,
 		eLevel4,
 		Normal,
 		NormalPRO,
