@@ -5,5 +5,6 @@ namespace TemplateObjet.ParamsControl
 		string GetParametre(string Nom);
 		// Filtre imposé à l'utilisateur (XML de Filters.UserFilterComponent), "" s'il n'en a pas
 		string XmlFilter { get; }
+		LocalComportement LocalComportement { get; }
 	}
 }

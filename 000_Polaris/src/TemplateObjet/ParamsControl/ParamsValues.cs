@@ -25,5 +25,10 @@ namespace TemplateObjet.ParamsControl
 		{
 			get { return GetParametre("XmlFilter") ?? ""; }
 		}
+
+		public LocalComportement LocalComportement
+		{
+			get { return new LocalComportement(this); }
+		}
 	}
 }
