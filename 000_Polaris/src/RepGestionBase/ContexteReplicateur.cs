@@ -12,9 +12,10 @@ namespace RepGestionBase
 		public ContexteReplicateur(VNWDaemon Daemon, DbConnection Connexion) : base(Connexion)
 		{
 			this.Daemon = Daemon;
-			if (((RepDaemon.RepDaemon)Daemon).WebServiceURI != null)
+			string service = (Daemon as RepDaemon.RepDaemon)?.WebServiceURI;
+			if (service != null)
 			{
-				WebAPI = new TemplateObjet.API.WebAPI(((RepDaemon.RepDaemon)Daemon).WebServiceURI);
+				WebAPI = new TemplateObjet.API.WebAPI(service);
 			}
 		}
 
