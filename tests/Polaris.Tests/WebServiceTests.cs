@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
+using norteRo.Metier.BaseSetup;
 using Npgsql;
 using RepGestionBase;
 using RepGestionSQL.AutoSql;
@@ -95,6 +97,33 @@ namespace Polaris.Tests
 					daemon.Kill();
 					daemon.WaitForExit();
 				}
+			}
+		}
+
+		// MetierSaison saves its label trimmed and in lower case (its last change follows), and refuses an empty one (error 1).
+		[Fact]
+		public void Season_SavedInLowerCase_AnEmptyLabelIsError1()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				db.Execute(Saisons);
+				ContexteMetier ctx = new ContexteMetier(connection);
+				List<int> erreurs;
+				MetierSaison saison = new MetierSaison();
+				saison.SetSaisonLibelle("  Mi-Saison ");
+				Assert.True(saison.CheckData(ctx, out erreurs));
+				saison.Sauvegarde(ctx);
+				saison = MetierSaison.LoadFromSaison(ctx, "1", null);
+				saison.SetSaisonLibelle("PRINTEMPS 2027");
+				saison.Sauvegarde(ctx);
+
+				PagedResult<MetierSaison.WebConnectSaison> changees = MetierSaison.WebConnectSaison.Load(ctx, null, null, new DateTime(2026, 12, 2), new PagerConfig { Sort = "No" });
+				Assert.Equal(new[] { "printemps 2027", "mi-saison" }, changees.Items.Select(s => s.Nom));
+
+				saison.SetSaisonLibelle(" ");
+				Assert.False(saison.CheckData(ctx, out erreurs));
+				Assert.Equal(new[] { 1 }, erreurs);
 			}
 		}
 

@@ -4,3 +4,5 @@ namespace RepGestionBase.Personalisateur { }
 namespace AvForm.FormFlottante { }
 namespace ZalvarenControl.Templates { }
 namespace RepClient { }
+namespace norteRo.Metier.Commun { }
+namespace norteRo.Metier.Modele { }
