@@ -4,6 +4,10 @@ namespace IOLicence
 	{
 		Access,
 		SuppressionMagasinAlpine,
-		Fonction_TachesAutomatisees
+		Fonction_TachesAutomatisees,
+		modifier_ordre_facture,
+		modification_ordre_facture,
+		CST_UNDETERMINED,
+		Write
 	}
 }

@@ -1,8 +1,10 @@
 namespace RepCommon.Constantes
 {
-	// Le genre de travail d'un envoi au réplicateur (un seul site ici : il est appliqué de même).
+	// Nature d'un travail envoyé au réplicateur
 	public enum JobTypes
 	{
+		Default,
+		FullPrty,
 		Procedure,
 		PersonnalApiJob
 	}

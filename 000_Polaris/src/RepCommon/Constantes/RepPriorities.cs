@@ -3,9 +3,11 @@ namespace RepCommon.Constantes
 	public enum RepPriorities
 	{
 		RootPriority,
+		Normales,
+		eLevel4,
 		Normal,
 		NormalPRO,
-		// Dans la transaction en cours du contexte
-		TransactionCur
+		TransactionCur,
+		TLR
 	}
 }
