@@ -6,3 +6,4 @@ namespace ZalvarenControl.Templates { }
 namespace RepClient { }
 namespace norteRo.Metier.Commun { }
 namespace norteRo.Metier.Modele { }
+namespace RepGestionSQL.Ecritures { }

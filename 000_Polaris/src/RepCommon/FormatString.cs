@@ -19,6 +19,12 @@ namespace RepCommon
 			return string.Join(" ", parties);
 		}
 
+		// Le texte pour une chaîne SQL entre apostrophes.
+		public static string SqlEscape(string Chaine)
+		{
+			return Chaine.Replace("'", "''");
+		}
+
 		// Majuscule initiale, le reste en minuscules.
 		public static string Style(string Chaine)
 		{

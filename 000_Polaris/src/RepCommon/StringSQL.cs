@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
+using System.Linq;
 
 namespace RepCommon
 {
@@ -26,6 +27,12 @@ namespace RepCommon
 		public static string GenerationIN<T>(IEnumerable<T> Liste)
 		{
 			return string.Join(",", Liste);
+		}
+
+		// Les chaînes entre apostrophes, séparées de virgules
+		public static string GenerationINCote(IEnumerable<string> Liste)
+		{
+			return string.Join(",", Liste.Select(c => "'" + c.Replace("'", "''") + "'"));
 		}
 	
 		public enum SqlCommonError

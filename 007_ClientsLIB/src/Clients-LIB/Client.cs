@@ -360,7 +360,7 @@ namespace torbeZo
                             client.SetAdressesNoPays(pays.No);
                     }
                     if (Adresse.Memo != null)
-                        client.SetMembreMemo(Adresse.Memo);
+                        client.SetAdressesMemo(Adresse.Memo);
                     if (Adresse.RaisonSociale != null)
                         client.SetAdressesRaisonSociale(Adresse.RaisonSociale);
                 }

@@ -6,5 +6,6 @@ namespace TemplateObjet.ParamsControl
 		// Filtre imposé à l'utilisateur (XML de Filters.UserFilterComponent), "" s'il n'en a pas
 		string XmlFilter { get; }
 		LocalComportement LocalComportement { get; }
+		SystemCaches.SystemCache SystemCache { get; }
 	}
 }

@@ -43,6 +43,11 @@ namespace TemplateObjet.ParamsControl
 			get { return _Valeurs.GetParametre("PaysDefaut") ?? ""; }
 		}
 
+		public OptionClient OptionClient
+		{
+			get { return new OptionClient(_Valeurs); }
+		}
+
 		public readonly ThemeParams Theme = new ThemeParams();
 
 		public class ThemeParams

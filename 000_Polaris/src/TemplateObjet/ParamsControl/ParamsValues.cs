@@ -9,6 +9,7 @@ namespace TemplateObjet.ParamsControl
 
 		public ParamsValues(ContexteMetier ctx)
 		{
+			SystemCache = new SystemCaches.SystemCache(ctx);
 			ctx.SQLReader("SELECT nom, valeur FROM parametre", data =>
 			{
 				_Parametres[data.DataReader.GetString(0)] = data.DataReader.GetString(1);
@@ -25,6 +26,8 @@ namespace TemplateObjet.ParamsControl
 		{
 			get { return GetParametre("XmlFilter") ?? ""; }
 		}
+
+		public SystemCaches.SystemCache SystemCache { get; }
 
 		public LocalComportement LocalComportement
 		{

@@ -1,0 +1,7 @@
+namespace RepGestionSQL.Rgpd
+{
+	// Base des objets qui portent des données personnelles (RGPD)
+	public class Rgpd
+	{
+	}
+}

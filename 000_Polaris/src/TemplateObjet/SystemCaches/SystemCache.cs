@@ -1,0 +1,21 @@
+using RepGestionBase;
+
+namespace TemplateObjet.SystemCaches
+{
+	// Les tables de référence du contexte, lues à la première demande
+	public class SystemCache
+	{
+		private ContexteMetier _Contexte;
+		private CachePays _Pays;
+
+		public SystemCache(ContexteMetier Contexte)
+		{
+			_Contexte = Contexte;
+		}
+
+		public CachePays Pays
+		{
+			get { return _Pays ?? (_Pays = new CachePays(_Contexte)); }
+		}
+	}
+}
