@@ -24,7 +24,8 @@ namespace RepGestionBase.Replication
 				noms.Add(valeur.Key);
 				valeurs.Add(valeur.Value);
 			}
-			Command.CommandText = string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING {3}", Table, string.Join(", ", noms), string.Join(", ", valeurs), Cle);
+			Command.CommandText = noms.Count == 0 ? string.Format("INSERT INTO {0} DEFAULT VALUES RETURNING {1}", Table, Cle)
+				: string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING {3}", Table, string.Join(", ", noms), string.Join(", ", valeurs), Cle);
 			string no = Convert.ToString(Command.ExecuteScalar(), CultureInfo.InvariantCulture);
 			RenseigneMagic(_Fields, no);
 			return no;
