@@ -261,6 +261,7 @@ namespace torbeZo
                     }
                     else throw new LException("Client {0} non trouvé", this);
                 }
+                else throw new LException("Client {0} non trouvé", this);
                 ret.RepPriorities = RepCommon.Constantes.RepPriorities.NormalPRO;
                 return ret;
             }

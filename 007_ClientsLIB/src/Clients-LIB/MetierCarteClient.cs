@@ -46,13 +46,13 @@ namespace torbeZo
         }
 
         private TClassTable _Carte;
-        private TClassTable _TypeCarte;
+        // Les mois de validité des points flottants du type de la carte (null : toujours)
+        private int? _MoisPoints;
 
         protected override TClassTable[] NewClass(TClassTable Parent, ContexteCMetier ContexteCMetier)
         {
-            _TypeCarte = new TClassTable(Parent, new TRefTable("typecarte"), ContexteCMetier);
-            _Carte = new TClassTable(_TypeCarte, new Ref_Carte(), ContexteCMetier);
-            return new TClassTable[] { _Carte, _TypeCarte };
+            _Carte = new TClassTable(Parent, new Ref_Carte(), ContexteCMetier);
+            return new TClassTable[] { _Carte };
         }
 
         public override List<int> ListCheckData(ContexteMetier ContexteMetier)
@@ -63,8 +63,14 @@ namespace torbeZo
         public static MetierCarteClient LoadFromCarte(ContexteMetier ctx, long no_carte)
         {
             MetierCarteClient carte = new MetierCarteClient();
-            carte.Load(ctx, new ChampWhere("carte", string.Format("carte.no_carte = {0}", no_carte)));
+            carte._Charge(ctx, no_carte);
             return carte;
+        }
+
+        private void _Charge(ContexteMetier ctx, long? no_carte)
+        {
+            Load(ctx, new ChampWhere("carte", string.Format("carte.no_carte = {0}", no_carte)));
+            _MoisPoints = ctx.SqlQueryScalar<int?>(string.Format("SELECT mois_points FROM typecarte WHERE no_typecarte = {0}", _Carte["no_typecarte"] ?? "NULL"));
         }
 
         public long? GetCarteClientNoCarte()
@@ -107,7 +113,7 @@ namespace torbeZo
         /// </summary>
         public int GetMetaCartePointFlottantRestant(DateTime Date)
         {
-            int? mois = (int?)_TypeCarte["mois_points"];
+            int? mois = _MoisPoints;
             int points = (int?)_Carte["n_point"] ?? 0;
             foreach (TClassTable p in _Carte.GetTables("pointcarte"))
             {
@@ -126,7 +132,7 @@ namespace torbeZo
             Instruction instruction = DatePoints == null ? new InsUpdateMagic("carte", new UField("n_point", NbPoints, "+"), GetCarteClientNoCarte())
                 : (Instruction)new InstructionInsert("pointcarte", new[] { new Field("no_carte", GetCarteClientNoCarte()), new Field("date_points", DatePoints.Value.Date), new Field("n_point", NbPoints) });
             ctx.SendToReplicateur(instruction, RepPriorities.NormalPRO, JobTypes.Procedure);
-            Load(ctx, new ChampWhere("carte", string.Format("carte.no_carte = {0}", GetCarteClientNoCarte())));
+            _Charge(ctx, GetCarteClientNoCarte());
         }
     }
 }
