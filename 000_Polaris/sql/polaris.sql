@@ -626,3 +626,4 @@ CREATE TABLE mr_filtre (
 	concerned_tables text NOT NULL DEFAULT '',
 	quarantaine integer NOT NULL DEFAULT 0
 );
+ALTER TABLE collection ADD COLUMN IF NOT EXISTS date_debut date, ADD COLUMN IF NOT EXISTS quarantaine integer NOT NULL DEFAULT 0;

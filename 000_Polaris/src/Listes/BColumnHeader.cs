@@ -20,8 +20,8 @@ namespace Listes
 		public bool AutoTrie { get; set; } = true;
 		public bool AutoTotal { get; set; }
 		public string InfoToolTip { get; set; } = "";
-		[DefaultValue(ColumnCasing.NonDefini)]
-		public ColumnCasing FormatChamp { get; set; } = ColumnCasing.NonDefini;
+		[DefaultValue(ColumnCasing.Default)]
+		public ColumnCasing FormatChamp { get; set; } = ColumnCasing.Default;
 		public ProcedureFormatage.PTransform procStyle { get; set; }
 		public BListView ListView { get; set; }
 		public object ContextData { get; set; }
