@@ -6,6 +6,8 @@ namespace IOLicence
 		SuppressionMagasinAlpine,
 		Fonction_TachesAutomatisees,
 		CST_UNDETERMINED,
-		Write
+		Write,
+		modifier_ordre_facture,
+		modification_ordre_facture
 	}
 }

@@ -2,6 +2,8 @@ namespace RepCommon.Constantes
 {
 	public enum RepPriorities
 	{
-		RootPriority
+		RootPriority,
+		Normales,
+		eLevel4
 	}
 }
