@@ -4,3 +4,6 @@ namespace RepGestionBase.Personalisateur { }
 namespace AvForm.FormFlottante { }
 namespace ZalvarenControl.Templates { }
 namespace RepClient { }
+namespace RepClient.Metier { }
+namespace RepGestionBase.Interfaces { }
+namespace AvSaisie { }
