@@ -122,5 +122,56 @@ namespace Polaris.Tests
 				Assert.Equal("Hiver 2024", browse.Items[1].data[0].Text);
 			}
 		}
+	
+		// A saved filter of the profile chosen in the side panel restricts the list; it is found again when the window is reopened.
+		[Fact]
+		public void SavedFilterChosenInThePanel_RestrictsTheList_KeptForTheNextTime()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				db.Execute("INSERT INTO mr_filtre (nom, xml_def, no_profil, concerned_tables) VALUES ('Hiver', '<Filtre><Critere Table=\"collection\" Champ=\"libelle\" Operateur=\"LIKE\"><Valeur>Hiver%</Valeur></Critere></Filtre>', 7, ',collection,'),"
+					+ "('Autre profil', '<Filtre />', 8, ',collection,'), ('Autre table', '<Filtre />', 7, ',magasin,')");
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				browse.vPanelRecherche.bMenu.PerformClick();
+				Listes.BListView filtres = (Listes.BListView)collections.OwnedForms.Single().Controls.Find("bListView", true).Single();
+				WaitFor(() => filtres.Items.Count == 1);
+				Assert.Equal("Hiver", filtres.Items[0].data[0].Text);
+				filtres.Selected = 0;
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(filtres, new object[] { EventArgs.Empty });
+				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
+				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
+
+				collections.Close();
+				browse = List(OpenCollections(fenetre));
+				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
+				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
+			}
+		}
+
+		// The filter and quarantine conditions on the list's query: criteria by the table's alias, Quarantaine on its quarantaine column.
+		[Fact]
+		public void FilterComponent_Conditions()
+		{
+			using (TestDatabase db = new TestDatabase())
+			{
+				db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7)");
+				Utilisateur.Courant = new Utilisateur(db.ConnectionString());
+				Filters.FilterComponent filtre = new Filters.FrontEndFilterComponent();
+				filtre.FilterQuery("FROM collection AS c WHERE");
+				Assert.Equal("c.quarantaine", filtre.ColonneQuarantaine);
+				filtre.XMLFilter = "<Filtre Quarantaine=\"OnlyNormal\"><Critere Table=\"collection\" Champ=\"libelle\"><Valeur>A</Valeur><Valeur>B</Valeur></Critere></Filtre>";
+				Assert.Equal("c.libelle IN ('A', 'B') AND c.quarantaine = 0", filtre.SQLFilter);
+				Assert.True(filtre.FilterActive);
+				filtre.XMLFilter = "<Filtre Quarantaine=\"OnlyQuarantine\" />";
+				Assert.Equal("c.quarantaine <> 0", filtre.SQLFilter);
+				filtre.FilterQuery("FROM parametre AS p WHERE");
+				Assert.Equal("0", filtre.ColonneQuarantaine);
+				filtre.XMLFilter = "";
+				Assert.False(filtre.FilterActive);
+			}
+		}
 	}
 }
