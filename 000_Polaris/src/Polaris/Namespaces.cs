@@ -6,3 +6,6 @@ namespace ZalvarenControl.Templates { }
 namespace RepClient { }
 namespace norteRo.Metier.Commun { }
 namespace norteRo.Metier.Modele { }
+namespace RepClient.Metier { }
+namespace RepGestionBase.Interfaces { }
+namespace AvSaisie { }
