@@ -6,6 +6,8 @@ namespace IOLicence
 		SuppressionMagasinAlpine,
 		Fonction_TachesAutomatisees,
 		modifier_ordre_facture,
-		modification_ordre_facture
+		modification_ordre_facture,
+		CST_UNDETERMINED,
+		Write
 	}
 }
