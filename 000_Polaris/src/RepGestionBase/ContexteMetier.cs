@@ -13,6 +13,10 @@ namespace RepGestionBase
 		public IParamsValues UserParams { get; }
 		public ISqlConnectionsPool Pool { get; }
 		public ProgressTraitment ProgressTraitment { get; }
+		// Caisse en mode école (paramètre ModeEcoleCaisse = 1) : ses factures sont numérotées à part et imprimées en spécimen.
+		public bool ModeEcoleCaisse => UserParams.GetParametre("ModeEcoleCaisse") == "1";
+		// Base isolée de son réplicateur : aucun autre site n'est répliqué ici, elle ne l'est jamais.
+		public bool IsolatedMode => false;
 
 		public ContexteMetier(DbConnection Connexion)
 		{

@@ -29,18 +29,36 @@ namespace VReport.Renderer
 			_Formater = Formater;
 		}
 
+		// Lignes libres avant le titre et après les lignes du rapport (une facture : émetteur, destinataire ; échéance, note)
+		public string[] EnTete { get; set; } = new string[0];
+		public string[] PiedDePage { get; set; } = new string[0];
+		// Texte écrit en travers de chaque page (spécimen), aucun si null
+		public string Filigrane { get; set; }
+
 		public void Render(ProgressTraitment Source, IParamsValues UserParams, string OutputFile, string MotDePasse, bool Ouvrir)
+		{
+			PdfDocument document = new PdfDocument();
+			document.Info.Title = _Formater.Title;
+			RenderInto(document);
+			document.Save(OutputFile);
+		}
+
+		// Ajoute au document les pages du rapport
+		public void RenderInto(PdfDocument Document)
 		{
 			DejaVuFontResolver.Install();
 			_Police = new XFont("DejaVu Sans", 9);
 			_PoliceGras = new XFont("DejaVu Sans", 9, XFontStyleEx.Bold);
-			_Document = new PdfDocument();
-			_Document.Info.Title = _Formater.Title;
+			_Document = Document;
 
 			try
 			{
 				NouvellePage();
 				Largeurs();
+				foreach(string ligne in EnTete)
+					Texte(ligne, _Police);
+				if(EnTete.Length > 0)
+					_Y += Interligne;
 				if(_Formater.Title != "")
 				{
 					_Graphics.DrawString(_Formater.Title, new XFont("DejaVu Sans", 14, XFontStyleEx.Bold), XBrushes.Black, Marge, _Y, XStringFormats.TopLeft);
@@ -62,14 +80,25 @@ namespace VReport.Renderer
 					}
 					Ligne(line);
 				}
+				if(PiedDePage.Length > 0)
+					_Y += Interligne;
+				foreach(string ligne in PiedDePage)
+					Texte(ligne, _Police);
 			}
 			finally
 			{
 				if(_Graphics != null)
 					_Graphics.Dispose();
+				_Graphics = null;
 			}
+		}
 
-			_Document.Save(OutputFile);
+		private void Texte(string Texte, XFont Font)
+		{
+			if(_Y + 2 * Interligne > _Document.Pages[_Document.PageCount - 1].Height.Point - Marge)
+				NouvellePage();
+			_Graphics.DrawString(Tronque(Texte, Font, Droite - Marge), Font, XBrushes.Black, Marge, _Y, XStringFormats.TopLeft);
+			_Y += Interligne;
 		}
 
 		private double Droite
@@ -84,6 +113,14 @@ namespace VReport.Renderer
 			PdfPage page = _Document.AddPage();
 			_Graphics = XGraphics.FromPdfPage(page);
 			_Y = Marge;
+			if(Filigrane != null)
+			{
+				XGraphicsState etat = _Graphics.Save();
+				_Graphics.RotateAtTransform(-45, new XPoint(page.Width.Point / 2, page.Height.Point / 2));
+				_Graphics.DrawString(Filigrane, new XFont("DejaVu Sans", 96, XFontStyleEx.Bold), new XSolidBrush(XColor.FromArgb(60, 200, 0, 0)),
+					new XRect(0, 0, page.Width.Point, page.Height.Point), XStringFormats.Center);
+				_Graphics.Restore(etat);
+			}
 		}
 
 		private void EnTetes()
