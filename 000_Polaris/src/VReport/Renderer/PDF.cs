@@ -114,13 +114,8 @@ namespace VReport.Renderer
 			_Graphics = XGraphics.FromPdfPage(page);
 			_Y = Marge;
 			if(Filigrane != null)
-			{
-				XGraphicsState etat = _Graphics.Save();
-				_Graphics.RotateAtTransform(-45, new XPoint(page.Width.Point / 2, page.Height.Point / 2));
-				_Graphics.DrawString(Filigrane, new XFont("DejaVu Sans", 96, XFontStyleEx.Bold), new XSolidBrush(XColor.FromArgb(60, 200, 0, 0)),
+				_Graphics.DrawString(Filigrane, new XFont("DejaVu Sans", 80, XFontStyleEx.Bold), new XSolidBrush(XColor.FromArgb(60, 200, 0, 0)),
 					new XRect(0, 0, page.Width.Point, page.Height.Point), XStringFormats.Center);
-				_Graphics.Restore(etat);
-			}
 		}
 
 		private void EnTetes()

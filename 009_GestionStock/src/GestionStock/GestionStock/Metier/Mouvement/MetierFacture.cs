@@ -252,12 +252,12 @@ namespace norteRo.Metier.Mouvement
             Load(Contexte, new ChampWhere("facture", "facture.no_facture = " + No));
             if (_Facture["no_facture"] == null)
                 throw new Exception(LoadPack.StringFormat("La facture {0} n'existe pas.", No));
-            _LigVtes.Clear();
-            _MvtMagasins.Clear();
-            Contexte.SQLReader("SELECT no_ligvte FROM ligvtefacture WHERE no_facture = " + No + " ORDER BY no_ligvtefacture",
-                r => _LigVtes.Add(_LitLigVte(Contexte, Convert.ToInt64(r.DataReader.GetValue(0)))));
-            Contexte.SQLReader("SELECT no_mvtmagasin FROM mvtmagasinfacture WHERE no_facture = " + No + " ORDER BY no_mvtmagasinfacture",
-                r => _MvtMagasins.Add(_LitMvtMagasin(Contexte, Convert.ToInt64(r.DataReader.GetValue(0)))));
+            List<long> ligVtes = new List<long>();
+            List<long> mvtMagasins = new List<long>();
+            Contexte.SQLReader("SELECT no_ligvte FROM ligvtefacture WHERE no_facture = " + No + " ORDER BY no_ligvtefacture", r => ligVtes.Add(Convert.ToInt64(r.DataReader.GetValue(0))));
+            Contexte.SQLReader("SELECT no_mvtmagasin FROM mvtmagasinfacture WHERE no_facture = " + No + " ORDER BY no_mvtmagasinfacture", r => mvtMagasins.Add(Convert.ToInt64(r.DataReader.GetValue(0))));
+            _LigVtes = ligVtes.Select(l => _LitLigVte(Contexte, l)).ToList();
+            _MvtMagasins = mvtMagasins.Select(m => _LitMvtMagasin(Contexte, m)).ToList();
         }
 
         static LigVteFacture _LitLigVte(ContexteMetier Contexte, long No)
