@@ -6,4 +6,7 @@ namespace ZalvarenControl.Templates { }
 namespace RepClient { }
 namespace norteRo.Metier.Commun { }
 namespace norteRo.Metier.Modele { }
+namespace RepClient.Metier { }
+namespace RepGestionBase.Interfaces { }
+namespace AvSaisie { }
 namespace RepGestionSQL.Ecritures { }

@@ -31,6 +31,10 @@ namespace RepGestionBase
 		public ProgressTraitment ProgressTraitment { get; }
 		// Le service web du programme : celui du démon, ou l'adresse du paramètre WebServiceURI
 		public WebAPI WebAPI { get; protected set; }
+		// Caisse en mode école (paramètre ModeEcoleCaisse = 1) : ses factures sont numérotées à part et imprimées en spécimen.
+		public bool ModeEcoleCaisse => UserParams.GetParametre("ModeEcoleCaisse") == "1";
+		// Base isolée de son réplicateur : aucun autre site n'est répliqué ici, elle ne l'est jamais.
+		public bool IsolatedMode => false;
 
 		public ContexteMetier(DbConnection Connexion)
 		{

@@ -108,6 +108,11 @@ namespace RepMetier
 				tables.Charge(ContexteMetier, this[Cle]);
 		}
 
+		internal Instruction Instruction()
+		{
+			return Instruction(new Instruction[0]);
+		}
+
 		// L'écriture de la ligne (insertion si elle est nouvelle, mise à jour de ce qui a changé, suppression), suivie de Filles
 		// et de celles de ses lignes filles ; null s'il n'y a rien à écrire.
 		internal Instruction Instruction(IEnumerable<Instruction> Filles)
