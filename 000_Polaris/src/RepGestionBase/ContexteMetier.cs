@@ -11,10 +11,11 @@ using TemplateObjet.ParamsControl;
 
 namespace RepGestionBase
 {
-	public class ContexteMetier
+	public class ContexteMetier : IDisposable
 	{
 		protected DbConnection _Connexion;
 		private TransactionMetier _Transaction;
+		private bool _ConnexionDuPool;
 
 		public class ContextEventCommitArgs : EventArgs
 		{
@@ -76,6 +77,20 @@ namespace RepGestionBase
 		{
 			List<T> liste = SqlQueryList<T>(SQL);
 			return liste.Count > 0 ? liste[0] : default(T);
+		}
+
+		// Un contexte sur une nouvelle connexion du pool, rendue à son Dispose
+		public ContexteMetier GetNewConnexion()
+		{
+			return new ContexteMetier(Pool.GetConnection()) { _ConnexionDuPool = true };
+		}
+
+		// Annule la transaction restée ouverte ; rend la connexion que GetNewConnexion a prise
+		public void Dispose()
+		{
+			RollBack();
+			if (_ConnexionDuPool)
+				Pool.ReleaseConnection(_Connexion);
 		}
 
 		// La transaction en cours (Ouvre : en ouvre une s'il n'y en a pas) ; les envois au réplicateur y sont appliqués jusqu'à Commit ou RollBack.
