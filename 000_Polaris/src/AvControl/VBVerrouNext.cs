@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using IOLicence;
 using LoadResources;
+using LienSGBDM;
+using logger;
 using Polaris;
 
 namespace AvControl
@@ -22,6 +25,28 @@ namespace AvControl
 		public VBVerrouNext()
 		{
 			AutoCheck = false;
+		}
+
+		// Action passe quand le profil a le droit Droit ou le droit Validation ; sinon le refus est dit et noté au journal
+		public static void Autorisation(ContexteFrontEnd Contexte, CSTRights Droit, CSTRights Validation, Form Proprietaire, ULog UMsgLog, Action Action)
+		{
+			Autorisation(Contexte, new List<QDroit> { new QDroit(Droit, Validation) }, Proprietaire, UMsgLog, Action, null);
+		}
+
+		// Chaque droit de Droits (ou sa validation) est demandé ; Refus suit un refus
+		public static void Autorisation(ContexteFrontEnd Contexte, List<QDroit> Droits, Form Proprietaire, ULog UMsgLog, Action Action, Action Refus)
+		{
+			foreach (QDroit droit in Droits)
+			{
+				if (Utilisateur.Courant == null || (!Utilisateur.Courant.ADroits(new[] { droit.Droit }) && !Utilisateur.Courant.ADroits(new[] { droit.Validation })))
+				{
+					UMsgLog?.Info(LoadPack.StringFormat("Droit {0} refusé", droit.Droit));
+					MessageBox.Show(Proprietaire, LoadPack.StringFormat("Votre profil n'a pas le droit {0}.", droit.Droit), LoadPack.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					Refus?.Invoke();
+					return;
+				}
+			}
+			Action();
 		}
 
 		public Control ControlVerrouille

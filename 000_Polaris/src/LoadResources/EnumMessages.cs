@@ -22,6 +22,24 @@ namespace LoadResources
 		[Description("Le libellé est vide.")]
 		CHabillementLibelleVide,
 		[Description("Ce nom existe déjà.")]
-		CMagasinModifNomExist
+		CMagasinModifNomExist,
+		[Description("Le débit n'a aucune ligne.")]
+		DebitVide = 0x090000A0,
+		[Description("Une ligne du débit a une quantité nulle.")]
+		QuantiteNulle,
+		[Description("Le débit n'est pas entièrement réglé.")]
+		ReglementInsuffisant,
+		[Description("Aucun règlement de ce débit ne rend la monnaie.")]
+		RenduImpossible,
+		[Description("En attente de la nouvelle carte.")]
+		AttendreNouvelleCarte,
+		[Description("En attente de la carte de fidélité.")]
+		AttendreCarteFidelite,
+		[Description("En attente de l'autorisation de la carte bancaire.")]
+		AttendreCBAutorisation,
+		[Description("En attente de la recharge des points.")]
+		AttendreRechargePoints,
+		[Description("Le vendeur doit être connecté.")]
+		ValiderConnection
 	}
 }

@@ -34,5 +34,10 @@ namespace LoadResources
 		{
 			return string.Format(Translate(Format), Args);
 		}
+
+		public static string StringFormat(System.IFormatProvider Format, string Texte, params object[] Args)
+		{
+			return string.Format(Format, Translate(Texte), Args);
+		}
 	}
 }

@@ -9,3 +9,11 @@ namespace norteRo.Metier.Modele { }
 namespace RepClient.Metier { }
 namespace RepGestionBase.Interfaces { }
 namespace AvSaisie { }
+namespace LectureCodeBarres { }
+namespace Port { }
+namespace FicheStock { }
+namespace Clients { }
+namespace piu_Systeme { }
+namespace piu_ClientApi { }
+namespace piu_Ventes { }
+namespace piu_ChangePrices { }

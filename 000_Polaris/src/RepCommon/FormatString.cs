@@ -55,5 +55,11 @@ namespace RepCommon
 			decimal valeur;
 			return decimal.TryParse((Texte ?? "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out valeur);
 		}
+
+		// Une adresse électronique (nom@domaine.ext)
+		public static bool IsMail(string Texte)
+		{
+			return Texte != null && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+		}
 	}
 }

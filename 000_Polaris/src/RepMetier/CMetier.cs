@@ -15,6 +15,12 @@ namespace RepMetier
 		{
 		}
 
+		// L'erreur principale d'un contrôle, et le journal qui la décrit
+		public class ErrorData
+		{
+			public object Uex { get; set; }
+		}
+
 		public delegate void CheckDataEventHandler(object sender, CheckDataEventArgs e);
 
 		public class CheckDataEventArgs : EventArgs

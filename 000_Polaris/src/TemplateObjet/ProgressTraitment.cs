@@ -6,6 +6,8 @@ namespace TemplateObjet
 	public class ProgressTraitment
 	{
 		public ULog Logs { get; }
+		// Le journal du poste de travail
+		public static ULog Log => ULog.AppLog;
 
 		public ProgressTraitment(ULog Logs)
 		{

@@ -28,5 +28,11 @@ namespace logger
 				command.ExecuteNonQuery();
 			}
 		}
+
+		// Un ticket qui n'a pas été imprimé
+		public void Audit150_ImprimanteIndisponible(string Information)
+		{
+			AuditFonctionEditeur(FonctionEditeurAuditNF525.ImprimanteIndisponible, Information);
+		}
 	}
 }

@@ -2,6 +2,10 @@ namespace logger
 {
 	public enum FonctionEditeurAuditNF525
 	{
-		Maintenance
+		Maintenance,
+		Vente,
+		Ticket,
+		Duplicata,
+		ImprimanteIndisponible
 	}
 }

@@ -13,6 +13,32 @@ namespace logger
 		// Le journal du poste de travail (sur la sortie d'erreur)
 		public static readonly ULog AppLog = new ULog((AuditNF525)null, null);
 
+		// Le journal du fil : celui de sa connexion à la base du poste de travail
+		public static ULog ThreadLog
+		{
+			get { return new LienSGBDM.ContexteFrontEnd(null).ProgressTraitment.Logs; }
+		}
+
+		// Les journaux gardés pour être relus (un message d'attente), par numéro
+		public class JournalAcces
+		{
+			internal static readonly List<ULog> Journaux = new List<ULog>();
+
+			public int FindLog(ULog Log)
+			{
+				lock (Journaux)
+					return Log == null ? -1 : Journaux.IndexOf(Log);
+			}
+		}
+
+		public JournalAcces AccesLog { get; } = new JournalAcces();
+
+		public static string GetMsg(int No)
+		{
+			lock (JournalAcces.Journaux)
+				return No >= 0 && No < JournalAcces.Journaux.Count ? JournalAcces.Journaux[No].ToString() : "";
+		}
+
 		public AuditNF525 NF525 { get; }
 		public bool Propagate { get; set; }
 

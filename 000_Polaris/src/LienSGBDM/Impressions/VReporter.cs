@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 using CustomReports;
 using LoadResources;
+using ManagedReports;
 using Npgsql;
 using RepGestionBase;
 
@@ -44,6 +45,18 @@ namespace LienSGBDM.Impressions
 			{
 				After?.Invoke();
 			}
+		}
+
+		// Env : le rapport (T, un Objet.ReportParam) et ses paramètres (parms, le premier un IReportSource) ; Lance : ce qu'on en fait (T, Print)
+		public static void LoadPrintEnvAndLaunch<TEnv, TLance>(Form Form, Func<ContexteMetier, TEnv> Env, Action After, Func<Exception, Lazy<TEnv>, TLance> Lance)
+		{
+			LoadPrintEnvAndLaunch(Form, ctx =>
+			{
+				Lazy<TEnv> env = new Lazy<TEnv>(() => Env(ctx));
+				TLance lance = Lance(null, env);
+				object[] parms = (object[])typeof(TEnv).GetProperty("parms").GetValue(env.Value);
+				return ((IReportSource)parms[0]).Rapport(ctx, (Objet.ReportParam)typeof(TLance).GetProperty("T").GetValue(lance), parms);
+			}, After);
 		}
 	}
 }

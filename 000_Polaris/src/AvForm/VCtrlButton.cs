@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace AvForm
+{
+	public class VCtrlButton : Button
+	{
+	}
+}
