@@ -173,5 +173,78 @@ namespace Polaris.Tests
 				Assert.False(filtre.FilterActive);
 			}
 		}
+	
+		// Modifier loads the row; an empty libellé is refused (the window stays, nothing is saved); a new one is saved.
+		[Fact]
+		public void ModifyACollection_AnEmptyLibelleSavesNothing()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				browse.Selected = 1;
+				Find<Button>(collections, "vButtonModify").PerformClick();
+				Form fiche = collections.OwnedForms.Single();
+				Assert.Equal("Mise à jour d'une collection", fiche.Text);
+				TextBox libelle = Find<TextBox>(fiche, "vTextBoxLibelle");
+				Assert.Equal("Hiver 2024", libelle.Text);
+				Assert.Equal(new DateTime(2024, 9, 1), Find<AvForm.AvDate>(fiche, "avDate1").Date);
+				libelle.Text = "";
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.False(fiche.IsDisposed);
+				Assert.Equal(1L, db.Execute("SELECT count(*) FROM collection WHERE libelle = 'Hiver 2024'"));
+				libelle.Text = "Hiver 2024-25";
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.True(fiche.IsDisposed);
+				Assert.Equal("2024-09-01", db.Execute("SELECT date_debut::text FROM collection WHERE libelle = 'Hiver 2024-25'"));
+				WaitFor(() => !browse.EnCours && Libelles(browse).Contains("Hiver 2024-25"));
+			}
+		}
+
+		// A company with every field of its record, saved, opened again: every field comes back; a SIRET too long saves nothing.
+		[Fact]
+		public void CreateACompany_EveryFieldComesBack()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				db.Execute("INSERT INTO pays (no_pays, pays) VALUES (250, 'France'), (56, 'Belgique')");
+				ToolStripMenuItem parametres = fenetre.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Paramètres");
+				parametres.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Sociétés").PerformClick();
+				ParamSocietes societes = fenetre.OwnedForms.OfType<ParamSocietes>().Single();
+				Browse.Browse browse = List(societes);
+				WaitFor(() => !browse.EnCours && browse.Selected == -1);
+				Find<Button>(societes, "vButtonCreate").PerformClick();
+				Form fiche = societes.OwnedForms.Single();
+				Assert.Equal("Création d'une société", fiche.Text);
+				string[] champs = { "vTextBoxRaisonSociale", "vTextBoxAdr1", "vTextBoxAdr2", "vTextBoxAdr3", "vTextBoxCP", "vTextBoxVille", "avPhoneTel", "avPhoneFax", "schemaTextBoxEmail",
+					"schemaTextBoxSiteInternet", "vTextBoxSiret", "schemaTextOrdre", "schemaTextBoxNAF", "schemaTextBoxTVAIntra", "schemaTextBoxLibPaiement", "schemaTextFacture",
+					"schformejuridique", "schcapitalsocial", "schrcs", "schvilledugreffe", "schrm" };
+				string[] valeurs = { "Mode Dupont", "1 rue Haute", "Bâtiment B", "BP 12", "59000", "Lille", "0320000000", "0320000001", "contact@dupont.fr",
+					"www.dupont.fr", "123456789012345", "Mode Dupont SA", "4771Z", "FR12345678901", "Payable à 30 jours", "MD",
+					"SA", "100000", "RCS LILLE 123", "Lille", "RM 59" };
+				for (int i = 0; i < champs.Length; i++)
+					Find<TextBox>(fiche, champs[i]).Text = valeurs[i];
+				Find<AvTextBox.AvRechFile>(fiche, "avPays1").ChoixNo = 56;
+				Find<AvForm.AvDate>(fiche, "avDateFinEx").Date = new DateTime(2026, 6, 30);
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.False(fiche.IsDisposed);
+				Assert.Equal(0L, db.Execute("SELECT count(*) FROM societe"));
+				Find<TextBox>(fiche, "vTextBoxSiret").Text = valeurs[10] = "12345678901234";
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.True(fiche.IsDisposed);
+
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
+				Assert.Equal("Mode Dupont", browse.Items[0].data[0].Text);
+				Find<Button>(societes, "vButtonModify").PerformClick();
+				fiche = societes.OwnedForms.Single();
+				Assert.Equal("Modification d'une société", fiche.Text);
+				Assert.Equal(valeurs, champs.Select(c => Find<TextBox>(fiche, c).Text).ToArray());
+				Assert.Equal(56, Find<AvTextBox.AvRechFile>(fiche, "avPays1").ChoixNo);
+				Assert.Equal(new DateTime(2026, 6, 30), Find<AvForm.AvDate>(fiche, "avDateFinEx").Date);
+			}
+		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using RepGestionBase;
@@ -28,13 +27,6 @@ namespace LienSGBDM
 				_ChaineFil = Polaris.Utilisateur.Courant.ChaineConnexion;
 			}
 			return _ConnexionFil;
-		}
-
-		public List<long> SqlQueryListInt64(string SQL)
-		{
-			List<long> liste = new List<long>();
-			SQLReader(SQL, data => liste.Add(Convert.ToInt64(data.DataReader.GetValue(0))));
-			return liste;
 		}
 	}
 }

@@ -8,6 +8,11 @@ namespace Listes
 	{
 		public bool Desactivation { get; set; }
 
+		public BLabel()
+		{
+			AutoSize = true;
+		}
+
 		protected override void OnMouseEnter(System.EventArgs e)
 		{
 			base.OnMouseEnter(e);

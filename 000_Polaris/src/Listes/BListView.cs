@@ -69,7 +69,8 @@ namespace Listes
 		public BColumnHeader ActiveColumn { get; private set; }
 		public bool ActiveBoldRecherche { get; set; }
 		public bool ActiveLecture { get; set; }
-		public bool ActiveSelection { get; set; }
+		// Une ligne reste sélectionnée (la première, quand la liste se remplit)
+		public bool ActiveSelection { get; set; } = true;
 		public bool FenetrePop { get; set; }
 		public bool Metro { get; set; }
 		public Color BackColor_ligne1 { get; set; } = SystemColors.Window;
@@ -245,7 +246,7 @@ namespace Listes
 					Font police = colonne.ColFont ?? Font;
 					if (cellule.Apparence == 1)
 						police = new Font(police, FontStyle.Strikeout);
-					Color couleur = cellule.Apparence == 1 ? ColorDisable : (colonne.ColForeColor == Color.Black ? Texte : colonne.ColForeColor);
+					Color couleur = cellule.Apparence == 1 ? ColorDisable : Metro && !Selection ? Color.White : (colonne.ColForeColor == Color.Black ? Texte : colonne.ColForeColor);
 					if (colonne.FormatChamp == ColumnCasing.Bool || cellule.Check != CheckState.Unchecked)
 						ControlPaint.DrawCheckBox(g, new Rectangle(r.X, y + (Tailleligne - 13) / 2, 13, 13), cellule.Check == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
 					else

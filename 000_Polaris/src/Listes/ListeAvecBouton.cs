@@ -176,11 +176,6 @@ namespace Listes
 			return ChampDeQuarantaine(Selected);
 		}
 
-		public string ChampDeQuarantaine(int Index, BListViewItemCollection Items)
-		{
-			return Quarantaine && Index >= 0 && Index < Items.Count && Items[Index].data.Length > Columns.Count + 1 ? Items[Index].data[Columns.Count + 1].Text : "0";
-		}
-
 		protected virtual bool IsReference()
 		{
 			return true;
@@ -263,7 +258,7 @@ namespace Listes
 		{
 			int ancienne = _Selected;
 			Items.Remplace(Liste);
-			_Selected = Selection != null ? Items.IndexOf(Selection) : Math.Min(Math.Max(ancienne, 0), Items.Count - 1);
+			_Selected = Selection != null ? Items.IndexOf(Selection) : Math.Min(ActiveSelection ? Math.Max(ancienne, 0) : ancienne, Items.Count - 1);
 			_SelectReference = "";
 			MiseAJourDefilement();
 			PApres();

@@ -8,6 +8,11 @@ namespace Listes
 	{
 		protected BListView _BListView;
 
+		public UserParametre()
+		{
+			BackColor = VegaControl.Block.MetroColor.FondFoncer();
+		}
+
 		public virtual void UpdateIU(UserConfort UserConfort)
 		{
 		}

@@ -2790,11 +2790,11 @@ namespace Browse
                             }
                         }
 
-                        if (_Quarantaine && ChampDeQuarantaine(TmpItems.Count - 1, TmpItems) != "0")
+                        if (_Quarantaine && (Item == null ? ChampDeQuarantaine(TmpItems.Count - 1, TmpItems) : ChampDeQuarantaine(Item)) != "0")
                         {
-                            for (int i = 0; i < TmpItems[TmpItems.Count - 1].data.Length; i++)
+                            for (int i = 0; i < (Item ?? TmpItems[TmpItems.Count - 1]).data.Length; i++)
                             {
-                                TmpItems[TmpItems.Count - 1].data[i].Apparence = 1;
+                                (Item ?? TmpItems[TmpItems.Count - 1]).data[i].Apparence = 1;
                             }
                         }
 
@@ -3249,7 +3249,7 @@ namespace Browse
 
         public string GetNodeChampDeReference(int Index)
         {
-            if ((this.Items.Count > 0) && (Selected >= 0) && (TreeColumn != null))
+            if ((this.Items.Count > 0) && (Index >= 0) && (TreeColumn != null))
             {
                 if (this.Items[Index].data.Length > this.Columns.Count)
                 {
