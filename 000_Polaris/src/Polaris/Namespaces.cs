@@ -4,3 +4,8 @@ namespace RepGestionBase.Personalisateur { }
 namespace AvForm.FormFlottante { }
 namespace ZalvarenControl.Templates { }
 namespace RepClient { }
+namespace Mouvements { }
+namespace ListesStandard { }
+namespace TemplateObjet.ParamsControl.TypeParametre { }
+namespace TemplateObjet.ParamsControl.CompositesControls { }
+namespace TemplateObjet.ParamsControl.NonCompositesControls { }
