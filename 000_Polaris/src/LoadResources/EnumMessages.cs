@@ -7,17 +7,17 @@ namespace LoadResources
 	{
 		[Description("Donnée invalide ou manquante.")]
 		DonneeInvalide = 0x09000001,
-		[Description("Facture invalide : vérifiez les transferts à facturer.")]
-		FactureTransfertInvalide = 0x09000029,
+		[Description("Aucune ligne à facturer.")]
+		AucuneLigneAFacturer = 0x09000029,
 		[Description("Article inexistant.")]
 		ArticleInexistant = 0x0900002A,
 		[Description("Cette vente demande un client : sa carte ou un règlement sur son compte.")]
 		VenteSansClient = 0x09000071,
 		[Description("La carte de ce client ne permet pas de facturer.")]
 		CarteNonFacturable = 0x0900008B,
-		[Description("Facture invalide : vérifiez les transferts à facturer.")]
-		FactureTransfertsInvalides = 0x0900008F,
-		[Description("Information obligatoire manquante.")]
+		[Description("Émetteur de la facture invalide.")]
+		EmetteurFactureInvalide = 0x0900008F,
+		[Description("Information manquante ou incohérente.")]
 		InformationManquante = 0x0900009A,
 		[Description("Le libellé est vide.")]
 		CHabillementLibelleVide,
