@@ -4,9 +4,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using AvForm;
 using LoadResources;
-using Npgsql;
-using Polaris;
-using RepGestionBase;
+using LienSGBDM;
+using TemplateObjet;
 
 namespace AvTextBox
 {
@@ -154,11 +153,8 @@ namespace AvTextBox
 				condition += string.Format(" AND {0}::text <> '{1}'", t[1], IgnoreRef.Replace("'", "''"));
 			}
 			List<string[]> lignes = new List<string[]>();
-			using (NpgsqlConnection connexion = Utilisateur.Courant.Connexion())
-			{
-				new ContexteMetier(connexion).SQLReader(string.Format("SELECT {1}, {2} FROM {0} WHERE {3} ORDER BY {2}", t[0], t[1], t[2], condition),
-					data => lignes.Add(new[] { data.DataReader.GetString(0), data.DataReader.GetString(1) }));
-			}
+			new ContexteFrontEnd(new ProgressTraitment(null)).SQLReader(string.Format("SELECT {1}, {2} FROM {0} WHERE {3} ORDER BY {2}", t[0], t[1], t[2], condition),
+				data => lignes.Add(new[] { data.DataReader.GetString(0), data.DataReader.GetString(1) }));
 			return lignes;
 		}
 
