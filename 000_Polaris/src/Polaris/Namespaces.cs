@@ -4,6 +4,11 @@ namespace RepGestionBase.Personalisateur { }
 namespace AvForm.FormFlottante { }
 namespace ZalvarenControl.Templates { }
 namespace RepClient { }
+namespace norteRo.Metier.Commun { }
+namespace norteRo.Metier.Modele { }
+namespace RepClient.Metier { }
+namespace RepGestionBase.Interfaces { }
+namespace AvSaisie { }
 namespace Mouvements { }
 namespace ListesStandard { }
 namespace TemplateObjet.ParamsControl.TypeParametre { }
