@@ -9,3 +9,8 @@ namespace norteRo.Metier.Modele { }
 namespace RepClient.Metier { }
 namespace RepGestionBase.Interfaces { }
 namespace AvSaisie { }
+namespace Mouvements { }
+namespace ListesStandard { }
+namespace TemplateObjet.ParamsControl.TypeParametre { }
+namespace TemplateObjet.ParamsControl.CompositesControls { }
+namespace TemplateObjet.ParamsControl.NonCompositesControls { }
