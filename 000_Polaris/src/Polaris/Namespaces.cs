@@ -14,3 +14,4 @@ namespace ListesStandard { }
 namespace TemplateObjet.ParamsControl.TypeParametre { }
 namespace TemplateObjet.ParamsControl.CompositesControls { }
 namespace TemplateObjet.ParamsControl.NonCompositesControls { }
+namespace RepGestionSQL.Ecritures { }
