@@ -12,6 +12,11 @@ namespace RepGestionBase
 		public ContexteReplicateur(VNWDaemon Daemon, DbConnection Connexion) : base(Connexion)
 		{
 			this.Daemon = Daemon;
+			string service = (Daemon as RepDaemon.RepDaemon)?.WebServiceURI;
+			if (service != null)
+			{
+				WebAPI = new TemplateObjet.API.WebAPI(service);
+			}
 		}
 
 		public Filters.UserFilterComponent CreateFilter(string XMLForcedFilter)

@@ -3,6 +3,11 @@ namespace RepCommon.Constantes
 	public enum RepPriorities
 	{
 		RootPriority,
-		Normales
+		Normales,
+		eLevel4,
+		Normal,
+		NormalPRO,
+		TransactionCur,
+		TLR
 	}
 }
