@@ -16,12 +16,12 @@ namespace RepGestionBase
 		public IParamsValues UserParams { get; }
 		public ISqlConnectionsPool Pool { get; }
 		public ProgressTraitment ProgressTraitment { get; }
+		// Le service web du programme : celui du démon, ou l'adresse du paramètre WebServiceURI
+		public WebAPI WebAPI { get; protected set; }
 		// Caisse en mode école (paramètre ModeEcoleCaisse = 1) : ses factures sont numérotées à part et imprimées en spécimen.
 		public bool ModeEcoleCaisse => UserParams.GetParametre("ModeEcoleCaisse") == "1";
 		// Base isolée de son réplicateur : aucun autre site n'est répliqué ici, elle ne l'est jamais.
 		public bool IsolatedMode => false;
-		// Le service web du programme : celui du démon, ou l'adresse du paramètre WebServiceURI
-		public WebAPI WebAPI { get; protected set; }
 
 		public ContexteMetier(DbConnection Connexion)
 		{
