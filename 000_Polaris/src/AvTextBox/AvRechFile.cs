@@ -15,13 +15,17 @@ namespace AvTextBox
 	{
 		public enum table
 		{
-			pays
+			pays,
+			Magasin,
+			Societe
 		}
 
 		// Table, clé et libellé de chaque table cherchée
 		private static readonly Dictionary<table, string[]> _Tables = new Dictionary<table, string[]>
 		{
-			{ table.pays, new[] { "pays", "no_pays", "pays" } }
+			{ table.pays, new[] { "pays", "no_pays", "pays" } },
+			{ table.Magasin, new[] { "magasin", "no_magasin", "nom" } },
+			{ table.Societe, new[] { "societe", "no_societe", "nom" } }
 		};
 
 		public TextBox vSaisieText = new TextBox();

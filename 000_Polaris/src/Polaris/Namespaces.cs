@@ -9,3 +9,6 @@ namespace norteRo.Metier.Modele { }
 namespace RepClient.Metier { }
 namespace RepGestionBase.Interfaces { }
 namespace AvSaisie { }
+namespace RepCommon.Utilitaires { }
+namespace RepCommon.Metier.Client { }
+namespace RepGestionBase.Templates { }

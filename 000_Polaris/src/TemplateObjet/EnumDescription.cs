@@ -7,12 +7,16 @@ namespace TemplateObjet
 {
 	public static class EnumDescription
 	{
-		// Le texte [Description] de la valeur, traduit ; son nom si elle n'en a pas
+		// Le texte [Description] de la valeur (celui de l'un de ses noms, quand elle en a plusieurs), traduit ; son nom si elle n'en a pas
 		public static string ReturnDescription(Enum Valeur)
 		{
-			FieldInfo champ = Valeur.GetType().GetField(Valeur.ToString());
-			DescriptionAttribute description = champ == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(champ, typeof(DescriptionAttribute));
-			return description == null ? Valeur.ToString() : LoadPack.Translate(description.Description);
+			foreach (FieldInfo champ in Valeur.GetType().GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				DescriptionAttribute description = (DescriptionAttribute)Attribute.GetCustomAttribute(champ, typeof(DescriptionAttribute));
+				if (description != null && Equals(champ.GetValue(null), Valeur))
+					return LoadPack.Translate(description.Description);
+			}
+			return Valeur.ToString();
 		}
 	}
 }
