@@ -3,7 +3,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using CronDesigner.CronDesign;
 using CustomReports;
+using EditionsSpec.Cron;
 using norteRo.Metier.Mouvement;
 using Npgsql;
 using RepGestionBase;
@@ -242,6 +247,77 @@ namespace Polaris.Tests
 				db.Execute("UPDATE facture SET modeecole = true");
 				Assert.Contains("SPECIMEN", Print(ctx, "", ref specimen, 1));
 				Assert.True(specimen);
+			}
+		}
+
+		// Each attachment of each message the SMTP server printed: (recipient, text of the PDF).
+		static List<Tuple<string, string>> Attachments(string output, string folder)
+		{
+			List<Tuple<string, string>> pdfs = new List<Tuple<string, string>>();
+			foreach (string message in output.Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None).Skip(1))
+			{
+				string to = Regex.Match(message, @"^To: (.*)$", RegexOptions.Multiline).Groups[1].Value.Trim();
+				foreach (Match m in Regex.Matches(message, @"Content-Disposition: attachment.*?\n\s*\n([A-Za-z0-9+/=\s]+?)\n--", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+				{
+					string file = Path.Combine(folder, Guid.NewGuid() + ".pdf");
+					File.WriteAllBytes(file, Convert.FromBase64String(Regex.Replace(m.Groups[1].Value, @"\s", "")));
+					pdfs.Add(Tuple.Create(to, PdfText(file)));
+				}
+			}
+			return pdfs;
+		}
+
+		[Fact]
+		public void PrintTask_ConfiguredByItsControl_MailsThePdfsOfTheUnprintedInvoicesOfItsTypes_AndEachCustomerItsOwn()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (TestSmtpServer smtp = new TestSmtpServer())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1).Sauvegarde(ctx);
+				MetierFacture paul = Client(ctx, 6);
+				paul.SetFactureNoMembre(2);
+				paul.Sauvegarde(ctx);
+				Client(ctx, 2).Sauvegarde(ctx);
+				db.Execute("UPDATE facture SET dateimpression = '2026-12-01' WHERE no_facture = 3");
+				MetierFacture magasin = new MetierFacture();
+				magasin.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.magasin);
+				magasin.SetFactureNoMagasin(2);
+				magasin.SetFactureNoMagasinE(1);
+				magasin.SetFactureDateExigibilite(DateTime.Today);
+				magasin.AddMvtMagasin(ctx, 1);
+				magasin.Sauvegarde(ctx);
+
+				// The screen of scheduled tasks: the control of the task's entry edits its arguments; no type chosen, the XML asks for none.
+				Factures.Facturation.ArgsPrintFacturesConf conf = new Factures.Facturation.ArgsPrintFacturesConf();
+				System.Windows.Forms.Form fenetre = new System.Windows.Forms.Form();
+				fenetre.Controls.Add(conf);
+				fenetre.Show();
+				ICronConfControl control = conf;
+				control.LoadFromString("");
+				Assert.Contains("<WantedTypes />", control.SaveToString());
+				control.LoadFromString("<EditFactureArgs><WantedTypes><TypeRecepteurFacture>Membre</TypeRecepteurFacture></WantedTypes><SendToCustomers>true</SendToCustomers>"
+					+ "<MessageToCustomers>Bonjour, voici votre facture.</MessageToCustomers><EmailAddress>compta@example.com</EmailAddress><EmailSubject>Factures du jour</EmailSubject></EditFactureArgs>");
+				string arguments = control.SaveToString();
+				fenetre.Close();
+				Assert.Contains("<SendToCustomers>true</SendToCustomers>", arguments);
+
+				// The daemon runs the task as it runs every declared one.
+				CronTache tache = new CronEditFactures();
+				object sortie = typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtp.Port)), connection), arguments, "1", DateTime.MinValue });
+				Assert.Equal("2 facture(s) éditée(s).", ((CronTache.CronTacheRunOutArgs)sortie).Message);
+
+				for (int i = 0; i < 50 && Regex.Matches(smtp.Messages(), "END MESSAGE").Count < 2; i++)
+					Thread.Sleep(100);
+				List<Tuple<string, string>> pdfs = Attachments(smtp.Messages(), db.Folder);
+				Assert.Equal(new[] { "claire.durand@example.com: 2026-000001", "compta@example.com: 2026-000001", "compta@example.com: 2026-000002" },
+					pdfs.Select(p => p.Item1 + ": " + Regex.Match(p.Item2, @"Facture n° (\S+)").Groups[1].Value).OrderBy(t => t));
+				Assert.Contains("Subject: Factures du jour", smtp.Messages());
+				Assert.Contains("Bonjour, voici votre facture.", smtp.Messages());
+				Assert.Equal("1 " + DateTime.Today.ToString("yyyy-MM-dd") + ",2 " + DateTime.Today.ToString("yyyy-MM-dd") + ",3 2026-12-01,4 -",
+					db.Execute("SELECT string_agg(no_facture || ' ' || COALESCE(dateimpression::text, '-'), ',' ORDER BY no_facture) FROM facture"));
 			}
 		}
 	}

@@ -8,6 +8,7 @@ namespace IOLicence
 		modifier_ordre_facture,
 		modification_ordre_facture,
 		CST_UNDETERMINED,
-		Write
+		Write,
+		Fonction_Facturation
 	}
 }

@@ -10,9 +10,10 @@ namespace Factures
 		protected override PluginEntry[] GetEntries()
 		{
 			string Titre1 = LoadResources.LoadPack.Translate("&Ventes") + "|";
-			return new AvForm.VFormPluginEntry[]
+			return new PluginEntry[]
 			{
-				new AvForm.VFormPluginEntry("+" + Titre1+"S&oldes" , Titre1 + LoadResources.LoadPack.Translate("&Facturation") , "facture_" , typeof(Factures.Facturation.Facturation) , new CSTRights[] {CSTRights.Fonction_Facturation})
+				new AvForm.VFormPluginEntry("+" + Titre1+"S&oldes" , Titre1 + LoadResources.LoadPack.Translate("&Facturation") , "facture_" , typeof(Factures.Facturation.Facturation) , new CSTRights[] {CSTRights.Fonction_Facturation}),
+				new PluginCronTache(LoadResources.LoadPack.Translate("Édition des factures"), typeof(EditionsSpec.Cron.CronEditFactures), "Factures.Facturation.ArgsPrintFacturesConf", LoadResources.LoadPack.Translate("Editions"), CSTRights.Fonction_Facturation)
 			};
 		}
 		#endregion
