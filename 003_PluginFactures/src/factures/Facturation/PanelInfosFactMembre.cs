@@ -279,7 +279,7 @@ namespace Factures.Facturation
                 {
                     string p = FormatString.RemoveDiacritics(this.avRechFilePays.Text).ToLower();
 
-                    if ("allemagne, autriche, belgique, bulgarie, chypre, croatie, danemark, espagne, estonie, finlande, france, grece, hongrie, irlande, italie, lettonie, lituanie, luxembourg, malte, pays-bas, pologne, portugal, republique tcheque, roumanie, slovaquie, slovenie, suede".Contains(p))
+                    if (p != "" && "allemagne, autriche, belgique, bulgarie, chypre, croatie, danemark, espagne, estonie, finlande, france, grece, hongrie, irlande, italie, lettonie, lituanie, luxembourg, malte, pays-bas, pologne, portugal, republique tcheque, roumanie, slovaquie, slovenie, suede".Contains(p))
                     {
                         new VCtrlHotSpot(vTextBoxTVA, 150995098);
                         return false;

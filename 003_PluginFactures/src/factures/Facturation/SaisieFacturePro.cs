@@ -19,7 +19,7 @@ using Browse;
 using torbeZo.Metier.Client;
 using norteRo.Metier;
 using norteRo.Metier.Mouvement;
-using Logger;
+using logger;
 using TemplateRecord;
 using TemplateMetier.Filters;
 

@@ -279,7 +279,7 @@ namespace Factures.Facturation
             }
             if(toc != null)
             {
-                mf += " AND mag.no_magasind = " + toc.ToString();
+                mf += " AND mag.no_magasin = " + toc.ToString();
 
             }
             else

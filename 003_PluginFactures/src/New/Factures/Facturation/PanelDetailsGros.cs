@@ -254,7 +254,7 @@ namespace Factures.Facturation
                         {
                             if (selected.Count > 0)
                             {
-                                _NoMonnaies = browseDebitsNoFact.GetCustomData(selected[0]).ToString();
+                                _NoMonnaies = browseDebitsNoFact.GetCustomData(selected[0], 0).ToString();
                             }
                         }
                         else
@@ -271,7 +271,7 @@ namespace Factures.Facturation
                         {
                             if (selected.Count > 0)
                             {
-                                _NoMonnaies = browseTraNoFact.GetCustomData(selected[0]).ToString();
+                                _NoMonnaies = browseTraNoFact.GetCustomData(selected[0], 0).ToString();
                             }
                         }
                         else
@@ -302,7 +302,7 @@ namespace Factures.Facturation
                                     decimal mt;
                                     if (decimal.TryParse((select.data[browseColumnHeaderMontant.Index].donnee as object[])[0].ToString(), out mt))
                                     {
-                                        if (browseDebitsNoFact.GetCustomData(select).ToString() == _NoMonnaies)
+                                        if (browseDebitsNoFact.GetCustomData(select, 0).ToString() == _NoMonnaies)
                                         {
                                             mtTot += Convert.ToDecimal(mt);
                                             noDebit = Convert.ToInt64(browseDebitsNoFact.GetNoReference(select));
@@ -323,7 +323,7 @@ namespace Factures.Facturation
                                     decimal mt;
                                     if (decimal.TryParse((select.data[browseColumnHeaderMontantTra.Index].donnee as object[])[0].ToString(), out mt))
                                     {
-                                        if (browseTraNoFact.GetCustomData(select).ToString() == _NoMonnaies)
+                                        if (browseTraNoFact.GetCustomData(select, 0).ToString() == _NoMonnaies)
                                         {
                                             mtTot += Convert.ToDecimal(mt);
                                             noDebit = Convert.ToInt64(browseTraNoFact.GetNoReference(select));

@@ -19,10 +19,10 @@ namespace Factures.Facturation {
                     this.Invoke(new System.Threading.ThreadStart(() => {
                         switch (Metier.GetFactureTypeRecepteur()) {
                             case MetierFacture.TypeRecepteurFacture.Personne:
-                                panelFacturationSociete1.SetMetier(Metier, false);
+                                panelFacturationSociete1.SetMetier(Metier, true);
                                 break;
                             case MetierFacture.TypeRecepteurFacture.Societe:
-                                panelFacturationSociete1.SetMetier(Metier, true);
+                                panelFacturationSociete1.SetMetier(Metier, false);
                                 break;
                             default:
                                 throw new NotSupportedException();

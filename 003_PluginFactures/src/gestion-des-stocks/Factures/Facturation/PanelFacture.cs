@@ -87,7 +87,7 @@ namespace Factures.Facturation
 							//
 							// By dynamic default, find au moins the current...
 							//
-							if (((MetierFacture.ModeFacturationTra)Parametre.CurrentUser.Params.GetValue("FactTraMembreMode")) ==
+							if (((MetierFacture.ModeFacturationTra)Parametre.CurrentUser.Params.GetValue("FactTraMode")) ==
 								 MetierFacture.ModeFacturationTra.GereParMagasin)
 							{
 								_MetierFacture.SetFactureNoMagasinE(CurrentMag);
@@ -105,7 +105,7 @@ namespace Factures.Facturation
 							//
 							// By dynamic default, find au moins the current...
 							//
-							if ((MetierFacture.ModeFacturationMembre)Parametre.CurrentUser.Params.GetValue("FactTraMode") ==
+							if ((MetierFacture.ModeFacturationMembre)Parametre.CurrentUser.Params.GetValue("FactTraMembreMode") ==
 								 MetierFacture.ModeFacturationMembre.GereParMagasin)
 							{
 								_MetierFacture.SetFactureNoMagasinE(CurrentMag);
@@ -194,7 +194,7 @@ namespace Factures.Facturation
             if (Errs.Contains(2))
                 new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, 150994945);
 
-            if (Errs.Contains(18) || Errs.Contains(19) || Errs.Contains(19))
+            if (Errs.Contains(18) || Errs.Contains(19) || Errs.Contains(20) || Errs.Contains(21))
                 new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, 150995098);
 		}
 
