@@ -727,34 +727,28 @@ CREATE TABLE mvtmagasinlien (
 	no_mvtmagasinvers bigint
 );
 
--- Transferts : no_magasin émetteur, no_magasinlien destinataire (magasin, ou membre no_membre pour la vente en gros), montants du côté de l'émetteur (sens -1 : sortie)
+-- Transferts : no_magasin émetteur, no_magasinlien destinataire (magasin ; ou le membre de leur en-tête, mvtent, pour la vente en gros), montants du côté de l'émetteur (sens -1 : sortie)
+ALTER TABLE mvtent ADD COLUMN IF NOT EXISTS libelle text,
+	ADD COLUMN IF NOT EXISTS no_membre bigint;
 ALTER TABLE mvtmagasin ADD COLUMN IF NOT EXISTS no_magasinlien bigint,
-	ADD COLUMN IF NOT EXISTS no_membre bigint,
-	ADD COLUMN IF NOT EXISTS code_ent text,
-	ADD COLUMN IF NOT EXISTS libelle text,
 	ADD COLUMN IF NOT EXISTS annulation boolean NOT NULL DEFAULT false,
 	ADD COLUMN IF NOT EXISTS soustype integer NOT NULL DEFAULT 0,
 	ADD COLUMN IF NOT EXISTS sens integer NOT NULL DEFAULT -1,
 	ADD COLUMN IF NOT EXISTS t_pvttc_mvt numeric NOT NULL DEFAULT 0,
 	ADD COLUMN IF NOT EXISTS t_pvht_mvt numeric NOT NULL DEFAULT 0,
 	ADD COLUMN IF NOT EXISTS tag text;
-ALTER TABLE magasin ADD COLUMN IF NOT EXISTS nom text,
-	ADD COLUMN IF NOT EXISTS ville text,
+ALTER TABLE magasin ADD COLUMN IF NOT EXISTS ville text,
 	ADD COLUMN IF NOT EXISTS no_societe bigint,
 	ADD COLUMN IF NOT EXISTS t_nomsociete text,
 	ADD COLUMN IF NOT EXISTS adresse1 text,
 	ADD COLUMN IF NOT EXISTS code_postal text;
 ALTER TABLE monnaies ADD COLUMN IF NOT EXISTS symbole text;
-ALTER TABLE membre ADD COLUMN IF NOT EXISTS nom text,
-	ADD COLUMN IF NOT EXISTS prenom text,
-	ADD COLUMN IF NOT EXISTS mail text;
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS mail text;
 ALTER TABLE adresses ADD COLUMN IF NOT EXISTS no_membre bigint,
 	ADD COLUMN IF NOT EXISTS libelle text,
 	ADD COLUMN IF NOT EXISTS adresse1 text,
 	ADD COLUMN IF NOT EXISTS adresse2 text,
 	ADD COLUMN IF NOT EXISTS adresse3 text;
-ALTER TABLE entvte ADD COLUMN IF NOT EXISTS caisse integer;
-ALTER TABLE detvte ADD COLUMN IF NOT EXISTS pvt numeric NOT NULL DEFAULT 0;
 
 -- Paramètres de la facturation : délais de paiement (jours) des transferts et des factures aux membres ; modes
 -- (MetierFacture.ModeFacturationTra/Membre : 0 aucune facturation automatique, l'émetteur est la société ; 1 par magasin émetteur ; 2 par société émettrice)

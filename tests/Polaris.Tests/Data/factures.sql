@@ -20,10 +20,11 @@ INSERT INTO ligvte (no_ligvte, no_entvte, no_carte, n_debit, annulation) VALUES
 	(1, 1, 1, 101, false), (2, 2, 1, 102, false), (3, 2, 1, 103, true), (4, 3, 1, 201, false), (5, 4, 1, 301, false), (6, 1, 2, 104, false);
 INSERT INTO detvte (no_detvte, no_ligvte, pvt, remise, taxe1) VALUES
 	(1, 1, 120, 0, 1.2), (2, 1, 60, 12, 1.2), (3, 2, 240, 0, 1.2), (4, 3, 30, 0, 1.2), (5, 4, 36, 0, 1.2), (6, 5, 50, 0, 1.1), (7, 6, 12, 0, 1.2);
--- Transferts sortants (sens -1) : 1 et 2 de Marseille vers Aix, 3 de Marseille vers Genève, 4 de Marseille à Claire (vente en gros), 5 non validé
-INSERT INTO mvtmagasin (no_mvtmagasin, no_magasin, no_magasinlien, no_membre, typeent, maj, sens, code_ent, libelle, datevaleur, t_pvht_mvt, t_pvttc_mvt) VALUES
-	(1, 1, 2, NULL, 64, 2, -1, 'T001', 'Réassort', '2026-12-04', 100, 120),
-	(2, 1, 2, NULL, 64, 2, -1, 'T002', 'Réassort', '2026-12-05', 50, 60),
-	(3, 1, 3, NULL, 64, 2, -1, 'T003', 'Soldes', '2026-12-05', 200, 240),
-	(4, 1, NULL, 1, 64, 2, -1, 'G001', 'Gros', '2026-12-06', 500, 600),
-	(5, 1, 2, NULL, 64, 0, -1, 'T004', 'Brouillon', '2026-12-06', 10, 12);
+-- Transferts sortants (sens -1) : 1 et 2 de Marseille vers Aix, 3 de Marseille vers Genève, 4 de Marseille à Claire (vente en gros, son en-tête la nomme), 5 non validé
+INSERT INTO mvtent (no_mvtent, libelle, no_membre) VALUES (1, 'Réassort', NULL), (2, 'Soldes', NULL), (3, 'Gros', 1), (4, 'Brouillon', NULL);
+INSERT INTO mvtmagasin (no_mvtmagasin, no_mvtent, no_magasin, no_magasinlien, typeent, maj, sens, code_ent, datevaleur, t_pvht_mvt, t_pvttc_mvt) VALUES
+	(1, 1, 1, 2, 64, 2, -1, 'T001', '2026-12-04', 100, 120),
+	(2, 1, 1, 2, 64, 2, -1, 'T002', '2026-12-05', 50, 60),
+	(3, 2, 1, 3, 64, 2, -1, 'T003', '2026-12-05', 200, 240),
+	(4, 3, 1, NULL, 64, 2, -1, 'G001', '2026-12-06', 500, 600),
+	(5, 4, 1, 2, 64, 0, -1, 'T004', '2026-12-06', 10, 12);

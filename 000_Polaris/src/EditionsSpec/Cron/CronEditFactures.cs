@@ -68,12 +68,12 @@ namespace EditionsSpec.Cron
 			OutArgs.Message = LoadPack.StringFormat("{0} facture(s) éditée(s).", fichiers.Count);
 		}
 
-		// Chaque facture à son client (membre, famille, société) dont le mail est connu, avec MessageToCustomers
+		// Chaque facture à son client (membre, chef de famille, société) dont le mail est connu, avec MessageToCustomers
 		private void _EnvoiClients(ContexteReplicateur ctx, List<string> Nos, List<string> Fichiers, List<string> Noms)
 		{
 			Dictionary<string, string> mails = new Dictionary<string, string>();
-			ctx.SQLReader("SELECT f.no_facture, COALESCE(m.mail, (SELECT mf.mail FROM membre mf WHERE mf.no_familleclient = f.no_familleclient AND mf.mail <> '' ORDER BY mf.no_membre LIMIT 1), s.mail1)"
-				+ " FROM facture f LEFT JOIN membre m ON m.no_membre = f.no_membre LEFT JOIN societe s ON s.no_societe = f.no_societe WHERE f.no_facture IN (" + string.Join(", ", Nos) + ")",
+			ctx.SQLReader("SELECT f.no_facture, COALESCE(m.mail, s.mail1)"
+				+ " FROM facture f LEFT JOIN membre m ON m.no_membre = COALESCE(f.no_membre, f.no_familleclient) LEFT JOIN societe s ON s.no_societe = f.no_societe WHERE f.no_facture IN (" + string.Join(", ", Nos) + ")",
 				r => mails[r.DataReader.GetString(0)] = r.DataReader.GetString(1));
 			string message = "<p>" + WebUtility.HtmlEncode(_Configuration.MessageToCustomers).Replace("\r\n", "\n").Replace("\n", "<br/>") + "</p>";
 			for (int i = 0; i < Nos.Count; i++)

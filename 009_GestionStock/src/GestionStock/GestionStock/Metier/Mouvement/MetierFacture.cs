@@ -626,6 +626,7 @@ namespace norteRo.Metier.Mouvement
             {
                 case TypeRecepteurFacture.Membre:
                 case TypeRecepteurFacture.Familleclient:
+                    // Le membre, ou le chef de la famille (no_familleclient est son numéro de membre) ; l'adresse choisie, sinon celle de la famille
                     long? membre = GetFactureNoMembre() ?? GetFactureNoFamilleClient();
                     if (membre == null)
                         return;
@@ -672,14 +673,14 @@ namespace norteRo.Metier.Mouvement
             mode = _Parametre(Contexte, "FactTraMembreMode");
             if (mode != 0)
                 creees += _AutoCree(Contexte, TypeFacture.VTE_EN_GROS, TypeRecepteurFacture.Membre, mode, _Parametre(Contexte, "FactTraMembreDelay"),
-                    "SELECT m.no_membre, " + (mode == 1 ? "mag.no_magasin" : "mag.no_societe") + ", m.no_mvtmagasin FROM mvtmagasin m JOIN magasin mag ON mag.no_magasin = m.no_magasin"
-                    + " WHERE m.no_membre IS NOT NULL AND m.maj = 2 AND NOT m.annulation AND m.sens = -1" + string.Format(libre, "mvtmagasin", "m.no_mvtmagasin") + " ORDER BY 1, 2, 3");
+                    "SELECT e.no_membre, " + (mode == 1 ? "mag.no_magasin" : "mag.no_societe") + ", m.no_mvtmagasin FROM mvtmagasin m JOIN mvtent e ON e.no_mvtent = m.no_mvtent"
+                    + " JOIN magasin mag ON mag.no_magasin = m.no_magasin WHERE e.no_membre IS NOT NULL AND m.maj = 2 AND NOT m.annulation AND m.sens = -1" + string.Format(libre, "mvtmagasin", "m.no_mvtmagasin") + " ORDER BY 1, 2, 3");
             mode = _Parametre(Contexte, "FactTraMode");
             if (mode != 0)
                 creees += _AutoCree(Contexte, TypeFacture.TransfertStock, mode == 1 ? TypeRecepteurFacture.Magasin : TypeRecepteurFacture.Societe, mode, _Parametre(Contexte, "FactTraDelay"),
                     "SELECT " + (mode == 1 ? "magr.no_magasin, mag.no_magasin" : "magr.no_societe, mag.no_societe") + ", m.no_mvtmagasin FROM mvtmagasin m"
-                    + " JOIN magasin mag ON mag.no_magasin = m.no_magasin JOIN magasin magr ON magr.no_magasin = m.no_magasinlien"
-                    + " WHERE m.no_membre IS NULL AND m.typeent = 64 AND m.maj = 2 AND NOT m.annulation AND m.sens = -1"
+                    + " JOIN magasin mag ON mag.no_magasin = m.no_magasin JOIN magasin magr ON magr.no_magasin = m.no_magasinlien LEFT JOIN mvtent e ON e.no_mvtent = m.no_mvtent"
+                    + " WHERE e.no_membre IS NULL AND m.typeent = 64 AND m.maj = 2 AND NOT m.annulation AND m.sens = -1"
                     + (mode == 1 ? " AND magr.no_magasin <> mag.no_magasin" : " AND magr.no_societe IS DISTINCT FROM mag.no_societe")
                     + string.Format(libre, "mvtmagasin", "m.no_mvtmagasin") + " ORDER BY 1, 2, 3");
             return creees;
@@ -779,7 +780,7 @@ namespace norteRo.Metier.Mouvement
                 Contexte.SQLReader("SELECT l.n_debit, e.date_vte, e.caisse FROM ligvte l LEFT JOIN entvte e USING(no_entvte) WHERE l.no_ligvte = " + ligne.No_LigVte, r =>
                     datas.AddData(new object[] { LoadPack.StringFormat("Débit n°{0}, caisse {1}", r.DataReader.GetString(0), r.DataReader.GetString(2)), r.DataReader.GetValue(1) as DateTime?, signe * ligne.PVHT, signe * ligne.PVTTC }));
             foreach (MvtMagasinFacture ligne in _MvtMagasins)
-                Contexte.SQLReader("SELECT m.code_ent, m.datevaleur, m.libelle FROM mvtmagasin m WHERE m.no_mvtmagasin = " + ligne.No_MvtMagasin, r =>
+                Contexte.SQLReader("SELECT m.code_ent, m.datevaleur, e.libelle FROM mvtmagasin m LEFT JOIN mvtent e ON e.no_mvtent = m.no_mvtent WHERE m.no_mvtmagasin = " + ligne.No_MvtMagasin, r =>
                     datas.AddData(new object[] { LoadPack.StringFormat("Transfert {0} {1}", r.DataReader.GetString(0), r.DataReader.GetString(2)).Trim(), r.DataReader.GetValue(1) as DateTime?, signe * ligne.PVHT, signe * ligne.PVTTC }));
 
             List<string> entete = new List<string>();
