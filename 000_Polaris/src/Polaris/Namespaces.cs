@@ -15,3 +15,6 @@ namespace TemplateObjet.ParamsControl.TypeParametre { }
 namespace TemplateObjet.ParamsControl.CompositesControls { }
 namespace TemplateObjet.ParamsControl.NonCompositesControls { }
 namespace RepGestionSQL.Ecritures { }
+namespace RepCommon.Utilitaires { }
+namespace RepCommon.Metier.Client { }
+namespace RepGestionBase.Templates { }
