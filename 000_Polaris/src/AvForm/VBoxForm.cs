@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace AvForm
 {
 	// Boîte d'attente montrée sur l'erreur d'un contrôle : l'information du journal y est ajoutée quand il y en a une
@@ -15,10 +13,10 @@ namespace AvForm
 			get { return this; }
 		}
 
-		public T FindControlByName<T>(string Nom) where T : Control
+		// Un contrôle ou un composant de la boîte, par son nom
+		public T FindControlByName<T>(string Nom) where T : class
 		{
-			Control[] trouves = Controls.Find(Nom, true);
-			return trouves.Length > 0 ? trouves[0] as T : null;
+			return GetType().GetField(Nom, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(this) as T;
 		}
 	}
 }

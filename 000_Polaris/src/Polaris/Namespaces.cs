@@ -17,3 +17,12 @@ namespace piu_Systeme { }
 namespace piu_ClientApi { }
 namespace piu_Ventes { }
 namespace piu_ChangePrices { }
+namespace Mouvements { }
+namespace ListesStandard { }
+namespace TemplateObjet.ParamsControl.TypeParametre { }
+namespace TemplateObjet.ParamsControl.CompositesControls { }
+namespace TemplateObjet.ParamsControl.NonCompositesControls { }
+namespace RepGestionSQL.Ecritures { }
+namespace RepCommon.Utilitaires { }
+namespace RepCommon.Metier.Client { }
+namespace RepGestionBase.Templates { }

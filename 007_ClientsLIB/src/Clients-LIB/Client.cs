@@ -261,6 +261,7 @@ namespace torbeZo
                     }
                     else throw new LException("Client {0} non trouvé", this);
                 }
+                else throw new LException("Client {0} non trouvé", this);
                 ret.RepPriorities = RepCommon.Constantes.RepPriorities.NormalPRO;
                 return ret;
             }
@@ -360,7 +361,7 @@ namespace torbeZo
                             client.SetAdressesNoPays(pays.No);
                     }
                     if (Adresse.Memo != null)
-                        client.SetMembreMemo(Adresse.Memo);
+                        client.SetAdressesMemo(Adresse.Memo);
                     if (Adresse.RaisonSociale != null)
                         client.SetAdressesRaisonSociale(Adresse.RaisonSociale);
                 }

@@ -38,7 +38,7 @@ namespace Ventes
             }
         }
 
-        public VForm GetForm() { return this; }
+        public FenetreVente GetForm() { return this; }
         public TextBox ControlRecherche { get { return tbRecherche; } }
         public ListeLignesVente ListDetvte { get { return lvDetvte; } }
         // 0 sans ticket, 1 ticket, 2 ticket du client (par e-mail ou Zenbevan)

@@ -6,7 +6,7 @@ using RepGestionBase;
 
 namespace norteRo
 {
-    // Une carte prépayée (cpcarte) et ses paramètres (cpparam)
+    // Une carte prépayée (cp_carte) et ses paramètres (cpparam)
     public class MetierCPCarte
     {
         public class OptionsCP
@@ -29,7 +29,7 @@ namespace norteRo
         public static MetierCPCarte Charge(ContexteMetier c, long No_CPCarte)
         {
             MetierCPCarte carte = null;
-            c.SQLReader("SELECT c.code, c.solde, p.forcebarre, p.codepre FROM cpcarte c LEFT JOIN cpparam p USING(no_cpparam) WHERE c.no_cpcarte = " + No_CPCarte, data =>
+            c.SQLReader("SELECT c.code, c.solde, p.forcebarre, p.codepre FROM cp_carte c LEFT JOIN cpparam p USING(no_cpparam) WHERE c.no_cp_carte = " + No_CPCarte, data =>
             {
                 carte = new MetierCPCarte { _NoCPCarte = No_CPCarte, Code = data.DataReader.GetString(0), Solde = (decimal)data.DataReader.GetValue(1) };
                 carte.MetierCPParam.OptionCP.ForceBarre = data.DataReader.GetValue(2) as bool? ?? false;
