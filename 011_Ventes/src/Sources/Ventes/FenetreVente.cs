@@ -51,7 +51,8 @@ namespace Ventes
 
         public void ChangementDePhase(PhaseDeVente Phase)
         {
-            OVentes.Phase = Phase;
+            if (OVentes != null)
+                OVentes.Phase = Phase;
             lbPhase.Text = LoadPack.Translate(Phase.ToString());
         }
 

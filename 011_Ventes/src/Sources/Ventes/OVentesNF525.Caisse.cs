@@ -73,7 +73,8 @@ namespace Ventes
         void AfficheDebit()
         {
             _FenetreVente.Affiche(_MetierDebit, _MetierJourneeVente.GetSymboleMonnaire());
-            _FenetreVente.ChangementDePhase(_MetierDebit.GetModRegs(true, null).Any() ? PhaseDeVente.Reglement : _MetierDebit.GetDetVtes().Count > 0 ? PhaseDeVente.Vente : PhaseDeVente.Attente);
+            _PhaseDeVente = _MetierDebit.GetModRegs(true, null).Any() ? PhaseDeVente.Reglement : _MetierDebit.GetDetVtes().Count > 0 ? PhaseDeVente.Vente : PhaseDeVente.Attente;
+            _FenetreVente.ChangementDePhase(_PhaseDeVente);
         }
 
         bool _IsAfficheur()

@@ -667,12 +667,13 @@ namespace Ventes
                             SGBDM.Action(_FenetreVente.GetForm(),
                                    c =>
                                    {
-                                       c.SQLReader($@"SELECT FIRST 1
+                                       c.SQLReader($@"SELECT
                             VALEUR
                         FROM
                             PARAMCLIENT
                         WHERE
-                            VALEUR LIKE '%MODE_ECOLE%'",
+                            VALEUR LIKE '%MODE_ECOLE%'
+                        LIMIT 1",
                                              data =>
                                              {
                                                  string champs = data.DataReader.GetValue(0).ToString();
