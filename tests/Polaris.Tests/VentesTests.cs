@@ -182,5 +182,157 @@ namespace Polaris.Tests
 				fenetre.Close();
 			}
 		}
+
+		[Fact]
+		public void AfterASale_TheChequeIsAskedAndPrinted_TheTicketMailedToTheClient_TheChangeShownOnTheDisplay()
+		{
+			using (TestSmtpServer smtp = new TestSmtpServer())
+			using (TestDatabase db = new TestDatabase("ventes.sql"))
+			{
+				db.Execute("INSERT INTO parametre VALUES ('FichierConfigurationDemon', '" + db.Conf(smtp.Port) + "')");
+				FenetreVente fenetre = Open(db);
+				long debit = fenetre.OVentes.Debit.GetNoDebit();
+				TypeAndWait(fenetre, "3000000000028", 1);
+				Type(fenetre, "CHQ");
+				WaitFor(() => fenetre.OVentes.Debit.GetResteAPayer() == 0);
+				using (Process box = Answer("Demande d.impression"))
+				{
+					Click(fenetre, "bCloturer");
+					WaitFor(() => fenetre.OVentes.Debit.GetNoDebit() == debit + 1);
+					box.WaitForExit();
+					Assert.Equal(0, box.ExitCode);
+				}
+				string cheque = File.ReadAllText(Path.Combine(db.Folder, "cheque.txt"));
+				Assert.Contains("Montant : 19,90", cheque);
+				Assert.Contains("À l'ordre de : Polaris SA", cheque);
+				Assert.Contains("À Lille, le " + DateTime.Today.ToString("dd/MM/yyyy"), cheque);
+
+				Type(fenetre, "Dupont");
+				WaitFor(() => fenetre.OVentes.Debit.IsMembre());
+				TypeAndWait(fenetre, "3000000000011", 1);
+				Type(fenetre, "ESP=60");
+				WaitFor(() => fenetre.OVentes.Debit.GetResteAPayer() == -10.10m);
+				Click(fenetre, "bCloturer");
+				WaitFor(() => fenetre.OVentes.Debit.GetNoDebit() == debit + 2);
+				Assert.EndsWith("* Rendu monnaie : 10,10 €\n", File.ReadAllText(Path.Combine(db.Folder, "afficheur.txt")));
+
+				fenetre.Ticket = 2;
+				Click(fenetre, "bEnvoyerTicket");
+				WaitFor(() => (long)db.Execute("SELECT count(*) FROM auditnf525 WHERE fonction = 'Duplicata'") == 1);
+				string mail = smtp.Messages();
+				Assert.Contains("To: anne.dupont@example.com", mail);
+				Assert.Contains("Votre=20ticket=20n=C2=B0" + (debit + 1), mail);
+				string body = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(string.Concat(mail.Split('\n').SkipWhile(l => l.Trim() != "").Skip(1).TakeWhile(l => !l.StartsWith("------------ END")))));
+				Assert.Contains("DUPLICATA\nTicket " + logger.Signature.FormatNF525DocumentNoInterne(2), body);
+				Assert.Contains("Client : Dupont Anne\nPull laine 1 x 49,90 = 49,90 €", body);
+				fenetre.Close();
+			}
+		}
+
+		static MetierDebit NewDebit(TestDatabase db, ContexteMetier ctx)
+		{
+			db.Execute("INSERT INTO utilisateur (login, no_profil, no_magasin) VALUES ('polaris', 7, 16384)");
+			MetierJourneeVente journee = MetierJourneeVente.Ouvre(ctx);
+			return new MetierDebit(ctx, null, ParamVente.OptionVente, journee, journee.ProchainNoDebit(ctx), MetierDebit.EnvoiLog.NonEnvoye);
+		}
+
+		static List<int> Errors(MetierDebit debit, ContexteMetier ctx)
+		{
+			List<int> errors = new List<int>();
+			Assert.Equal(debit.CheckData(ctx, (s, e) => errors.Add(e.Ex.CE.No)), errors.Count == 0);
+			return errors;
+		}
+
+		[Fact]
+		public void CheckData_RefusesAnEmptySale_AZeroQuantity_WhatIsNotPaid_ChangeWithoutACashPayment()
+		{
+			using (TestDatabase db = new TestDatabase("ventes.sql"))
+			using (var connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierDebit debit = NewDebit(db, ctx);
+				Assert.Equal(new[] { CST_ERREUR.DEBIT_VIDE }, Errors(debit, ctx));
+				MetierDebit.DetVte pull = debit.AddArticle(ctx, 11, 1, "PULL", 0, null, null, false);
+				Assert.Equal(new[] { CST_ERREUR.QUANTITE_NULLE }, Errors(debit, ctx));
+				debit.ChangeSolde(pull, 2, QueVeuxTu.TAction.ChangeQT);
+				debit.AddReglement(ctx, "code = 'CB'", 50, null);
+				Assert.Equal(new[] { CST_ERREUR.REGLEMENT_INSUFFISANT }, Errors(debit, ctx));
+				debit.AddReglement(ctx, "code = 'CB'", 60, null);
+				Assert.Equal(new[] { CST_ERREUR.RENDU_IMPOSSIBLE }, Errors(debit, ctx));
+				debit.AddReglement(ctx, "code = 'ESP'", 0, null);
+				Assert.Empty(Errors(debit, ctx));
+				Assert.Equal(-10.20m, debit.GetResteAPayer());
+			}
+		}
+
+		[Fact]
+		public void Payments_APercentageOfWhatRemains_ThenAllThatRemains_ADiscountAsksItsRight()
+		{
+			using (TestDatabase db = new TestDatabase("ventes.sql"))
+			using (var connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierDebit debit = NewDebit(db, ctx);
+				MetierDebit.DetVte echarpe = debit.AddArticle(ctx, 12, null, "ECH", 3, null, null, false);
+				Assert.Empty(debit.GetDroit());
+				debit.ChangeSolde(echarpe, 10, QueVeuxTu.TAction.ChangeRemise);
+				Assert.Equal(53.73m, debit.GetTotal());
+				Assert.Equal(IOLicence.CSTRights.VENTE_REMISE, debit.GetDroit().Single().Droit);
+				Assert.Equal(26.87m, debit.AddReglement(ctx, "code = 'CB'", null, 50).Rg);
+				Assert.Equal(26.86m, debit.AddReglement(ctx, "code = 'AV'", null, null).Rg);
+				Assert.Equal(0, debit.GetResteAPayer());
+				Assert.Null(debit.AddReglement(ctx, "code = 'XX'", null, null));
+			}
+		}
+
+		[Fact]
+		public void Closing_WritesTheSaleItsDatedLinesAndPayments_AuditsTheSale_AndAMissingPrinter()
+		{
+			using (TestDatabase db = new TestDatabase("ventes.sql"))
+			using (var connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierDebit debit = NewDebit(db, ctx);
+				debit.ChangeVendeur(ctx, 2);
+				debit.AddArticle(ctx, 11, 1, "3000000000011", 1, null, null, false);
+				debit.AddArticle(ctx, null, null, "ZZ", 2, 5, null, false);
+				debit.AddReglement(ctx, "code = 'AV'", null, null);
+				debit.ImpressionTicket(ctx);
+				long no = debit.GetLigVteNoLigVte().Value;
+				Assert.Equal("1 2 59.90 ", db.Execute("SELECT n_debit || ' ' || no_vendeur || ' ' || pvtttc || ' ' || COALESCE(attente, '') FROM ligvte WHERE no_ligvte = " + no));
+				Assert.Equal("1 101 49.90 2;2 ZZ 10 2", db.Execute("SELECT string_agg(code_ligne || ' ' || COALESCE(no_article::text, code) || ' ' || pvtttc || ' ' || no_vendeur, ';' ORDER BY code_ligne) FROM detvte WHERE date_vte = current_date AND no_ligvte = " + no));
+				Assert.Equal("4 59.90", db.Execute("SELECT no_reglement || ' ' || rg FROM modreg WHERE no_ligvte = " + no));
+				Assert.Equal(logger.Signature.FormatNF525DocumentNoInterne(no) + "-1", debit.GetModRegs(true, null).Single().VoucherCode);
+				Assert.Equal("ImprimanteIndisponible,Vente", db.Execute("SELECT string_agg(fonction, ',' ORDER BY fonction) FROM auditnf525"));
+				Assert.Contains(logger.Signature.FormatNF525DocumentNoInterne(no) + " n°1", (string)db.Execute("SELECT information FROM auditnf525 WHERE fonction = 'Vente'"));
+			}
+		}
+
+		[Fact]
+		public void HeldSale_IsRecalledByItsSellersName_WithItsLinesAndPayments_AndLeavesTheHold()
+		{
+			using (TestDatabase db = new TestDatabase("ventes.sql"))
+			using (var connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierDebit debit = NewDebit(db, ctx);
+				debit.ChangeVendeur(ctx, 1);
+				debit.AddArticle(ctx, 12, null, "ECH", 2, null, null, false);
+				debit.AddReglement(ctx, "code = 'CB'", 10, null);
+				debit.MettreEnAttente(ctx);
+				Assert.False(MetierDebit.IsAttente(ctx, "Durand"));
+				Assert.True(MetierDebit.IsAttente(ctx, "Martin"));
+
+				MetierDebit rappel = new MetierDebit(ctx, null, ParamVente.OptionVente, MetierJourneeVente.Ouvre(ctx), 2, MetierDebit.EnvoiLog.NonEnvoye);
+				rappel.ChargerDebitAttenteVendeur("Martin");
+				rappel.Charge_vendeur();
+				Assert.Equal("Martin", rappel.Vendeur.Libelle);
+				Assert.Equal(39.80m, rappel.GetTotal());
+				Assert.Equal(29.80m, rappel.GetResteAPayer());
+				Assert.Null(rappel.GetLigVteNoLigVte());
+				Assert.False(MetierDebit.IsAttente(ctx, "Martin"));
+				Assert.Equal("0 0 0", db.Execute("SELECT (SELECT count(*) FROM ligvte) || ' ' || (SELECT count(*) FROM detvte) || ' ' || (SELECT count(*) FROM modreg)"));
+			}
+		}
 	}
 }

@@ -267,6 +267,7 @@ namespace Ventes
             SGBDM.Action(_FenetreVente, c => clone = MetierDebit.Clone(c, _MetierJourneeVente, _DernierDebit.Value), t =>
             {
                 string url = "";
+                InitNewDebit(clone, null, false, "", null);
                 FinImpressionTicket(clone, clone, true, ref url, Email == "" ? clone.MailClient ?? "" : Email, 0);
             });
         }

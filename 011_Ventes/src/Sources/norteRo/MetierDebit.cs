@@ -266,7 +266,7 @@ namespace norteRo
             if (modreg == null)
                 return null;
             decimal reste = GetResteAPayer();
-            modreg.Rg = Montant ?? (Pourcentage != null ? Math.Round(reste * Pourcentage.Value / 100, 2) : reste);
+            modreg.Rg = Montant ?? (Pourcentage != null ? Math.Round(reste * Pourcentage.Value / 100, 2, MidpointRounding.AwayFromZero) : reste);
             _ModRegs.Add(modreg);
             return modreg;
         }
