@@ -53,7 +53,7 @@ namespace Ventes
         {
             if (OVentes != null)
                 OVentes.Phase = Phase;
-            lbPhase.Text = LoadPack.Translate(Phase.ToString());
+            lbPhase.Text = LoadPack.Translate(Phase == PhaseDeVente.Attente ? "En attente" : Phase == PhaseDeVente.Vente ? "Vente" : "Règlement");
         }
 
         // Montre le débit : ses lignes, ses règlements, son total et ce qui reste à payer (ou à rendre)
