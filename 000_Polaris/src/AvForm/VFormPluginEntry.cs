@@ -17,5 +17,15 @@ namespace AvForm
 			this.Form = Form;
 			this.Droits = Droits;
 		}
+
+		// Ouvre la fenêtre de l'entrée, si le profil en a les droits, sur la fiche Reference
+		public void Launch(string Reference)
+		{
+			if (!Polaris.Utilisateur.Courant.ADroits(Droits))
+				return;
+			System.Windows.Forms.Form fenetre = (System.Windows.Forms.Form)Activator.CreateInstance(Form);
+			(fenetre as Browse.IFormLier)?.SelectModele(Reference);
+			fenetre.Show(WindowsManager.Manager.MainWindow);
+		}
 	}
 }

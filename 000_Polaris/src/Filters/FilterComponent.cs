@@ -36,6 +36,25 @@ namespace Filters
 			}
 		}
 
+		public void ResetFilter()
+		{
+			XMLFilter = "";
+		}
+
+		// Les lignes de la catégorie (une table) se limitent à celles que Include ajoute par leur clé no_<table>
+		public void ExcludeAll(string Categorie)
+		{
+			RAWFilter.Criteres.RemoveAll(c => c.Table == Categorie);
+			RAWFilter.Criteres.Add(new Critere { Table = Categorie, Champ = "no_" + Categorie });
+			XMLFilter = RAWFilter.ToXml();
+		}
+
+		public void Include(string Categorie, string Valeur)
+		{
+			RAWFilter.Criteres.Find(c => c.Table == Categorie && c.Champ == "no_" + Categorie).Valeurs.Add(Valeur);
+			XMLFilter = RAWFilter.ToXml();
+		}
+
 		// Les catégories du filtre sont celles de la requête
 		public void AddBuiltinCategories()
 		{

@@ -48,6 +48,9 @@ namespace Filters
 			}
 		}
 
+		// La requête que reçoit FilterQuery
+		public string FilteredSQLQuery { get; private set; } = "";
+
 		public Extractor.Filters RAWFilter
 		{
 			get { return _RAWFilter; }
@@ -56,6 +59,7 @@ namespace Filters
 		// Les tables (et alias) de la requête, et les colonnes de ces tables dans la base
 		public void FilterQuery(string Query)
 		{
+			FilteredSQLQuery = Query;
 			_Tables = new List<KeyValuePair<string, string>>();
 			List<string> noms = new List<string>();
 			foreach (Match match in _TableRegex.Matches(Query))

@@ -7,6 +7,8 @@ namespace Parametre
 	{
 		public readonly string No_Profil;
 		public readonly LocalComportement LocalComportement;
+		// Le jeton de licence du profil : aucun sans licence
+		public IOLicence.TokenKind? ProfilToken { get; }
 
 		public ParamsUtilisateur(Polaris.Utilisateur Utilisateur)
 		{

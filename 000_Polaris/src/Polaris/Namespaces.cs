@@ -4,3 +4,4 @@ namespace RepGestionBase.Personalisateur { }
 namespace AvForm.FormFlottante { }
 namespace ZalvarenControl.Templates { }
 namespace RepClient { }
+namespace PlugIns.Fonction { }

@@ -52,6 +52,11 @@ namespace Polaris
 			return connexion;
 		}
 
+		public bool this[CSTRights Droit]
+		{
+			get { return ADroits(new CSTRights[] { Droit }); }
+		}
+
 		// Un droit que le profil n'a pas ferme l'entrée qui le demande.
 		public bool ADroits(CSTRights[] Droits)
 		{

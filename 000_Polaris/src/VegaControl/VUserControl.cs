@@ -4,5 +4,8 @@ namespace VegaControl
 {
 	public class VUserControl : UserControl
 	{
+		public virtual void UpdateIU(TemplateObjet.UserConfort UserConfort)
+		{
+		}
 	}
 }

@@ -50,9 +50,17 @@ namespace RepDaemon.WebService2
 			string sessionId = Contexte.Request.Cookies["sessionId"]?.Value ?? Guid.NewGuid().ToString("N");
 			Contexte.Response.SetCookie(new Cookie("sessionId", sessionId));
 			string reponse;
+			string type = "application/json; charset=utf-8";
 			try
 			{
-				reponse = JsonConvert.SerializeObject(_Appelle(Contexte.Request, _Sessions.GetOrAdd(sessionId, id => new SessionWeb())));
+				if (Contexte.Request.Url.AbsolutePath == "/fichephoto")
+				{
+					using (NpgsqlConnection connexion = _Daemon.Connexion())
+						reponse = ConnecteurWebFrom.PageFichePhoto.Page(new ContexteReplicateur(_Daemon, connexion), Contexte.Request);
+					type = "text/html; charset=utf-8";
+				}
+				else
+					reponse = JsonConvert.SerializeObject(_Appelle(Contexte.Request, _Sessions.GetOrAdd(sessionId, id => new SessionWeb())));
 			}
 			catch (Exception ex)
 			{
@@ -63,7 +71,7 @@ namespace RepDaemon.WebService2
 			try
 			{
 				byte[] octets = Encoding.UTF8.GetBytes(reponse);
-				Contexte.Response.ContentType = "application/json; charset=utf-8";
+				Contexte.Response.ContentType = type;
 				Contexte.Response.ContentLength64 = octets.Length;
 				Contexte.Response.OutputStream.Write(octets, 0, octets.Length);
 				Contexte.Response.Close();

@@ -20,6 +20,7 @@ using Filters;
 using DesignProgress;
 using Gecko;
 using ExtractionWindow;
+using TemplateRecord;
 namespace Browse
 {
     public class UFichePhoto : VegaGecko64.WebBrowser
@@ -1114,7 +1115,7 @@ namespace Browse
 
         protected UserParametreWeb CreateUserParametre()
         {
-            UserParametres.UserParametreBrowseWeb nParametre = new Browse.UserParametres.UserParametreBrowseWeb(this);
+            UserParametres.UserParametreBrowseWeb nParametre = new global::Browse.UserParametres.UserParametreBrowseWeb(this);
 
             nParametre.FilterComponent = _FilterComponent;
             nParametre.ComposantVisible = true;

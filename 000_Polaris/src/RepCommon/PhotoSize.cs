@@ -1,0 +1,7 @@
+namespace RepCommon
+{
+	// La taille des photos d'une liste web, 1 la plus petite
+	public enum PhotoSize
+	{
+	}
+}
