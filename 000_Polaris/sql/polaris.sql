@@ -664,3 +664,16 @@ CREATE TABLE mr_filtre (
 	concerned_tables text NOT NULL DEFAULT '',
 	quarantaine integer NOT NULL DEFAULT 0
 );
+
+-- 002 Listes web (UFichePhoto, page /fichephoto du service web) : la définition de chaque liste par son guid (ConnecteurWebFrom.InfoBrowse) :
+-- son FROM (avec ses alias), la table de sa clé (catégorie de son filtre), sa clé ; pour ses cartes, en SQL sur ce FROM, le libellé, l'image, la quarantaine
+CREATE TABLE browseweb (
+	guid text PRIMARY KEY,
+	sql_from text NOT NULL,
+	categorie text NOT NULL,
+	champ_reference text NOT NULL,
+	champ_libelle text NOT NULL,
+	champ_photo text,
+	champ_quarantaine text NOT NULL DEFAULT '0'
+);
+ALTER TABLE photo ADD COLUMN IF NOT EXISTS image bytea;

@@ -84,6 +84,7 @@ namespace VegaGecko64
 		internal void Montre(string Html)
 		{
 			string texte = Regex.Replace(Html, @"<(script|style|title)[^>]*>.*?</\1>|<span[^>]*hidden[^>]*>.*?</span>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+			texte = Regex.Replace(texte, "<img[^>]*alt=\"([^\"]*)\"[^>]*>", "[$1]", RegexOptions.IgnoreCase);
 			texte = Regex.Replace(texte, @"<(br|/div|/tr|/h\d)[^>]*>", "\r\n", RegexOptions.IgnoreCase);
 			texte = Regex.Replace(Regex.Replace(texte, "<[^>]*>", " "), @"[ \t]+", " ");
 			_Texte.Text = WebUtility.HtmlDecode(Regex.Replace(texte, @"(\r\n ?)+", "\r\n").Trim());
