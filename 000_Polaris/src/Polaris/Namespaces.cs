@@ -4,4 +4,9 @@ namespace RepGestionBase.Personalisateur { }
 namespace AvForm.FormFlottante { }
 namespace ZalvarenControl.Templates { }
 namespace RepClient { }
+namespace norteRo.Metier.Commun { }
+namespace norteRo.Metier.Modele { }
+namespace RepClient.Metier { }
+namespace RepGestionBase.Interfaces { }
+namespace AvSaisie { }
 namespace PlugIns.Fonction { }

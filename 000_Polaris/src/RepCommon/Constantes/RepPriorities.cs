@@ -4,6 +4,10 @@ namespace RepCommon.Constantes
 	{
 		RootPriority,
 		Normales,
-		eLevel4
+		eLevel4,
+		Normal,
+		NormalPRO,
+		TransactionCur,
+		TLR
 	}
 }
