@@ -14,6 +14,8 @@ namespace AvForm
 
 		public void ShowOwned(Form Proprietaire)
 		{
+			if (Visible)
+				return;
 			Owner = Proprietaire;
 			StartPosition = Proprietaire == null ? FormStartPosition.CenterScreen : FormStartPosition.CenterParent;
 			if (Proprietaire != null)

@@ -67,6 +67,12 @@ namespace RepMetier
 			return ok;
 		}
 
+		// La clé de la première ligne de l'objet (donnée par la base à sa création)
+		public object Cle
+		{
+			get { return _Classes[0][_Classes[0].Cle]; }
+		}
+
 		// Lit la première ligne de la table de ChampWhere qui réponde à sa condition dans la classe de cette table.
 		public void Load(ContexteMetier ContexteMetier, ChampWhere ChampWhere)
 		{

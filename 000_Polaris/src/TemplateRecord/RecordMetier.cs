@@ -20,6 +20,8 @@ namespace TemplateRecord
 		private DescriptionTable _TableSchema;
 		private bool _Validee;
 		private bool _Again;
+		private Form _Proprietaire;
+		private VForm _Fenetre;
 
 		protected virtual string GetSQLTableName()
 		{
@@ -76,9 +78,11 @@ namespace TemplateRecord
 
 		public string Titre { get; private set; } = "";
 
+		// La fenêtre de la fiche ; LoadData la montre au-dessus de Owner
 		public VForm CreateRecordWindow(Form Owner)
 		{
-			return new FenetreFiche(this);
+			_Proprietaire = Owner;
+			return _Fenetre = new FenetreFiche(this);
 		}
 
 		public void SetBrowseContext(object Context)
@@ -100,6 +104,7 @@ namespace TemplateRecord
 				DataLoaded(_Metier);
 				Titre = GetTitleOnUpdate();
 			}
+			_Fenetre?.ShowOwned(_Proprietaire);
 		}
 
 		// Enregistre la fiche ; faux si ses données sont refusées (les erreurs sont montrées sur leurs zones)
@@ -130,7 +135,7 @@ namespace TemplateRecord
 
 		public object GetActiveReference()
 		{
-			return _Reference ?? "";
+			return _Reference ?? _Metier?.Cle ?? "";
 		}
 
 		public List<long> TagSelect { get; } = new List<long>();
