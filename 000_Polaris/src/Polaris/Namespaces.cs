@@ -18,3 +18,4 @@ namespace RepGestionSQL.Ecritures { }
 namespace RepCommon.Utilitaires { }
 namespace RepCommon.Metier.Client { }
 namespace RepGestionBase.Templates { }
+namespace PlugIns.Fonction { }
