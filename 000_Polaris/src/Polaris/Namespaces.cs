@@ -26,3 +26,4 @@ namespace RepGestionSQL.Ecritures { }
 namespace RepCommon.Utilitaires { }
 namespace RepCommon.Metier.Client { }
 namespace RepGestionBase.Templates { }
+namespace PlugIns.Fonction { }

@@ -79,6 +79,12 @@ namespace RepMetier
 			return ok;
 		}
 
+		// La clé de la première ligne de l'objet (donnée par la base à sa création)
+		public object Cle
+		{
+			get { return _Classes[0][_Classes[0].Cle]; }
+		}
+
 		// Vrai tant que la première ligne de l'objet n'est pas en base.
 		public bool IsCreation()
 		{
