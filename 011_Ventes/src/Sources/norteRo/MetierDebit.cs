@@ -355,7 +355,7 @@ namespace norteRo
             InsertNo ligvte = new InsertNo("ligvte", new[]
             {
                 new Field("no_entvte", _Journee.GetEntVteNoEntVte()), new Field("n_debit", Attente == null ? _NoDebit : 0), new Field("heure", DateTime.Now),
-                new Field("no_carte", MetierCarteClient?.GetCarteClientNoCarte()), new Field("no_membre", _NoMembre), new Field("no_vendeur", Vendeur.Val_RechercheNo),
+                new Field("no_carte", MetierCarteClient?.GetCarteClientNoCarte()), new Field("no_client", _NoMembre), new Field("no_vendeur", Vendeur.Val_RechercheNo),
                 new Field("pvtttc", GetTotal()), new Field("pvtht", _DetVtes.Sum(d => Math.Round(d.PVTSaisie / (1 + TauxTVA / 100), 2))),
                 new Field("remisettc", _DetVtes.Sum(d => d.PVT * d.QT_Vte - d.PVTSaisie)), new Field("attente", Attente)
             });
@@ -363,7 +363,7 @@ namespace norteRo
             foreach (DetVte d in _DetVtes)
                 ligvte.Instructions.Add(new InstructionInsert("detvte", new[]
                 {
-                    new Field("no_ligvte", ""), new Field("no_article", d.No_Article), new Field("no_critmod", d.No_CritMod), new Field("no_libtaille", d.No_LibTaille),
+                    new Field("no_ligvte", ""), new Field("no_article", d.No_Article),
                     new Field("code", d.Code), new Field("libelle", d.Libelle), new Field("code_ligne", ++n), new Field("qt_vte", d.QT_Vte), new Field("pvt", d.PVT),
                     new Field("remise", d.Remise), new Field("pvtttc", d.PVTSaisie), new Field("pvtht", Math.Round(d.PVTSaisie / (1 + TauxTVA / 100), 2)), new Field("tva", TauxTVA),
                     new Field("remiseartttc", d.PVT * d.QT_Vte - d.PVTSaisie), new Field("date_vte", _Journee.GetEntVteDateVte()), new Field("no_vendeur", Vendeur.Val_RechercheNo)
@@ -495,7 +495,7 @@ namespace norteRo
         void _Charge(ContexteMetier c, long No_LigVte)
         {
             long? noMembre = null;
-            c.SQLReader("SELECT n_debit, no_vendeur, no_membre, exterieur FROM ligvte WHERE no_ligvte = " + No_LigVte, data =>
+            c.SQLReader("SELECT l.n_debit, l.no_vendeur, COALESCE(l.no_client, c.no_membre), l.exterieur FROM ligvte l LEFT JOIN carte c ON c.no_carte = l.no_carte WHERE l.no_ligvte = " + No_LigVte, data =>
             {
                 _NoDebit = Convert.ToInt64(data.DataReader.GetValue(0) ?? 0L);
                 Vendeur.Val_RechercheNo = data.DataReader.GetValue(1) as long?;
@@ -506,7 +506,7 @@ namespace norteRo
             ChangeClient(c, noMembre);
             ChangeVendeur(c, Vendeur.Val_RechercheNo);
             _DetVtes.Clear();
-            c.SQLReader("SELECT no_detvte, no_article, no_critmod, no_libtaille, code, libelle, qt_vte, pvt, remise FROM detvte WHERE no_ligvte = " + No_LigVte + " ORDER BY code_ligne", data =>
+            c.SQLReader("SELECT d.no_detvte, d.no_article, a.no_critmod, a.no_libtaille, d.code, d.libelle, d.qt_vte, d.pvt, d.remise FROM detvte d LEFT JOIN article a ON a.no_article = d.no_article WHERE d.no_ligvte = " + No_LigVte + " ORDER BY d.code_ligne", data =>
                 _DetVtes.Add(new DetVte
                 {
                     No_DetVte = data.DataReader.GetValue(0) as long?, No_Article = data.DataReader.GetValue(1) as long?, No_CritMod = data.DataReader.GetValue(2) as long?,
