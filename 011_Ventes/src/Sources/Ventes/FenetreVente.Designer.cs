@@ -90,7 +90,7 @@ namespace Ventes
             this.lbVendeur.Size = new System.Drawing.Size(328, 22);
             // cbTicket
             this.cbTicket.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cbTicket.Items.AddRange(new object[] { "Sans ticket", "Ticket", "Ticket client" });
+            this.cbTicket.Items.AddRange(new object[] { "Caisse", "Ticket", "Ticket client" });
             this.cbTicket.Location = new System.Drawing.Point(12, 456);
             this.cbTicket.Name = "cbTicket";
             this.cbTicket.Size = new System.Drawing.Size(130, 24);

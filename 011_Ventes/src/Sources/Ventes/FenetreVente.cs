@@ -41,7 +41,7 @@ namespace Ventes
         public FenetreVente GetForm() { return this; }
         public TextBox ControlRecherche { get { return tbRecherche; } }
         public ListeLignesVente ListDetvte { get { return lvDetvte; } }
-        // 0 sans ticket, 1 ticket, 2 ticket du client (par e-mail ou Zenbevan)
+        // 2 : le ticket du client qui a sa carte, aussi par e-mail ou Zenbevan
         public int Ticket { get { return cbTicket.SelectedIndex; } set { cbTicket.SelectedIndex = value; } }
 
         public Control GetControl(string Nom)

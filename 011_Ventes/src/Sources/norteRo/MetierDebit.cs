@@ -181,7 +181,8 @@ namespace norteRo
         public void SetNomLogiciel(string Nom) { _NomLogiciel = Nom; }
         public List<QDroit> GetDroit() { return _Droits; }
         public bool IsCarte() { return MetierCarteClient != null; }
-        public bool IsMembre() { return _NoMembre != null; }
+        // Un client qui a sa carte
+        public bool IsMembre() { return _NoMembre != null && MetierCarteClient != null; }
         public long? GetNoMembre() { return _NoMembre; }
         // L'association du client à ses photos : aucune ici
         public object GetAssoCliPhoto() { return null; }
@@ -283,11 +284,19 @@ namespace norteRo
 
         public void AddCarte(ContexteMetier c, MetierCarteClient Carte)
         {
+            _ChangeClient(c, Carte.GetCarteClientNoMembre());
             MetierCarteClient = Carte;
-            ChangeClient(c, Carte.GetCarteClientNoMembre());
         }
 
+        // Le client, avec sa première carte s'il en a une
         public void ChangeClient(ContexteMetier c, long? No_Membre)
+        {
+            _ChangeClient(c, No_Membre);
+            long? carte = No_Membre == null ? null : c.SqlQueryScalar<long?>("SELECT no_carte FROM carte WHERE quarantaine = 0 AND no_membre = " + No_Membre + " ORDER BY no_carte LIMIT 1");
+            MetierCarteClient = carte == null ? null : MetierCarteClient.LoadFromCarte(c, carte.Value);
+        }
+
+        void _ChangeClient(ContexteMetier c, long? No_Membre)
         {
             _NoMembre = No_Membre;
             Client.Val_RechercheNo = No_Membre;
@@ -494,16 +503,18 @@ namespace norteRo
 
         void _Charge(ContexteMetier c, long No_LigVte)
         {
-            long? noMembre = null;
-            c.SQLReader("SELECT l.n_debit, l.no_vendeur, COALESCE(l.no_client, c.no_membre), l.exterieur FROM ligvte l LEFT JOIN carte c ON c.no_carte = l.no_carte WHERE l.no_ligvte = " + No_LigVte, data =>
+            long? noMembre = null, noCarte = null;
+            c.SQLReader("SELECT l.n_debit, l.no_vendeur, COALESCE(l.no_client, c.no_membre), l.exterieur, l.no_carte FROM ligvte l LEFT JOIN carte c ON c.no_carte = l.no_carte WHERE l.no_ligvte = " + No_LigVte, data =>
             {
                 _NoDebit = Convert.ToInt64(data.DataReader.GetValue(0) ?? 0L);
                 Vendeur.Val_RechercheNo = data.DataReader.GetValue(1) as long?;
                 noMembre = data.DataReader.GetValue(2) as long?;
                 _Exterieur = (bool)data.DataReader.GetValue(3);
+                noCarte = data.DataReader.GetValue(4) as long?;
             });
             _NoLigVte = No_LigVte;
-            ChangeClient(c, noMembre);
+            _ChangeClient(c, noMembre);
+            MetierCarteClient = noCarte == null ? null : MetierCarteClient.LoadFromCarte(c, noCarte.Value);
             ChangeVendeur(c, Vendeur.Val_RechercheNo);
             _DetVtes.Clear();
             c.SQLReader("SELECT d.no_detvte, d.no_article, a.no_critmod, a.no_libtaille, d.code, d.libelle, d.qt_vte, d.pvt, d.remise FROM detvte d LEFT JOIN article a ON a.no_article = d.no_article WHERE d.no_ligvte = " + No_LigVte + " ORDER BY d.code_ligne", data =>
