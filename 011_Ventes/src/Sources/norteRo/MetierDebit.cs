@@ -138,6 +138,7 @@ namespace norteRo
         readonly List<ModReg> _ModRegs = new List<ModReg>();
         readonly List<QDroit> _Droits = new List<QDroit>();
         long _NoDebit;
+        long _NoEntVte;
         long? _NoLigVte;
         long? _NoMembre;
         bool _Exterieur;
@@ -157,6 +158,7 @@ namespace norteRo
         {
             _Contexte = c;
             _Journee = Journee;
+            _NoEntVte = Journee?.GetEntVteNoEntVte() ?? 0;
             _NoDebit = NoDebit;
             this.Param = Param;
             this.Envoi = Envoi;
@@ -363,7 +365,7 @@ namespace norteRo
         {
             InsertNo ligvte = new InsertNo("ligvte", new[]
             {
-                new Field("no_entvte", _Journee.GetEntVteNoEntVte()), new Field("n_debit", Attente == null ? _NoDebit : 0), new Field("heure", DateTime.Now),
+                new Field("no_entvte", _NoEntVte), new Field("n_debit", Attente == null ? _NoDebit : 0), new Field("heure", DateTime.Now),
                 new Field("no_carte", MetierCarteClient?.GetCarteClientNoCarte()), new Field("no_client", _NoMembre), new Field("no_vendeur", Vendeur.Val_RechercheNo),
                 new Field("pvtttc", GetTotal()), new Field("pvtht", _DetVtes.Sum(d => Math.Round(d.PVTSaisie / (1 + TauxTVA / 100), 2))),
                 new Field("remisettc", _DetVtes.Sum(d => d.PVT * d.QT_Vte - d.PVTSaisie)), new Field("attente", Attente)
@@ -467,9 +469,10 @@ namespace norteRo
             return c.SqlQueryScalar<long>("SELECT count(*) FROM ligvte WHERE attente = '" + Nom.Replace("'", "''") + "'") > 0;
         }
 
-        // La journée du débit (le débit est celui de la journée de la caisse)
+        // La journée où le débit sera écrit : celle de la caisse (JourneeEnCours), sinon la plus récente du magasin
         public void Charge_entvte(int NoCaisse, object Filtre, bool JourneeEnCours)
         {
+            _NoEntVte = JourneeEnCours ? _Journee.GetEntVteNoEntVte() : _Contexte.SqlQueryScalar<long>("SELECT no_entvte FROM entvte WHERE no_magasin = " + _Journee.GetEntVteNoMagasin() + " ORDER BY date_vte DESC LIMIT 1");
         }
 
         // Reprend le premier débit que le vendeur Nom a mis en attente ; il quitte l'attente
