@@ -31,7 +31,7 @@ namespace Polaris.Tests
 			{
 				ContexteMetier ctx = new ContexteMetier(connection);
 				long no = Import(ctx, Json).GetMembreNoMembre().Value;
-				Assert.Equal("16384|1|1|1", db.Execute("SELECT f.no_magasin || '|' || c.no_typecarte || '|' || a.no_pays || '|' || (SELECT count(*) FROM membre) FROM membre m JOIN familleclient f USING(no_familleclient) JOIN adresses a USING(no_adresses) JOIN carte c USING(no_membre)"));
+				Assert.Equal("16384|1|1|1", db.Execute("SELECT f.no_magasin || '|' || c.no_typecarte || '|' || a.no_pays || '|' || (SELECT count(*) FROM membre) FROM membre m JOIN familleclient f USING(no_familleclient) JOIN adresses a USING(no_adresses) JOIN carte c ON c.no_membre = m.no_membre"));
 
 				Assert.Equal(no, Import(ctx, Json.Replace("+33 6 12 34 56 78", "06.99.88.77.66")).GetMembreNoMembre());
 				MetierClient.FreepryClient lu = MetierClient.FreepryClient.Load(ctx, Cfg, no);
