@@ -16,6 +16,12 @@ namespace RepMetier
 		{
 		}
 
+		// L'erreur principale d'un contrôle, et le journal qui la décrit
+		public class ErrorData
+		{
+			public object Uex { get; set; }
+		}
+
 		public delegate void CheckDataEventHandler(object sender, CheckDataEventArgs e);
 
 		public class CheckDataEventArgs : EventArgs
@@ -71,6 +77,12 @@ namespace RepMetier
 			foreach (int erreur in erreurs)
 				Handler?.Invoke(this, new CheckDataEventArgs((CheckError)erreur));
 			return ok;
+		}
+
+		// La clé de la première ligne de l'objet (donnée par la base à sa création)
+		public object Cle
+		{
+			get { return _Classes[0][_Classes[0].Cle]; }
 		}
 
 		// Vrai tant que la première ligne de l'objet n'est pas en base.

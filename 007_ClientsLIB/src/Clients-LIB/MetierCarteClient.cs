@@ -48,6 +48,7 @@ namespace torbeZo
         private TClassTable _Carte;
         // Les mois de validité des points flottants du type de la carte (null : toujours)
         private int? _MoisPoints;
+        private bool _Facture;
 
         protected override TClassTable[] NewClass(TClassTable Parent, ContexteCMetier ContexteCMetier)
         {
@@ -70,12 +71,24 @@ namespace torbeZo
         private void _Charge(ContexteMetier ctx, long? no_carte)
         {
             Load(ctx, new ChampWhere("carte", string.Format("carte.no_carte = {0}", no_carte)));
+            _Facture = ctx.SqlQueryScalar<bool?>(string.Format("SELECT facture FROM typecarte WHERE no_typecarte = {0}", _Carte["no_typecarte"] ?? "NULL")) ?? false;
             _MoisPoints = ctx.SqlQueryScalar<int?>(string.Format("SELECT mois_points FROM typecarte WHERE no_typecarte = {0}", _Carte["no_typecarte"] ?? "NULL"));
         }
 
         public long? GetCarteClientNoCarte()
         {
             return (long?)_Carte["no_carte"];
+        }
+
+        public long? GetCarteClientNoMembre()
+        {
+            return (long?)_Carte["no_membre"];
+        }
+
+        // Une carte qui permet de facturer (typecarte.facture)
+        public bool IsFacture()
+        {
+            return _Facture;
         }
 
         public List<CodeCarte> GetCodes()
