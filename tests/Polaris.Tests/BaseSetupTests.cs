@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using BaseSetup;
@@ -29,12 +30,12 @@ namespace Polaris.Tests
 		}
 
 		// The list's query runs off the UI thread: pump the messages until it is there.
-		static void WaitFor(Func<bool> condition)
+		static void WaitFor(Func<bool> condition, [CallerLineNumber] int line = 0)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
 			while (!condition())
 			{
-				Assert.True(watch.ElapsedMilliseconds < 20000, "timeout");
+				Assert.True(watch.ElapsedMilliseconds < 20000, "timeout at line " + line);
 				Application.DoEvents();
 				Thread.Sleep(20);
 			}
@@ -57,6 +58,17 @@ namespace Polaris.Tests
 			return browse.Items.Select(i => i.data[0].Text).ToArray();
 		}
 
+		// What a click or a key does: the control's own handler
+		static void Invoke(Control control, string method, EventArgs e)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+		}
+
+		static Form Toolbox(Form form)
+		{
+			return form.OwnedForms.Single(f => f.Text == "Filtres");
+		}
+
 		static T Find<T>(Form form, string name) where T : Control
 		{
 			return (T)form.Controls.Find(name, true).Single();
@@ -76,6 +88,12 @@ namespace Polaris.Tests
 				browse.Search("01/09/2024", true);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
+
+				// A click on the header of Libellé sorts on it: the search then looks there.
+				Invoke(browse, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, browse.vPanelRecherche.Height + 5, 0));
+				browse.Search("*2024", true);
+				WaitFor(() => browse.Items.Count == 2 && !browse.EnCours);
+				Assert.Equal(new[] { "Été 2024", "Hiver 2024" }, Libelles(browse));
 			}
 		}
 
@@ -112,7 +130,7 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				browse.Selected = 1;
-				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
+				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --onlyvisible --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
 				{
 					Find<Button>(collections, "vButtonDelete").PerformClick();
 					box.WaitForExit();
@@ -120,6 +138,17 @@ namespace Polaris.Tests
 				Assert.Equal(1, db.Execute("SELECT quarantaine FROM collection WHERE libelle = 'Hiver 2024'"));
 				WaitFor(() => !browse.EnCours && browse.Items.Count == 3 && browse.Items[1].data[0].Apparence == 1);
 				Assert.Equal("Hiver 2024", browse.Items[1].data[0].Text);
+
+				browse.Selected = 1;
+				Button restaurer = Find<Button>(collections, "vButtonDelete");
+				Assert.Equal("&Restaurer", restaurer.Text);
+				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --onlyvisible --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
+				{
+					restaurer.PerformClick();
+					box.WaitForExit();
+				}
+				Assert.Equal(0, db.Execute("SELECT quarantaine FROM collection WHERE libelle = 'Hiver 2024'"));
+				WaitFor(() => !browse.EnCours && browse.Items[1].data[0].Apparence == 0);
 			}
 		}
 	
@@ -136,18 +165,37 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				browse.vPanelRecherche.bMenu.PerformClick();
-				Listes.BListView filtres = (Listes.BListView)collections.OwnedForms.Single().Controls.Find("bListView", true).Single();
+				Listes.BListView filtres = (Listes.BListView)Toolbox(collections).Controls.Find("bListView", true).Single();
 				WaitFor(() => filtres.Items.Count == 1);
 				Assert.Equal("Hiver", filtres.Items[0].data[0].Text);
 				filtres.Selected = 0;
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(filtres, new object[] { EventArgs.Empty });
+				Invoke(filtres, "OnClick", EventArgs.Empty);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
 
+				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
 				collections.Close();
-				browse = List(OpenCollections(fenetre));
+				collections = OpenCollections(fenetre);
+				browse = List(collections);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
+				Assert.True(browse.ActiveRecherche);
+
+				// Filtre personnalisé... : the filter window, its XML applied
+				browse.vPanelRecherche.bMenu.PerformClick();
+				Invoke(Toolbox(collections).Controls.Find("vPerso", true).Single(), "OnClick", EventArgs.Empty);
+				ExtractionWindow.FiltersWindow fenetreFiltre = collections.OwnedForms.OfType<ExtractionWindow.FiltersWindow>().Single();
+				Find<TextBox>(fenetreFiltre, "vTextBoxXML").Text = "<Filtre><Critere Table=\"collection\" Champ=\"date_debut\" Operateur=\"&lt;\"><Valeur>2024-06-01</Valeur></Critere></Filtre>";
+				Find<Button>(fenetreFiltre, "vButtonOK").PerformClick();
+				WaitFor(() => !browse.EnCours && Libelles(browse).SequenceEqual(new[] { "Été 2024" }));
+
+				// Aucun filtre (search mode off): every row again
+				WaitFor(() => collections.OwnedForms.Length == 0);
+				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
+				browse.vPanelRecherche.bMenu.PerformClick();
+				Invoke(Toolbox(collections).Controls.Find("vAucun", true).Single(), "OnClick", EventArgs.Empty);
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 3);
 			}
 		}
 
