@@ -294,5 +294,49 @@ namespace Polaris.Tests
 				Assert.Equal(new DateTime(2026, 6, 30), Find<AvForm.AvDate>(fiche, "avDateFinEx").Date);
 			}
 		}
+	
+		// A long query shows "Recherche en cours..."; a click cancels it at once and opens the filter window; the list is usable after.
+		[Fact]
+		public void ALongQueryCancelled_StopsAndLeavesTheListUsable()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				browse.SqlAddWhere = "(SELECT true FROM pg_sleep(60))";
+				browse.GeneListe();
+				WaitFor(() => browse.Controls.Find("vAfficher", false).Any(c => c.Visible));
+				Button enCours = (Button)browse.Controls.Find("vAfficher", false).Single();
+				Assert.Equal("Recherche en cours... Cliquez ici pour affiner votre recherche.", enCours.Text);
+				Stopwatch watch = Stopwatch.StartNew();
+				enCours.PerformClick();
+				WaitFor(() => !browse.EnCours && collections.OwnedForms.OfType<ExtractionWindow.FiltersWindow>().Any());
+				Assert.True(watch.ElapsedMilliseconds < 10000);
+				Assert.False(enCours.Visible);
+
+				browse.SqlAddWhere = "";
+				Find<Button>(collections.OwnedForms.Single(), "vButtonAnnuler").PerformClick();
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 3);
+			}
+		}
+
+		// ForceRefrechLigne reads one row again, in place.
+		[Fact]
+		public void ForceRefrechLigne_ReadsTheRowAgain()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				Browse.Browse browse = List(OpenCollections(fenetre));
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				db.Execute("UPDATE collection SET libelle = 'Hiver 2024-25', quarantaine = 1 WHERE libelle = 'Hiver 2024'");
+				browse.ForceRefrechLigne(browse.Items[1]);
+				WaitFor(() => browse.Items[1].data[0].Text == "Hiver 2024-25");
+				Assert.Equal(1, browse.Items[1].data[0].Apparence);
+				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024-25", "Été 2024" }, Libelles(browse));
+			}
+		}
 	}
 }
