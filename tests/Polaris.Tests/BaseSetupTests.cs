@@ -338,5 +338,29 @@ namespace Polaris.Tests
 				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024-25", "Été 2024" }, Libelles(browse));
 			}
 		}
+	
+		// In search mode each sorted column is searched by its format: Entier by equality, Decimal by its value, a date column by the date typed, text by its start.
+		[Fact]
+		public void SearchMode_ClauseOfEachColumnFormat()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			using (AvForm.VForm form = new AvForm.VForm())
+			{
+				Browse.Browse browse = new Browse.Browse { Dock = DockStyle.Fill, SqlAddTable = "collection AS c", SqlChampDeReference = "c.no_collection" };
+				string[] champs = { "c.libelle", "c.no_collection", "c.no_collection * 1.5", "c.date_debut" };
+				RepCommon.ColumnCasing[] formats = { RepCommon.ColumnCasing.Texte, RepCommon.ColumnCasing.Entier, RepCommon.ColumnCasing.Decimal, RepCommon.ColumnCasing.Default };
+				for (int i = 0; i < champs.Length; i++)
+					browse.Columns.Add(new Browse.BrowseColumnHeader { ChampSQL = champs[i], FormatChamp = formats[i], ImageIndex = 0, PosIndex = i });
+				form.Controls.Add(browse);
+				form.Show(fenetre);
+				browse.ActiveRecherche = true;
+				foreach (string[] recherche in new[] { new[] { "2", "Hiver 2024" }, new[] { "4,5", "Printemps 2025" }, new[] { "01/03/2024", "Été 2024" }, new[] { "hiv*", "Hiver 2024" }, new[] { "*20*5", "Printemps 2025" } })
+				{
+					browse.Search(recherche[0], true);
+					WaitFor(() => !browse.EnCours && Libelles(browse).SequenceEqual(new[] { recherche[1] }));
+				}
+			}
+		}
 	}
 }
