@@ -39,7 +39,7 @@ namespace DesignProgress
 
 		public void BeginExecute(Form Owner)
 		{
-			Control interfaceFil = (Control)Owner ?? AvForm.WindowsManager.Manager.MainWindow;
+			Control interfaceFil = Owner != null && Owner.IsHandleCreated ? Owner : AvForm.WindowsManager.Manager.MainWindow;
 			ProgressStats stats = new ProgressStats();
 			ThreadPool.QueueUserWorkItem(etat =>
 			{
@@ -62,10 +62,19 @@ namespace DesignProgress
 					if (erreur != null && !traitee)
 						MessageBox.Show(interfaceFil as Form, erreur.Message, LoadResources.LoadPack.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				};
-				if (interfaceFil != null && !interfaceFil.IsDisposed && interfaceFil.IsHandleCreated)
-					interfaceFil.BeginInvoke(fin);
-				else
+				if (interfaceFil == null)
+				{
 					fin();
+					return;
+				}
+				try
+				{
+					interfaceFil.BeginInvoke(fin);
+				}
+				catch (InvalidOperationException)
+				{
+					// La fenêtre a été fermée entre-temps : rien à achever sur elle
+				}
 			});
 		}
 	}
