@@ -5,9 +5,10 @@ namespace IOLicence
 		Access,
 		SuppressionMagasinAlpine,
 		Fonction_TachesAutomatisees,
+		modifier_ordre_facture,
+		modification_ordre_facture,
 		CST_UNDETERMINED,
 		Write,
-		modifier_ordre_facture,
-		modification_ordre_facture
+		Fonction_Facturation
 	}
 }

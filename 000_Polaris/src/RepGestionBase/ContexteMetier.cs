@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
+using RepCommon.Constantes;
+using RepGestionBase.Replication;
 using RepGestionSQL;
 using RepGestionSQL.AutoSql;
 using TemplateObjet;
@@ -12,12 +14,27 @@ namespace RepGestionBase
 	public class ContexteMetier
 	{
 		protected DbConnection _Connexion;
+		private TransactionMetier _Transaction;
+
+		public class ContextEventCommitArgs : EventArgs
+		{
+			public ContexteMetier ContexteMetier { get; }
+
+			public ContextEventCommitArgs(ContexteMetier ContexteMetier)
+			{
+				this.ContexteMetier = ContexteMetier;
+			}
+		}
 
 		public IParamsValues UserParams { get; }
 		public ISqlConnectionsPool Pool { get; }
 		public ProgressTraitment ProgressTraitment { get; }
 		// Le service web du programme : celui du démon, ou l'adresse du paramètre WebServiceURI
 		public WebAPI WebAPI { get; protected set; }
+		// Caisse en mode école (paramètre ModeEcoleCaisse = 1) : ses factures sont numérotées à part et imprimées en spécimen.
+		public bool ModeEcoleCaisse => UserParams.GetParametre("ModeEcoleCaisse") == "1";
+		// Base isolée de son réplicateur : aucun autre site n'est répliqué ici, elle ne l'est jamais.
+		public bool IsolatedMode => false;
 
 		public ContexteMetier(DbConnection Connexion)
 		{
@@ -59,6 +76,88 @@ namespace RepGestionBase
 		{
 			List<T> liste = SqlQueryList<T>(SQL);
 			return liste.Count > 0 ? liste[0] : default(T);
+		}
+
+		// La transaction en cours (Ouvre : en ouvre une s'il n'y en a pas) ; les envois au réplicateur y sont appliqués jusqu'à Commit ou RollBack.
+		public TransactionMetier Transaction(bool Ouvre)
+		{
+			if (_Transaction == null && Ouvre)
+				_Transaction = new TransactionMetier(Pool.GetConnection());
+			return _Transaction;
+		}
+
+		public bool EnTransaction
+		{
+			get { return _Transaction != null; }
+		}
+
+		public void Commit()
+		{
+			TransactionMetier transaction = _Termine();
+			if (transaction == null)
+				return;
+			transaction.DbTransaction.Commit();
+			_Libere(transaction);
+			transaction.Cloture(this);
+		}
+
+		public void RollBack()
+		{
+			TransactionMetier transaction = _Termine();
+			if (transaction == null)
+				return;
+			transaction.DbTransaction.Rollback();
+			_Libere(transaction);
+		}
+
+		private TransactionMetier _Termine()
+		{
+			TransactionMetier transaction = _Transaction;
+			_Transaction = null;
+			return transaction;
+		}
+
+		private void _Libere(TransactionMetier Transaction)
+		{
+			Transaction.DbTransaction.Dispose();
+			Pool.ReleaseConnection(Transaction.Connexion);
+		}
+
+		public void SendToReplicateur(Instruction Instruction, RepPriorities Priorite, JobTypes JobType)
+		{
+			SendToReplicateur(new Instructions { Instruction }, Priorite, JobType);
+		}
+
+		// Hors transaction, appliquées en une transaction ; Synchrone : le réplicateur les applique ici toujours aussitôt.
+		public void SendToReplicateur(Instructions Instructions, RepPriorities Priorite, JobTypes JobType, string[] Magasins = null, bool Synchrone = true)
+		{
+			if (Instructions.Count == 0)
+				return;
+			if (_Transaction != null)
+			{
+				Replicateur.Applique(_Transaction.DbTransaction, Instructions);
+				return;
+			}
+			DbConnection connexion = Pool.GetConnection();
+			try
+			{
+				Replicateur.Applique(connexion, Instructions);
+			}
+			finally
+			{
+				Pool.ReleaseConnection(connexion);
+			}
+		}
+
+		// Par blocs de Bloc instructions
+		public void SendToReplicateur(int Bloc, Instructions Instructions, RepPriorities Priorite, JobTypes JobType, string[] Magasins = null)
+		{
+			for (int i = 0; i < Instructions.Count; i += Bloc)
+			{
+				Instructions bloc = new Instructions();
+				bloc.AddRange(Instructions.GetRange(i, Math.Min(Bloc, Instructions.Count - i)));
+				SendToReplicateur(bloc, Priorite, JobType, Magasins);
+			}
 		}
 	}
 }

@@ -50,9 +50,17 @@ namespace RepDaemon.WebService2
 			string sessionId = Contexte.Request.Cookies["sessionId"]?.Value ?? Guid.NewGuid().ToString("N");
 			Contexte.Response.SetCookie(new Cookie("sessionId", sessionId));
 			string reponse;
+			string type = "application/json; charset=utf-8";
 			try
 			{
-				reponse = JsonConvert.SerializeObject(_Appelle(Contexte.Request, _Sessions.GetOrAdd(sessionId, id => new SessionWeb())));
+				if (Contexte.Request.Url.AbsolutePath == "/fichephoto")
+				{
+					using (NpgsqlConnection connexion = _Daemon.Connexion())
+						reponse = ConnecteurWebFrom.PageFichePhoto.Page(new ContexteReplicateur(_Daemon, connexion), Contexte.Request);
+					type = "text/html; charset=utf-8";
+				}
+				else
+					reponse = JsonConvert.SerializeObject(_Appelle(Contexte.Request, _Sessions.GetOrAdd(sessionId, id => new SessionWeb())));
 			}
 			catch (Exception ex)
 			{
@@ -63,7 +71,7 @@ namespace RepDaemon.WebService2
 			try
 			{
 				byte[] octets = Encoding.UTF8.GetBytes(reponse);
-				Contexte.Response.ContentType = "application/json; charset=utf-8";
+				Contexte.Response.ContentType = type;
 				Contexte.Response.ContentLength64 = octets.Length;
 				Contexte.Response.OutputStream.Write(octets, 0, octets.Length);
 				Contexte.Response.Close();
@@ -92,7 +100,8 @@ namespace RepDaemon.WebService2
 			Dictionary<string, JToken> arguments = new Dictionary<string, JToken>(StringComparer.OrdinalIgnoreCase);
 			foreach (string cle in Requete.QueryString.AllKeys.Where(k => k != null))
 			{
-				arguments[cle] = new JValue(Requete.QueryString[cle]);
+				// Une valeur vide de la requête : null
+				arguments[cle] = Requete.QueryString[cle] == "" ? JValue.CreateNull() : new JValue(Requete.QueryString[cle]);
 			}
 			if (Requete.HasEntityBody)
 			{
@@ -167,10 +176,6 @@ namespace RepDaemon.WebService2
 			try
 			{
 				string texte = Argument.Type == JTokenType.String ? (string)Argument : null;
-				if (texte == "" && p.ParameterType != typeof(string) && (!p.ParameterType.IsValueType || Nullable.GetUnderlyingType(p.ParameterType) != null))
-				{
-					return null;
-				}
 				if (p.ParameterType != typeof(string) && texte != null && (texte.StartsWith("{") || texte.StartsWith("[")))
 				{
 					Argument = JToken.Parse(texte);
