@@ -19,9 +19,9 @@ namespace Polaris.Tests
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "BaseSetup" ? typeof(ParamCollections).Assembly : null;
 		}
 
-		static FenetrePrincipale Start(TestDatabase db)
+		static FenetrePrincipale Start(TestDatabase db, string droit = "Write")
 		{
-			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, 'Write');"
+			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, '" + droit + "');"
 				+ "INSERT INTO collection (libelle, date_debut) VALUES ('Été 2024', '2024-03-01'), ('Hiver 2024', '2024-09-01'), ('Printemps 2025', '2025-01-15')");
 			Utilisateur.Courant = new Utilisateur(db.ConnectionString());
 			FenetrePrincipale fenetre = new FenetrePrincipale();
@@ -360,6 +360,20 @@ namespace Polaris.Tests
 					browse.Search(recherche[0], true);
 					WaitFor(() => !browse.EnCours && Libelles(browse).SequenceEqual(new[] { recherche[1] }));
 				}
+			}
+		}
+	
+		// Without the right Write the profile reads the collections and selects one, and creates, modifies or deletes none.
+		[Fact]
+		public void WithoutWrite_TheListOnlyReads()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db, "Access"))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				Assert.Equal(new[] { false, false, false, true }, new[] { "vButtonCreate", "vButtonModify", "vButtonDelete", "vButtonSelect" }.Select(b => Find<Button>(collections, b).Enabled));
 			}
 		}
 	}
