@@ -17,9 +17,14 @@ namespace AvForm
 			if (Visible)
 				return;
 			Owner = Proprietaire;
-			StartPosition = Proprietaire == null ? FormStartPosition.CenterScreen : FormStartPosition.CenterParent;
+			StartPosition = Proprietaire == null ? FormStartPosition.CenterScreen : FormStartPosition.Manual;
 			if (Proprietaire != null)
-				Location = new Point(Proprietaire.Left + Math.Max(0, (Proprietaire.Width - Width) / 2), Proprietaire.Top + Math.Max(0, (Proprietaire.Height - Height) / 2));
+			{
+				// Centrée sur sa propriétaire, sans sortir de l'écran
+				Rectangle ecran = Screen.FromControl(Proprietaire).WorkingArea;
+				Location = new Point(Math.Max(ecran.Left, Math.Min(ecran.Right - Width, Proprietaire.Left + (Proprietaire.Width - Width) / 2)),
+					Math.Max(ecran.Top, Math.Min(ecran.Bottom - Height, Proprietaire.Top + (Proprietaire.Height - Height) / 2)));
+			}
 			Show(Proprietaire);
 		}
 
