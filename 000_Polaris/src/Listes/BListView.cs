@@ -114,9 +114,11 @@ namespace Listes
 			return Convert.ToDouble(Valeur, CultureInfo.InvariantCulture);
 		}
 
-		// Le texte affiché d'une cellule, selon le format de sa colonne
+		// Le texte affiché d'une cellule : celui de la procédure de formatage de sa colonne, sinon selon son format
 		public static string Format(BColumnHeader Colonne, object Valeur)
 		{
+			if (Colonne.procStyle != null)
+				return Colonne.procStyle(Parametre.CurrentUser.Params.UserParams, null, Valeur as object[] ?? new object[] { Valeur });
 			if (Valeur == null || Valeur is DBNull)
 				return "";
 			if (Valeur is object[] valeurs)

@@ -7,13 +7,16 @@ namespace Parametre
 	{
 		public readonly string No_Profil;
 		public readonly LocalComportement LocalComportement;
+		// Les paramètres (table parametre) que les formats des colonnes lisent
+		public readonly IParamsValues UserParams;
 		// Le jeton de licence du profil : aucun sans licence
 		public IOLicence.TokenKind? ProfilToken { get; }
 
 		public ParamsUtilisateur(Polaris.Utilisateur Utilisateur)
 		{
 			No_Profil = Utilisateur.NoProfil;
-			LocalComportement = new LocalComportement(new ContexteFrontEnd(null).UserParams);
+			UserParams = new ContexteFrontEnd(null).UserParams;
+			LocalComportement = new LocalComportement(UserParams);
 		}
 	}
 }
