@@ -23,9 +23,25 @@ namespace RepCommon
 			return DateTime.Parse(Texte, CultureInfo.InvariantCulture);
 		}
 
+		// Une liste vide : NULL (IN(NULL) ne retient rien)
 		public static string GenerationIN<T>(IEnumerable<T> Liste)
 		{
-			return string.Join(",", Liste);
+			string liste = string.Join(",", Liste);
+			return liste == "" ? "NULL" : liste;
+		}
+
+		public static string GenerationINCote<T>(IEnumerable<T> Liste)
+		{
+			List<string> cotes = new List<string>();
+			foreach (T valeur in Liste)
+				cotes.Add("'" + AddSlash(System.Convert.ToString(valeur, CultureInfo.InvariantCulture)) + "'");
+			return GenerationIN(cotes);
+		}
+
+		// Le texte dans une chaîne SQL entre apostrophes
+		public static string AddSlash(string Texte)
+		{
+			return (Texte ?? "").Replace("'", "''");
 		}
 	
 		public enum SqlCommonError

@@ -36,6 +36,32 @@ namespace logger
 			_Ajoute(Message);
 		}
 
+		public void Info(string Format, params object[] Args)
+		{
+			_Ajoute(string.Format(Format, Args));
+		}
+
+		// L'étape en cours d'un long traitement
+		public void DoStep(string Etape)
+		{
+			_Ajoute(Etape);
+		}
+
+		public void Warning(string Message)
+		{
+			_Ajoute(Message);
+		}
+
+		public void Warning(Exception Erreur)
+		{
+			_Ajoute(Erreur.Message);
+		}
+
+		public void Error(string Message)
+		{
+			_Ajoute(Message);
+		}
+
 		public void Debug(string Format, params object[] Args)
 		{
 			if (this != AppLog)

@@ -7,8 +7,11 @@ namespace TemplateObjet.ParamsControl
 	{
 		private Dictionary<string, string> _Parametres = new Dictionary<string, string>();
 
+		private SystemCaches.SystemCache _SystemCache;
+
 		public ParamsValues(ContexteMetier ctx)
 		{
+			_SystemCache = new SystemCaches.SystemCache(ctx);
 			ctx.SQLReader("SELECT nom, valeur FROM parametre", data =>
 			{
 				_Parametres[data.DataReader.GetString(0)] = data.DataReader.GetString(1);
@@ -24,6 +27,11 @@ namespace TemplateObjet.ParamsControl
 		public string XmlFilter
 		{
 			get { return GetParametre("XmlFilter") ?? ""; }
+		}
+
+		public SystemCaches.SystemCache SystemCache
+		{
+			get { return _SystemCache; }
 		}
 
 		public LocalComportement LocalComportement

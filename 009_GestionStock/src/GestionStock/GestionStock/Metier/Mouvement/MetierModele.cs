@@ -25,6 +25,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq.Expressions;
 using RepGestionBase.Replication;
 using RepMetier.Attributes;
+using Constantes = RepCommon.Constantes;
 
 namespace norteRo.Metier.Mouvement
 {
@@ -414,7 +415,7 @@ WHERE no_modele = {0}{1}",	no_modele, String.Format(filternivaux, niv1, niv2, ni
 										if (modele.TailleEnVente != null)
 											metMod.SetModeleTailleEnVente(modele.TailleEnVente.Value, metMod.GetModeleUnite());
 										if (modele.TailleEnAchat != null)
-											metMod.SetModeleTailleEnVente(modele.TailleEnAchat.Value, metMod.GetModeleUnite());
+											metMod.SetModeleTailleEnAchat(modele.TailleEnAchat.Value, metMod.GetModeleUnite());
 
 										if (modele.Niveau1 != null)
 											critmod.SetNiveau(1, null, modele.Niveau1);

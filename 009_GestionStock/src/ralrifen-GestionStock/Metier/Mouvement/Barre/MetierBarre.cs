@@ -17,7 +17,7 @@ using System.Text;
 using System.Threading;
 using TemplateObjet;
 using TemplateObjet.API;
-using TemplateObjet.ProgressTraitment;
+using static TemplateObjet.ProgressTraitment;
 using TemplateObjet.SystemCaches;
 using WebServiceCore.SQL;
 

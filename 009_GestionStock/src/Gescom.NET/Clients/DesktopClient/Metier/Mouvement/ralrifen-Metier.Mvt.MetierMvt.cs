@@ -15,7 +15,7 @@ using MView = RepMetier.Mview;
 using norteRo.CommonMeth;
 using logger;
 using RepClient;
-using static RepGestionBase.Replication;
+using RepGestionBase.Replication;
 using static RepMetier.CMetier;
 
 namespace norteRo.Metier.Mouvement

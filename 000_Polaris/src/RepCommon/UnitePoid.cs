@@ -1,0 +1,8 @@
+namespace RepCommon
+{
+	public enum UnitePoid
+	{
+		gr,
+		kg
+	}
+}

@@ -1,0 +1,13 @@
+namespace TemplateObjet.SystemCaches
+{
+	public class Magasin
+	{
+		public long No;
+		public int Code;
+		public string Nom;
+		public string Ville;
+		public string NomSociete;
+		public bool Quarantaine;
+		public int OrdreMagasin;
+	}
+}
