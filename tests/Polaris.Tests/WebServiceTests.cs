@@ -23,7 +23,7 @@ namespace Polaris.Tests
 		const string Saisons = "INSERT INTO saison (libelle, t_lastmodif, quarantaine) VALUES ('printemps', '2026-03-01', 0), ('été', '2026-06-01', 1), ('automne', '2026-09-01', 0), ('hiver', '2026-12-01', 0)";
 
 		// Polaris.exe conf=FILE with <WebService><Port>, once it answers.
-		static Process StartDaemon(TestDatabase db, int port)
+		internal static Process StartDaemon(TestDatabase db, int port)
 		{
 			string conf = db.Conf(TestSmtpServer.FreePort());
 			File.WriteAllText(conf, File.ReadAllText(conf).Replace("</RepDaemon>", "<WebService><Port>" + port + "</Port></WebService></RepDaemon>"));
@@ -42,7 +42,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		static string Http(string url, string body = null)
+		internal static string Http(string url, string body = null)
 		{
 			using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
 			{

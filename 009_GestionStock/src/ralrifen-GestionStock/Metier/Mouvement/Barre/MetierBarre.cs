@@ -1544,6 +1544,10 @@ FROM code LEFT JOIN critcode USING(no_code) WHERE no_dispotaille = {1} and type 
             [AutoSqlAttribute("{barreent}.no_magasin")]
             public long? NoMagasin;
 
+            [Description("Code du magasin, si disponible")]
+            [AutoSqlAttribute("{magasin}.code_magasin")]
+            public int? CodeMagasin;
+
             [Description("Nom du magasin, si disponible")]
             public string MagasinLien;
 
