@@ -239,7 +239,7 @@ namespace norteRo.Metier.Mouvement.Barre
                 SQL.Append("LEFT JOIN (");
                 SQL.Append("SELECT DISTINCT ma.no_marque, ");
                 SQL.Append("(");
-                SQL.Append("CASE WHEN count(*) = 1 THEN MIN(fm.no_fournisseur) ELSE ma.no_fournisseur END");
+                SQL.Append("CASE WHEN count(fm.no_fournisseur) = 1 THEN MIN(fm.no_fournisseur) ELSE ma.no_fournisseur END");
                 SQL.Append(") as nofournisseur ");
                 SQL.Append("FROM marque As ma ");
                 SQL.Append("LEFT JOIN lienfourmarque fm ON(fm.no_marque = ma.no_marque) ");
@@ -304,7 +304,7 @@ namespace norteRo.Metier.Mouvement.Barre
                     select.Append("LEFT JOIN niveau3 AS n3 ON(c.no_niveau3 = n3.no_niveau3) ");
                     select.Append("LEFT JOIN niveau4 AS n4 ON(c.no_niveau4 = n4.no_niveau4) ");
                     select.Append("LEFT JOIN libtaille AS lt ON(a.no_libtaille = lt.no_libtaille) ");
-                    select.AppendFormat("WHERE mm.no_entmvt IN({0}) AND a.stock < 0", StringSQL.GenerationIN(nos));
+                    select.AppendFormat("WHERE mm.no_entmvt IN({0}) AND a.stock < 0 ", StringSQL.GenerationIN(nos));
                     select.Append("ORDER BY  m.code_modele, n1.libelle, n2.libelle, n3.libelle, n4.libelle, lt.ordre");
                     bool test = false;
                     ContexteMetier.SQLReader(select.ToString(), delegate (SQLReaderResult SqlDataResult)
@@ -395,7 +395,7 @@ namespace norteRo.Metier.Mouvement.Barre
                                     long no_fournisseur = 0;
                                     if (data.DataReader.GetString(data.DataReader.GetOrdinal("marq_no_marque")) == null)
                                     {
-                                        ULog.Warning(LoadResources.LoadPack.StringFormat("Impossible de définir la marque du code {0} du modèle {1} {2} {3}", data.DataReader.GetString(data.DataReader.GetOrdinal("c_code")).Trim(), data.DataReader.GetString(data.DataReader.GetOrdinal("code_modele")).ToUpper(), FormatString.SansChaineVide(data.DataReader.GetString(data.DataReader.GetOrdinal("niv1")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv2")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv3")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv4"))), data.DataReader.GetString(data.DataReader.GetOrdinal("libt_libelle")).ToUpper()));
+                                        ULog.Warning(LoadResources.LoadPack.StringFormat("Impossible de définir la marque du code {0} du modèle {1} {2} {3}", data.DataReader.GetString(data.DataReader.GetOrdinal("c_code")).Trim(), data.DataReader.GetString(data.DataReader.GetOrdinal("code_modele")).ToUpper(), FormatString.SansChaineVide(data.DataReader.GetString(data.DataReader.GetOrdinal("niv1")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv2")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv3")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv4"))), data.DataReader.GetString(data.DataReader.GetOrdinal("taille")).ToUpper()));
                                         return;
                                     }
 
@@ -974,7 +974,7 @@ namespace norteRo.Metier.Mouvement.Barre
 
                     if (Monitor.TryEnter(oLockSel))
                     {
-                        lremove.Add(0);
+                        lremove.Add(oLockSel); Monitor.Exit(oLockSel);
                     }
                 }
 
@@ -1064,7 +1064,7 @@ namespace norteRo.Metier.Mouvement.Barre
 
                     if (Monitor.TryEnter(oLockSel))
                     {
-                        lremove.Add(0);
+                        lremove.Add(oLockSel); Monitor.Exit(oLockSel);
                     }
                 }
 

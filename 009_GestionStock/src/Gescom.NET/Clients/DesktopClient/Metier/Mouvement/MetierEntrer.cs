@@ -161,12 +161,12 @@ namespace norteRo.Metier.Mouvement
                 Instructions ins = new Instructions();
                 if (entete.No.Valeur as string == "")
                 {
-                    object code = ContexteMetier.SQLReader($"SELECT code_magasin::bigint << 14 | ((SELECT count(*) FROM entmvt WHERE no_magasin = {entete.NoMagasin}) + 1) & 16383 FROM magasin WHERE no_magasin = {entete.NoMagasin}");
                     ins.Add(new InstructionInsert("entmvt", new Field[] { entete.No, new Field("no_magasin", entete.NoMagasin), new Field("no_fournisseur", _NoFournisseur), new Field("no_entcde", entete.NoEntCde),
                         new Field("flag_type", (int)_FlagType), new Field("maj", (int)OpMaj.ControleReussi), new Field("annulation", false), new Field("date_ent", _DateEnt.Date), new Field("no_collection", _NoCollection),
-                        new Field("code_ent", Convert.ToString(code)), new Field("libelle", _Libelle), new Field("memo", _Memo), new Field("coef_pa", _CoefPa), new Field("no_doublemonnaie", _NoDoubleMonnaie) }));
+                        new Field("libelle", _Libelle), new Field("memo", _Memo), new Field("coef_pa", _CoefPa), new Field("no_doublemonnaie", _NoDoubleMonnaie) }));
                     ContexteMetier.SendToReplicateur(ins, RepPriorities.TransactionCur, JobTypes.Procedure);
-                    ins = new Instructions();
+                    // Le numéro du bon : le code du magasin (préfixe) et son numéro
+                    ins = new Instructions { new InsUpdateMagic("entmvt", new Field("code_ent", Convert.ToString(MetierMvt.CalculCodeEnt(ContexteMetier, entete.NoMagasin, Convert.ToInt64(entete.No.Valeur)))), entete.No.Valeur) };
                 }
                 foreach (var ligne in details.GroupBy(d => d.Ligne))
                 {

@@ -130,10 +130,12 @@ namespace norteRo.Metier.Mouvement
             return magic;
         }
 
-        private static long _CodeEnt(ContexteMetier ContexteMetier, long NoMagasin)
+        /// <summary>
+        /// Le numéro codé d'un bon : le code du magasin (préfixe, code >> 14) et le numéro du bon (code & 16383)
+        /// </summary>
+        internal static long CalculCodeEnt(ContexteMetier ContexteMetier, long NoMagasin, long No)
         {
-            object code = ContexteMetier.SQLReader(string.Format("SELECT code_magasin::bigint << 14 | ((SELECT count(*) FROM mvtmagasin WHERE no_magasin = {0}) + 1) & 16383 FROM magasin WHERE no_magasin = {0}", NoMagasin));
-            return code == null ? 0 : Convert.ToInt64(code);
+            return (Convert.ToInt64(ContexteMetier.SQLReader($"SELECT code_magasin FROM magasin WHERE no_magasin = {NoMagasin}") ?? 0L) << 14) | (No & 16383);
         }
 
         private void _AjouteLigne(ContexteMetier ContexteMetier, LigneTra Ligne, Instructions Articles, bool Aucun)
@@ -152,11 +154,11 @@ namespace norteRo.Metier.Mouvement
             }
         }
 
-        private Instruction _Bon(MagicField No, long NoMagasin, long NoMagasinLien, TypeRealMvt Type, OpMaj Maj, int Sens, long CodeEnt)
+        private Instruction _Bon(MagicField No, long NoMagasin, long NoMagasinLien, TypeRealMvt Type, OpMaj Maj, int Sens)
         {
             InstructionInsert bon = new InstructionInsert("mvtmagasin", new Field[] { No, new Field("no_mvtent", ""), new Field("no_magasin", NoMagasin), new Field("no_magasinlien", NoMagasinLien),
                 new Field("typeent", (int)Type), new Field("soustype", (int)SousType), new Field("maj", (int)Maj), new Field("annulation", false), new Field("datevaleur", DateTra.Date),
-                new Field("coef_pa", CoefPa), new Field("code_ent", CodeEnt.ToString()), new Field("no_collection", NoCollection), new Field("libelle", Libelle) });
+                new Field("coef_pa", CoefPa), new Field("no_collection", NoCollection), new Field("libelle", Libelle) });
             foreach (var critmod in _Dets.GroupBy(d => d.NoCritmod))
             {
                 InstructionInsert lig = new InstructionInsert("mvtlig", new Field[] { new MagicField("no_mvtlig", ""), new Field("no_mvtmagasin", ""), new Field("no_critmod", critmod.Key) });
@@ -177,9 +179,9 @@ namespace norteRo.Metier.Mouvement
         {
             Instructions ins = new Instructions();
             InstructionInsert ent = new InstructionInsert("mvtent", new Field[] { new MagicField("no_mvtent", ""), new Field("no_collection", NoCollection), new Field("politiqueprixcession", (int)PolitiquePrixCession.Aucune) });
-            ent.Instructions.Add(_Bon(_NoEmission, NoMagasinE, NoMagasinR, TypeRealMvt.EmissionStock, OpMaj.Cloture, -1, CodeEnt));
+            ent.Instructions.Add(_Bon(_NoEmission, NoMagasinE, NoMagasinR, TypeRealMvt.EmissionStock, OpMaj.Cloture, -1));
             bool direct = Politique == PolitiqueDeSaisie.TransfertDirect;
-            ent.Instructions.Add(_Bon(_NoReception, NoMagasinR, NoMagasinE, TypeRealMvt.ReceptionStock, direct ? OpMaj.Cloture : OpMaj.ControleReussi, 1, CodeEnt));
+            ent.Instructions.Add(_Bon(_NoReception, NoMagasinR, NoMagasinE, TypeRealMvt.ReceptionStock, direct ? OpMaj.Cloture : OpMaj.ControleReussi, 1));
             ins.Add(ent);
             foreach (Det d in _Dets)
             {
@@ -213,8 +215,7 @@ namespace norteRo.Metier.Mouvement
                         Libelle = Libelle,
                         DateTra = ligne.DateTra,
                         NoCollection = ligne.No_Collection,
-                        Politique = PolitiqueDeSaisie,
-                        CodeEnt = _CodeEnt(ContexteMetier, ligne.No_MagasinE.Value)
+                        Politique = PolitiqueDeSaisie
                     };
                     DicMetierMvt.Add(cle, mvt);
                 }
@@ -230,6 +231,15 @@ namespace norteRo.Metier.Mouvement
             }
             ins.Add(Instructions);
             Instructions.Clear();
+            ContexteMetier.SendToReplicateur(ins, RepPriorities.TransactionCur, JobTypes.Procedure);
+            // Les numéros des bons : celui de l'émission, pour ses deux bons
+            ins = new Instructions();
+            foreach (MetierMvt mvt in DicMetierMvt.Values.Where(m => m.CodeEnt == 0 && m._NoEmission.Valeur as string != ""))
+            {
+                mvt.CodeEnt = CalculCodeEnt(ContexteMetier, mvt.NoMagasinE, Convert.ToInt64(mvt._NoEmission.Valeur));
+                foreach (long no in mvt.GetNoMvtMagasins())
+                    ins.Add(new InsUpdateMagic("mvtmagasin", new Field("code_ent", mvt.CodeEnt.ToString()), no));
+            }
             ContexteMetier.SendToReplicateur(ins, RepPriorities.TransactionCur, JobTypes.Procedure);
         }
 
