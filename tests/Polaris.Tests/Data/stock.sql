@@ -10,5 +10,5 @@ INSERT INTO code (no_code, code, type) VALUES (1, '3000000000011', 1), (2, '3000
 INSERT INTO critcode (no_critcode, no_code, no_critmod, no_libtaille, no_dispotaille) VALUES (1, 1, 1, 1, 11), (2, 2, 1, 2, 12), (3, 3, 2, 3, 23), (4, 4, 1, 1, 11);
 INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille, stock, pa, pa_hc, pva, pvaht) VALUES
  (1, 1, 1, 1, 5, 10, 10, 30, 25), (2, 1, 1, 2, 5, 10, 10, 30, 25), (3, 2, 1, 3, 2, 20, 20, 60, 50), (4, 1, 2, 1, 0, 10, 10, 30, 25);
-SELECT setval(pg_get_serial_sequence(t, 'no_' || t), 100) FROM unnest(ARRAY['article', 'code', 'critmod', 'modele']) AS t;
+SELECT setval(pg_get_serial_sequence(t, 'no_' || t), 100) FROM unnest(ARRAY['article', 'code', 'critmod', 'modele', 'critcode', 'dispotaille']) AS t;
 INSERT INTO barreent (libelle, date_modif, no_magasin, typeent, coef_pa) VALUES ('Réception décembre', '2026-12-01', 1, 1, 1), ('Inventaire', '2026-12-02', 1, 0, 1);

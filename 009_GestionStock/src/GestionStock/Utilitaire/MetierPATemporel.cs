@@ -348,7 +348,7 @@ ORDER BY e.date_ent, e.code_ent
                         case 2: // Plus
                             inst.Add(new InsUpdateMagic("detmvt", new Field("pa", d.NewPA), d.No));
                             souscialdet.Add(d.No);
-                            if (d.IsCloture)
+                            if (!d.IsCloture)
                                 nonClotureRecep.Add(d.No);
                             break;
                         case 5: // Moins
@@ -362,7 +362,7 @@ ORDER BY e.date_ent, e.code_ent
                             {
                                 if (!d.IsFacturation)
                                 {
-                                    if (d.IsCloture)
+                                    if (!d.IsCloture)
                                         nonClotureTra.Add(d.No);
                                     if ((d.Ps & MetierMvt.SaisiePrix.FixePc) != MetierMvt.SaisiePrix.FixePc) // Mouvement à coef
                                     {
@@ -605,7 +605,7 @@ WHERE a.no_article IN({no_article})
             foreach (var i in detenplus)
             {
                 decimal newpas = 0;
-                if (_DefMiseJour(ContexteMetier, detmodif, i.Qte, i.OldPA, i.No, i.Type, ref qtetotal, ref valeurtotal, ref dernierpa, ref newpas, no_mvtdetc, isfacturation, IsCloture, coef_pa, ps, politiqueprixcession, pcf, dateValeur, i.DateValeur, sousType, paliv, coef_pa_taxe) == null)
+                if (_DefMiseJour(ContexteMetier, detmodif, i.Qte, i.OldPA, i.No, i.Type, ref qtetotal, ref valeurtotal, ref dernierpa, ref newpas, i.No_MvtDetC, i.IsFacturation, i.IsCloture, i.CoefPa, i.Ps, i.PolitiquePrixCession, i.Pcf, dateValeur, i.DateValeur, i.SousType, paliv, i.coef_pa_taxe) == null)
                 {
                     break;
                 }

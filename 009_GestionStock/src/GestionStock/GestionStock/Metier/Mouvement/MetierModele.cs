@@ -434,7 +434,7 @@ WHERE no_modele = {0}{1}",	no_modele, String.Format(filternivaux, niv1, niv2, ni
 										else
 										{
 											long? no_saison = (long?)ContexteMetier.SQLReader(String.Format("SELECT no_saison FROM saison WHERE libelle = '{0}'",
-												StringSQL.AddSlash(modele.Saison?.ToString() ?? "")));
+												StringSQL.AddSlash(modele.Saison?.ToString().Trim().ToLower() ?? "")));
 											if (no_saison == null)
 											{
 												ContexteMetier.Logs.Warning(String.Format("Le programme n'a pas trouvé la saison : {0} pour le modèle : {1}",
