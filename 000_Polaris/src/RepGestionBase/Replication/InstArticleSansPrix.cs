@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace RepGestionBase.Replication
 {
-	// Crée l'article d'un modèle, d'une taille et d'un magasin, sans prix ; ses MagicField no_article reçoivent son numéro.
+	// Crée l'article d'un modèle, d'une taille et d'un magasin, sans prix, s'il n'y est pas ; ses MagicField no_article reçoivent son numéro.
 	public class InstArticleSansPrix : Instruction
 	{
 		private string _NoCritmod;
@@ -22,9 +22,11 @@ namespace RepGestionBase.Replication
 
 		protected internal override string Applique(DbCommand Command, Field CleParent)
 		{
-			Command.CommandText = string.Format("INSERT INTO article (no_critmod, no_magasin, no_libtaille) VALUES ({0}, {1}, {2}) RETURNING no_article",
-				Field.ToSQL(long.Parse(_NoCritmod)), Field.ToSQL(long.Parse(_NoMagasin)), Field.ToSQL(long.Parse(_NoLibtaille)));
-			string no = System.Convert.ToString(Command.ExecuteScalar(), CultureInfo.InvariantCulture);
+			string valeurs = string.Format("{0}, {1}, {2}", long.Parse(_NoCritmod), long.Parse(_NoMagasin), long.Parse(_NoLibtaille));
+			Command.CommandText = string.Format("SELECT no_article FROM article WHERE (no_critmod, no_magasin, no_libtaille) = ({0}) ORDER BY 1 LIMIT 1", valeurs);
+			object existant = Command.ExecuteScalar();
+			Command.CommandText = string.Format("INSERT INTO article (no_critmod, no_magasin, no_libtaille) VALUES ({0}) RETURNING no_article", valeurs);
+			string no = System.Convert.ToString(existant ?? Command.ExecuteScalar(), CultureInfo.InvariantCulture);
 			RenseigneMagic(Fields.ToList(), no);
 			return no;
 		}

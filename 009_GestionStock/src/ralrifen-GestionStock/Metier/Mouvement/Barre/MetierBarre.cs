@@ -1201,7 +1201,7 @@ namespace norteRo.Metier.Mouvement.Barre
                     ULog.Info(msg);
                 }
 
-                session.SetData<object>(sessionID, msg);
+                session?.SetData<object>(sessionID, msg);
                 string magasin = GetNomMagasin(ContexteMetier, noMagasin);
 
                 bool Abort = false;
