@@ -23,3 +23,16 @@ namespace Send.GenFlux.Distribution { }
 namespace ReportTemplateEngine { }
 namespace MetierCommon { }
 namespace ralrifen_Systemes.MetaInfo { }
+namespace RepClient.Metier { }
+namespace RepGestionBase.Interfaces { }
+namespace AvSaisie { }
+namespace Mouvements { }
+namespace ListesStandard { }
+namespace TemplateObjet.ParamsControl.TypeParametre { }
+namespace TemplateObjet.ParamsControl.CompositesControls { }
+namespace TemplateObjet.ParamsControl.NonCompositesControls { }
+namespace RepGestionSQL.Ecritures { }
+namespace RepCommon.Utilitaires { }
+namespace RepCommon.Metier.Client { }
+namespace RepGestionBase.Templates { }
+namespace PlugIns.Fonction { }

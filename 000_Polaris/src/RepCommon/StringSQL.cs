@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Globalization;
+using System.Linq;
 
 namespace RepCommon
 {
@@ -42,6 +43,12 @@ namespace RepCommon
 		public static string AddSlash(string Texte)
 		{
 			return (Texte ?? "").Replace("'", "''");
+		}
+
+		// Les chaînes entre apostrophes, séparées de virgules
+		public static string GenerationINCote(IEnumerable<string> Liste)
+		{
+			return string.Join(",", Liste.Select(c => "'" + c.Replace("'", "''") + "'"));
 		}
 	
 		public enum SqlCommonError

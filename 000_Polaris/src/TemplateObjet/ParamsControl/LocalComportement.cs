@@ -77,6 +77,11 @@ namespace TemplateObjet.ParamsControl
 			get { return Entier("TailleDecimal", 2); }
 		}
 
+		public OptionClient OptionClient
+		{
+			get { return new OptionClient(_Valeurs); }
+		}
+
 		public readonly ThemeParams Theme = new ThemeParams();
 
 		public class ThemeParams

@@ -7,11 +7,9 @@ namespace TemplateObjet.ParamsControl
 	{
 		private Dictionary<string, string> _Parametres = new Dictionary<string, string>();
 
-		private SystemCaches.SystemCache _SystemCache;
-
 		public ParamsValues(ContexteMetier ctx)
 		{
-			_SystemCache = new SystemCaches.SystemCache(ctx);
+			SystemCache = new SystemCaches.SystemCache(ctx);
 			ctx.SQLReader("SELECT nom, valeur FROM parametre", data =>
 			{
 				_Parametres[data.DataReader.GetString(0)] = data.DataReader.GetString(1);
@@ -29,10 +27,7 @@ namespace TemplateObjet.ParamsControl
 			get { return GetParametre("XmlFilter") ?? ""; }
 		}
 
-		public SystemCaches.SystemCache SystemCache
-		{
-			get { return _SystemCache; }
-		}
+		public SystemCaches.SystemCache SystemCache { get; }
 
 		public LocalComportement LocalComportement
 		{

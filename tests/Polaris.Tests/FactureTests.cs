@@ -1,0 +1,324 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using CronDesigner.CronDesign;
+using CustomReports;
+using EditionsSpec.Cron;
+using norteRo.Metier.Mouvement;
+using Npgsql;
+using RepGestionBase;
+using Xunit;
+
+namespace Polaris.Tests
+{
+	// 003 Facturation: the rules of MetierFacture as 003's panels call them, on the rows of Data/factures.sql.
+	public class FactureTests
+	{
+		// Claire's retail invoice from the store Marseille Centre, of the given sale lines, due in 30 days.
+		static MetierFacture Client(ContexteMetier ctx, params long[] lignes)
+		{
+			MetierFacture facture = new MetierFacture();
+			facture.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.membre);
+			facture._SetTypeFacture(MetierFacture.TypeFacture.VTE_DETAIL);
+			facture.SetFactureNoMembre(1);
+			facture.SetFactureNoMagasinE(1);
+			facture.SetFactureDateExigibilite(DateTime.Today.AddDays(30));
+			foreach (long ligne in lignes)
+				facture.AddLigVte(ctx, ligne);
+			return facture;
+		}
+
+		static List<int> Errors(MetierFacture facture, ContexteMetier ctx)
+		{
+			List<int> errors;
+			facture.CheckData(ctx, out errors);
+			return errors.OrderBy(e => e).ToList();
+		}
+
+		// The text of the invoices' PDF, as the list's print renders them.
+		static string Print(ContexteMetier ctx, string motif, ref bool specimen, params long[] nos)
+		{
+			specimen = false;
+			CustomReport[] reports = MetierFacture.GetFacturesReports(ctx, nos.Select(n => n.ToString()).ToArray(), ref specimen, motif);
+			CustomReportFormater formater = new CustomReportFormater(specimen, "SPECIMEN");
+			foreach (CustomReport report in reports)
+				report.RenderInto(ctx, formater);
+			string file = Path.GetTempFileName();
+			formater.Save(file);
+			try
+			{
+				return PdfText(file);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		public static string PdfText(string file)
+		{
+			ProcessStartInfo s = new ProcessStartInfo("pdftotext", "-layout \"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true };
+			using (Process p = Process.Start(s))
+				return p.StandardOutput.ReadToEnd();
+		}
+
+		public static string Line(string text, string start)
+		{
+			return string.Join(" ", text.Split('\n').First(l => l.Trim().StartsWith(start)).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		[Fact]
+		public void Save_WritesTheInvoiceAndItsLines_NumberedInTheYearAndMode_AmountsSummed_AddressCopied()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierFacture facture = Client(ctx, 1, 2, 4);
+				facture.DeleteLigVte(4);
+				Assert.Equal(340m, facture.GetFacturePVHT());
+				Assert.Equal(408m, facture.GetFacturePVTTC());
+				Assert.Empty(Errors(facture, ctx));
+				facture.Sauvegarde(ctx, true);
+
+				Assert.False(facture.IsCreation());
+				Assert.Equal("2026-000001", facture.GetFactureNumero());
+				Assert.Equal(DateTime.Today.Year + "|1|1|340.00|408|€|Durand Claire|12 rue des Lilas|Bâtiment B|13005|Marseille|France|1,2",
+					db.Execute("SELECT annee || '|' || codefacture || '|' || type || '|' || pvtht || '|' || pvtttc || '|' || t_symbole || '|' || ac_nom || '|' || ac_addr1 || '|' || ac_addr2 || '|'"
+						+ " || ac_codepostal || '|' || ac_ville || '|' || ac_pays || '|' || (SELECT string_agg(no_ligvte::text, ',' ORDER BY no_ligvte) FROM ligvtefacture v WHERE v.no_facture = f.no_facture) FROM facture f"));
+
+				// The next invoice takes the next number; one in school mode is numbered apart.
+				MetierFacture paul = Client(ctx, 6);
+				paul.SetFactureNoMembre(2);
+				paul.SelectedAddr = 2;
+				paul.Sauvegarde(ctx);
+				db.Execute("INSERT INTO parametre VALUES ('ModeEcoleCaisse', '1')");
+				MetierFacture ecole = Client(new ContexteMetier(connection), 4);
+				ecole.SetFactureNoMagasinE(2);
+				ecole.Sauvegarde(new ContexteMetier(connection));
+				Assert.Equal("1 false,2 false,1 true", db.Execute("SELECT string_agg(codefacture || ' ' || modeecole, ',' ORDER BY no_facture) FROM facture"));
+				Assert.Equal("1 place Castellane", db.Execute("SELECT ac_addr1 FROM facture WHERE no_membre = 2"));
+			}
+		}
+
+		[Fact]
+		public void Check_ReportsTheCodesThePanelsMapToBalloons()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierFacture vide = new MetierFacture();
+				vide.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.Client);
+				vide._SetTypeFacture(MetierFacture.TypeFacture.VTE_EN_GROS);
+				Assert.Equal(new List<int> { 1, 2, 3, 8 }, Errors(vide, ctx));
+				// A retail invoice may have no client (sales without a card); a wholesale one may not.
+				vide._SetTypeFacture(MetierFacture.TypeFacture.VTE_DETAIL);
+				Assert.DoesNotContain(1, Errors(vide, ctx));
+
+				MetierFacture premiere = Client(ctx, 1);
+				premiere.Sauvegarde(ctx);
+				Assert.Equal(new List<int> { 18 }, Errors(Client(ctx, 1, 2), ctx));
+				Assert.Equal(new List<int> { 19, 21 }, Errors(Client(ctx, 2, 5), ctx));
+				Assert.Equal(new List<int> { 20 }, Errors(Client(ctx, 3), ctx));
+				Assert.Equal(new List<int> { 21 }, Errors(Client(ctx, 4), ctx));
+				MetierFacture echue = Client(ctx, 2);
+				echue.SetFactureDateExigibilite(DateTime.Today.AddDays(-1));
+				Assert.Equal(new List<int> { 2 }, Errors(echue, ctx));
+			}
+		}
+
+		[Fact]
+		public void Cancellation_CreatesTheLinkedOppositeInvoice_FreesTheLines_RefusedAcrossSchoolMode()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierFacture facture = Client(ctx, 1, 2);
+				facture.SetFactureNote("à régler par virement");
+				facture.Sauvegarde(ctx);
+				string no = facture.GetFactureNoFacture().ToString();
+
+				db.Execute("INSERT INTO parametre VALUES ('ModeEcoleCaisse', '1')");
+				ContexteMetier ecole = new ContexteMetier(connection);
+				Assert.False(MetierFacture.ModifyFromNoFacture(ecole, no).AnnulationFacture(ecole, false));
+				Assert.Equal(1L, db.Execute("SELECT COUNT(*) FROM facture"));
+				db.Execute("DELETE FROM parametre WHERE nom = 'ModeEcoleCaisse'");
+
+				MetierFacture annulation = MetierFacture.ModifyFromNoFacture(ctx, no);
+				Assert.True(annulation.AnnulationFacture(ctx, false));
+				long nouvelle = annulation.GetFactureNoFacture().Value;
+				Assert.Equal("2|" + no + "|-340.00|-408|1|1,2", db.Execute("SELECT codefacture || '|' || no_last_facture || '|' || pvtht || '|' || pvtttc || '|' || typerecepteur || '|'"
+					+ " || (SELECT string_agg(no_ligvte::text, ',' ORDER BY no_ligvte) FROM ligvtefacture v WHERE v.no_facture = f.no_facture) FROM facture f WHERE no_facture = " + nouvelle));
+				Assert.Equal("true|" + nouvelle, db.Execute("SELECT t_annulation || '|' || t_no_new_facture FROM facture WHERE no_facture = " + no));
+
+				// Its lines may be invoiced again; the cancelled invoice and the cancellation can no longer change.
+				Assert.Empty(Errors(Client(ctx, 1, 2), ctx));
+				Assert.Throws<InvalidOperationException>(() => MetierFacture.ModifyFromNoFacture(ctx, no).AnnulationFacture(ctx, false));
+				Assert.Throws<InvalidOperationException>(() => MetierFacture.ModifyFromNoFacture(ctx, nouvelle.ToString()).AnnulationFacture(ctx, false));
+				MetierFacture annulee = MetierFacture.LoadFromNoFacture(ctx, no);
+				annulee.SetFactureNote("changée");
+				Assert.Throws<InvalidOperationException>(() => annulee.SauvegardeNote(ctx));
+			}
+		}
+
+		[Fact]
+		public void SauvegardeNote_WritesOnlyTheNote_ActionFlagsSavedAndReadBack()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1).Sauvegarde(ctx);
+				Client(ctx, 2).Sauvegarde(ctx);
+				MetierFacture vue = MetierFacture.LoadFromNoFacture(ctx, "1");
+				vue.SetFactureNote("Relance\nle 15");
+				vue.SetFactureNoMembre(2);
+				vue.SetFactureDateExigibilite(DateTime.Today.AddDays(90));
+				vue.SauvegardeNote(ctx);
+				Assert.Equal("Relance\nle 15|1|" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd"), db.Execute("SELECT note || '|' || no_membre || '|' || dateexigibilite FROM facture WHERE no_facture = 1"));
+				Assert.Equal(new[] { "Relance", "le 15" }, MetierFacture.LoadFromNoFacture(ctx, "1").GetFactureNote());
+
+				MetierFacture.MetierActionFacture actions = new MetierFacture.MetierActionFacture();
+				actions.Load(ctx, new List<string> { "1", "2" });
+				actions.SetAction("1", true);
+				actions.SetAction("2", true);
+				actions.Sauvegarde(ctx, false);
+				actions.SetAction("2", false);
+				actions.Sauvegarde(ctx, false);
+				Assert.Equal("1 true,2 false", db.Execute("SELECT string_agg(no_facture || ' ' || action, ',' ORDER BY no_facture) FROM facture"));
+			}
+		}
+
+		[Fact]
+		public void AutoCreate_MakesTheInvoicesTheParametersCallFor_OncePerLine()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				Assert.Equal(0, MetierFacture.AutoCreateAllFactures(new ContexteMetier(connection)));
+				db.Execute("UPDATE parametre SET valeur = '1' WHERE nom IN ('FactCliMode', 'FactTraMembreMode'); UPDATE parametre SET valeur = '2' WHERE nom = 'FactTraMode';"
+					+ " UPDATE parametre SET valeur = '10' WHERE nom = 'FactTraDelay'");
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Assert.Equal(6, MetierFacture.AutoCreateAllFactures(ctx));
+				Assert.Equal("1 1 1 - 12 6|1 1 1 - 408 1,2|1 1 2 - 36 4|1 1 3 - 50 5|2 1 1 - 600 4|3 3 - 1 240 3",
+					db.Execute("SELECT string_agg(type || ' ' || typerecepteur || ' ' || COALESCE(no_magasine::text, '-') || ' ' || COALESCE(no_societee::text, '-') || ' ' || pvtttc || ' '"
+						+ " || COALESCE((SELECT string_agg(no_ligvte::text, ',' ORDER BY no_ligvte) FROM ligvtefacture v WHERE v.no_facture = f.no_facture),"
+						+ " (SELECT string_agg(no_mvtmagasin::text, ',') FROM mvtmagasinfacture m WHERE m.no_facture = f.no_facture)), '|' ORDER BY type, typerecepteur, no_magasine, pvtttc) FROM facture f"));
+				Assert.Equal(DateTime.Today.AddDays(10), db.Execute("SELECT dateexigibilite FROM facture WHERE type = 3"));
+				Assert.Equal(0, MetierFacture.AutoCreateAllFactures(ctx));
+			}
+		}
+
+		[Fact]
+		public void Reports_OnePerInvoice_MarkedPrinted_ReprintCarriesTheMotif_SchoolModeIsSpecimen()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				MetierFacture facture = Client(ctx, 1, 2);
+				facture.SetFactureNote("Merci de votre visite");
+				facture.Sauvegarde(ctx);
+				bool specimen = false;
+				string texte = Print(ctx, "", ref specimen, 1);
+
+				Assert.False(specimen);
+				Assert.Contains("Facture n° 2026-000001", texte);
+				Assert.Equal("Émetteur : Marseille Centre, Mode Sud SA", Line(texte, "Émetteur"));
+				Assert.Equal("Destinataire : Durand Claire", Line(texte, "Destinataire"));
+				Assert.Contains("12 rue des Lilas", texte);
+				Assert.Equal("Débit n°101, caisse 1 01/12/2026 140,00 168,00", Line(texte, "Débit n°101"));
+				Assert.Equal("Total général 340,00 408,00", Line(texte, "Total général"));
+				Assert.Equal("Date d'échéance : " + DateTime.Today.AddDays(30).ToString("dd/MM/yyyy"), Line(texte, "Date d'échéance"));
+				Assert.Contains("Merci de votre visite", texte);
+				Assert.DoesNotContain("DUPLICATA", texte);
+				Assert.DoesNotContain("SPECIMEN", texte);
+				Assert.Equal(DateTime.Today, db.Execute("SELECT dateimpression FROM facture"));
+
+				Assert.Equal("DUPLICATA : perte de l'original", Line(Print(ctx, "perte de l'original", ref specimen, 1), "DUPLICATA"));
+
+				db.Execute("UPDATE facture SET modeecole = true");
+				Assert.Contains("SPECIMEN", Print(ctx, "", ref specimen, 1));
+				Assert.True(specimen);
+			}
+		}
+
+		// Each attachment of each message the SMTP server printed: (recipient, text of the PDF).
+		static List<Tuple<string, string>> Attachments(string output, string folder)
+		{
+			List<Tuple<string, string>> pdfs = new List<Tuple<string, string>>();
+			foreach (string message in output.Split(new[] { "---------- MESSAGE FOLLOWS ----------" }, StringSplitOptions.None).Skip(1))
+			{
+				string to = Regex.Match(message, @"^To: (.*)$", RegexOptions.Multiline).Groups[1].Value.Trim();
+				foreach (Match m in Regex.Matches(message, @"Content-Disposition: attachment.*?\n\s*\n([A-Za-z0-9+/=\s]+?)\n--", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+				{
+					string file = Path.Combine(folder, Guid.NewGuid() + ".pdf");
+					File.WriteAllBytes(file, Convert.FromBase64String(Regex.Replace(m.Groups[1].Value, @"\s", "")));
+					pdfs.Add(Tuple.Create(to, PdfText(file)));
+				}
+			}
+			return pdfs;
+		}
+
+		[Fact]
+		public void PrintTask_ConfiguredByItsControl_MailsThePdfsOfTheUnprintedInvoicesOfItsTypes_AndEachCustomerItsOwn()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (TestSmtpServer smtp = new TestSmtpServer())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1).Sauvegarde(ctx);
+				MetierFacture paul = Client(ctx, 6);
+				paul.SetFactureNoMembre(2);
+				paul.Sauvegarde(ctx);
+				Client(ctx, 2).Sauvegarde(ctx);
+				db.Execute("UPDATE facture SET dateimpression = '2026-12-01' WHERE no_facture = 3");
+				MetierFacture magasin = new MetierFacture();
+				magasin.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.magasin);
+				magasin.SetFactureNoMagasin(2);
+				magasin.SetFactureNoMagasinE(1);
+				magasin.SetFactureDateExigibilite(DateTime.Today);
+				magasin.AddMvtMagasin(ctx, 1);
+				magasin.Sauvegarde(ctx);
+
+				// The screen of scheduled tasks: the control of the task's entry edits its arguments; no type chosen, the XML asks for none.
+				Factures.Facturation.ArgsPrintFacturesConf conf = new Factures.Facturation.ArgsPrintFacturesConf();
+				System.Windows.Forms.Form fenetre = new System.Windows.Forms.Form();
+				fenetre.Controls.Add(conf);
+				fenetre.Show();
+				ICronConfControl control = conf;
+				control.LoadFromString("");
+				Assert.Contains("<WantedTypes />", control.SaveToString());
+				control.LoadFromString("<EditFactureArgs><WantedTypes><TypeRecepteurFacture>Membre</TypeRecepteurFacture></WantedTypes><SendToCustomers>true</SendToCustomers>"
+					+ "<MessageToCustomers>Bonjour, voici votre facture.</MessageToCustomers><EmailAddress>compta@example.com</EmailAddress><EmailSubject>Factures du jour</EmailSubject></EditFactureArgs>");
+				string arguments = control.SaveToString();
+				fenetre.Close();
+				Assert.Contains("<SendToCustomers>true</SendToCustomers>", arguments);
+
+				// The daemon runs the task as it runs every declared one.
+				CronTache tache = new CronEditFactures();
+				object sortie = typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtp.Port)), connection), arguments, "1", DateTime.MinValue });
+				Assert.Equal("2 facture(s) éditée(s).", ((CronTache.CronTacheRunOutArgs)sortie).Message);
+
+				for (int i = 0; i < 50 && Regex.Matches(smtp.Messages(), "END MESSAGE").Count < 2; i++)
+					Thread.Sleep(100);
+				List<Tuple<string, string>> pdfs = Attachments(smtp.Messages(), db.Folder);
+				Assert.Equal(new[] { "claire.durand@example.com: 2026-000001", "compta@example.com: 2026-000001", "compta@example.com: 2026-000002" },
+					pdfs.Select(p => p.Item1 + ": " + Regex.Match(p.Item2, @"Facture n° (\S+)").Groups[1].Value).OrderBy(t => t));
+				Assert.Contains("Subject: Factures du jour", smtp.Messages());
+				Assert.Contains("Bonjour, voici votre facture.", smtp.Messages());
+				Assert.Equal("1 " + DateTime.Today.ToString("yyyy-MM-dd") + ",2 " + DateTime.Today.ToString("yyyy-MM-dd") + ",3 2026-12-01,4 -",
+					db.Execute("SELECT string_agg(no_facture || ' ' || COALESCE(dateimpression::text, '-'), ',' ORDER BY no_facture) FROM facture"));
+			}
+		}
+	}
+}
