@@ -46,6 +46,38 @@ namespace RepGestionBase
 			WebAPI = new WebAPI(UserParams.GetParametre("WebServiceURI"));
 		}
 
+		private logger.ULog _Log;
+
+		// Le journal de l'opération en cours (UseLog), sinon celui du traitement
+		public logger.ULog Logs => _Log ?? ProgressTraitment.Logs;
+
+		// Le contexte d'un traitement long du démon (TLR) : son contexte de réplicateur
+		public bool IsTLR => this is ContexteReplicateur;
+
+		// Ouvre le journal de l'opération Nom jusqu'au Dispose (Propagate : ses lignes vont aussi au journal d'avant)
+		public ProgressTraitment.LogSwitch UseLog(string Nom, bool Propagate = false, bool Nouveau = false)
+		{
+			logger.ULog precedent = _Log;
+			_Log = Logs.CreateLogOperation(Nom);
+			_Log.Propagate = Propagate;
+			return new ProgressTraitment.LogSwitch(() => _Log = precedent);
+		}
+
+		// La première valeur de la première ligne (les entiers en Int64), null sans ligne ou pour NULL
+		public object SQLReader(string SQL)
+		{
+			object valeur = null;
+			bool lue = false;
+			SQLReader(SQL, data =>
+			{
+				if (lue)
+					return;
+				lue = true;
+				valeur = data.DataReader.IsDBNull(0) ? null : data.DataReader.GetValue(0);
+			});
+			return valeur is int || valeur is short ? Convert.ToInt64(valeur) : valeur;
+		}
+
 		public void SQLReader(string SQL, Action<SQLReaderResult> Traitement)
 		{
 			SQLDirectReader reader = new SQLDirectReader(_Connexion, SQL);

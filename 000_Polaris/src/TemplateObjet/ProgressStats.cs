@@ -5,5 +5,6 @@ namespace TemplateObjet
 	{
 		public string Etape { get; set; } = "";
 		public int Pourcentage { get; set; }
+		public int CurrentNbMade { get; set; }
 	}
 }

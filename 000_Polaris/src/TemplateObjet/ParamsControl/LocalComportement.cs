@@ -43,6 +43,40 @@ namespace TemplateObjet.ParamsControl
 			get { return _Valeurs.GetParametre("PaysDefaut") ?? ""; }
 		}
 
+		// Lecture des codes-barres : Partiel (sans la clé de contrôle), PrologBase (codage calcodage)
+		public CodeBarresParams ParamCodeBarres
+		{
+			get { return new CodeBarresParams { Partiel = _Valeurs.GetParametre("CodeBarresPartiel") == "true", PrologBase = _Valeurs.GetParametre("CodeBarresPrologBase") == "true" }; }
+		}
+
+		public class CodeBarresParams
+		{
+			public bool Partiel;
+			public bool PrologBase;
+		}
+
+		// Les transferts entre magasins passent par le dépôt (magasin.code_depot) de l'émetteur
+		public bool OptionsRRTParDepot
+		{
+			get { return _Valeurs.GetParametre("OptionsRRTParDepot") == "true"; }
+		}
+
+		public int TaxeDefault
+		{
+			get { return Entier("TaxeDefault", 1); }
+		}
+
+		public int EtiquetteDefault
+		{
+			get { return Entier("EtiquetteDefault", 1); }
+		}
+
+		// Décimales des prix calculés
+		public int TailleDecimal
+		{
+			get { return Entier("TailleDecimal", 2); }
+		}
+
 		public OptionClient OptionClient
 		{
 			get { return new OptionClient(_Valeurs); }

@@ -7,6 +7,7 @@ namespace TemplateObjet.SystemCaches
 	{
 		private ContexteMetier _Contexte;
 		private CachePays _Pays;
+		private Magasins _Magasins;
 
 		public SystemCache(ContexteMetier Contexte)
 		{
@@ -16,6 +17,11 @@ namespace TemplateObjet.SystemCaches
 		public CachePays Pays
 		{
 			get { return _Pays ?? (_Pays = new CachePays(_Contexte)); }
+		}
+
+		public Magasins Magasins
+		{
+			get { return _Magasins ?? (_Magasins = new Magasins(_Contexte)); }
 		}
 	}
 }

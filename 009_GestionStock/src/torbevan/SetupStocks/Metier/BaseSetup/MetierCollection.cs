@@ -87,6 +87,14 @@ namespace norteRo.Metier.BaseSetup
             return __MetierCollection;
         }
 
+        /// <summary>
+        /// La collection en cours : la dernière commencée (date_debut au plus aujourd'hui), sinon la première
+        /// </summary>
+        public static long? AutoCollection(ContexteMetier Contexte)
+        {
+            return (long?)Contexte.SQLReader("SELECT no_collection FROM collection ORDER BY date_debut <= current_date DESC, date_debut DESC NULLS LAST, no_collection LIMIT 1");
+        }
+
         #region Check
         /// <summary>
         /// Cette fonction contrôle les données du métier.
