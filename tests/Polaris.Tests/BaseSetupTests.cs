@@ -130,10 +130,10 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				browse.Selected = 1;
-				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --onlyvisible --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
+				using (Reponse box = new Reponse(DialogResult.Yes))
 				{
 					Find<Button>(collections, "vButtonDelete").PerformClick();
-					box.WaitForExit();
+					Assert.Equal("Polaris", box.Titre);
 				}
 				Assert.Equal(1, db.Execute("SELECT quarantaine FROM collection WHERE libelle = 'Hiver 2024'"));
 				WaitFor(() => !browse.EnCours && browse.Items.Count == 3 && browse.Items[1].data[0].Apparence == 1);
@@ -142,10 +142,10 @@ namespace Polaris.Tests
 				browse.Selected = 1;
 				Button restaurer = Find<Button>(collections, "vButtonDelete");
 				Assert.Equal("&Restaurer", restaurer.Text);
-				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --onlyvisible --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
+				using (Reponse box = new Reponse(DialogResult.Yes))
 				{
 					restaurer.PerformClick();
-					box.WaitForExit();
+					Assert.Equal("Polaris", box.Titre);
 				}
 				Assert.Equal(0, db.Execute("SELECT quarantaine FROM collection WHERE libelle = 'Hiver 2024'"));
 				WaitFor(() => !browse.EnCours && browse.Items[1].data[0].Apparence == 0);

@@ -112,11 +112,6 @@ namespace Polaris.Tests
 			}
 		}
 
-		// A message box of that title, answered with those keys as a user does
-		static Process Boite(string titre, string touches)
-		{
-			return Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --name ^" + titre + "$ windowfocus --sync key " + touches) { UseShellExecute = false });
-		}
 
 		// Job 1: the definition asked, the page posted with the user's saved filter, view and photo size; its cards are the rows
 		[Fact]
@@ -176,11 +171,10 @@ namespace Polaris.Tests
 			{
 				e.Fenetre.Choisit(5);
 				WaitFor(() => e.Liste.IsSelect);
-				using (Process boite = Boite("Demande.impossible", "Return"))
+				using (Reponse boite = new Reponse(DialogResult.OK))
 				{
 					e.Bouton("vButtonModifier").PerformClick();
-					boite.WaitForExit();
-					Assert.Equal(0, boite.ExitCode);
+					Assert.Equal("Demande impossible", boite.Titre);
 				}
 				Assert.Empty(e.Fenetre.OwnedForms.OfType<TemplateRecord.FenetreFiche>());
 
@@ -197,10 +191,10 @@ namespace Polaris.Tests
 				e.Titre("onFiltreClear");
 				e.Fenetre.Choisit(3);
 				WaitFor(() => e.Liste.IsSelect && e.Liste.ReturnLastSelect == 3);
-				using (Process boite = Boite("Attention", "shift+Tab Return"))
+				using (Reponse boite = new Reponse(DialogResult.Yes))
 				{
 					e.Bouton("vButtonSupprimer").PerformClick();
-					boite.WaitForExit();
+					Assert.Equal("Attention", boite.Titre);
 				}
 				Assert.Equal(1, e.Db.Execute("SELECT quarantaine FROM societe WHERE no_societe = 3"));
 			}

@@ -76,11 +76,6 @@ namespace Polaris.Tests
 			return fenetre.ListDetvte.Items[i].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
 		}
 
-		// The message box titled title, answered with Enter as a user does
-		static Process Answer(string title)
-		{
-			return Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --name \"^" + title + "$\" windowfocus --sync key Return") { UseShellExecute = false });
-		}
 
 		[Fact]
 		public void Caisse_TwoBarcodesAddTwoLinesWithTheirPrices_EbIsReadAsEh_APercentageAddsWithThePrice()
@@ -195,12 +190,11 @@ namespace Polaris.Tests
 				TypeAndWait(fenetre, "3000000000028", 1);
 				Type(fenetre, "CHQ");
 				WaitFor(() => fenetre.OVentes.Debit.GetResteAPayer() == 0);
-				using (Process box = Answer("Demande d.impression"))
+				using (Reponse box = new Reponse(DialogResult.OK))
 				{
 					Click(fenetre, "bCloturer");
 					WaitFor(() => fenetre.OVentes.Debit.GetNoDebit() == debit + 1);
-					box.WaitForExit();
-					Assert.Equal(0, box.ExitCode);
+					Assert.Equal("Demande d'impression", box.Titre);
 				}
 				string cheque = File.ReadAllText(Path.Combine(db.Folder, "cheque.txt"));
 				Assert.Contains("Montant : 19,90", cheque);
