@@ -332,8 +332,10 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(OpenCollections(fenetre));
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				db.Execute("UPDATE collection SET libelle = 'Hiver 2024-25', quarantaine = 1 WHERE libelle = 'Hiver 2024'");
-				browse.ForceRefrechLigne(browse.Items[1]);
-				WaitFor(() => browse.Items[1].data[0].Text == "Hiver 2024-25");
+				bool relue = false;
+				browse.ForceRefrechLigne(browse.Items[1], (DesignProgress.Traitment source, Exception error, ref bool handled) => relue = error == null);
+				WaitFor(() => relue);
+				Assert.Equal("Hiver 2024-25", browse.Items[1].data[0].Text);
 				Assert.Equal(1, browse.Items[1].data[0].Apparence);
 				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024-25", "Été 2024" }, Libelles(browse));
 			}
