@@ -43,10 +43,9 @@ namespace Listes
 			Disposition();
 		}
 
-		public class TextBoxRecherche : TextBox
+		// La zone de recherche, son texte d'invite (TextInterieur) montré tant qu'elle est vide
+		public class TextBoxRecherche : LienSGBDM.UIs.SchemaTextBox
 		{
-			// Le texte d'invite de la zone (son mode), montré en info-bulle
-			public string TextInterieur { get; set; } = "";
 		}
 	}
 }
