@@ -743,7 +743,10 @@ ALTER TABLE magasin ADD COLUMN IF NOT EXISTS ville text,
 	ADD COLUMN IF NOT EXISTS adresse1 text,
 	ADD COLUMN IF NOT EXISTS code_postal text;
 ALTER TABLE monnaies ADD COLUMN IF NOT EXISTS symbole text;
-ALTER TABLE membre ADD COLUMN IF NOT EXISTS mail text;
+ALTER TABLE membre ADD COLUMN IF NOT EXISTS mail text,
+	ADD COLUMN IF NOT EXISTS code_naf text,
+	ADD COLUMN IF NOT EXISTS siret text,
+	ADD COLUMN IF NOT EXISTS tva_intra text;
 ALTER TABLE adresses ADD COLUMN IF NOT EXISTS no_membre bigint,
 	ADD COLUMN IF NOT EXISTS libelle text,
 	ADD COLUMN IF NOT EXISTS adresse1 text,

@@ -299,7 +299,6 @@ namespace norteRo.Metier.Mouvement
             _Facture[Champ] = string.IsNullOrEmpty(Valeur) ? null : Valeur;
         }
 
-        public bool IsCreation() { return _Facture["no_facture"] == null; }
         public long? RetourRef() { return GetFactureNoFacture(); }
 
         public TypeRecepteurFacture GetFactureTypeRecepteur() { return (TypeRecepteurFacture)((int?)_Facture["typerecepteur"] ?? 0); }
