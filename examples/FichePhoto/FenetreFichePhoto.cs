@@ -13,10 +13,12 @@ namespace FichePhoto
 			InitializeComponent();
 		}
 
-		// Ce que fait le script de la page au clic sur des cartes : #idselect, #iditems (leurs lignes), puis le titre onSelected
+		// Ce que fait le script de la page au clic sur des cartes : #idselect, #iditems (leurs lignes), puis le titre onSelected ;
+		// seules les cartes de la page se cliquent
 		public void Choisit(params long[] Nos)
 		{
 			GeckoDomDocument page = uFichePhoto.Document;
+			Nos = Nos.Where(no => page.GetElementById("item" + no) != null).ToArray();
 			string items = string.Join(",", Nos.Select(no => Uri.UnescapeDataString(((GeckoHtmlElement)page.GetElementById("item" + no)).InnerHtml)));
 			((GeckoHtmlElement)page.GetElementById("idselect")).InnerHtml = "x=" + string.Join(",", Nos);
 			((GeckoHtmlElement)page.GetElementById("iditems")).InnerHtml = "x=" + Uri.EscapeDataString("[" + items + "]");

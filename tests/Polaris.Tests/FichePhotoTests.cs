@@ -115,7 +115,7 @@ namespace Polaris.Tests
 		// A message box of that title, answered with those keys as a user does
 		static Process Boite(string titre, string touches)
 		{
-			return Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --name ^" + titre + "$ windowfocus --sync key " + touches) { UseShellExecute = false });
+			return Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --onlyvisible --name ^" + titre + "$ windowfocus --sync key " + touches) { UseShellExecute = false });
 		}
 
 		// Job 1: the definition asked, the page posted with the user's saved filter, view and photo size; its cards are the rows
