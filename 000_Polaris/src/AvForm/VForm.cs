@@ -11,6 +11,7 @@ namespace AvForm
 		public event EventHandler ApresParentReactive;
 
 		private Form _Toolbox;
+		protected VegaControl.VTooltip vToolTip = new VegaControl.VTooltip();
 
 		public void ShowOwned(Form Proprietaire)
 		{

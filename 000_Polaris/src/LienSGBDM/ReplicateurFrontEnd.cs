@@ -28,6 +28,20 @@ namespace LienSGBDM
 			}
 		}
 
+		// Le service du poste : il n'est jamais isolé de son serveur ici
+		public ReplicateurFrontEnd CurrentService
+		{
+			get { return this; }
+		}
+
+		public bool IsolatedMode
+		{
+			get { return false; }
+		}
+
+		// Sans clé de licence : le moins que le code permet, un magasin
+		public IOLicence.Licence CurrentLicence { get; } = new IOLicence.Licence();
+
 		public Parametre.ParamsUtilisateur CurrentUser
 		{
 			get { return Parametre.CurrentUser.Params; }

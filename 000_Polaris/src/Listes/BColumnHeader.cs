@@ -38,6 +38,7 @@ namespace Listes
 		public bool VideSiDouble { get; set; }
 		public string TitreSuperieur { get; set; } = "";
 		public bool Lieur { get; set; }
+		public bool CheckBox { get; set; }
 
 		// Place dans la collection : l'indice des cellules de la colonne
 		public int Index

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
@@ -13,6 +14,7 @@ namespace Listes
 		public delegate void PSelectedIndexChanged(object sender, EventArgs e);
 
 		public event PSelectedIndexChanged SelectedIndexChanged;
+		public event EventHandler<EventArgsCheckBox> EvCheckBoxChange;
 
 		private ListColumnHeader _Columns;
 		private BListViewItemCollection _Items = new BListViewItemCollection();
@@ -58,6 +60,12 @@ namespace Listes
 				OnSelectedIndexChanged();
 			}
 		}
+
+		// Sélection de plusieurs lignes (Ctrl, Maj), les styles des cellules (BListViewData.Apparence 2 et plus : StyleCase[Apparence - 2]) et leurs icônes
+		public bool MultiSelect { get; set; }
+		public readonly List<BListViewItem> SelectedItems = new List<BListViewItem>();
+		public List<BStyle> StyleCase { get; } = new List<BStyle>();
+		public ImageList SmallImageList { get; set; }
 
 		public int TailleHeader { get; set; } = 20;
 		public int TailleSupHeader { get; set; } = 20;
@@ -220,7 +228,7 @@ namespace Listes
 			g.DrawLine(SystemPens.ControlDark, 0, haut + TailleHeader - 1, largeur, haut + TailleHeader - 1);
 			int y = haut + TailleHeader;
 			for (int i = _Premiere; i < _Items.Count && y < ClientSize.Height; i++, y += Tailleligne)
-				DessineLigne(g, _Items[i], y, i == _Selected, i % 2 == 0 ? BackColor_ligne1 : BackColor_ligne2, i % 2 == 0 ? ForeColor_ligne1 : ForeColor_ligne2);
+				DessineLigne(g, _Items[i], y, i == _Selected || SelectedItems.Contains(_Items[i]), i % 2 == 0 ? BackColor_ligne1 : BackColor_ligne2, i % 2 == 0 ? ForeColor_ligne1 : ForeColor_ligne2);
 			if (LigneTotal && donneeTotal != null)
 				DessineLigne(g, donneeTotal, ClientSize.Height - Tailleligne, false, ColorFondTotal, ColorTotal);
 		}
@@ -249,7 +257,22 @@ namespace Listes
 					if (cellule.Apparence == 1)
 						police = new Font(police, FontStyle.Strikeout);
 					Color couleur = cellule.Apparence == 1 ? ColorDisable : Metro && !Selection ? Color.White : (colonne.ColForeColor == Color.Black ? Texte : colonne.ColForeColor);
-					if (colonne.FormatChamp == ColumnCasing.Bool || cellule.Check != CheckState.Unchecked)
+					BStyle style = cellule.Apparence >= 2 && cellule.Apparence - 2 < StyleCase.Count ? StyleCase[cellule.Apparence - 2] : null;
+					if (style != null)
+					{
+						couleur = Selection ? style.SelectForeColor : style.ForeColor;
+						if (SmallImageList != null && style.ImageIndex >= 0 && style.ImageIndex < SmallImageList.Images.Count)
+						{
+							g.DrawImage(SmallImageList.Images[style.ImageIndex], r.X, y + (Tailleligne - 16) / 2, 16, 16);
+							r = new Rectangle(r.X + 18, r.Y, r.Width - 18, r.Height);
+						}
+					}
+					if (colonne.CheckBox)
+					{
+						ControlPaint.DrawCheckBox(g, new Rectangle(r.X, y + (Tailleligne - 13) / 2, 13, 13), cellule.Check == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
+						r = new Rectangle(r.X + 16, r.Y, r.Width - 16, r.Height);
+					}
+					else 					if (colonne.FormatChamp == ColumnCasing.Bool || cellule.Check != CheckState.Unchecked)
 						ControlPaint.DrawCheckBox(g, new Rectangle(r.X, y + (Tailleligne - 13) / 2, 13, 13), cellule.Check == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
 					else
 						TextRenderer.DrawText(g, Format(colonne, cellule.Donnee), police, r, couleur, Alignement(colonne.ColAlign));
@@ -268,6 +291,27 @@ namespace Listes
 			else if (Alignement == ContentAlignment.MiddleCenter || Alignement == ContentAlignment.TopCenter || Alignement == ContentAlignment.BottomCenter)
 				flags |= TextFormatFlags.HorizontalCenter;
 			return flags;
+		}
+
+		private int CelluleX(BColumnHeader Colonne)
+		{
+			int x = 0;
+			foreach (BColumnHeader colonne in Columns.Affichage())
+			{
+				if (colonne == Colonne)
+					break;
+				if (!colonne.IsCacher())
+					x += colonne.Width;
+			}
+			return x;
+		}
+
+		public void ChangeCheck(BColumnHeader Colonne, BListViewItem[] Lignes, bool Coche)
+		{
+			foreach (BListViewItem ligne in Lignes)
+				ligne.data[Colonne.Index].Check = Coche ? CheckState.Checked : CheckState.Unchecked;
+			Invalidate();
+			EvCheckBoxChange?.Invoke(this, new EventArgsCheckBox { Items = Lignes, Column = Colonne });
 		}
 
 		// La colonne sous l'abscisse x
@@ -300,7 +344,30 @@ namespace Listes
 			{
 				int index = _Premiere + (e.Y - Haut - TailleHeader) / Tailleligne;
 				if (index < _Items.Count)
+				{
+					BListViewItem item = _Items[index];
+					if (MultiSelect && (ModifierKeys & Keys.Control) != 0)
+					{
+						if (!SelectedItems.Remove(item))
+							SelectedItems.Add(item);
+					}
+					else if (MultiSelect && (ModifierKeys & Keys.Shift) != 0 && _Selected >= 0)
+					{
+						SelectedItems.Clear();
+						for (int i = Math.Min(_Selected, index); i <= Math.Max(_Selected, index); i++)
+							SelectedItems.Add(_Items[i]);
+					}
+					else if (!SelectedItems.Contains(item))
+					{
+						SelectedItems.Clear();
+						SelectedItems.Add(item);
+					}
 					Selected = index;
+					Invalidate();
+					// La case à cocher de la colonne : changée sur les lignes choisies
+					if (ActiveColumn != null && ActiveColumn.CheckBox && e.X - CelluleX(ActiveColumn) < 18)
+						ChangeCheck(ActiveColumn, SelectedItems.Contains(item) ? SelectedItems.ToArray() : new[] { item }, item.data[ActiveColumn.Index].Check != CheckState.Checked);
+				}
 			}
 			base.OnMouseDown(e);
 		}

@@ -9,6 +9,19 @@ namespace Listes
 		public object donnee = "";
 		public int Apparence;
 		public CheckState Check = CheckState.Unchecked;
+		private object _Tag;
+
+		// Donnée de l'appelant ; un CheckState donne l'état de la case à cocher
+		public object Tag
+		{
+			get { return _Tag; }
+			set
+			{
+				_Tag = value;
+				if (value is CheckState)
+					Check = (CheckState)value;
+			}
+		}
 
 		public object Donnee
 		{

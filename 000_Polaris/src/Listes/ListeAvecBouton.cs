@@ -20,10 +20,10 @@ namespace Listes
 		public event EventHandler EvOpenMenu;
 		public event EventBrowse ApresConstructionListe;
 		public event EventHandler EvAffichageProgress;
-		public event EventHandler<BrowseEventDataArgs> EventCreation;
-		public event EventHandler<BrowseEventDataArgs> EventModification;
-		public event EventHandler<BrowseEventDataArgs> EventClone;
-		public event EventHandler<BrowseEventDataArgs> EventSuppression;
+		public event EventData EventCreation;
+		public event EventData EventModification;
+		public event EventData EventClone;
+		public event EventData EventSuppression;
 		public event EventHandler<BrowseEventDataArgs> EventSelection;
 
 		public PanelRecherche vPanelRecherche = new PanelRecherche();
@@ -155,6 +155,15 @@ namespace Listes
 			return Item.data.Length > Columns.Count ? Item.data[Columns.Count].Text : "";
 		}
 
+		// Les références des lignes choisies (la ligne courante seule quand elle n'en est pas)
+		public string[] GetSelectedNoInterne()
+		{
+			if (Selected < 0 || Selected >= Items.Count)
+				return new string[0];
+			List<BListViewItem> lignes = SelectedItems.Contains(Items[Selected]) ? SelectedItems : new List<BListViewItem> { Items[Selected] };
+			return lignes.ConvertAll(l => Convert.ToString(GetChampDeReference(l))).ToArray();
+		}
+
 		public string retourneRef(int Index)
 		{
 			return Convert.ToString(GetChampDeReference(Index));
@@ -258,6 +267,7 @@ namespace Listes
 		{
 			int ancienne = _Selected;
 			Items.Remplace(Liste);
+			SelectedItems.Clear();
 			_Selected = Selection != null ? Items.IndexOf(Selection) : Math.Min(ActiveSelection ? Math.Max(ancienne, 0) : ancienne, Items.Count - 1);
 			_SelectReference = "";
 			MiseAJourDefilement();

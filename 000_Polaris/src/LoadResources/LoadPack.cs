@@ -25,6 +25,11 @@ namespace LoadResources
 			return new System.Drawing.Bitmap(16, 16);
 		}
 
+		public static System.Drawing.Image Images(string Nom)
+		{
+			return GetImage(Nom);
+		}
+
 		public static string Translate(string Texte)
 		{
 			return Texte;

@@ -44,3 +44,4 @@ namespace RepCommon.Utilitaires { }
 namespace RepCommon.Metier.Client { }
 namespace RepGestionBase.Templates { }
 namespace PlugIns.Fonction { }
+namespace ManagedReports.Elements { }

@@ -18,5 +18,15 @@ namespace TemplateObjet
 			}
 			return Valeur.ToString();
 		}
+
+		// « valeur : description » de chaque valeur de l'énumération (infobulles des colonnes)
+		public static string[] ReturnDescriptions(Type TypeEnum)
+		{
+			Array valeurs = Enum.GetValues(TypeEnum);
+			string[] textes = new string[valeurs.Length];
+			for (int i = 0; i < valeurs.Length; i++)
+				textes[i] = Convert.ToInt64(valeurs.GetValue(i)) + " : " + ReturnDescription((Enum)valeurs.GetValue(i));
+			return textes;
+		}
 	}
 }

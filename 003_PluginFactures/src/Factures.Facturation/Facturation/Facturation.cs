@@ -19,7 +19,7 @@ using RepGestionBase;
 using norteRo.Metier.Mouvement;
 using TemplateRecord;
 using Templates;
-using VegaControl.Templates;
+using ZalvarenControl;
 using CustomReports;
 using ManagedReports.Elements;
 using RepMetier;

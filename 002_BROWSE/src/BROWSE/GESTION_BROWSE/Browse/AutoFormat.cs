@@ -1,3 +1,4 @@
+using ParamsControl = TemplateObjet.ParamsControl;
 using System;
 using Browse;
 using RepCommon;

@@ -66,6 +66,14 @@ namespace Browse {
         Code_Rf,
         Rev_User,
         Classification,
-        Grille_tailles
+        Grille_tailles,
+        membrePseudo,
+        FactureNo,
+        magasinlibelle,
+        PUDeviseAvecFrancsConvert,
+        MvtStock,
+        TypeMvtStock,
+        No,
+        Monnaie
     }
 }

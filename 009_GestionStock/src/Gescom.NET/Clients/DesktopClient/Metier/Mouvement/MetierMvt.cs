@@ -35,6 +35,12 @@ namespace norteRo.Metier.Mouvement
             EmissionVteTra = (TypeRealMvt.VenteClient << 16) | 1
         }
 
+        // Colonne du sous-type d'un bon (mvtmagasin.soustype)
+        public static string PSousType(TemplateObjet.ParamsControl.IParamsValues UserParams, RepCommon.IDonneeTransform IDonneeTransform, params object[] Reader)
+        {
+            return Reader.Length == 0 || Reader[0] == null || Reader[0] is System.DBNull ? "" : ((TypeUniversalMvt)System.Convert.ToInt32(Reader[0])).ToString();
+        }
+
         public enum PolitiqueDeSaisie
         {
             Aucune,

@@ -1,0 +1,11 @@
+using System.ComponentModel;
+
+namespace RepCommon
+{
+	// entcde.flag_type
+	public enum TypeCde
+	{
+		[Description("Commande fournisseur")] Fournisseur = 0,
+		[Description("Commande client")] Client = 1
+	}
+}

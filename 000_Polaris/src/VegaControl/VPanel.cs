@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace VegaControl
+{
+	public class VPanel : Panel
+	{
+	}
+}
