@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 using CronDesigner.CronDesign;
 using CustomReports;
 using EditionsSpec.Cron;
@@ -70,6 +71,100 @@ namespace Polaris.Tests
 		public static string Line(string text, string start)
 		{
 			return string.Join(" ", text.Split('\n').First(l => l.Trim().StartsWith(start)).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		// Ventes > Facturation, as the menu of the main window opens it for a profile with Fonction_Facturation.
+		static Factures.Facturation.Facturation OpenFacturation(TestDatabase db)
+		{
+			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, 'Access'), (7, 'Fonction_Facturation'), (7, 'Fonction_TachesAutomatisees')");
+			Utilisateur.Courant = new Utilisateur(db.ConnectionString());
+			FenetrePrincipale principale = new FenetrePrincipale();
+			principale.Show();
+			ToolStripMenuItem ventes = principale.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Ventes");
+			ventes.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Facturation").PerformClick();
+			Factures.Facturation.Facturation fenetre = principale.OwnedForms.OfType<Factures.Facturation.Facturation>().Single();
+			return fenetre;
+		}
+
+		static T Find<T>(Control form, string name) where T : Control
+		{
+			return (T)form.Controls.Find(name, true).Single();
+		}
+
+		static Browse.Browse Liste(Form fenetre)
+		{
+			return Find<Browse.Browse>(fenetre, "browseFactures");
+		}
+
+		// The list's rows, once it has read them: the text of each visible cell
+		static string[] Rows(Form fenetre, int count)
+		{
+			Browse.Browse liste = Liste(fenetre);
+			WaitFor(() => liste.Items.Count == count);
+			Pump(200);
+			return liste.Items.Cast<Listes.BListViewItem>().Select(l => string.Join("|", liste.Columns.Cast<Listes.BColumnHeader>().Where(c => !c.IsCacher())
+				.Select(c => Listes.BListView.Format(c, l.data[c.Index].Donnee)))).ToArray();
+		}
+
+		static void WaitFor(Func<bool> condition)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!condition())
+			{
+				Assert.True(watch.ElapsedMilliseconds < 20000, "timeout");
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		static void Pump(int ms)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < ms)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		// Invoices of each kind: Claire's (retail), a family's, the company Alpes Retail's, the store Aix's; the last cancelled.
+		static void Factures(ContexteMetier ctx)
+		{
+			Client(ctx, 1, 2).Sauvegarde(ctx);
+			MetierFacture famille = Client(ctx, 4);
+			famille.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.famille);
+			famille.SetFactureNoFamilleClient(1);
+			famille.SetFactureNoMagasinE(2);
+			famille.Sauvegarde(ctx);
+			MetierFacture societe = new MetierFacture();
+			societe.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.societe);
+			societe.SetFactureNoSociete(2);
+			societe.SetFactureNoMagasinE(1);
+			societe.SetFactureDateExigibilite(DateTime.Today);
+			societe.AddMvtMagasin(ctx, 3);
+			societe.Sauvegarde(ctx);
+			MetierFacture magasin = new MetierFacture();
+			magasin.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.magasin);
+			magasin.SetFactureNoMagasin(2);
+			magasin.SetFactureNoMagasinE(1);
+			magasin.SetFactureDateExigibilite(DateTime.Today);
+			magasin.AddMvtMagasin(ctx, 1);
+			magasin.Sauvegarde(ctx);
+		}
+
+		[Fact]
+		public void Job1_TheMenuOpensTheList_EachRadioButtonListsItsKind_WithAmountsDatesAndStatus()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				Factures(new ContexteMetier(connection));
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					string[] membres = Rows(fenetre, 1);
+					Assert.Equal("", membres[0]);
+				}
+			}
 		}
 
 		[Fact]

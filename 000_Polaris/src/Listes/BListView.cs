@@ -272,7 +272,7 @@ namespace Listes
 						ControlPaint.DrawCheckBox(g, new Rectangle(r.X, y + (Tailleligne - 13) / 2, 13, 13), cellule.Check == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
 						r = new Rectangle(r.X + 16, r.Y, r.Width - 16, r.Height);
 					}
-					else 					if (colonne.FormatChamp == ColumnCasing.Bool || cellule.Check != CheckState.Unchecked)
+					if (!colonne.CheckBox && (colonne.FormatChamp == ColumnCasing.Bool || cellule.Check != CheckState.Unchecked))
 						ControlPaint.DrawCheckBox(g, new Rectangle(r.X, y + (Tailleligne - 13) / 2, 13, 13), cellule.Check == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
 					else
 						TextRenderer.DrawText(g, Format(colonne, cellule.Donnee), police, r, couleur, Alignement(colonne.ColAlign));

@@ -47,10 +47,14 @@ namespace RepCommon
 			return string.Format("{0:0.00} {1}", System.Convert.ToDecimal(Reader[0]), Reader.Length > 1 ? Texte(Reader[1]) : "").Trim();
 		}
 
-		// Numéro de facture : ([code de la société,] année, numéro dans l'année)
+		// Numéro de facture : ([code de la société,] année, numéro dans l'année sur six chiffres), comme annee || '-' || lpad(codefacture, 6, '0')
 		public static string CodeFacture(IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)
 		{
-			return Joindre("-", Reader);
+			object[] valeurs = (object[])Reader.Clone();
+			long numero;
+			if (valeurs.Length > 0 && long.TryParse(Texte(valeurs[valeurs.Length - 1]), out numero))
+				valeurs[valeurs.Length - 1] = numero.ToString("000000");
+			return Joindre("-", valeurs);
 		}
 
 		public static string PTaille(IParamsValues UserParams, IDonneeTransform IDonneeTransform, params object[] Reader)

@@ -502,6 +502,22 @@ namespace Browse
                     break;
                 case FormatHeaderType.TyepDeclencheurGuelte:
                     break;
+                case FormatHeaderType.membrePseudo:
+                    Column.FormatChamp = ColumnCasing.Fonction;
+                    Column.procStyle = ProcedureFormatage.PMembre;
+                    break;
+                case FormatHeaderType.FactureNo:
+                    Column.FormatChamp = ColumnCasing.Fonction;
+                    Column.procStyle = ProcedureFormatage.CodeFacture;
+                    break;
+                case FormatHeaderType.magasinlibelle:
+                    Column.FormatChamp = ColumnCasing.Fonction;
+                    Column.procStyle = ProcedureFormatage.PMagasin;
+                    break;
+                case FormatHeaderType.PUDeviseAvecFrancsConvert:
+                    Column.FormatChamp = ColumnCasing.MonaieMultiple;
+                    Column.procStyle = ProcedureFormatage.PPrix;
+                    break;
             }
         }
 
