@@ -133,6 +133,7 @@ namespace Polaris.Tests
 			Client(ctx, 1, 2).Sauvegarde(ctx);
 			MetierFacture famille = Client(ctx, 4);
 			famille.SetTypeRecepteurFacture(MetierFacture.TypeRecepteurFacture.famille);
+			famille.SetFactureNoMembre(null);
 			famille.SetFactureNoFamilleClient(1);
 			famille.SetFactureNoMagasinE(2);
 			famille.Sauvegarde(ctx);
@@ -152,6 +153,32 @@ namespace Polaris.Tests
 			magasin.Sauvegarde(ctx);
 		}
 
+		// The cells of the given column (by its title) of the list's rows, once it shows count rows
+		static string[] Cells(Form fenetre, int count, string colonne)
+		{
+			Browse.Browse liste = Liste(fenetre);
+			WaitFor(() => liste.Items.Count == count && !liste.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == colonne).IsCacher());
+			Listes.BColumnHeader c2 = liste.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == colonne);
+			return liste.Items.Cast<Listes.BListViewItem>().Select(l => Listes.BListView.Format(c2, l.data[c2.Index].Donnee)).ToArray();
+		}
+
+		static void Radio(Form fenetre, string name, int count)
+		{
+			Liste(fenetre).Items.Clear();
+			Find<RadioButton>(fenetre, name).PerformClick();
+			WaitFor(() => Liste(fenetre).Items.Count == count);
+		}
+
+		// The front end's viewer: a PATH entry that opens nothing; the test reads the PDF VReporter wrote
+		static void NoViewer(TestDatabase db)
+		{
+			string bin = Directory.CreateDirectory(Path.Combine(db.Folder, "bin")).FullName;
+			File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\nexit 0\n");
+			Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+			if (!Environment.GetEnvironmentVariable("PATH").StartsWith(bin))
+				Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
+		}
+
 		[Fact]
 		public void Job1_TheMenuOpensTheList_EachRadioButtonListsItsKind_WithAmountsDatesAndStatus()
 		{
@@ -161,9 +188,167 @@ namespace Polaris.Tests
 				Factures(new ContexteMetier(connection));
 				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
 				{
-					string[] membres = Rows(fenetre, 1);
-					Assert.Equal("", membres[0]);
+					Assert.Equal(new[] { "2026-000001" }, Cells(fenetre, 1, "Facture"));
+					Assert.Equal(new[] { "Durand Claire" }, Cells(fenetre, 1, "Client"));
+					Assert.Equal(new[] { "408.00 €" }, Cells(fenetre, 1, "Prix TTC"));
+					Assert.Equal(new[] { DateTime.Today.AddDays(30).ToString("dd/MM/yyyy") }, Cells(fenetre, 1, "Exigibilité"));
+					Assert.Equal(new[] { "Vente au détail" }, Cells(fenetre, 1, "Type"));
+					Assert.Equal(2, Liste(fenetre).Items[0].data[0].Apparence);
+
+					Radio(fenetre, "vRadioButtonFactFam", 1);
+					Assert.Equal(new[] { "Durand Claire" }, Cells(fenetre, 1, "Chef de famille"));
+					Assert.Equal(new[] { "36.00 €" }, Cells(fenetre, 1, "Prix TTC"));
+					Radio(fenetre, "vRadioButtonFactSoc", 1);
+					Assert.Equal(new[] { "Alpes Retail" }, Cells(fenetre, 1, "Société facturée"));
+					Assert.Equal(new[] { "240.00 €" }, Cells(fenetre, 1, "Prix TTC"));
+					Radio(fenetre, "vRadioButtonFactMag", 1);
+					Assert.Equal(new[] { "2026-000004" }, Cells(fenetre, 1, "Facture"));
+					Assert.Equal(new[] { "120.00 €" }, Cells(fenetre, 1, "Prix TTC"));
+
+					// A cancelled invoice and its cancellation show the error icon's style
+					MetierFacture.ModifyFromNoFacture(new ContexteMetier(connection), "4").AnnulationFacture(new ContexteMetier(connection), false);
+					Radio(fenetre, "vRadioButtonFactMag", 2);
+					Assert.Equal(new[] { 3, 3 }, Liste(fenetre).Items.Cast<Listes.BListViewItem>().Select(l => l.data[0].Apparence));
 				}
+			}
+		}
+
+		[Fact]
+		public void Job5_TickingTheActionBoxOfTwoInvoices_SavesAndReadsItBack()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1).Sauvegarde(ctx);
+				Client(ctx, 2).Sauvegarde(ctx);
+				Client(ctx, 4).Sauvegarde(ctx);
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					Browse.Browse liste = Liste(fenetre);
+					WaitFor(() => liste.Items.Count == 3);
+					Listes.BColumnHeader facture = liste.Columns.Cast<Listes.BColumnHeader>().Single(c => c.Text == "Facture");
+					liste.ChangeCheck(facture, liste.Items.Cast<Listes.BListViewItem>().Where(l => liste.GetChampDeReference(l).ToString() != "2").ToArray(), true);
+					WaitFor(() => (long)db.Execute("SELECT COUNT(*) FROM facture WHERE action") == 2);
+					Assert.Equal("1 true,2 false,3 true", db.Execute("SELECT string_agg(no_facture || ' ' || action, ',' ORDER BY no_facture) FROM facture"));
+
+					Radio(fenetre, "vRadioButtonFactMembre", 3);
+					Assert.Equal("1 Checked,2 Unchecked,3 Checked", string.Join(",", liste.Items.Cast<Listes.BListViewItem>().Select(l => liste.GetChampDeReference(l) + " " + l.data[facture.Index].Check).OrderBy(t => t)));
+				}
+			}
+		}
+
+		[Fact]
+		public void Job6_Editer_AsksTheMotif_TheReprintCarriesIt_DateimpressionShows()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				NoViewer(db);
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1, 2).Sauvegarde(ctx);
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					WaitFor(() => Liste(fenetre).Items.Count == 1);
+					foreach (string motif in new[] { "", "perte de l'original" })
+					{
+						Find<Button>(fenetre, "vButtonPrint").PerformClick();
+						Factures.Facturation.ModificationDuplicata duplicata = Application.OpenForms.OfType<Factures.Facturation.ModificationDuplicata>().Single();
+						Find<TextBox>(duplicata, "textBoxMotif").Text = motif;
+						Find<Button>(duplicata, "buttonOk").PerformClick();
+						string texte = PdfText(LienSGBDM.Impressions.VReporter.DernierFichier);
+						Assert.Contains("Facture n° 2026-000001", texte);
+						if (motif == "")
+							Assert.DoesNotContain("DUPLICATA", texte);
+						else
+							Assert.Equal("DUPLICATA : perte de l'original", Line(texte, "DUPLICATA"));
+					}
+					WaitFor(() => Cells(fenetre, 1, "Imprimée le")[0] == DateTime.Today.ToString("dd/MM/yyyy"));
+				}
+			}
+		}
+
+		[Fact]
+		public void Job7_Annuler_CreatesTheLinkedCancellation_PrintsIt_TheCancelledOneCanNoLongerChange()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				NoViewer(db);
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1, 2).Sauvegarde(ctx);
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					WaitFor(() => Liste(fenetre).Items.Count == 1);
+					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
+					Find<Button>(fenetre, "vButtonCancel").PerformClick();
+					WaitFor(() => LienSGBDM.Impressions.VReporter.DernierFichier != avant);
+					Assert.Equal("2|1|-408", db.Execute("SELECT no_facture || '|' || no_last_facture || '|' || pvtttc FROM facture WHERE no_last_facture IS NOT NULL"));
+					Assert.Equal("true|2", db.Execute("SELECT t_annulation || '|' || t_no_new_facture FROM facture WHERE no_facture = 1"));
+					Assert.Contains("Facture n° 2026-000002", PdfText(LienSGBDM.Impressions.VReporter.DernierFichier));
+					WaitFor(() => Liste(fenetre).Items.Count == 2);
+					Assert.Equal(new[] { 3, 3 }, Liste(fenetre).Items.Cast<Listes.BListViewItem>().Select(l => l.data[0].Apparence));
+					Assert.Throws<InvalidOperationException>(() => MetierFacture.ModifyFromNoFacture(ctx, "1").AnnulationFacture(ctx, false));
+				}
+			}
+		}
+
+		[Fact]
+		public void Job8_ForcerLaFacturationAuto_CreatesTheInvoicesItsParametersCallFor()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			{
+				db.Execute("UPDATE parametre SET valeur = '1' WHERE nom IN ('FactCliMode', 'FactTraMembreMode'); UPDATE parametre SET valeur = '2' WHERE nom = 'FactTraMode'");
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					WaitFor(() => Liste(fenetre).Items.Count == 0);
+					Find<RadioButton>(fenetre, "vRadioButton1").PerformClick();
+					WaitFor(() => (long)db.Execute("SELECT COUNT(*) FROM facture") == 6);
+					Radio(fenetre, "vRadioButtonFactMembre", 5);
+					Assert.Equal(new[] { "12.00 €", "36.00 €", "408.00 €", "50.00 CHF", "600.00 €" }, Cells(fenetre, 5, "Prix TTC").OrderBy(t => t));
+				}
+			}
+		}
+
+		// Outils > Tâches automatisées > Editions > Édition des factures: the task's control, no type chosen shows its balloon;
+		// saved with a type, the daemon runs it and mails the PDFs of the unprinted invoices of that type.
+		[Fact]
+		public void Job9_ThePrintTaskCreatedInTachesAutomatisees_TheDaemonMailsThePdfs()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (TestSmtpServer smtp = new TestSmtpServer())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1).Sauvegarde(ctx);
+				using (Factures.Facturation.Facturation facturation = OpenFacturation(db))
+				{
+					Form principale = facturation.Owner;
+					ToolStripMenuItem outils = principale.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Outils");
+					outils.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Tâches automatisées").PerformClick();
+					CronDesigner.CronDesign.TachesAutomatisees taches = principale.OwnedForms.OfType<CronDesigner.CronDesign.TachesAutomatisees>().Single();
+					Find<Button>(taches, "vButtonCreer").ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Editions")
+						.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Édition des factures").PerformClick();
+					EditionTache edition = taches.OwnedForms.OfType<EditionTache>().Single();
+					Factures.Facturation.ArgsPrintFacturesConf conf = Find<Factures.Facturation.ArgsPrintFacturesConf>(edition, "ArgsPrintFacturesConf");
+					Find<TextBox>(conf, "textBoxDestinataires").Text = "compta@example.com";
+					Find<TextBox>(conf, "textBoxObjet").Text = "Factures du jour";
+					ToolTip bulle = (ToolTip)typeof(AvForm.VCtrlHotSpot).GetField("_Bulle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+					bulle.ToolTipTitle = "";
+					Assert.Contains("<WantedTypes />", ((ICronConfControl)conf).SaveToString());
+					Assert.Equal("Erreur", bulle.ToolTipTitle);
+
+					CheckedListBox types = (CheckedListBox)conf.Controls.Find("controlListTypesFact", true).Single().Controls.OfType<CheckedListBox>().Single();
+					types.SetItemChecked(types.Items.Cast<object>().ToList().IndexOf(MetierFacture.TypeRecepteurFacture.membre), true);
+					Find<Button>(edition, "vButtonEnregistrer").PerformClick();
+				}
+				Assert.Equal("EditionsSpec.Cron.CronEditFactures", db.Execute("SELECT classe FROM crontache"));
+				new RepDaemon.RepDaemon(db.Conf(smtp.Port)).ExecuteTachesDues();
+				Assert.Equal("false|1 facture(s) éditée(s).", db.Execute("SELECT erreur || '|' || message FROM crontache"));
+				for (int i = 0; i < 50 && !smtp.Messages().Contains("END MESSAGE"); i++)
+					Thread.Sleep(100);
+				Assert.Equal(new[] { "compta@example.com: 2026-000001" },
+					Attachments(smtp.Messages(), db.Folder).Select(p => p.Item1 + ": " + Regex.Match(p.Item2, @"Facture n° (\S+)").Groups[1].Value));
 			}
 		}
 
