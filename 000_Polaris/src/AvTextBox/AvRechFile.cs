@@ -16,7 +16,10 @@ namespace AvTextBox
 		{
 			pays,
 			Magasin,
-			Societe
+			Societe,
+			magasin = Magasin,
+			familleclient,
+			membre
 		}
 
 		// Table, clé et libellé de chaque table cherchée
@@ -24,7 +27,10 @@ namespace AvTextBox
 		{
 			{ table.pays, new[] { "pays", "no_pays", "pays" } },
 			{ table.Magasin, new[] { "magasin", "no_magasin", "nom" } },
-			{ table.Societe, new[] { "societe", "no_societe", "nom" } }
+			{ table.Societe, new[] { "societe", "no_societe", "nom" } },
+			// Une famille : le membre qui en est le chef (no_familleclient est son numéro de membre)
+			{ table.familleclient, new[] { "membre", "no_membre", "nom || ' ' || COALESCE(prenom, '')", "no_membre IN (SELECT no_familleclient FROM membre)" } },
+			{ table.membre, new[] { "membre", "no_membre", "nom || ' ' || COALESCE(prenom, '')" } }
 		};
 
 		public TextBox vSaisieText = new TextBox();
@@ -40,6 +46,7 @@ namespace AvTextBox
 
 		public event EventHandler DataChanged;
 		public event EventHandler DataValidated;
+		public event Templates.ManagingParent.SelectEventHandler ApresSelectionParBouton;
 
 		public AvRechFile()
 		{
@@ -60,6 +67,7 @@ namespace AvTextBox
 				if (_Liste(vSaisieText.Text == _Libelle ? "" : vSaisieText.Text))
 				{
 					DataValidated?.Invoke(this, EventArgs.Empty);
+					ApresSelectionParBouton?.Invoke(this, new Listes.BrowseEventDataArgs(false, new object[] { _Choix }, new object[] { "0" }));
 				}
 			};
 			Controls.Add(vSaisieText);
@@ -92,6 +100,23 @@ namespace AvTextBox
 		public long? NextGenChoix
 		{
 			get { return _Choix == "" ? (long?)null : ChoixNo; }
+		}
+
+		// Verrouillé : le choix ne change plus
+		public bool Locked
+		{
+			get { return vSaisieText.ReadOnly; }
+			set
+			{
+				vSaisieText.ReadOnly = value;
+				_Bouton.Enabled = !value;
+			}
+		}
+
+		// Le choix et son libellé donnés tels quels, sans les chercher
+		public void FixeValeur(string Choix, string Libelle)
+		{
+			_Choisit(new[] { Choix ?? "", Libelle ?? "" });
 		}
 
 		public bool IsSelect()

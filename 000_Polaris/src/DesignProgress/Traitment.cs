@@ -37,6 +37,19 @@ namespace DesignProgress
 				throw new CancelException();
 		}
 
+		// Le travail et sa fin, à la suite
+		public Traitment OnDo(TraitmentEventHandler Travail)
+		{
+			TraitmentProc += Travail;
+			return this;
+		}
+
+		public Traitment OnEnd(TraitmentCompleteEventHandler Fin)
+		{
+			TraitmentComplete += Fin;
+			return this;
+		}
+
 		public void BeginExecute(Form Owner)
 		{
 			Control interfaceFil = Owner != null && Owner.IsHandleCreated ? Owner : AvForm.WindowsManager.Manager.MainWindow;

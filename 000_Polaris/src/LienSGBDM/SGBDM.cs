@@ -9,6 +9,7 @@ namespace LienSGBDM
 	{
 		public static readonly ListeConnexions ListeConnexions = new ListeConnexions();
 		public static readonly ReplicateurFrontEnd Replicateur = new ReplicateurFrontEnd();
+		public static readonly Magasins Magasins = new Magasins();
 
 		// Work sur un contexte hors du fil de l'interface, puis Done sur lui
 		public static void Action(Form Owner, Action<ContexteFrontEnd> Work, Action<Traitment> Done = null)

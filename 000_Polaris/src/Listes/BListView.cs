@@ -15,6 +15,7 @@ namespace Listes
 
 		public event PSelectedIndexChanged SelectedIndexChanged;
 		public event EventHandler<EventArgsCheckBox> EvCheckBoxChange;
+		public event EventHandler EvMultiSelectCheckChange;
 
 		private ListColumnHeader _Columns;
 		private BListViewItemCollection _Items = new BListViewItemCollection();
@@ -306,6 +307,15 @@ namespace Listes
 			return x;
 		}
 
+		// Ctrl + clic : la ligne entre dans les lignes choisies ou en sort
+		public void BasculeSelection(BListViewItem Ligne)
+		{
+			if (!SelectedItems.Remove(Ligne))
+				SelectedItems.Add(Ligne);
+			Invalidate();
+			EvMultiSelectCheckChange?.Invoke(this, EventArgs.Empty);
+		}
+
 		public void ChangeCheck(BColumnHeader Colonne, BListViewItem[] Lignes, bool Coche)
 		{
 			foreach (BListViewItem ligne in Lignes)
@@ -347,20 +357,19 @@ namespace Listes
 				{
 					BListViewItem item = _Items[index];
 					if (MultiSelect && (ModifierKeys & Keys.Control) != 0)
-					{
-						if (!SelectedItems.Remove(item))
-							SelectedItems.Add(item);
-					}
+						BasculeSelection(item);
 					else if (MultiSelect && (ModifierKeys & Keys.Shift) != 0 && _Selected >= 0)
 					{
 						SelectedItems.Clear();
 						for (int i = Math.Min(_Selected, index); i <= Math.Max(_Selected, index); i++)
 							SelectedItems.Add(_Items[i]);
+						EvMultiSelectCheckChange?.Invoke(this, EventArgs.Empty);
 					}
 					else if (!SelectedItems.Contains(item))
 					{
 						SelectedItems.Clear();
 						SelectedItems.Add(item);
+						EvMultiSelectCheckChange?.Invoke(this, EventArgs.Empty);
 					}
 					Selected = index;
 					Invalidate();

@@ -115,8 +115,11 @@ namespace Listes
 		// Le nom sous lequel les préférences de la liste sont gardées : sa fenêtre et son nom
 		public string NomDeSauveGarde
 		{
-			get { Form form = FindForm(); return (form == null ? "" : form.GetType().FullName + ".") + Name; }
+			get { Form form = FindForm(); return _NomDeSauveGarde ?? (form == null ? "" : form.GetType().FullName + ".") + Name; }
+			set { _NomDeSauveGarde = value; }
 		}
+
+		private string _NomDeSauveGarde;
 
 		public IListBouton BCreer { get { return _BCreer; } set { Branche(ref _BCreer, value, (s, e) => Ouvre(null, false)); } }
 		public IListBouton BModifier { get { return _BModifier; } set { Branche(ref _BModifier, value, (s, e) => Ouvre(ChampDeReference, false)); } }
@@ -153,6 +156,31 @@ namespace Listes
 		public object GetChampDeReference(BListViewItem Item)
 		{
 			return Item.data.Length > Columns.Count ? Item.data[Columns.Count].Text : "";
+		}
+
+		// Les lignes cochées d'une liste à choix multiple : celles choisies
+		public List<BListViewItem> GetMultiSelectCheck()
+		{
+			return new List<BListViewItem>(SelectedItems);
+		}
+
+		public void AddMultiCheck(int Index)
+		{
+			if (Index >= 0 && Index < Items.Count && !SelectedItems.Contains(Items[Index]))
+				SelectedItems.Add(Items[Index]);
+			Invalidate();
+		}
+
+		public void RemoveMultiCheck(BListViewItem Ligne)
+		{
+			SelectedItems.Remove(Ligne);
+			Invalidate();
+		}
+
+		public void AnnuleMultiSelect()
+		{
+			SelectedItems.Clear();
+			Invalidate();
 		}
 
 		// Les références des lignes choisies (la ligne courante seule quand elle n'en est pas)

@@ -30,7 +30,7 @@ namespace LoadResources
 			return GetImage(Nom);
 		}
 
-		public static string Translate(string Texte)
+		public static string Translate(this string Texte)
 		{
 			return Texte;
 		}

@@ -45,3 +45,16 @@ namespace RepCommon.Metier.Client { }
 namespace RepGestionBase.Templates { }
 namespace PlugIns.Fonction { }
 namespace ManagedReports.Elements { }
+namespace torbeZo.Metier.Client { }
+namespace torbeZo.Metier.Associations { }
+namespace RepCommon.Metier.InfosReaders { }
+namespace RepGestionBase.Controls.Filters { }
+namespace TemplateMetier { }
+namespace TemplateMetier.Args { }
+namespace TemplateMetier.Blockage { }
+namespace TemplateMetier.Filters { }
+namespace Parametre.Blockage { }
+namespace Parametre.Maj { }
+namespace Parametre.Session { }
+namespace Parametre.Registre { }
+namespace AvForm.HotSpot { }

@@ -19,6 +19,16 @@ namespace RepCommon
 			return string.Join(" ", parties);
 		}
 
+		// Le texte sans ses accents (é : e).
+		public static string RemoveDiacritics(string Chaine)
+		{
+			System.Text.StringBuilder texte = new System.Text.StringBuilder();
+			foreach (char c in (Chaine ?? "").Normalize(System.Text.NormalizationForm.FormD))
+				if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+					texte.Append(c);
+			return texte.ToString().Normalize(System.Text.NormalizationForm.FormC);
+		}
+
 		// Le texte pour une chaîne SQL entre apostrophes.
 		public static string SqlEscape(string Chaine)
 		{
