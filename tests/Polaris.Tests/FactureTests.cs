@@ -76,7 +76,7 @@ namespace Polaris.Tests
 		// Ventes > Facturation, as the menu of the main window opens it for a profile with Fonction_Facturation.
 		static Factures.Facturation.Facturation OpenFacturation(TestDatabase db)
 		{
-			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, 'Access'), (7, 'Fonction_Facturation'), (7, 'Fonction_TachesAutomatisees')");
+			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7, 1); INSERT INTO droitprofil VALUES (7, 'Access'), (7, 'Fonction_Facturation'), (7, 'Fonction_TachesAutomatisees')");
 			Utilisateur.Courant = new Utilisateur(db.ConnectionString());
 			FenetrePrincipale principale = new FenetrePrincipale();
 			principale.Show();
@@ -209,6 +209,75 @@ namespace Polaris.Tests
 					MetierFacture.ModifyFromNoFacture(new ContexteMetier(connection), "4").AnnulationFacture(new ContexteMetier(connection), false);
 					Radio(fenetre, "vRadioButtonFactMag", 2);
 					Assert.Equal(new[] { 3, 3 }, Liste(fenetre).Items.Cast<Listes.BListViewItem>().Select(l => l.data[0].Apparence));
+				}
+			}
+		}
+
+		// The record window that Créer or Voir opened from the list
+		static TemplateRecord.Block.FormBlock<MetierFacture> Fiche(Form fenetre)
+		{
+			TemplateRecord.Block.FormBlock<MetierFacture> fiche = null;
+			WaitFor(() => (fiche = Application.OpenForms.OfType<TemplateRecord.Block.FormBlock<MetierFacture>>().LastOrDefault()) != null);
+			return fiche;
+		}
+
+		static void Bloc(Form fiche, string titre)
+		{
+			Find<Panel>(fiche, "panelBoutons").Controls.OfType<Button>().Single(b => b.Text == titre).PerformClick();
+			Pump(300);
+		}
+
+		// A search box left by the user: its text is looked up
+		static void Valide(Control boite, string texte)
+		{
+			boite.Text = texte;
+			typeof(Control).GetMethod("OnValidated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(boite, new object[] { EventArgs.Empty });
+		}
+
+		[Fact]
+		public void Job2_CreerAClientsInvoice_AddressFillsIn_TwoSalesSavedAndPrinted_WholesaleWithoutClientRefused()
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			{
+				NoViewer(db);
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+						WaitFor(() => Liste(fenetre).Items.Count == 0);
+					Find<Button>(fenetre, "vButtonCreateFact").PerformClick();
+					Form fiche = Fiche(fenetre);
+					Valide(Find<AvTextBox.AvRechFile>(fiche, "avRechFileMembre").vSaisieText, "1");
+					WaitFor(() => Find<TextBox>(fiche, "vTextBoxAddr1").Text == "12 rue des Lilas");
+					Assert.Equal("13005", Find<TextBox>(fiche, "vTextBoxCodePostal").Text);
+
+					Bloc(fiche, "Ventes à facturer");
+					Browse.Browse debits = Find<Browse.Browse>(fiche, "browseDebitsNoFact");
+					// The company emits (FactCliMode 0): Claire's sales in its stores, two of them chosen with Ctrl
+					WaitFor(() => debits.Items.Count == 3);
+					foreach (Listes.BListViewItem l in debits.Items.Cast<Listes.BListViewItem>().Where(l => debits.GetChampDeReference(l).ToString() != "4").ToList())
+						debits.BasculeSelection(l);
+					Assert.Contains("408", Find<Label>(fiche, "vLabelTotTTC").Text);
+					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)Find<Browse.Browse>(fiche, "browseDebitsNoFact").Parent.Parent.Parent).Metier;
+					WaitFor(() => facture.GetLigVteFactures().Count == 2);
+					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
+					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
+					WaitFor(() => LienSGBDM.Impressions.VReporter.DernierFichier != avant);
+					Assert.Equal("1|1|408|1,2", db.Execute("SELECT no_membre || '|' || no_societee || '|' || pvtttc || '|' || (SELECT string_agg(no_ligvte::text, ',' ORDER BY no_ligvte) FROM ligvtefacture v WHERE v.no_facture = f.no_facture) FROM facture f"));
+					string texte = PdfText(LienSGBDM.Impressions.VReporter.DernierFichier);
+					Assert.Equal("Débit n°101, caisse 1 01/12/2026 140,00 168,00", Line(texte, "Débit n°101"));
+					Assert.Equal("Total général 340,00 408,00", Line(texte, "Total général"));
+
+					// Wholesale without a client: its balloon, nothing saved
+					Find<Button>(fenetre, "vButtonCreateFact").PerformClick();
+					fiche = Fiche(fenetre);
+					VegaControl.AvComboBoxEnum type = Find<VegaControl.AvComboBoxEnum>(fiche, "avComboBoxEnumTypeFact");
+					type.SelectedIndex = type.Items.Count - 1;
+					ToolTip bulle = (ToolTip)typeof(AvForm.VCtrlHotSpot).GetField("_Bulle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+					bulle.ToolTipTitle = "";
+					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
+					Pump(500);
+					Assert.Equal("Erreur", bulle.ToolTipTitle);
+					Assert.Equal(1L, db.Execute("SELECT COUNT(*) FROM facture"));
 				}
 			}
 		}

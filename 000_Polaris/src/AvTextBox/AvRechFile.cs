@@ -17,9 +17,9 @@ namespace AvTextBox
 			pays,
 			Magasin,
 			Societe,
-			magasin = Magasin,
 			familleclient,
-			membre
+			membre,
+			magasin = Magasin
 		}
 
 		// Table, clé et libellé de chaque table cherchée
@@ -176,7 +176,7 @@ namespace AvTextBox
 		private List<string[]> _Lit(string Condition)
 		{
 			string[] t = _Table;
-			string condition = Condition;
+			string condition = Condition + (t.Length > 3 ? " AND " + t[3] : "");
 			if (IgnoreRef != null && IgnoreRef != "")
 			{
 				condition += string.Format(" AND {0}::text <> '{1}'", t[1], IgnoreRef.Replace("'", "''"));

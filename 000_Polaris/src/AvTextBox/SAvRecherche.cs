@@ -73,9 +73,7 @@ namespace AvTextBox
 			{
 				if (_References.Count == 0)
 					ResetObject();
-				_Charge = true;
 				_Liste.SelectedIndex = _References.IndexOf(value ?? "");
-				_Charge = false;
 			}
 		}
 

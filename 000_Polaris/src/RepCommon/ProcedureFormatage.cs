@@ -101,11 +101,11 @@ namespace RepCommon
 			return Texte(Reader[0]).Length == 0 ? "" : TemplateObjet.EnumDescription.ReturnDescription((TypeMvt)System.Convert.ToInt32(Reader[0]));
 		}
 
-		// Les colonnes SQL des présentations : (alias du magasin[, de sa société]), (alias du client), (alias du vendeur), (modèle et critères)
+		// Les colonnes SQL des présentations : (alias du magasin[, de sa société ; sinon son t_nomsociete]), (alias du client), (alias du vendeur), (modèle et critères)
 		public static string ChampSqlMagasin(params string[] Alias)
 		{
 			string m = Alias.Length > 0 && Alias[0].Length > 0 ? Alias[0].Trim() + "." : "";
-			return m + "code_magasin, " + m + "nom, " + m + "ville, " + (Alias.Length > 1 ? Alias[1].Trim() + ".nom" : "NULL");
+			return m + "code_magasin, " + m + "nom, " + m + "ville, " + (Alias.Length > 1 ? Alias[1].Trim() + ".nom" : m + "t_nomsociete");
 		}
 
 		public static string ChampSqlMembre(params string[] Alias)

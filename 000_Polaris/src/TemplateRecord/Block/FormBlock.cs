@@ -10,7 +10,7 @@ using TemplateObjet;
 namespace TemplateRecord.Block
 {
 	// Fenêtre d'un objet métier T faite de blocs (BlockParametre) : un bouton par bloc, le bloc choisi au centre ;
-	// Enregistrer montre d'abord les blocs pas encore vus, puis contrôle chacun, les enregistre dans l'ordre et laisse le dernier conclure.
+	// Enregistrer contrôle les blocs vus et montre le premier pas encore vu, puis les enregistre dans l'ordre et laisse le dernier conclure.
 	public partial class FormBlock<T> : VForm, IBrowseRecordFormTemplate where T : class
 	{
 		public class MetierEventArgs : EventArgs
@@ -127,14 +127,14 @@ namespace TemplateRecord.Block
 
 		private void buttonEnregistrer_Click(object sender, EventArgs e)
 		{
-			BlockParametre.ParametreIBlock suivant = _Parametre.ListBlock.FirstOrDefault(p => !_Vus.Contains(p));
-			if (suivant != null)
-			{
-				_Affiche(suivant);
-				return;
-			}
+			// Dans l'ordre : un bloc en faute reste montré (sa bulle), le premier pas encore vu est montré
 			foreach (BlockParametre.ParametreIBlock parametre in _Parametre.ListBlock)
 			{
+				if (!_Vus.Contains(parametre))
+				{
+					_Affiche(parametre);
+					return;
+				}
 				if (!parametre.Block.CheckData())
 				{
 					if (parametre != _Courant)
