@@ -1093,3 +1093,6 @@ CREATE FUNCTION code_ent_et(text, integer) RETURNS bigint AS $$ SELECT $1::bigin
 CREATE OPERATOR & (LEFTARG = text, RIGHTARG = integer, FUNCTION = code_ent_et);
 CREATE FUNCTION code_ent_decale(text, integer) RETURNS bigint AS $$ SELECT $1::bigint >> $2 $$ LANGUAGE sql IMMUTABLE;
 CREATE OPERATOR >> (LEFTARG = text, RIGHTARG = integer, FUNCTION = code_ent_decale);
+
+-- 003 Facturation, ses fenêtres : le fournisseur d'un bon (liste des transferts à facturer, alias fo)
+ALTER TABLE mvtent ADD COLUMN IF NOT EXISTS no_fournisseur bigint;

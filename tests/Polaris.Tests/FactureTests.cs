@@ -283,6 +283,63 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
+		public void Job3_CreerAStoresInvoice_TwoTransfersToIt_SavedAndPrinted()
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			{
+				NoViewer(db);
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					Radio(fenetre, "vRadioButtonFactMag", 0);
+					Find<Button>(fenetre, "vButtonCreateFact").PerformClick();
+					Form fiche = Fiche(fenetre);
+					Valide(Find<AvTextBox.AvRechFile>(fiche, "avRechFileMembre").vSaisieText, "Aix");
+					Browse.Browse transferts = Find<Browse.Browse>(fiche, "browseTraNoFact");
+					WaitFor(() => transferts.Items.Count == 2);
+					foreach (Listes.BListViewItem l in transferts.Items.Cast<Listes.BListViewItem>().ToList())
+						transferts.BasculeSelection(l);
+					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)transferts.Parent.Parent).Metier;
+					WaitFor(() => facture.GetMvtMagasinFactures().Count == 2);
+					Assert.Contains("180", Find<Label>(fiche, "vLabelTotTTC").Text);
+					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
+					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
+					WaitFor(() => LienSGBDM.Impressions.VReporter.DernierFichier != avant);
+					Assert.Equal("4|2|180|1,2", db.Execute("SELECT typerecepteur || '|' || no_magasin || '|' || pvtttc || '|' || (SELECT string_agg(no_mvtmagasin::text, ',' ORDER BY no_mvtmagasin) FROM mvtmagasinfacture v WHERE v.no_facture = f.no_facture) FROM facture f"));
+					string texte = PdfText(LienSGBDM.Impressions.VReporter.DernierFichier);
+					Assert.Contains("Facture n° 2026-000001", texte);
+					Assert.Contains("T001", texte);
+					Assert.Contains("T002", texte);
+				}
+			}
+		}
+
+		[Fact]
+		public void Job4_VoirAnInvoice_ChangeItsNote_OnlyTheNoteIsSaved()
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				NoViewer(db);
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1, 2).Sauvegarde(ctx);
+				string avant = db.Execute("SELECT row_to_json(f)::text FROM facture f").ToString();
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				{
+					WaitFor(() => Liste(fenetre).Items.Count == 1);
+					Find<Button>(fenetre, "vButtonTemplateSeeFact").PerformClick();
+					Form fiche = Fiche(fenetre);
+					Bloc(fiche, "Ventes à facturer");
+					Valide(Find<TextBox>(fiche, "vTextBoxNote"), "Relance le 15");
+					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
+					WaitFor(() => Convert.ToString(db.Execute("SELECT note FROM facture")) == "Relance le 15");
+				}
+				Assert.Equal(avant.Replace("\"note\":null", "\"note\":\"Relance le 15\""), db.Execute("SELECT row_to_json(f)::text FROM facture f").ToString().Replace(",\"dateimpression\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"", ",\"dateimpression\":null"));
+			}
+		}
+
+		[Fact]
 		public void Job5_TickingTheActionBoxOfTwoInvoices_SavesAndReadsItBack()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))

@@ -10,7 +10,7 @@ using TemplateObjet;
 namespace TemplateRecord.Block
 {
 	// Fenêtre d'un objet métier T faite de blocs (BlockParametre) : un bouton par bloc, le bloc choisi au centre ;
-	// Enregistrer contrôle les blocs vus et montre le premier pas encore vu, puis les enregistre dans l'ordre et laisse le dernier conclure.
+	// Enregistrer contrôle les blocs à enregistrer vus et montre le premier pas encore vu, puis les enregistre dans l'ordre et laisse le dernier conclure.
 	public partial class FormBlock<T> : VForm, IBrowseRecordFormTemplate where T : class
 	{
 		public class MetierEventArgs : EventArgs
@@ -127,9 +127,11 @@ namespace TemplateRecord.Block
 
 		private void buttonEnregistrer_Click(object sender, EventArgs e)
 		{
-			// Dans l'ordre : un bloc en faute reste montré (sa bulle), le premier pas encore vu est montré
+			// Dans l'ordre, les blocs à enregistrer (les autres sont en lecture) : un bloc en faute reste montré (sa bulle), le premier pas encore vu est montré
 			foreach (BlockParametre.ParametreIBlock parametre in _Parametre.ListBlock)
 			{
+				if (parametre.Block.Action() != VBlockSaisie.BoutonAction.Enregistrer)
+					continue;
 				if (!_Vus.Contains(parametre))
 				{
 					_Affiche(parametre);

@@ -2699,7 +2699,7 @@ namespace Browse
                                                 if ((bool)tmpitem.data[x].Donnee) tmpitem.data[x].Check = System.Windows.Forms.CheckState.Checked;
                                                 break;
                                             default:
-                                                if (tablecols[x].NBChamp > 1) goto case ColumnCasing.Fonction;
+                                                if (tablecols[x].NBChamp > 1 || tablecols[x].procStyle != null) goto case ColumnCasing.Fonction;
                                                 tmpitem.data[x].Donnee = myReader.GetValue(y);
                                                 break;
                                         }
