@@ -112,7 +112,7 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				browse.Selected = 1;
-				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --onlyvisible --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
+				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
 				{
 					Find<Button>(collections, "vButtonDelete").PerformClick();
 					box.WaitForExit();
