@@ -11,6 +11,7 @@ namespace Listes
 	public class BListView : UserControl
 	{
 		public delegate void PSelectedIndexChanged(object sender, EventArgs e);
+		public delegate void PEdit(object sender, EventArgsEdit e);
 
 		public event PSelectedIndexChanged SelectedIndexChanged;
 
@@ -303,6 +304,20 @@ namespace Listes
 					Selected = index;
 			}
 			base.OnMouseDown(e);
+		}
+
+		// La place de la cellule de la ligne dans la colonne
+		public Rectangle Cellule(int Ligne, BColumnHeader Colonne)
+		{
+			int x = 0;
+			foreach (BColumnHeader colonne in Columns.Affichage())
+			{
+				if (colonne == Colonne)
+					break;
+				if (!colonne.IsCacher())
+					x += colonne.Width;
+			}
+			return new Rectangle(x, Haut + TailleHeader + (Ligne - _Premiere) * Tailleligne, Colonne.Width, Tailleligne);
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)

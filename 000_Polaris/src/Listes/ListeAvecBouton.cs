@@ -20,10 +20,10 @@ namespace Listes
 		public event EventHandler EvOpenMenu;
 		public event EventBrowse ApresConstructionListe;
 		public event EventHandler EvAffichageProgress;
-		public event EventHandler<BrowseEventDataArgs> EventCreation;
-		public event EventHandler<BrowseEventDataArgs> EventModification;
-		public event EventHandler<BrowseEventDataArgs> EventClone;
-		public event EventHandler<BrowseEventDataArgs> EventSuppression;
+		public event EventData EventCreation;
+		public event EventData EventModification;
+		public event EventData EventClone;
+		public event EventData EventSuppression;
 		public event EventHandler<BrowseEventDataArgs> EventSelection;
 
 		public PanelRecherche vPanelRecherche = new PanelRecherche();
@@ -396,11 +396,13 @@ namespace Listes
 				return;
 			object[] nos = { ChampDeReference };
 			object[] quarantaines = { ChampDeQuarantaine() };
-			BrowseEventDataArgs args = new BrowseEventDataArgs(false, nos, quarantaines);
+			BrowseEventDataArgs args = new BrowseEventDataArgs(false, nos, quarantaines) { BrowseContext = BrowseContext };
 			EventSuppression?.Invoke(this, args);
 			if (args.Cancel || MessageBox.Show(FindForm(), MessageSuppression(false), LoadPack.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 				return;
-			CreeFiche()?.DeleteRecord(nos, quarantaines, RefreshAfterDelete);
+			IBrowseRecordFormTemplate fiche = CreeFiche();
+			fiche?.SetBrowseContext(args.BrowseContext);
+			fiche?.DeleteRecord(nos, quarantaines, RefreshAfterDelete);
 		}
 
 		private void Selectionne()
@@ -572,12 +574,22 @@ namespace Listes
 			}
 		}
 
-		// L'éditeur de cellule de la liste (les listes de saisie le montrent sur la cellule)
-		public class EditeurCellule : Panel
+		// Les éditeurs de cellule de la liste (le 0 : le texte) ; Visible quand l'un est posé sur une cellule
+		public class EditeurCellule : List<ControlSaisie>
 		{
+			public EditeurCellule()
+			{
+				Add(new EditBoxSaisie());
+			}
+
+			public bool Visible
+			{
+				get { return Exists(c => c.Visible); }
+			}
+
 			public void SetVisibleFalse()
 			{
-				Visible = false;
+				ForEach(c => c.Visible = false);
 			}
 		}
 	}

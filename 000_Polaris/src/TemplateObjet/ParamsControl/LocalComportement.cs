@@ -77,6 +77,27 @@ namespace TemplateObjet.ParamsControl
 			get { return Entier("TailleDecimal", 2); }
 		}
 
+		// Les noms des catégories des articles (paramètres Categorie1..4) et des niveaux de la classification (PClassifications)
+		public string Categorie1 { get { return Categorie(1); } }
+		public string Categorie2 { get { return Categorie(2); } }
+		public string Categorie3 { get { return Categorie(3); } }
+		public string Categorie4 { get { return Categorie(4); } }
+		public string Niveau1 { get { return Niveau(1); } }
+		public string Niveau2 { get { return Niveau(2); } }
+		public string Niveau3 { get { return Niveau(3); } }
+		public string Niveau4 { get { return Niveau(4); } }
+
+		private string Categorie(int No)
+		{
+			return _Valeurs.GetParametre("Categorie" + No) ?? "Catégorie " + No;
+		}
+
+		private string Niveau(int No)
+		{
+			ralrifen_Systeme.PolarisParam.PClassifications.Niveau[] niveaux = ralrifen_Systeme.PolarisParam.PClassifications.GetParametreClassification(_Valeurs).ParametreClassification;
+			return No < niveaux.Length ? niveaux[No].Nom : "Niveau " + No;
+		}
+
 		public OptionClient OptionClient
 		{
 			get { return new OptionClient(_Valeurs); }
