@@ -8,7 +8,7 @@ namespace Referencier.EDI
 		// L'identifiant EDI d'une norme ; "" pour une norme non supportée
 		public static string Return(NormeEDI Norme)
 		{
-			return Enum.IsDefined(typeof(NormeEDI), Norme) ? Norme.ToString() : "";
+			return Norme != NormeEDI.Aucune && Enum.IsDefined(typeof(NormeEDI), Norme) ? Norme.ToString() : "";
 		}
 	}
 }

@@ -26,6 +26,12 @@ namespace ralrifen_Referencier.Common
 		[Description("Correspondance des RFS")]
 		RFS,
 		[Description("Paramétrage EDI")]
-		EDI
+		EDI,
+		[Description("Première ligne des données")]
+		LigneDebut,
+		[Description("Champ brut des <Niv1>")]
+		ChampNiveau1,
+		[Description("Séparateur des colonnes")]
+		Separateur
 	}
 }
