@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using BaseSetup;
@@ -18,9 +19,9 @@ namespace Polaris.Tests
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "BaseSetup" ? typeof(ParamCollections).Assembly : null;
 		}
 
-		static FenetrePrincipale Start(TestDatabase db)
+		static FenetrePrincipale Start(TestDatabase db, string droit = "Write")
 		{
-			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, 'Write');"
+			db.Execute("INSERT INTO utilisateur VALUES ('polaris', 7); INSERT INTO droitprofil VALUES (7, '" + droit + "');"
 				+ "INSERT INTO collection (libelle, date_debut) VALUES ('Été 2024', '2024-03-01'), ('Hiver 2024', '2024-09-01'), ('Printemps 2025', '2025-01-15')");
 			Utilisateur.Courant = new Utilisateur(db.ConnectionString());
 			FenetrePrincipale fenetre = new FenetrePrincipale();
@@ -29,12 +30,12 @@ namespace Polaris.Tests
 		}
 
 		// The list's query runs off the UI thread: pump the messages until it is there.
-		static void WaitFor(Func<bool> condition)
+		static void WaitFor(Func<bool> condition, [CallerLineNumber] int line = 0)
 		{
 			Stopwatch watch = Stopwatch.StartNew();
 			while (!condition())
 			{
-				Assert.True(watch.ElapsedMilliseconds < 20000, "timeout");
+				Assert.True(watch.ElapsedMilliseconds < 20000, "timeout at line " + line);
 				Application.DoEvents();
 				Thread.Sleep(20);
 			}
@@ -57,6 +58,17 @@ namespace Polaris.Tests
 			return browse.Items.Select(i => i.data[0].Text).ToArray();
 		}
 
+		// What a click or a key does: the control's own handler
+		static void Invoke(Control control, string method, EventArgs e)
+		{
+			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+		}
+
+		static Form Toolbox(Form form)
+		{
+			return form.OwnedForms.Single(f => f.Text == "Filtres");
+		}
+
 		static T Find<T>(Form form, string name) where T : Control
 		{
 			return (T)form.Controls.Find(name, true).Single();
@@ -76,6 +88,12 @@ namespace Polaris.Tests
 				browse.Search("01/09/2024", true);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
+
+				// A click on the header of Libellé sorts on it: the search then looks there.
+				Invoke(browse, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, browse.vPanelRecherche.Height + 5, 0));
+				browse.Search("*2024", true);
+				WaitFor(() => browse.Items.Count == 2 && !browse.EnCours);
+				Assert.Equal(new[] { "Été 2024", "Hiver 2024" }, Libelles(browse));
 			}
 		}
 
@@ -112,14 +130,25 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				browse.Selected = 1;
-				using (Process box = Process.Start(new ProcessStartInfo("timeout", "60 xdotool search --sync --name ^Polaris$ windowfocus --sync key Return") { UseShellExecute = false }))
+				using (Reponse box = new Reponse(DialogResult.Yes))
 				{
 					Find<Button>(collections, "vButtonDelete").PerformClick();
-					box.WaitForExit();
+					Assert.Equal("Polaris", box.Titre);
 				}
 				Assert.Equal(1, db.Execute("SELECT quarantaine FROM collection WHERE libelle = 'Hiver 2024'"));
 				WaitFor(() => !browse.EnCours && browse.Items.Count == 3 && browse.Items[1].data[0].Apparence == 1);
 				Assert.Equal("Hiver 2024", browse.Items[1].data[0].Text);
+
+				browse.Selected = 1;
+				Button restaurer = Find<Button>(collections, "vButtonDelete");
+				Assert.Equal("&Restaurer", restaurer.Text);
+				using (Reponse box = new Reponse(DialogResult.Yes))
+				{
+					restaurer.PerformClick();
+					Assert.Equal("Polaris", box.Titre);
+				}
+				Assert.Equal(0, db.Execute("SELECT quarantaine FROM collection WHERE libelle = 'Hiver 2024'"));
+				WaitFor(() => !browse.EnCours && browse.Items[1].data[0].Apparence == 0);
 			}
 		}
 	
@@ -136,18 +165,37 @@ namespace Polaris.Tests
 				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				browse.vPanelRecherche.bMenu.PerformClick();
-				Listes.BListView filtres = (Listes.BListView)collections.OwnedForms.Single().Controls.Find("bListView", true).Single();
+				Listes.BListView filtres = (Listes.BListView)Toolbox(collections).Controls.Find("bListView", true).Single();
 				WaitFor(() => filtres.Items.Count == 1);
 				Assert.Equal("Hiver", filtres.Items[0].data[0].Text);
 				filtres.Selected = 0;
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(filtres, new object[] { EventArgs.Empty });
+				Invoke(filtres, "OnClick", EventArgs.Empty);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
 
+				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
 				collections.Close();
-				browse = List(OpenCollections(fenetre));
+				collections = OpenCollections(fenetre);
+				browse = List(collections);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
+				Assert.True(browse.ActiveRecherche);
+
+				// Filtre personnalisé... : the filter window, its XML applied
+				browse.vPanelRecherche.bMenu.PerformClick();
+				Invoke(Toolbox(collections).Controls.Find("vPerso", true).Single(), "OnClick", EventArgs.Empty);
+				ExtractionWindow.FiltersWindow fenetreFiltre = collections.OwnedForms.OfType<ExtractionWindow.FiltersWindow>().Single();
+				Find<TextBox>(fenetreFiltre, "vTextBoxXML").Text = "<Filtre><Critere Table=\"collection\" Champ=\"date_debut\" Operateur=\"&lt;\"><Valeur>2024-06-01</Valeur></Critere></Filtre>";
+				Find<Button>(fenetreFiltre, "vButtonOK").PerformClick();
+				WaitFor(() => !browse.EnCours && Libelles(browse).SequenceEqual(new[] { "Été 2024" }));
+
+				// Aucun filtre (search mode off): every row again
+				WaitFor(() => collections.OwnedForms.Length == 0);
+				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
+				browse.vPanelRecherche.bMenu.PerformClick();
+				Invoke(Toolbox(collections).Controls.Find("vAucun", true).Single(), "OnClick", EventArgs.Empty);
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 3);
 			}
 		}
 
@@ -171,6 +219,163 @@ namespace Polaris.Tests
 				Assert.Equal("0", filtre.ColonneQuarantaine);
 				filtre.XMLFilter = "";
 				Assert.False(filtre.FilterActive);
+			}
+		}
+	
+		// Modifier loads the row; an empty libellé is refused (the window stays, nothing is saved); a new one is saved.
+		[Fact]
+		public void ModifyACollection_AnEmptyLibelleSavesNothing()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				browse.Selected = 1;
+				Find<Button>(collections, "vButtonModify").PerformClick();
+				Form fiche = collections.OwnedForms.Single();
+				Assert.Equal("Mise à jour d'une collection", fiche.Text);
+				TextBox libelle = Find<TextBox>(fiche, "vTextBoxLibelle");
+				Assert.Equal("Hiver 2024", libelle.Text);
+				Assert.Equal(new DateTime(2024, 9, 1), Find<AvForm.AvDate>(fiche, "avDate1").Date);
+				libelle.Text = "";
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.False(fiche.IsDisposed);
+				Assert.Equal(1L, db.Execute("SELECT count(*) FROM collection WHERE libelle = 'Hiver 2024'"));
+				libelle.Text = "Hiver 2024-25";
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.True(fiche.IsDisposed);
+				Assert.Equal("2024-09-01", db.Execute("SELECT date_debut::text FROM collection WHERE libelle = 'Hiver 2024-25'"));
+				WaitFor(() => !browse.EnCours && Libelles(browse).Contains("Hiver 2024-25"));
+			}
+		}
+
+		// A company with every field of its record, saved, opened again: every field comes back; a SIRET too long saves nothing.
+		[Fact]
+		public void CreateACompany_EveryFieldComesBack()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				db.Execute("INSERT INTO pays (no_pays, pays) VALUES (250, 'France'), (56, 'Belgique')");
+				ToolStripMenuItem parametres = fenetre.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Paramètres");
+				parametres.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Sociétés").PerformClick();
+				ParamSocietes societes = fenetre.OwnedForms.OfType<ParamSocietes>().Single();
+				Browse.Browse browse = List(societes);
+				WaitFor(() => !browse.EnCours && browse.Selected == -1);
+				Find<Button>(societes, "vButtonCreate").PerformClick();
+				Form fiche = societes.OwnedForms.Single();
+				Assert.Equal("Création d'une société", fiche.Text);
+				string[] champs = { "vTextBoxRaisonSociale", "vTextBoxAdr1", "vTextBoxAdr2", "vTextBoxAdr3", "vTextBoxCP", "vTextBoxVille", "avPhoneTel", "avPhoneFax", "schemaTextBoxEmail",
+					"schemaTextBoxSiteInternet", "vTextBoxSiret", "schemaTextOrdre", "schemaTextBoxNAF", "schemaTextBoxTVAIntra", "schemaTextBoxLibPaiement", "schemaTextFacture",
+					"schformejuridique", "schcapitalsocial", "schrcs", "schvilledugreffe", "schrm" };
+				string[] valeurs = { "Mode Dupont", "1 rue Haute", "Bâtiment B", "BP 12", "59000", "Lille", "0320000000", "0320000001", "contact@dupont.fr",
+					"www.dupont.fr", "123456789012345", "Mode Dupont SA", "4771Z", "FR12345678901", "Payable à 30 jours", "MD",
+					"SA", "100000", "RCS LILLE 123", "Lille", "RM 59" };
+				for (int i = 0; i < champs.Length; i++)
+					Find<TextBox>(fiche, champs[i]).Text = valeurs[i];
+				Find<AvTextBox.AvRechFile>(fiche, "avPays1").ChoixNo = 56;
+				Find<AvForm.AvDate>(fiche, "avDateFinEx").Date = new DateTime(2026, 6, 30);
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.False(fiche.IsDisposed);
+				Assert.Equal(0L, db.Execute("SELECT count(*) FROM societe"));
+				Find<TextBox>(fiche, "vTextBoxSiret").Text = valeurs[10] = "12345678901234";
+				Find<Button>(fiche, "vButtonEnregistrer").PerformClick();
+				Assert.True(fiche.IsDisposed);
+
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
+				Assert.Equal("Mode Dupont", browse.Items[0].data[0].Text);
+				Find<Button>(societes, "vButtonModify").PerformClick();
+				fiche = societes.OwnedForms.Single();
+				Assert.Equal("Modification d'une société", fiche.Text);
+				Assert.Equal(valeurs, champs.Select(c => Find<TextBox>(fiche, c).Text).ToArray());
+				Assert.Equal(56, Find<AvTextBox.AvRechFile>(fiche, "avPays1").ChoixNo);
+				Assert.Equal(new DateTime(2026, 6, 30), Find<AvForm.AvDate>(fiche, "avDateFinEx").Date);
+			}
+		}
+	
+		// A long query shows "Recherche en cours..."; a click cancels it at once and opens the filter window; the list is usable after.
+		[Fact]
+		public void ALongQueryCancelled_StopsAndLeavesTheListUsable()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				browse.SqlAddWhere = "(SELECT true FROM pg_sleep(60))";
+				browse.GeneListe();
+				WaitFor(() => browse.Controls.Find("vAfficher", false).Any(c => c.Visible));
+				Button enCours = (Button)browse.Controls.Find("vAfficher", false).Single();
+				Assert.Equal("Recherche en cours... Cliquez ici pour affiner votre recherche.", enCours.Text);
+				Stopwatch watch = Stopwatch.StartNew();
+				enCours.PerformClick();
+				WaitFor(() => !browse.EnCours && collections.OwnedForms.OfType<ExtractionWindow.FiltersWindow>().Any());
+				Assert.True(watch.ElapsedMilliseconds < 10000);
+				Assert.False(enCours.Visible);
+
+				browse.SqlAddWhere = "";
+				Find<Button>(collections.OwnedForms.Single(), "vButtonAnnuler").PerformClick();
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 3);
+			}
+		}
+
+		// ForceRefrechLigne reads one row again, in place.
+		[Fact]
+		public void ForceRefrechLigne_ReadsTheRowAgain()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				Browse.Browse browse = List(OpenCollections(fenetre));
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				db.Execute("UPDATE collection SET libelle = 'Hiver 2024-25', quarantaine = 1 WHERE libelle = 'Hiver 2024'");
+				bool relue = false;
+				browse.ForceRefrechLigne(browse.Items[1], (DesignProgress.Traitment source, Exception error, ref bool handled) => relue = error == null);
+				WaitFor(() => relue);
+				Assert.Equal("Hiver 2024-25", browse.Items[1].data[0].Text);
+				Assert.Equal(1, browse.Items[1].data[0].Apparence);
+				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024-25", "Été 2024" }, Libelles(browse));
+			}
+		}
+	
+		// In search mode each sorted column is searched by its format: Entier by equality, Decimal by its value, a date column by the date typed, text by its start.
+		[Fact]
+		public void SearchMode_ClauseOfEachColumnFormat()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			using (AvForm.VForm form = new AvForm.VForm())
+			{
+				Browse.Browse browse = new Browse.Browse { Dock = DockStyle.Fill, SqlAddTable = "collection AS c", SqlChampDeReference = "c.no_collection" };
+				string[] champs = { "c.libelle", "c.no_collection", "c.no_collection * 1.5", "c.date_debut" };
+				RepCommon.ColumnCasing[] formats = { RepCommon.ColumnCasing.Texte, RepCommon.ColumnCasing.Entier, RepCommon.ColumnCasing.Decimal, RepCommon.ColumnCasing.Default };
+				for (int i = 0; i < champs.Length; i++)
+					browse.Columns.Add(new Browse.BrowseColumnHeader { ChampSQL = champs[i], FormatChamp = formats[i], ImageIndex = 0, PosIndex = i });
+				form.Controls.Add(browse);
+				form.Show(fenetre);
+				browse.ActiveRecherche = true;
+				foreach (string[] recherche in new[] { new[] { "2", "Hiver 2024" }, new[] { "4,5", "Printemps 2025" }, new[] { "01/03/2024", "Été 2024" }, new[] { "hiv*", "Hiver 2024" }, new[] { "*20*5", "Printemps 2025" } })
+				{
+					browse.Search(recherche[0], true);
+					WaitFor(() => !browse.EnCours && Libelles(browse).SequenceEqual(new[] { recherche[1] }));
+				}
+			}
+		}
+	
+		// Without the right Write the profile reads the collections and selects one, and creates, modifies or deletes none.
+		[Fact]
+		public void WithoutWrite_TheListOnlyReads()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db, "Access"))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				Assert.Equal(new[] { false, false, false, true }, new[] { "vButtonCreate", "vButtonModify", "vButtonDelete", "vButtonSelect" }.Select(b => Find<Button>(collections, b).Enabled));
 			}
 		}
 	}

@@ -11,6 +11,7 @@ namespace Listes
 	public class BListView : UserControl
 	{
 		public delegate void PSelectedIndexChanged(object sender, EventArgs e);
+		public delegate void PEdit(object sender, EventArgsEdit e);
 
 		public event PSelectedIndexChanged SelectedIndexChanged;
 
@@ -69,7 +70,8 @@ namespace Listes
 		public BColumnHeader ActiveColumn { get; private set; }
 		public bool ActiveBoldRecherche { get; set; }
 		public bool ActiveLecture { get; set; }
-		public bool ActiveSelection { get; set; }
+		// Une ligne reste sélectionnée (la première, quand la liste se remplit)
+		public bool ActiveSelection { get; set; } = true;
 		public bool FenetrePop { get; set; }
 		public bool Metro { get; set; }
 		public Color BackColor_ligne1 { get; set; } = SystemColors.Window;
@@ -113,9 +115,11 @@ namespace Listes
 			return Convert.ToDouble(Valeur, CultureInfo.InvariantCulture);
 		}
 
-		// Le texte affiché d'une cellule, selon le format de sa colonne
+		// Le texte affiché d'une cellule : celui de la procédure de formatage de sa colonne, sinon selon son format
 		public static string Format(BColumnHeader Colonne, object Valeur)
 		{
+			if (Colonne.procStyle != null)
+				return Colonne.procStyle(Parametre.CurrentUser.Params.UserParams, null, Valeur as object[] ?? new object[] { Valeur });
 			if (Valeur == null || Valeur is DBNull)
 				return "";
 			if (Valeur is object[] valeurs)
@@ -245,7 +249,7 @@ namespace Listes
 					Font police = colonne.ColFont ?? Font;
 					if (cellule.Apparence == 1)
 						police = new Font(police, FontStyle.Strikeout);
-					Color couleur = cellule.Apparence == 1 ? ColorDisable : (colonne.ColForeColor == Color.Black ? Texte : colonne.ColForeColor);
+					Color couleur = cellule.Apparence == 1 ? ColorDisable : Metro && !Selection ? Color.White : (colonne.ColForeColor == Color.Black ? Texte : colonne.ColForeColor);
 					if (colonne.FormatChamp == ColumnCasing.Bool || cellule.Check != CheckState.Unchecked)
 						ControlPaint.DrawCheckBox(g, new Rectangle(r.X, y + (Tailleligne - 13) / 2, 13, 13), cellule.Check == CheckState.Checked ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
 					else
@@ -300,6 +304,20 @@ namespace Listes
 					Selected = index;
 			}
 			base.OnMouseDown(e);
+		}
+
+		// La place de la cellule de la ligne dans la colonne
+		public Rectangle Cellule(int Ligne, BColumnHeader Colonne)
+		{
+			int x = 0;
+			foreach (BColumnHeader colonne in Columns.Affichage())
+			{
+				if (colonne == Colonne)
+					break;
+				if (!colonne.IsCacher())
+					x += colonne.Width;
+			}
+			return new Rectangle(x, Haut + TailleHeader + (Ligne - _Premiere) * Tailleligne, Colonne.Width, Tailleligne);
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)

@@ -19,6 +19,12 @@ namespace RepCommon
 			return string.Join(" ", parties);
 		}
 
+		// Le texte pour une chaîne SQL entre apostrophes.
+		public static string SqlEscape(string Chaine)
+		{
+			return Chaine.Replace("'", "''");
+		}
+
 		// Majuscule initiale, le reste en minuscules.
 		public static string Style(string Chaine)
 		{
@@ -54,6 +60,12 @@ namespace RepCommon
 		{
 			decimal valeur;
 			return decimal.TryParse((Texte ?? "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out valeur);
+		}
+
+		// Une adresse électronique (nom@domaine.ext)
+		public static bool IsMail(string Texte)
+		{
+			return Texte != null && System.Text.RegularExpressions.Regex.IsMatch(Texte, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 		}
 	}
 }

@@ -25,6 +25,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq.Expressions;
 using RepGestionBase.Replication;
 using RepMetier.Attributes;
+using Constantes = RepCommon.Constantes;
 
 namespace norteRo.Metier.Mouvement
 {
@@ -414,7 +415,7 @@ WHERE no_modele = {0}{1}",	no_modele, String.Format(filternivaux, niv1, niv2, ni
 										if (modele.TailleEnVente != null)
 											metMod.SetModeleTailleEnVente(modele.TailleEnVente.Value, metMod.GetModeleUnite());
 										if (modele.TailleEnAchat != null)
-											metMod.SetModeleTailleEnVente(modele.TailleEnAchat.Value, metMod.GetModeleUnite());
+											metMod.SetModeleTailleEnAchat(modele.TailleEnAchat.Value, metMod.GetModeleUnite());
 
 										if (modele.Niveau1 != null)
 											critmod.SetNiveau(1, null, modele.Niveau1);
@@ -433,7 +434,7 @@ WHERE no_modele = {0}{1}",	no_modele, String.Format(filternivaux, niv1, niv2, ni
 										else
 										{
 											long? no_saison = (long?)ContexteMetier.SQLReader(String.Format("SELECT no_saison FROM saison WHERE libelle = '{0}'",
-												StringSQL.AddSlash(modele.Saison?.ToString() ?? "")));
+												StringSQL.AddSlash(modele.Saison?.ToString().Trim().ToLower() ?? "")));
 											if (no_saison == null)
 											{
 												ContexteMetier.Logs.Warning(String.Format("Le programme n'a pas trouvé la saison : {0} pour le modèle : {1}",
