@@ -156,6 +156,8 @@ namespace Polaris.Tests
 				WaitFor(() => e.Liste.Document != avant);
 				Assert.Equal("s.ville = 'Annecy'", e.Liste.ComAPIBrowser.SQLWhere);
 				Assert.False(e.Carte(1));
+				e.Titre("onselectall");
+				Assert.Equal(new long[] { 2 }, e.Liste.NoSelects);
 
 				e.Titre("onFiltreClear");
 				Assert.Equal("", e.Confort("XMLFilter"));

@@ -501,7 +501,7 @@ namespace Browse
                                 {
                                     AnnuleSelectLast();
                                     if (IsSelect)
-                                        _BModifier.PerformClick();
+                                        _BClone.PerformClick();
                                     else
                                         RefreshList();
                                     return;
@@ -565,7 +565,7 @@ namespace Browse
                 {
                     AnnuleSelectLast(Contain.TagSelect);
                     if (IsSelect)
-                        _BModifier.PerformClick();
+                        _BClone.PerformClick();
                     else
                     {
                         RefreshList();
@@ -1071,7 +1071,7 @@ namespace Browse
                 delegate (ContexteFrontEnd c)
                 {
                     string[] query = AppelApi.InfoBrowse(c, this.ComAPIBrowser);
-                    nosselect = c.SqlQueryListInt64(string.Format("SELECT {0} FROM {1}", query[2], query[0],
+                    nosselect = c.SqlQueryListInt64(string.Format("SELECT {0} FROM {1}{2}", query[2], query[0],
                         (this.ComAPIBrowser.SQLWhere != "" ? " WHERE " + this.ComAPIBrowser.SQLWhere : "")));
                 },
                 delegate (Traitment traitment)
