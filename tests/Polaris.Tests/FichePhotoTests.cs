@@ -190,6 +190,17 @@ namespace Polaris.Tests
 				Assert.Equal(new long[] { 11 }, e.Liste.NoSelects);
 				Assert.Equal("s.no_societe = '11'", e.Liste.ComAPIBrowser.SQLWhere);
 
+				// Cloner writes a new company from the chosen one, which stays as it was
+				e.Fenetre.Choisit(11);
+				WaitFor(() => e.Liste.IsSelect);
+				e.Bouton("vButtonCloner").PerformClick();
+				fiche = e.Fenetre.OwnedForms.OfType<TemplateRecord.FenetreFiche>().Last();
+				((TextBox)fiche.Controls.Find("vTextBoxRaisonSociale", true).Single()).Text = "Société clonée";
+				avant = e.Liste.Document;
+				((Button)fiche.Controls.Find("vButtonEnregistrer", true).Single()).PerformClick();
+				WaitFor(() => e.Liste.Document != avant);
+				Assert.Equal("11:Nouvelle Société,12:Société Clonée", e.Db.Execute("SELECT string_agg(no_societe || ':' || nom, ',' ORDER BY no_societe) FROM societe WHERE no_societe >= 11"));
+
 				e.Titre("onFiltreClear");
 				e.Fenetre.Choisit(3);
 				WaitFor(() => e.Liste.IsSelect && e.Liste.ReturnLastSelect == 3);

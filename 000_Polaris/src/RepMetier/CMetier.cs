@@ -85,6 +85,13 @@ namespace RepMetier
 			get { return _Classes[0][_Classes[0].Cle]; }
 		}
 
+		// L'objet lu devient une copie à créer : la sauvegarde en écrit de nouvelles lignes.
+		public void DevientCopie()
+		{
+			foreach (TClassTable classe in _Classes)
+				classe.DevientNouvelle();
+		}
+
 		// Vrai tant que la première ligne de l'objet n'est pas en base.
 		public bool IsCreation()
 		{

@@ -102,6 +102,16 @@ namespace RepMetier
 			Supprimee = false;
 		}
 
+		// Une copie à créer : la ligne et ses filles redeviennent nouvelles, sans leurs clés.
+		internal void DevientNouvelle()
+		{
+			_Anciennes = null;
+			_Valeurs.Remove(Cle);
+			foreach (TClassTables tables in _Tables)
+				foreach (TClassTable fille in tables)
+					fille.DevientNouvelle();
+		}
+
 		internal void ChargeTables(ContexteMetier ContexteMetier)
 		{
 			foreach (TClassTables tables in _Tables)

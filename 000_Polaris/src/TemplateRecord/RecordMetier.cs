@@ -101,8 +101,13 @@ namespace TemplateRecord
 			else
 			{
 				_Metier = ModificationMetier(new SQLDirectReader(SGBDM.ListeConnexions, ""));
+				if (Clone)
+				{
+					_Metier.DevientCopie();
+					_Reference = null;
+				}
 				DataLoaded(_Metier);
-				Titre = GetTitleOnUpdate();
+				Titre = Clone ? GetTitleOnCreate() : GetTitleOnUpdate();
 			}
 			_Fenetre?.ShowOwned(_Proprietaire);
 		}
