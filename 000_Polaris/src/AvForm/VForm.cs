@@ -48,8 +48,11 @@ namespace AvForm
 				ShowInTaskbar = false,
 				StartPosition = FormStartPosition.Manual,
 				Location = new Point(Right, Top),
-				Size = new Size(contenu.Width + 16, Height)
+				Size = new Size(contenu.Width + 16, Height),
+				BackColor = VegaControl.Block.MetroColor.FondFoncer()
 			};
+			// Le contenu prend le fond sombre de la boîte et les préférences d'affichage de l'utilisateur
+			(contenu as VegaControl.VUserControl)?.UpdateIU(new TemplateObjet.UserConfort());
 			contenu.Dock = DockStyle.Fill;
 			_Toolbox.Controls.Add(contenu);
 			_Toolbox.Show(this);
