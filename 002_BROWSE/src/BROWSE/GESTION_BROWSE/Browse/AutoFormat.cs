@@ -1,3 +1,4 @@
+using ParamsControl = TemplateObjet.ParamsControl;
 using System;
 using Browse;
 using RepCommon;
@@ -500,6 +501,22 @@ namespace Browse
                     Column.procStyle = ProcedureFormatage.PPrix;
                     break;
                 case FormatHeaderType.TyepDeclencheurGuelte:
+                    break;
+                case FormatHeaderType.membrePseudo:
+                    Column.FormatChamp = ColumnCasing.Fonction;
+                    Column.procStyle = ProcedureFormatage.PMembre;
+                    break;
+                case FormatHeaderType.FactureNo:
+                    Column.FormatChamp = ColumnCasing.Fonction;
+                    Column.procStyle = ProcedureFormatage.CodeFacture;
+                    break;
+                case FormatHeaderType.magasinlibelle:
+                    Column.FormatChamp = ColumnCasing.Fonction;
+                    Column.procStyle = ProcedureFormatage.PMagasin;
+                    break;
+                case FormatHeaderType.PUDeviseAvecFrancsConvert:
+                    Column.FormatChamp = ColumnCasing.MonaieMultiple;
+                    Column.procStyle = ProcedureFormatage.PPrix;
                     break;
             }
         }
