@@ -434,11 +434,13 @@ namespace Listes
 				return;
 			object[] nos = { ChampDeReference };
 			object[] quarantaines = { ChampDeQuarantaine() };
-			BrowseEventDataArgs args = new BrowseEventDataArgs(false, nos, quarantaines);
+			BrowseEventDataArgs args = new BrowseEventDataArgs(false, nos, quarantaines) { BrowseContext = BrowseContext };
 			EventSuppression?.Invoke(this, args);
 			if (args.Cancel || MessageBox.Show(FindForm(), MessageSuppression(false), LoadPack.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 				return;
-			CreeFiche()?.DeleteRecord(nos, quarantaines, RefreshAfterDelete);
+			IBrowseRecordFormTemplate fiche = CreeFiche();
+			fiche?.SetBrowseContext(args.BrowseContext);
+			fiche?.DeleteRecord(nos, quarantaines, RefreshAfterDelete);
 		}
 
 		private void Selectionne()
@@ -610,12 +612,22 @@ namespace Listes
 			}
 		}
 
-		// L'éditeur de cellule de la liste (les listes de saisie le montrent sur la cellule)
-		public class EditeurCellule : Panel
+		// Les éditeurs de cellule de la liste (le 0 : le texte) ; Visible quand l'un est posé sur une cellule
+		public class EditeurCellule : List<ControlSaisie>
 		{
+			public EditeurCellule()
+			{
+				Add(new EditBoxSaisie());
+			}
+
+			public bool Visible
+			{
+				get { return Exists(c => c.Visible); }
+			}
+
 			public void SetVisibleFalse()
 			{
-				Visible = false;
+				ForEach(c => c.Visible = false);
 			}
 		}
 	}
