@@ -414,6 +414,7 @@ namespace Polaris.Tests
 					Assert.Contains("Facture n° 2026-000002", PdfText(LienSGBDM.Impressions.VReporter.DernierFichier));
 					WaitFor(() => Liste(fenetre).Items.Count == 2);
 					Assert.Equal(new[] { 3, 3 }, Liste(fenetre).Items.Cast<Listes.BListViewItem>().Select(l => l.data[0].Apparence));
+					Assert.False(Find<Button>(fenetre, "vButtonCancel").Enabled);
 					Assert.Throws<InvalidOperationException>(() => MetierFacture.ModifyFromNoFacture(ctx, "1").AnnulationFacture(ctx, false));
 				}
 			}
