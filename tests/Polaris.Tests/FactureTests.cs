@@ -254,11 +254,14 @@ namespace Polaris.Tests
 					Browse.Browse debits = Find<Browse.Browse>(fiche, "browseDebitsNoFact");
 					// The company emits (FactCliMode 0): Claire's sales in its stores, two of them chosen with Ctrl
 					WaitFor(() => debits.Items.Count == 3);
+					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)debits.Parent.Parent.Parent).Metier;
 					foreach (Listes.BListViewItem l in debits.Items.Cast<Listes.BListViewItem>().Where(l => debits.GetChampDeReference(l).ToString() != "4").ToList())
+					{
+						int avant2 = facture.GetLigVteFactures().Count;
 						debits.BasculeSelection(l);
+						WaitFor(() => facture.GetLigVteFactures().Count == avant2 + 1);
+					}
 					Assert.Contains("408", Find<Label>(fiche, "vLabelTotTTC").Text);
-					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)Find<Browse.Browse>(fiche, "browseDebitsNoFact").Parent.Parent.Parent).Metier;
-					WaitFor(() => facture.GetLigVteFactures().Count == 2);
 					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
 					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
 					WaitFor(() => LienSGBDM.Impressions.VReporter.DernierFichier != avant);
@@ -297,10 +300,13 @@ namespace Polaris.Tests
 					Valide(Find<AvTextBox.AvRechFile>(fiche, "avRechFileMembre").vSaisieText, "Aix");
 					Browse.Browse transferts = Find<Browse.Browse>(fiche, "browseTraNoFact");
 					WaitFor(() => transferts.Items.Count == 2);
-					foreach (Listes.BListViewItem l in transferts.Items.Cast<Listes.BListViewItem>().ToList())
-						transferts.BasculeSelection(l);
 					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)transferts.Parent.Parent).Metier;
-					WaitFor(() => facture.GetMvtMagasinFactures().Count == 2);
+					foreach (Listes.BListViewItem l in transferts.Items.Cast<Listes.BListViewItem>().ToList())
+					{
+						int avant2 = facture.GetMvtMagasinFactures().Count;
+						transferts.BasculeSelection(l);
+						WaitFor(() => facture.GetMvtMagasinFactures().Count == avant2 + 1);
+					}
 					Assert.Contains("180", Find<Label>(fiche, "vLabelTotTTC").Text);
 					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
 					Find<Button>(fiche, "buttonEnregistrer").PerformClick();

@@ -518,6 +518,9 @@ namespace Browse
                     Column.FormatChamp = ColumnCasing.MonaieMultiple;
                     Column.procStyle = ProcedureFormatage.PPrix;
                     break;
+                case FormatHeaderType.TypeMvtStock:
+                    Column.procStyle = norteRo.Metier.Mouvement.MetierMvt.PSousType;
+                    break;
                 case FormatHeaderType.Monnaie:
                     if (_ColSql != null) _ColSql.ChampSQL += string.Format(", (SELECT symbole FROM monnaies WHERE no_monnaies = {0}.no_monnaies)", alias[0].Trim());
                     Column.FormatChamp = ColumnCasing.MonaieMultiple;
