@@ -716,8 +716,11 @@ namespace Polaris.Tests
 				fenetre.Close();
 				Assert.Contains("<SendToCustomers>true</SendToCustomers>", arguments);
 
-				// The daemon runs the task as it runs every declared one.
+				// The daemon runs the task as it runs every declared one; a refused mail leaves the invoices to print at the next run.
 				CronTache tache = new CronEditFactures();
+				Assert.ThrowsAny<Exception>(() => typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(TestSmtpServer.FreePort())), connection), arguments, "1", DateTime.MinValue }));
+				Assert.Equal(1L, db.Execute("SELECT count(*) FROM facture WHERE dateimpression IS NOT NULL"));
 				object sortie = typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
 					.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtp.Port)), connection), arguments, "1", DateTime.MinValue });
 				Assert.Equal("2 facture(s) éditée(s).", ((CronTache.CronTacheRunOutArgs)sortie).Message);

@@ -7,7 +7,9 @@ using System.Text;
 using CustomReports;
 using LoadResources;
 using norteRo.Metier.Mouvement;
+using RepCommon.Constantes;
 using RepGestionBase;
+using RepGestionBase.Replication;
 using static RepGestionBase.Utilitaire.TacheCron;
 
 namespace EditionsSpec.Cron
@@ -56,6 +58,15 @@ namespace EditionsSpec.Cron
 					if (_Configuration.SendToCustomers)
 						_EnvoiClients(ctx, nos, fichiers, noms);
 				}
+			}
+			catch
+			{
+				// Rien n'est parti : les factures restent à éditer au passage suivant
+				Instructions instructions = new Instructions();
+				foreach (string no in nos)
+					instructions.Add(new InstructionUpdate("facture", new Field[] { new Field("dateimpression", null) }, no));
+				ctx.SendToReplicateur(instructions, RepPriorities.Normal, JobTypes.Default);
+				throw;
 			}
 			finally
 			{
