@@ -385,15 +385,7 @@ namespace Listes
 		// La place de la cellule de la ligne dans la colonne
 		public Rectangle Cellule(int Ligne, BColumnHeader Colonne)
 		{
-			int x = 0;
-			foreach (BColumnHeader colonne in Columns.Affichage())
-			{
-				if (colonne == Colonne)
-					break;
-				if (!colonne.IsCacher())
-					x += colonne.Width;
-			}
-			return new Rectangle(x, Haut + TailleHeader + (Ligne - _Premiere) * Tailleligne, Colonne.Width, Tailleligne);
+			return new Rectangle(CelluleX(Colonne), Haut + TailleHeader + (Ligne - _Premiere) * Tailleligne, Colonne.Width, Tailleligne);
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)
