@@ -119,7 +119,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Supprimer asks (Return answers Yes), then the row is in quarantine and the list shows it so.
+		// Supprimer asks (the box answered Yes), then the row is in quarantine and the list shows it so.
 		[Fact]
 		public void DeleteACollection_PutsItInQuarantine()
 		{
