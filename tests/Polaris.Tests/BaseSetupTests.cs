@@ -64,6 +64,13 @@ namespace Polaris.Tests
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
 		}
 
+		// A right-click on the list: its menu as its popup sets it, then a click on the entry
+		static void Menu(Browse.Browse browse, string entree)
+		{
+			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browse.MBrowse, new object[] { EventArgs.Empty });
+			browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == entree && m.Visible && m.Enabled).PerformClick();
+		}
+
 		static Form Toolbox(Form form)
 		{
 			return form.OwnedForms.Single(f => f.Text == "Filtres");
@@ -84,7 +91,7 @@ namespace Polaris.Tests
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024", "Été 2024" }, Libelles(browse));
 
-				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				Menu(browse, "Mode Recherche");
 				browse.Search("01/09/2024", true);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
@@ -173,7 +180,7 @@ namespace Polaris.Tests
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
 
-				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				Menu(browse, "Mode Recherche");
 				collections.Close();
 				collections = OpenCollections(fenetre);
 				browse = List(collections);
@@ -191,7 +198,7 @@ namespace Polaris.Tests
 
 				// Aucun filtre (search mode off): every row again
 				WaitFor(() => collections.OwnedForms.Length == 0);
-				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				Menu(browse, "Mode Recherche");
 				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
 				browse.vPanelRecherche.bMenu.PerformClick();
 				Invoke(Toolbox(collections).Controls.Find("vAucun", true).Single(), "OnClick", EventArgs.Empty);

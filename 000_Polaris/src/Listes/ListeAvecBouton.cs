@@ -50,6 +50,11 @@ namespace Listes
 			_ThreadGraph = Thread.CurrentThread;
 			Controls.Add(vPanelRecherche);
 			ContextMenu = MBrowse;
+			for (int i = 0; i < Boutons.Length; i++)
+			{
+				int n = i;
+				MBrowse.MenuItems.Add("", (sender, e) => Boutons[n].PerformClick());
+			}
 			MBrowse.Popup += (sender, e) => MBrowse_Popup();
 			vPanelRecherche.bMenu.Click += (sender, e) => OuvreParametres();
 			vPanelRecherche.vTextBoxRecherche.TextChanged += (sender, e) => Search(vPanelRecherche.vTextBoxRecherche.Text, false);
@@ -126,6 +131,12 @@ namespace Listes
 		public IListBouton BClone { get { return _BClone; } set { Branche(ref _BClone, value, (s, e) => Ouvre(ChampDeReference, true)); } }
 		public IListBouton BSupprimer { get { return _BSupprimer; } set { Branche(ref _BSupprimer, value, (s, e) => Supprime()); } }
 		public IListBouton BSelect { get { return _BSelect; } set { Branche(ref _BSelect, value, (s, e) => Selectionne()); } }
+
+		// Les boutons dans l'ordre où le menu de la liste reprend leurs commandes, avant les siennes
+		private IListBouton[] Boutons
+		{
+			get { return new[] { _BCreer, _BModifier, _BClone, _BSupprimer, _BSelect }; }
+		}
 
 		private void Branche(ref IListBouton Bouton, IListBouton Valeur, EventHandler Action)
 		{
@@ -567,6 +578,13 @@ namespace Listes
 
 		protected virtual void MBrowse_Popup()
 		{
+			IListBouton[] boutons = Boutons;
+			for (int i = 0; i < boutons.Length; i++)
+			{
+				MBrowse.MenuItems[i].Text = boutons[i]?.Text ?? "";
+				MBrowse.MenuItems[i].Visible = boutons[i] is Control bouton && bouton.Visible;
+				MBrowse.MenuItems[i].Enabled = boutons[i] != null && boutons[i].Enabled;
+			}
 		}
 
 		public virtual void CancelClose()
