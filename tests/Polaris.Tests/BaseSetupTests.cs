@@ -64,6 +64,14 @@ namespace Polaris.Tests
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
 		}
 
+		// A click as the window gets it (Mono selects the control, then calls OnMouseDown)
+		static void Click(Control control, int x, int y)
+		{
+			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+			wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x0201, (IntPtr)1, (IntPtr)((y << 16) | x)) });
+			wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x0202, IntPtr.Zero, (IntPtr)((y << 16) | x)) });
+		}
+
 		// A right-click on the list: its menu as its popup sets it, then a click on the entry
 		static void Menu(Browse.Browse browse, string entree)
 		{
@@ -87,7 +95,8 @@ namespace Polaris.Tests
 			using (TestDatabase db = new TestDatabase())
 			using (FenetrePrincipale fenetre = Start(db))
 			{
-				Browse.Browse browse = List(OpenCollections(fenetre));
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024", "Été 2024" }, Libelles(browse));
 
@@ -98,9 +107,20 @@ namespace Polaris.Tests
 
 				// A click on the header of Libellé sorts on it: the search then looks there.
 				Invoke(browse, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, browse.vPanelRecherche.Height + 5, 0));
-				browse.Search("*2024", true);
+				TextBox recherche = browse.vPanelRecherche.vTextBoxRecherche;
+				recherche.Focus();
+				recherche.Text = "*2024";
+				Invoke(recherche, "OnKeyDown", new KeyEventArgs(Keys.Return));
 				WaitFor(() => browse.Items.Count == 2 && !browse.EnCours);
 				Assert.Equal(new[] { "Été 2024", "Hiver 2024" }, Libelles(browse));
+
+				// A click on the second row selects it and runs no query: Modifier, from the list's menu, opens that row.
+				Click(browse, 10, browse.vPanelRecherche.Height + browse.TailleHeader + browse.Tailleligne + 5);
+				Application.DoEvents();
+				Assert.False(browse.EnCours);
+				Assert.Equal(1, browse.Selected);
+				Menu(browse, "&Modifier");
+				Assert.Equal("Hiver 2024", Find<TextBox>(collections.OwnedForms.Single(), "vTextBoxLibelle").Text);
 			}
 		}
 

@@ -340,6 +340,13 @@ namespace Listes
 			return null;
 		}
 
+		// Le clic sélectionne la liste avant OnMouseDown ; si le focus est déjà en elle (sa zone de recherche), Mono validerait la zone en l'y remettant
+		protected override void Select(bool directed, bool forward)
+		{
+			if (!ContainsFocus)
+				base.Select(directed, forward);
+		}
+
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			Focus();
