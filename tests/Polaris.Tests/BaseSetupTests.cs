@@ -64,6 +64,21 @@ namespace Polaris.Tests
 			typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
 		}
 
+		// A click as the window gets it (Mono selects the control, then calls OnMouseDown)
+		static void Click(Control control, int x, int y)
+		{
+			MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+			wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x0201, (IntPtr)1, (IntPtr)((y << 16) | x)) });
+			wndProc.Invoke(control, new object[] { Message.Create(control.Handle, 0x0202, IntPtr.Zero, (IntPtr)((y << 16) | x)) });
+		}
+
+		// A right-click on the list: its menu as its popup sets it, then a click on the entry
+		static void Menu(Browse.Browse browse, string entree)
+		{
+			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browse.MBrowse, new object[] { EventArgs.Empty });
+			browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == entree && m.Visible && m.Enabled).PerformClick();
+		}
+
 		static Form Toolbox(Form form)
 		{
 			return form.OwnedForms.Single(f => f.Text == "Filtres");
@@ -80,20 +95,32 @@ namespace Polaris.Tests
 			using (TestDatabase db = new TestDatabase())
 			using (FenetrePrincipale fenetre = Start(db))
 			{
-				Browse.Browse browse = List(OpenCollections(fenetre));
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
 				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
 				Assert.Equal(new[] { "Printemps 2025", "Hiver 2024", "Été 2024" }, Libelles(browse));
 
-				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				Menu(browse, "Mode Recherche");
 				browse.Search("01/09/2024", true);
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
 
 				// A click on the header of Libellé sorts on it: the search then looks there.
 				Invoke(browse, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, browse.vPanelRecherche.Height + 5, 0));
-				browse.Search("*2024", true);
+				TextBox recherche = browse.vPanelRecherche.vTextBoxRecherche;
+				recherche.Focus();
+				recherche.Text = "*2024";
+				Invoke(recherche, "OnKeyDown", new KeyEventArgs(Keys.Return));
 				WaitFor(() => browse.Items.Count == 2 && !browse.EnCours);
 				Assert.Equal(new[] { "Été 2024", "Hiver 2024" }, Libelles(browse));
+
+				// A click on the second row selects it and runs no query: Modifier, from the list's menu, opens that row.
+				Click(browse, 10, browse.vPanelRecherche.Height + browse.TailleHeader + browse.Tailleligne + 5);
+				Application.DoEvents();
+				Assert.False(browse.EnCours);
+				Assert.Equal(1, browse.Selected);
+				Menu(browse, "&Modifier");
+				Assert.Equal("Hiver 2024", Find<TextBox>(collections.OwnedForms.Single(), "vTextBoxLibelle").Text);
 			}
 		}
 
@@ -173,7 +200,7 @@ namespace Polaris.Tests
 				WaitFor(() => browse.Items.Count == 1 && !browse.EnCours);
 				Assert.Equal(new[] { "Hiver 2024" }, Libelles(browse));
 
-				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				Menu(browse, "Mode Recherche");
 				collections.Close();
 				collections = OpenCollections(fenetre);
 				browse = List(collections);
@@ -191,7 +218,7 @@ namespace Polaris.Tests
 
 				// Aucun filtre (search mode off): every row again
 				WaitFor(() => collections.OwnedForms.Length == 0);
-				browse.MBrowse.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Mode Recherche").PerformClick();
+				Menu(browse, "Mode Recherche");
 				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
 				browse.vPanelRecherche.bMenu.PerformClick();
 				Invoke(Toolbox(collections).Controls.Find("vAucun", true).Single(), "OnClick", EventArgs.Empty);
