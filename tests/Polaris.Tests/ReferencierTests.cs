@@ -64,7 +64,7 @@ namespace Polaris.Tests
 			});
 		}
 
-		// Jobs 2 and 3: a number typed in the editor that the cell's type gives lands in the parameter, in the field's column
+		// Jobs 2 and 3: a number typed in the editor that the cell's type gives lands in the parameter (a wrong text leaves it), in the field's column
 		[Fact]
 		public void Edit_TheNumberTyped_LandsInTheObject()
 		{
@@ -73,6 +73,10 @@ namespace Polaris.Tests
 				Clic(f.bInfoParam, 0, 1);
 				ControlSaisie editeur = f.bInfoParam.ControlSaisies[1];
 				Assert.True(editeur.Visible);
+				editeur.Controls.OfType<TextBox>().Single().Text = "x9";
+				Clic(f.bInfoParam, 1, 0);
+				Assert.Equal(2, f.bInfoParam.Liste[0].Donnee);
+				Clic(f.bInfoParam, 0, 1);
 				editeur.Controls.OfType<TextBox>().Single().Text = "5";
 				Clic(f.bInfoParam, 1, 0);
 				Assert.False(editeur.Visible);

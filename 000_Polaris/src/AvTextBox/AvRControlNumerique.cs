@@ -19,7 +19,7 @@ namespace AvTextBox
 
 		protected override void OnValidating(CancelEventArgs e)
 		{
-			e.Cancel = _TextBox.Text.Trim() != "" && Donnee == null;
+			e.Cancel = _TextBox.Text.Trim() != "" && !decimal.TryParse(_TextBox.Text, System.Globalization.NumberStyles.Number, LoadPack.CurrentCulture, out _);
 			base.OnValidating(e);
 		}
 	}
