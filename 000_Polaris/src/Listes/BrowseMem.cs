@@ -108,6 +108,9 @@ namespace Listes
 			if (_Cellule.Ligne < Items.Count && editeur.OnValidating())
 				Items[_Cellule.Ligne].data[_Cellule.Column.Index].Donnee = editeur.Donnee;
 			ValideEdit?.Invoke(this, _Cellule);
+			// Une saisie refusée reprend la valeur de la cellule : l'éditeur caché ne retient plus le focus
+			if (_Cellule.Ligne < Items.Count && !editeur.OnValidating())
+				editeur.Donnee = Items[_Cellule.Ligne].data[_Cellule.Column.Index].Donnee;
 			editeur.Visible = false;
 			Rafraichit();
 		}
