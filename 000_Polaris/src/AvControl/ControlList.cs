@@ -11,7 +11,7 @@ namespace AvControl
 	public class ControlList : UserControl
 	{
 		private Label _Titre = new Label { Dock = DockStyle.Top, AutoSize = false, Height = 16 };
-		private CheckedListBox _Liste = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, IntegralHeight = false };
+		private CheckedListBox _Liste = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, IntegralHeight = false, FormattingEnabled = true };
 
 		public ControlList()
 		{
