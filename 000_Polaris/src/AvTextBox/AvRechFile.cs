@@ -88,7 +88,15 @@ namespace AvTextBox
 			{
 				List<string[]> lignes = value == null || value == "" ? new List<string[]>() : _Lit(_Table[1] + "::text = '" + value.Replace("'", "''") + "'");
 				_Choisit(lignes.Count == 1 ? lignes[0] : new[] { "", "" });
+				DataValidated?.Invoke(this, EventArgs.Empty);
 			}
+		}
+
+		// Le texte de la boîte : le libellé choisi
+		public override string Text
+		{
+			get { return vSaisieText.Text; }
+			set { vSaisieText.Text = value; }
 		}
 
 		public long ChoixNo
