@@ -10,6 +10,9 @@ namespace AvForm
 	{
 		private static ToolTip _Bulle = new ToolTip { IsBalloon = true };
 
+		// Nombre de bulles montrées depuis le démarrage
+		public static int Montrees { get; private set; }
+
 		public VCtrlHotSpot(Control Ctrl, long NoMessage)
 		{
 			_Affiche(Ctrl, LoadPack.Translate("Erreur"), EnumDescription.ReturnDescription((EnumMessages)NoMessage), ToolTipIcon.Error);
@@ -31,6 +34,7 @@ namespace AvForm
 
 		private static void _Affiche(Control Ctrl, string Titre, string Message, ToolTipIcon Icone)
 		{
+			Montrees++;
 			_Bulle.ToolTipTitle = Titre;
 			_Bulle.ToolTipIcon = Icone;
 			_Bulle.Show(Message, Ctrl, Ctrl.Width / 2, Ctrl.Height, 5000);

@@ -40,7 +40,12 @@ namespace CronDesigner.CronDesign
 
 		private void vButtonEnregistrer_Click(object sender, EventArgs e)
 		{
+			int bulles = AvForm.VCtrlHotSpot.Montrees;
 			string arguments = _ConfControl != null ? _ConfControl.SaveToString() : vTextBoxArguments.Text;
+			if (AvForm.VCtrlHotSpot.Montrees != bulles)
+			{
+				return;
+			}
 			using (NpgsqlConnection connexion = Utilisateur.Courant.Connexion())
 			using (NpgsqlCommand command = new NpgsqlCommand(_NoCronTache == null
 				? "INSERT INTO crontache (classe, arguments, planification, no_profil) VALUES (@classe, @arguments, @planification, @profil)"
