@@ -265,10 +265,11 @@ namespace Polaris.Tests
 					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
 					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
 					WaitFor(() => LienSGBDM.Impressions.VReporter.DernierFichier != avant);
-					Assert.Equal("1|1|408|1,2", db.Execute("SELECT no_membre || '|' || no_societee || '|' || pvtttc || '|' || (SELECT string_agg(no_ligvte::text, ',' ORDER BY no_ligvte) FROM ligvtefacture v WHERE v.no_facture = f.no_facture) FROM facture f"));
+					Assert.Equal("1|1|408|France|1,2", db.Execute("SELECT no_membre || '|' || no_societee || '|' || pvtttc || '|' || ac_pays || '|' || (SELECT string_agg(no_ligvte::text, ',' ORDER BY no_ligvte) FROM ligvtefacture v WHERE v.no_facture = f.no_facture) FROM facture f"));
 					string texte = PdfText(LienSGBDM.Impressions.VReporter.DernierFichier);
 					Assert.Equal("Débit n°101, caisse 1 01/12/2026 140,00 168,00", Line(texte, "Débit n°101"));
 					Assert.Equal("Total général 340,00 408,00", Line(texte, "Total général"));
+					Assert.Equal("France", Line(texte, "France"));
 
 					// Wholesale without a client: its balloon, nothing saved
 					Find<Button>(fenetre, "vButtonCreateFact").PerformClick();
@@ -468,8 +469,10 @@ namespace Polaris.Tests
 					Find<TextBox>(conf, "textBoxObjet").Text = "Factures du jour";
 					ToolTip bulle = (ToolTip)typeof(AvForm.VCtrlHotSpot).GetField("_Bulle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 					bulle.ToolTipTitle = "";
-					Assert.Contains("<WantedTypes />", ((ICronConfControl)conf).SaveToString());
+					Find<Button>(edition, "vButtonEnregistrer").PerformClick();
 					Assert.Equal("Erreur", bulle.ToolTipTitle);
+					Assert.Equal(0L, db.Execute("SELECT COUNT(*) FROM crontache"));
+					Assert.False(edition.IsDisposed);
 
 					CheckedListBox types = (CheckedListBox)conf.Controls.Find("controlListTypesFact", true).Single().Controls.OfType<CheckedListBox>().Single();
 					types.SetItemChecked(types.Items.Cast<object>().ToList().IndexOf(MetierFacture.TypeRecepteurFacture.membre), true);
