@@ -88,7 +88,7 @@ namespace Polaris.Tests
 						ContexteMetier ctx = new ContexteMetier(connection);
 						JObject saisons = ctx.WebAPI.Get<JObject>(ctx.ProgressTraitment, "WebConnectSaison.Load?noSite=&filtreNoSaison=4,1&pager={\"Sort\":\"Nom\"}", null);
 						Assert.Equal(new[] { "hiver", "printemps" }, saisons["Items"].Select(s => (string)s["Nom"]));
-						Assert.Null(ctx.WebAPI.Get<JObject>(ctx.ProgressTraitment, "Rien.Du", null));
+						Assert.Throws<WebException>(() => ctx.WebAPI.Get<JObject>(ctx.ProgressTraitment, "Rien.Du", null));
 						Assert.Contains("Pas de méthode publique statique Rien.Du", ctx.ProgressTraitment.Logs.ToString());
 					}
 				}

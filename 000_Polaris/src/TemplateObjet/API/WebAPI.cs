@@ -25,7 +25,7 @@ namespace TemplateObjet.API
 			return new Uri(new Uri(WebServiceURI.TrimEnd('/') + "/"), Lien);
 		}
 
-		// GET Classe.Methode?arguments : la réponse JSON dans le type T ; DefaultValue quand le service manque ou répond une erreur
+		// GET Classe.Methode?arguments : la réponse JSON dans le type T ; quand le service manque ou répond une erreur, une WebException qui le dit
 		public T Get<T>(ProgressTraitment Progress, string Lien, T DefaultValue)
 		{
 			string erreur;
@@ -52,8 +52,9 @@ namespace TemplateObjet.API
 					}
 				}
 			}
-			Progress?.Logs.Info(LoadPack.StringFormat("Service web, {0} : {1}", Lien, erreur));
-			return DefaultValue;
+			erreur = LoadPack.StringFormat("Service web, {0} : {1}", Lien, erreur);
+			Progress?.Logs.Info(erreur);
+			throw new WebException(erreur);
 		}
 	}
 }
