@@ -36,11 +36,11 @@ namespace FichePhoto
 			this.uFichePhoto.GUID = "{8E0F3A52-6C1D-4B7E-9A43-2F5D7C1B0E61}";
 			this.uFichePhoto.Name = "uFichePhoto";
 			this.uFichePhoto.TypeFormSaisie = "BaseSetup.ParamSocietesModif, BaseSetup";
-			this.uFichePhoto.Rights = IOLicence.CSTRights.Write;
 			this.uFichePhoto.BCreer = this.vButtonCreer;
 			this.uFichePhoto.BModifier = this.vButtonModifier;
 			this.uFichePhoto.BClone = this.vButtonCloner;
 			this.uFichePhoto.BSupprimer = this.vButtonSupprimer;
+			this.uFichePhoto.Rights = IOLicence.CSTRights.Write;
 			// 
 			// vPanelBoutons
 			// 
