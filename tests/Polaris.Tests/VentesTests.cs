@@ -138,7 +138,13 @@ namespace Polaris.Tests
 				WaitFor(() => fenetre.ListDetvte.Items.Count == 1 && Line(fenetre, 0)[1] == "Pull laine");
 				Assert.Equal("Martin", fenetre.OVentes.Debit.Vendeur.Libelle);
 				Assert.Equal(500L, fenetre.OVentes.Debit.GetNoMembre());
+				Assert.Equal("Débit n°1", fenetre.Controls.Find("lbDebit", true).Single().Text);
 				WaitFor(() => (long)db.Execute("SELECT count(*) FROM ligvte WHERE attente = 'Martin'") == 0);
+				Type(fenetre, "ESP");
+				WaitFor(() => fenetre.OVentes.Debit.GetResteAPayer() == 0);
+				Click(fenetre, "bCloturer");
+				WaitFor(() => fenetre.OVentes.Debit.GetNoDebit() == 2);
+				Assert.Equal("1", db.Execute("SELECT string_agg(n_debit::text, ',') FROM ligvte WHERE attente IS NULL"));
 				fenetre.Close();
 			}
 		}

@@ -509,7 +509,8 @@ namespace norteRo
             long? noMembre = null, noCarte = null;
             c.SQLReader("SELECT l.n_debit, l.no_vendeur, COALESCE(l.no_client, c.no_membre), l.exterieur, l.no_carte FROM ligvte l LEFT JOIN carte c ON c.no_carte = l.no_carte WHERE l.no_ligvte = " + No_LigVte, data =>
             {
-                _NoDebit = Convert.ToInt64(data.DataReader.GetValue(0) ?? 0L);
+                if (IsClone)
+                    _NoDebit = Convert.ToInt64(data.DataReader.GetValue(0) ?? 0L);
                 Vendeur.Val_RechercheNo = data.DataReader.GetValue(1) as long?;
                 noMembre = data.DataReader.GetValue(2) as long?;
                 _Exterieur = (bool)data.DataReader.GetValue(3);
