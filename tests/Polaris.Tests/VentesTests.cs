@@ -180,6 +180,24 @@ namespace Polaris.Tests
 				Assert.Contains("Total TTC : 69,80 €", ticket);
 				Assert.Contains("Rendu monnaie : 0,20 €", ticket);
 				Assert.Equal("Ticket,Vente", db.Execute("SELECT string_agg(fonction, ',' ORDER BY fonction) FROM auditnf525"));
+
+				TypeAndWait(fenetre, "3000000000035", 1);
+				Type(fenetre, "9001");
+				WaitFor(() => fenetre.OVentes.Debit.IsCarte());
+				Type(fenetre, "AV");
+				WaitFor(() => fenetre.OVentes.Debit.GetResteAPayer() == 0);
+				using (Reponse box = new Reponse(DialogResult.Yes))
+				{
+					Click(fenetre, "bCloturer");
+					WaitFor(() => fenetre.OVentes.Debit.GetNoDebit() == debit + 2);
+					Assert.Equal("Demande d'impression", box.Titre);
+				}
+				long ligvte = Convert.ToInt64(db.Execute("SELECT no_ligvte FROM ligvte WHERE n_debit = " + (debit + 1)));
+				Assert.Contains("Code : " + logger.Signature.FormatNF525DocumentNoInterne(ligvte) + "-1\n", File.ReadAllText(Path.Combine(db.Folder, "ticket.txt")));
+				Click(fenetre.OwnedForms.OfType<ModifGestionService>().Single(), "bEnregistrer");
+				WaitFor(() => (long)db.Execute("SELECT count(*) FROM ticketservice") == 1);
+				Assert.Equal(db.Execute("SELECT no_detvte FROM detvte WHERE no_ligvte = " + ligvte), db.Execute("SELECT no_detvte FROM ticketservice"));
+				Assert.Equal("2 3 3 Ticket,Ticket,Vente,Vente", db.Execute("SELECT (SELECT count(*) FROM ligvte) || ' ' || (SELECT count(*) FROM detvte) || ' ' || (SELECT count(*) FROM modreg) || ' ' || string_agg(fonction, ',' ORDER BY fonction) FROM auditnf525"));
 				fenetre.Close();
 			}
 		}

@@ -372,7 +372,7 @@ namespace norteRo
             });
             int n = 0;
             foreach (DetVte d in _DetVtes)
-                ligvte.Instructions.Add(new InstructionInsert("detvte", new[]
+                ligvte.Instructions.Add(new InsertNo("detvte", new[]
                 {
                     new Field("no_ligvte", ""), new Field("no_article", d.No_Article),
                     new Field("code", d.Code), new Field("libelle", d.Libelle), new Field("code_ligne", ++n), new Field("qt_vte", d.QT_Vte), new Field("pvt", d.PVT),
@@ -382,6 +382,8 @@ namespace norteRo
             foreach (ModReg m in _ModRegs)
                 ligvte.Instructions.Add(new InstructionInsert("modreg", new[] { new Field("no_ligvte", ""), new Field("no_reglement", m.No_Reglement), new Field("rg", m.Rg), new Field("valeurdevise", m.Rg) }));
             Ecrit(c, ligvte);
+            foreach (var p in _DetVtes.Zip(ligvte.Instructions.OfType<InsertNo>(), (d, i) => new { d, i }))
+                p.d.No_DetVte = Convert.ToInt64(p.i.No);
             return Convert.ToInt64(ligvte.No);
         }
 
