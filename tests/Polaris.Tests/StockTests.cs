@@ -258,6 +258,9 @@ namespace Polaris.Tests
 					Assert.Equal("101|Veste en laine 102|Gilet", Rows(db, "SELECT no_modele, libelle FROM modele WHERE no_modele > 100 ORDER BY 1"));
 					Assert.Equal("2|4", Rows(db, "SELECT count(DISTINCT no_critmod), count(*) FILTER (WHERE pva = 109) FROM article WHERE no_critmod > 100"));
 
+					Assert.Equal("true", WebServiceTests.Http(url + "Modele.Importation", Modeles.Replace("Gilet", "Bonnet").Replace(",\"Saison\":\"hiver\"", "").Replace("3100000000031", "3100000000048")));
+					Assert.Equal("bonnet|32768|1", Rows(db, "SELECT code_modele, no_saison, no_collection FROM modele JOIN critmod USING(no_modele) WHERE code_modele = 'bonnet'"));
+
 					System.IO.File.WriteAllText(central, "{\"MetaComportement\":{\"Magasins\":[]}}");
 					Assert.Contains("Aucun magasin de paramétré", WebServiceTests.Http(url + "Modele.Importation", Modeles));
 				});

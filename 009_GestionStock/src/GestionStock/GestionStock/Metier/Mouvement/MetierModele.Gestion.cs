@@ -84,9 +84,17 @@ namespace norteRo.Metier.Mouvement
             private static Dictionary<string, long> _Classification = new Dictionary<string, long>();
             private static Dictionary<string, long> _GrilleTaille = new Dictionary<string, long>();
             private static Dictionary<string, long> _Pays = new Dictionary<string, long>();
-            private static Dictionary<string, long> _Saison = new Dictionary<string, long>();
-            private static Dictionary<string, long> _Collection = new Dictionary<string, long>();
+            private static Correspondances _Saison = new Correspondances();
+            private static Correspondances _Collection = new Correspondances();
             private static Dictionary<string, long> _Tailles = new Dictionary<string, long>();
+
+            // La clé null (un modèle sans saison ou sans collection) y est lue comme "", qui cherche la même ligne
+            private class Correspondances : Dictionary<string, long>
+            {
+                public new bool ContainsKey(string Cle) { return base.ContainsKey(Cle ?? ""); }
+                public new long this[string Cle] { get { return base[Cle ?? ""]; } }
+                public new void Add(string Cle, long No) { base.Add(Cle ?? "", No); }
+            }
 
             public override string ToString()
             {
