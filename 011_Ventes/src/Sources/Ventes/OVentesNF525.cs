@@ -477,7 +477,8 @@ namespace Ventes
             string url = "";
             VBVerrouNext.Autorisation(new ContexteFrontEnd(new Traitment()), listdroit, _FenetreVente.GetForm(), _MetierJourneeVente.GetUMsgLogEntVte(), () =>
             {
-                metierdebit.Sauvegarde(new ContexteFrontEnd(new Traitment()));
+                if (metierdebit.GetLigVteNoLigVte() == null)
+                    metierdebit.Sauvegarde(new ContexteFrontEnd(new Traitment()));
                 FinImpressionTicket(metierdebit, metierdebitold, isclone, ref url, "", 0);
                 Raccourci.SetLink(_FenetreVente.ControlRecherche);
             }, null);
