@@ -105,11 +105,12 @@ namespace Listes
 			if (editeur == null)
 				return;
 			_Edition = null;
-			if (_Cellule.Ligne < Items.Count && editeur.OnValidating())
+			bool valide = _Cellule.Ligne < Items.Count && editeur.OnValidating();
+			if (valide)
 				Items[_Cellule.Ligne].data[_Cellule.Column.Index].Donnee = editeur.Donnee;
 			ValideEdit?.Invoke(this, _Cellule);
 			// Une saisie refusée reprend la valeur de la cellule : l'éditeur caché ne retient plus le focus
-			if (_Cellule.Ligne < Items.Count && !editeur.OnValidating())
+			if (!valide && _Cellule.Ligne < Items.Count)
 				editeur.Donnee = Items[_Cellule.Ligne].data[_Cellule.Column.Index].Donnee;
 			editeur.Visible = false;
 			Rafraichit();
