@@ -236,7 +236,8 @@ namespace Polaris.Tests
 			+ "\"Tailles\":[{\"NoLibTaille\":401,\"Gencods\":[\"3100000000031\"],\"PCF\":15,\"PVA\":35}]}]}";
 
 		// Issue 14 job 4: two models imported from a JSON list with the central server's state (the stand-in's file): the models,
-		// their sizes, gencods and articles for the configured stores; imported again, updated; no configured store is refused.
+		// their sizes, gencods and articles for the configured stores; imported again, updated; a model without season, with a size
+		// without number (a warning), is imported with its other sizes; no configured store is refused.
 		[Fact]
 		public void ModelImport_CreatesThenUpdates_NoStoreRefused()
 		{
@@ -258,8 +259,10 @@ namespace Polaris.Tests
 					Assert.Equal("101|Veste en laine 102|Gilet", Rows(db, "SELECT no_modele, libelle FROM modele WHERE no_modele > 100 ORDER BY 1"));
 					Assert.Equal("2|4", Rows(db, "SELECT count(DISTINCT no_critmod), count(*) FILTER (WHERE pva = 109) FROM article WHERE no_critmod > 100"));
 
-					Assert.Equal("true", WebServiceTests.Http(url + "Modele.Importation", Modeles.Replace("Gilet", "Bonnet").Replace(",\"Saison\":\"hiver\"", "").Replace("3100000000031", "3100000000048")));
+					Assert.Equal("true", WebServiceTests.Http(url + "Modele.Importation", Modeles.Replace("Gilet", "Bonnet").Replace(",\"Saison\":\"hiver\"", "").Replace("3100000000031", "3100000000048")
+						.Replace("\"Tailles\":[{\"NoLibTaille\":401,\"Gencods\":[\"3100000000048\"]", "\"Tailles\":[{\"PCF\":15,\"PVA\":35},{\"NoLibTaille\":401,\"Gencods\":[\"3100000000048\"]")));
 					Assert.Equal("bonnet|32768|1", Rows(db, "SELECT code_modele, no_saison, no_collection FROM modele JOIN critmod USING(no_modele) WHERE code_modele = 'bonnet'"));
+					Assert.Equal("1|1 2|1", Rows(db, "SELECT no_magasin, no_libtaille FROM article JOIN critmod USING(no_critmod) JOIN modele USING(no_modele) WHERE code_modele = 'bonnet' ORDER BY 1"));
 
 					System.IO.File.WriteAllText(central, "{\"MetaComportement\":{\"Magasins\":[]}}");
 					Assert.Contains("Aucun magasin de paramétré", WebServiceTests.Http(url + "Modele.Importation", Modeles));

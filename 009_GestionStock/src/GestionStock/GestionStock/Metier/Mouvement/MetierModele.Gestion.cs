@@ -86,9 +86,9 @@ namespace norteRo.Metier.Mouvement
             private static Dictionary<string, long> _Pays = new Dictionary<string, long>();
             private static Correspondances _Saison = new Correspondances();
             private static Correspondances _Collection = new Correspondances();
-            private static Dictionary<string, long> _Tailles = new Dictionary<string, long>();
+            private static Correspondances _Tailles = new Correspondances();
 
-            // La clé null (un modèle sans saison ou sans collection) y est lue comme "", qui cherche la même ligne
+            // La clé null (un modèle sans saison ou sans collection, une taille sans numéro) y est lue comme "", qui cherche la même ligne
             private class Correspondances : Dictionary<string, long>
             {
                 public new bool ContainsKey(string Cle) { return base.ContainsKey(Cle ?? ""); }
