@@ -116,6 +116,8 @@ namespace Polaris.Tests
 			}
 		}
 
+		// A held sale recalled by its seller's name keeps its number, its tracked service (its record on the line written)
+		// and asks for its discount's right at closing, as it did before it was held.
 		[Fact]
 		public void ClientCardAttaches_HeldSaleOfASellerIsRecalled()
 		{
@@ -127,7 +129,9 @@ namespace Polaris.Tests
 				Assert.Equal("Dupont Anne", fenetre.OVentes.Debit.Client.Libelle);
 				Type(fenetre, "Martin");
 				WaitFor(() => fenetre.OVentes.Debit.Vendeur.Libelle == "Martin");
+				Type(fenetre, "20%");
 				TypeAndWait(fenetre, "3000000000011", 1);
+				TypeAndWait(fenetre, "3000000000035", 2);
 				Click(fenetre, "bAttente");
 				WaitFor(() => fenetre.ListDetvte.Items.Count == 0);
 				Assert.Equal(1L, db.Execute("SELECT count(*) FROM ligvte WHERE attente = 'Martin'"));
@@ -135,16 +139,28 @@ namespace Polaris.Tests
 				TypeAndWait(fenetre, "3000000000028", 1);
 				Assert.Equal(GestionVente.PhaseDeVente.Vente, fenetre.OVentes.Phase);
 				Type(fenetre, "#c:Martin");
-				WaitFor(() => fenetre.ListDetvte.Items.Count == 1 && Line(fenetre, 0)[1] == "Pull laine");
+				WaitFor(() => fenetre.ListDetvte.Items.Count == 2 && Line(fenetre, 0)[1] == "Pull laine");
 				Assert.Equal("Martin", fenetre.OVentes.Debit.Vendeur.Libelle);
 				Assert.Equal(500L, fenetre.OVentes.Debit.GetNoMembre());
 				Assert.Equal("Débit n°1", fenetre.Controls.Find("lbDebit", true).Single().Text);
 				WaitFor(() => (long)db.Execute("SELECT count(*) FROM ligvte WHERE attente = 'Martin'") == 0);
 				Type(fenetre, "ESP");
 				WaitFor(() => fenetre.OVentes.Debit.GetResteAPayer() == 0);
+				using (Reponse box = new Reponse(DialogResult.OK))
+				{
+					Click(fenetre, "bCloturer");
+					WaitFor(() => box.Titre != null);
+				}
+				Assert.Equal(0L, db.Execute("SELECT count(*) FROM ligvte WHERE attente IS NULL"));
+
+				db.Execute("INSERT INTO droitprofil VALUES (7, 'VENTE_REMISE')");
+				Utilisateur.Courant = new Utilisateur(db.ConnectionString());
 				Click(fenetre, "bCloturer");
 				WaitFor(() => fenetre.OVentes.Debit.GetNoDebit() == 2);
-				Assert.Equal("1", db.Execute("SELECT string_agg(n_debit::text, ',') FROM ligvte WHERE attente IS NULL"));
+				Click(fenetre.OwnedForms.OfType<ModifGestionService>().Single(), "bEnregistrer");
+				WaitFor(() => (long)db.Execute("SELECT count(*) FROM ticketservice") == 1);
+				Assert.Equal(db.Execute("SELECT no_detvte FROM detvte WHERE code = '3000000000035'"), db.Execute("SELECT no_detvte FROM ticketservice"));
+				Assert.Equal("1 9.98", db.Execute("SELECT string_agg(n_debit || ' ' || remisettc, ',') FROM ligvte WHERE attente IS NULL"));
 				fenetre.Close();
 			}
 		}

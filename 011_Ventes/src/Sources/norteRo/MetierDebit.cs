@@ -523,13 +523,25 @@ namespace norteRo
             MetierCarteClient = noCarte == null ? null : MetierCarteClient.LoadFromCarte(c, noCarte.Value);
             ChangeVendeur(c, Vendeur.Val_RechercheNo);
             _DetVtes.Clear();
-            c.SQLReader("SELECT d.no_detvte, d.no_article, a.no_critmod, a.no_libtaille, d.code, d.libelle, d.qt_vte, d.pvt, d.remise FROM detvte d LEFT JOIN article a ON a.no_article = d.no_article WHERE d.no_ligvte = " + No_LigVte + " ORDER BY d.code_ligne", data =>
+            List<long?> modeles = new List<long?>();
+            c.SQLReader("SELECT d.no_detvte, d.no_article, a.no_critmod, a.no_libtaille, d.code, d.libelle, d.qt_vte, d.pvt, d.remise, cm.no_modele FROM detvte d LEFT JOIN article a ON a.no_article = d.no_article LEFT JOIN critmod cm ON cm.no_critmod = a.no_critmod WHERE d.no_ligvte = " + No_LigVte + " ORDER BY d.code_ligne", data =>
+            {
                 _DetVtes.Add(new DetVte
                 {
                     No_DetVte = data.DataReader.GetValue(0) as long?, No_Article = data.DataReader.GetValue(1) as long?, No_CritMod = data.DataReader.GetValue(2) as long?,
                     No_LibTaille = data.DataReader.GetValue(3) as long?, Code = data.DataReader.GetString(4), Libelle = data.DataReader.GetString(5),
                     QT_Vte = Convert.ToInt32(data.DataReader.GetValue(6)), PVT = (decimal)data.DataReader.GetValue(7), Remise = (decimal)data.DataReader.GetValue(8)
-                }));
+                });
+                modeles.Add(data.DataReader.GetValue(9) as long?);
+            });
+            // Un débit repris de l'attente retrouve le service de ses lignes et les droits de ses remises, comme à leur saisie
+            for (int i = 0; i < _DetVtes.Count && !IsClone; i++)
+            {
+                if (modeles[i] != null)
+                    _DetVtes[i].TicketService = MetierTicketService.Charge(c, modeles[i].Value);
+                if (_DetVtes[i].Remise != 0)
+                    ChangeSolde(_DetVtes[i], _DetVtes[i].Remise, TAction.ChangeRemise);
+            }
             _ModRegs.Clear();
             c.SQLReader("SELECT r.no_reglement, r.code, r.libelle, r.type, r.comportement, m.rg FROM modreg m JOIN reglement r USING(no_reglement) WHERE m.no_ligvte = " + No_LigVte + " ORDER BY m.no_modreg", data =>
                 _ModRegs.Add(new ModReg
