@@ -221,6 +221,12 @@ namespace Polaris.Tests
 			return fiche;
 		}
 
+		// The balloon shown last
+		static ToolTip Bulle()
+		{
+			return (ToolTip)typeof(AvForm.VCtrlHotSpot).GetField("_Bulle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		}
+
 		static void Bloc(Form fiche, string titre)
 		{
 			Find<Panel>(fiche, "panelBoutons").Controls.OfType<Button>().Single(b => b.Text == titre).PerformClick();
@@ -251,16 +257,31 @@ namespace Polaris.Tests
 					Assert.Equal("13005", Find<TextBox>(fiche, "vTextBoxCodePostal").Text);
 
 					Bloc(fiche, "Ventes à facturer");
-					Browse.Browse debits = Find<Browse.Browse>(fiche, "browseDebitsNoFact");
+					MetierFacture facture = null;
 					// The company emits (FactCliMode 0): Claire's sales in its stores, two of them chosen with Ctrl
-					WaitFor(() => debits.Items.Count == 3);
-					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)debits.Parent.Parent.Parent).Metier;
-					foreach (Listes.BListViewItem l in debits.Items.Cast<Listes.BListViewItem>().Where(l => debits.GetChampDeReference(l).ToString() != "4").ToList())
+					Action choisit = () =>
 					{
-						int avant2 = facture.GetLigVteFactures().Count;
-						debits.BasculeSelection(l);
-						WaitFor(() => facture.GetLigVteFactures().Count == avant2 + 1);
-					}
+						Browse.Browse debits = Find<Browse.Browse>(fiche, "browseDebitsNoFact");
+						WaitFor(() => debits.Items.Count == 3);
+						facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)debits.Parent.Parent.Parent).Metier;
+						foreach (Listes.BListViewItem l in debits.Items.Cast<Listes.BListViewItem>().Where(l => debits.GetChampDeReference(l).ToString() != "4").ToList())
+						{
+							int avant2 = facture.GetLigVteFactures().Count;
+							debits.BasculeSelection(l);
+							WaitFor(() => facture.GetLigVteFactures().Count == avant2 + 1);
+						}
+					};
+					choisit();
+					// Back to the Client block, which clears them: Enregistrer shows the sales block with its balloon, writes nothing
+					Bloc(fiche, "Client");
+					ToolTip bulle = Bulle();
+					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
+					Pump(500);
+					Assert.NotSame(bulle, Bulle());
+					Assert.Equal("Erreur", Bulle().ToolTipTitle);
+					Assert.Equal("Choisissez les débits à facturer", Find<Label>(fiche, "labelInformation").Text);
+					Assert.Equal(0L, db.Execute("SELECT COUNT(*) FROM facture"));
+					choisit();
 					Assert.Contains("408", Find<Label>(fiche, "vLabelTotTTC").Text);
 					string avant = LienSGBDM.Impressions.VReporter.DernierFichier;
 					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
@@ -276,11 +297,11 @@ namespace Polaris.Tests
 					fiche = Fiche(fenetre);
 					VegaControl.AvComboBoxEnum type = Find<VegaControl.AvComboBoxEnum>(fiche, "avComboBoxEnumTypeFact");
 					type.SelectedIndex = type.Items.Count - 1;
-					ToolTip bulle = (ToolTip)typeof(AvForm.VCtrlHotSpot).GetField("_Bulle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-					bulle.ToolTipTitle = "";
+					bulle = Bulle();
 					Find<Button>(fiche, "buttonEnregistrer").PerformClick();
 					Pump(500);
-					Assert.Equal("Erreur", bulle.ToolTipTitle);
+					Assert.NotSame(bulle, Bulle());
+					Assert.Equal("Erreur", Bulle().ToolTipTitle);
 					Assert.Equal(1L, db.Execute("SELECT COUNT(*) FROM facture"));
 				}
 			}
@@ -467,10 +488,10 @@ namespace Polaris.Tests
 					Factures.Facturation.ArgsPrintFacturesConf conf = Find<Factures.Facturation.ArgsPrintFacturesConf>(edition, "ArgsPrintFacturesConf");
 					Find<TextBox>(conf, "textBoxDestinataires").Text = "compta@example.com";
 					Find<TextBox>(conf, "textBoxObjet").Text = "Factures du jour";
-					ToolTip bulle = (ToolTip)typeof(AvForm.VCtrlHotSpot).GetField("_Bulle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-					bulle.ToolTipTitle = "";
+					ToolTip bulle = Bulle();
 					Find<Button>(edition, "vButtonEnregistrer").PerformClick();
-					Assert.Equal("Erreur", bulle.ToolTipTitle);
+					Assert.NotSame(bulle, Bulle());
+					Assert.Equal("Erreur", Bulle().ToolTipTitle);
 					Assert.Equal(0L, db.Execute("SELECT COUNT(*) FROM crontache"));
 					Assert.False(edition.IsDisposed);
 

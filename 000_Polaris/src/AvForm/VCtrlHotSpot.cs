@@ -8,7 +8,7 @@ namespace AvForm
 	// Bulle d'erreur montrée sur le contrôle en faute.
 	public class VCtrlHotSpot
 	{
-		private static ToolTip _Bulle = new ToolTip { IsBalloon = true };
+		private static ToolTip _Bulle;
 
 		// Nombre de bulles montrées depuis le démarrage
 		public static int Montrees { get; private set; }
@@ -32,11 +32,15 @@ namespace AvForm
 			_Affiche(Ctrl, Titre, Message, ToolTipIcon.Warning);
 		}
 
+		// Chaque bulle a sa fenêtre, qui remplace la précédente : Mono ne remonte pas une bulle déjà montrée au-dessus des
+		// fenêtres ouvertes depuis. Un contrôle hors de toute fenêtre (un bloc qui n'est pas montré) n'a pas de bulle.
 		private static void _Affiche(Control Ctrl, string Titre, string Message, ToolTipIcon Icone)
 		{
 			Montrees++;
-			_Bulle.ToolTipTitle = Titre;
-			_Bulle.ToolTipIcon = Icone;
+			if (Ctrl.FindForm() == null)
+				return;
+			_Bulle?.Dispose();
+			_Bulle = new ToolTip { IsBalloon = true, ToolTipTitle = Titre, ToolTipIcon = Icone };
 			_Bulle.Show(Message, Ctrl, Ctrl.Width / 2, Ctrl.Height, 5000);
 		}
 	}

@@ -139,8 +139,12 @@ namespace TemplateRecord.Block
 				}
 				if (!parametre.Block.CheckData())
 				{
+					// Hors de la fenêtre, le bloc n'a pu montrer sa bulle : il est montré, puis contrôlé à nouveau
 					if (parametre != _Courant)
+					{
 						_Affiche(parametre);
+						parametre.Block.CheckData();
+					}
 					return;
 				}
 			}
