@@ -340,5 +340,26 @@ namespace Polaris.Tests
 				Assert.Equal("1|2|2", Rows(db, "SELECT no_critmod, no_magasin, no_libtaille FROM article WHERE no_article = 101"));
 			}
 		}
+
+		// A reception leaves to apply (qtemaj 0) a code whose model has no brand, and receives a size that the store has no article of
+		// on an article made for it.
+		[Fact]
+		public void Reception_CodeWithoutBrandLeftToApply_SizeWithoutArticleReceived()
+		{
+			using (TestDatabase db = new TestDatabase("stock.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				db.Execute("INSERT INTO parametre (nom, valeur) VALUES ('WebServiceURI', 'http://127.0.0.1:1'); INSERT INTO modele (no_modele, code_modele) VALUES (3, 'ceinture');"
+					+ "INSERT INTO critmod (no_critmod, no_modele) VALUES (3, 3); INSERT INTO code (no_code, code, type) VALUES (5, '3000000000042', 1); INSERT INTO critcode (no_critcode, no_code, no_critmod, no_libtaille) VALUES (5, 5, 3, 3);"
+					+ "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille) VALUES (5, 3, 1, 3); INSERT INTO barreent (libelle, date_modif, no_magasin, typeent, coef_pa) VALUES ('Réception gare', '2026-12-05', 2, 1, 1);"
+					+ "INSERT INTO barrecode (no_barreent, code, qte) VALUES (1, '3000000000042', 2), (3, '3000000000028', 2)");
+				ContexteReplicateur ctx = new ContexteReplicateur(null, connection);
+				MetierBarre.MajApi(ctx, new RepDaemon.WebService2.SessionWeb(), 1);
+				MetierBarre.MajApi(ctx, new RepDaemon.WebService2.SessionWeb(), 3);
+				Assert.Equal("3000000000028|2 3000000000042|0", Rows(db, "SELECT code, qtemaj FROM barrecode ORDER BY 1"));
+				Assert.Equal("1|2|2", Rows(db, "SELECT no_critmod, no_libtaille, stock FROM article WHERE no_magasin = 2 AND no_libtaille = 2"));
+			}
+		}
+
 	}
 }

@@ -366,12 +366,6 @@ namespace norteRo.Metier.Mouvement.Barre
                             int qte = data.DataReader.GetInt32(data.DataReader.GetOrdinal("t_qte"));
                             int qtemaj = data.DataReader.GetInt32(data.DataReader.GetOrdinal("t_qtemaj"));
                             long no_barrecode = data.DataReader.GetInt64(data.DataReader.GetOrdinal("t_no_code"));
-                            if (!diccode.Contains(no_barrecode))
-                            {
-                                ins.Add(new InsUpdateMagic("barrecode", new Field[] { new Field("qtemaj", qte) }, no_barrecode));
-
-                                diccode.Add(no_barrecode);
-                            }
 
                             if (reccde != null)
                             {
@@ -438,11 +432,9 @@ namespace norteRo.Metier.Mouvement.Barre
 
                                         long no_libtaille = data.DataReader.GetInt64(data.DataReader.GetOrdinal("cc_no_libtaille"));
                                         detail = ligne.AddDetail(ContexteMetier, null, no_libtaille, null);
-
-                                        return;
                                     }
-
-                                    detail = ligne.AddDetail(ContexteMetier, no_article);
+                                    else
+                                        detail = ligne.AddDetail(ContexteMetier, no_article);
 
                                     decimal pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pa"));
                                     decimal pv = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pv"));
@@ -499,6 +491,13 @@ namespace norteRo.Metier.Mouvement.Barre
                                         ULog.Warning(LoadResources.LoadPack.StringFormat("Code {0} du modèle {1} {2} {3} le stock est négatif", data.DataReader.GetString(data.DataReader.GetOrdinal("c_code")).Trim(), data.DataReader.GetString(data.DataReader.GetOrdinal("code_modele")).ToUpper(), FormatString.SansChaineVide(data.DataReader.GetString(data.DataReader.GetOrdinal("niv1")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv2")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv3")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv4"))), data.DataReader.GetString(data.DataReader.GetOrdinal("taille")).ToUpper()));
                                     }
                                 }
+                            }
+
+                            if (!diccode.Contains(no_barrecode))
+                            {
+                                ins.Add(new InsUpdateMagic("barrecode", new Field[] { new Field("qtemaj", qte) }, no_barrecode));
+
+                                diccode.Add(no_barrecode);
                             }
                         });
                     }

@@ -155,7 +155,7 @@ namespace norteRo.Metier.Mouvement
         {
             foreach (Entete entete in _Entetes)
             {
-                List<Detail> details = entete.Lignes.SelectMany(l => l.Details).Where(d => !d.Ecrit && d.NoArticle != null && d.Qte != 0).ToList();
+                List<Detail> details = entete.Lignes.SelectMany(l => l.Details).Where(d => !d.Ecrit && d.Qte != 0).ToList();
                 if (details.Count == 0)
                     continue;
                 Instructions ins = new Instructions();
@@ -177,7 +177,14 @@ namespace norteRo.Metier.Mouvement
                         lig = new InsUpdateMagic("ligmvt", new Field("no_critmod", ligne.Key.NoCritMod), ligne.Key.No.Valeur);
                     foreach (Detail d in ligne)
                     {
-                        lig.Instructions.Add(new InstructionInsert("detmvt", new Field[] { new Field("no_ligmvt", ""), new Field("no_article", d.NoArticle), new Field("qt_liv", d.Qte), new Field("pa", d.PA), new Field("pa_hc", d.PCF),
+                        Field article = new Field("no_article", d.NoArticle);
+                        if (d.NoArticle == null)
+                        {
+                            InstArticleSansPrix sansPrix = new InstArticleSansPrix(Convert.ToString(ligne.Key.NoCritMod), Convert.ToString(entete.NoMagasin), Convert.ToString(d.NoLibTaille));
+                            sansPrix.Fields.Add(article = new MagicField("no_article", ""));
+                            lig.Instructions.Add(sansPrix);
+                        }
+                        lig.Instructions.Add(new InstructionInsert("detmvt", new Field[] { new Field("no_ligmvt", ""), article, new Field("qt_liv", d.Qte), new Field("pa", d.PA), new Field("pa_hc", d.PCF),
                             new Field("pv", d.PV), new Field("t_flag_type", (int)_FlagType), new Field("t_maj", (int)OpMaj.ControleReussi), new Field("t_datevaleur", _DateEnt.Date) }));
                         if (_FlagMaj == OpMaj.All && d.PA != 0)
                             ins.Add(new InsUpdateMagic("article", new Field[] { new Field("pa", d.PA), new Field("pa_hc", d.PCF) }, d.NoArticle));
