@@ -361,5 +361,23 @@ namespace Polaris.Tests
 			}
 		}
 
+		// A model without code whose gencods are those of a model updates that model, whose code stays.
+		[Fact]
+		public void ModelImport_WithoutCode_UpdatesTheModelOfItsGencods()
+		{
+			using (TestDatabase db = new TestDatabase("stock.sql"))
+			{
+				db.Execute(Central);
+				string central = System.IO.Path.Combine(db.Folder, "metacentral.json");
+				System.IO.File.WriteAllText(central, "{\"ServeurLicenceID\":\"L1\",\"MetaComportement\":{\"Magasins\":[1,2]},\"Tags\":{\"501\":\"M-501\",\"701\":\"C-701\",\"301\":\"G-301\",\"401\":\"T-401\",\"402\":\"T-402\",\"901\":\"K-901\"}}");
+				Environment.SetEnvironmentVariable("POLARIS_METACENTRAL", central);
+				Daemon(db, url =>
+				{
+					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles));
+					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles.Replace("\"CodeModele\":\"Veste\",", "").Replace("Veste laine", "Veste en laine")));
+					Assert.Equal("101|veste|Veste en laine 102|gilet|Gilet", Rows(db, "SELECT no_modele, code_modele, libelle FROM modele WHERE no_modele > 100 ORDER BY 1"));
+				});
+			}
+		}
 	}
 }

@@ -110,7 +110,7 @@ namespace norteRo.Metier.Mouvement
 							if (critmods.Count == 1)
 							{
 									metMod = MetierModele.LoadFromCritMod(ContexteMetier, critmods[0]);
-								if (metMod.GetModeleCode_Modele() != modele.CodeModele.ToLower())
+								if (modele.CodeModele != null && metMod.GetModeleCode_Modele() != modele.CodeModele.ToLower())
 								{
 									ContexteMetier.Logs.Warning(String.Format("Déplacement des gencods vers le modèle : {0} [{1}]",
 										modele.ToString(), StringSQL.GenerationINCote(list)));
@@ -362,7 +362,8 @@ WHERE no_modele = {0}{1}",	no_modele, String.Format(filternivaux, niv1, niv2, ni
 
 										metMod.SetModeleMarque(no_marque);
 										metMod.SetModeleClassification(no_classification);
-										metMod.SetModeleCode_Modele(modele.CodeModele);
+										if (modele.CodeModele != null)
+											metMod.SetModeleCode_Modele(modele.CodeModele);
 										if (modele.LibelleModele != null)
 											metMod.SetModeleLibelle(modele.LibelleModele);
 										if (modele.Categorie1 != null)
