@@ -994,9 +994,12 @@ namespace norteRo.Metier.Mouvement.Barre
 
             lock (Lock)
             {
-                if (!listTraitement.Contains(NoBarreEnt.Value))
+                lock (olock)
                 {
-                    listTraitement.Add(NoBarreEnt.Value);
+                    if (!listTraitement.Contains(NoBarreEnt.Value))
+                    {
+                        listTraitement.Add(NoBarreEnt.Value);
+                    }
                 }
 
                 Uri webURI = null;
@@ -1038,9 +1041,12 @@ namespace norteRo.Metier.Mouvement.Barre
                     if (session != null)
                         session.SetData<object>(sessionID, null);
 
-                    if (listTraitement.Contains(NoBarreEnt.Value))
+                    lock (olock)
                     {
-                        listTraitement.Remove(NoBarreEnt.Value);
+                        if (listTraitement.Contains(NoBarreEnt.Value))
+                        {
+                            listTraitement.Remove(NoBarreEnt.Value);
+                        }
                     }
                 }
             }
@@ -1084,9 +1090,12 @@ namespace norteRo.Metier.Mouvement.Barre
 
             lock (Lock)
             {
-                if (!listTraitement.Contains(NoBarreEnt.Value))
+                lock (olock)
                 {
-                    listTraitement.Add(NoBarreEnt.Value);
+                    if (!listTraitement.Contains(NoBarreEnt.Value))
+                    {
+                        listTraitement.Add(NoBarreEnt.Value);
+                    }
                 }
 
                 try
@@ -1114,9 +1123,12 @@ namespace norteRo.Metier.Mouvement.Barre
                     if (session != null)
                         session.SetData<object>(sessionID, null);
 
-                    if (listTraitement.Contains(NoBarreEnt.Value))
+                    lock (olock)
                     {
-                        listTraitement.Remove(NoBarreEnt.Value);
+                        if (listTraitement.Contains(NoBarreEnt.Value))
+                        {
+                            listTraitement.Remove(NoBarreEnt.Value);
+                        }
                     }
                 }
                 return null;
@@ -1125,9 +1137,12 @@ namespace norteRo.Metier.Mouvement.Barre
 
         public static bool GetBarreClotureTermine(long noBarreEnt)
         {
-            if (listTraitement.Contains(noBarreEnt))
+            lock (olock)
             {
-                return true;
+                if (listTraitement.Contains(noBarreEnt))
+                {
+                    return true;
+                }
             }
             return false;
         }
