@@ -623,6 +623,7 @@ namespace norteRo.Metier.Mouvement.Barre
             base.Sauvegarde(ContexteMetier, Reload);
             if (testChangementInventaire)
             {
+                testChangementInventaire = false;
                 if (sessionID == null)
                     if (NoBarreEnt != null)
                         sessionID = GetSession(NoBarreEnt.Value);
@@ -1346,6 +1347,7 @@ WHERE be.no_barreent = '{0}' and (ic.qte <> ic.qtemaj or {3})  ", NoBarreEnt, no
                     catch (CancelException)
                     {
                         RollBack();
+                        throw;
                     }
                     catch
                     {
@@ -1511,9 +1513,17 @@ FROM code LEFT JOIN critcode USING(no_code) WHERE no_dispotaille = {1} and type 
                 }
             }
 
-            MetierBarre metiercompte = MetierBarre.LoadFromBarreEnt(ctx, NoBarreEnt);
+            try
+            {
+                MetierBarre metiercompte = MetierBarre.LoadFromBarreEnt(ctx, NoBarreEnt);
 
-            return metiercompte.Maj(ctx, session, sessionID, options);
+                return metiercompte.Maj(ctx, session, sessionID, options);
+            }
+            catch
+            {
+                session.SetData<object>(sessionID, null);
+                throw;
+            }
         }
 
         public static string GetSession(long NoBarreEnt)
