@@ -90,7 +90,7 @@ namespace norteRo.Metier.BaseSetup
             MetierSaison __MetierSaison = new MetierSaison(PluginMetiers);
 
             long __NoSaison;
-            long.TryParse(No_Saison, out __NoSaison);
+            __NoSaison = long.Parse(No_Saison);
 
             // On commence par obtenir table saison
             __MetierSaison.Load(Contexte,
