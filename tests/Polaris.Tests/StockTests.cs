@@ -340,5 +340,44 @@ namespace Polaris.Tests
 				Assert.Equal("1|2|2", Rows(db, "SELECT no_critmod, no_magasin, no_libtaille FROM article WHERE no_article = 101"));
 			}
 		}
+
+		// A reception leaves to apply (qtemaj 0) a code whose model has no brand, and receives a size that the store has no article of
+		// on an article made for it.
+		[Fact]
+		public void Reception_CodeWithoutBrandLeftToApply_SizeWithoutArticleReceived()
+		{
+			using (TestDatabase db = new TestDatabase("stock.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				db.Execute("INSERT INTO parametre (nom, valeur) VALUES ('WebServiceURI', 'http://127.0.0.1:1'); INSERT INTO modele (no_modele, code_modele) VALUES (3, 'ceinture');"
+					+ "INSERT INTO critmod (no_critmod, no_modele) VALUES (3, 3); INSERT INTO code (no_code, code, type) VALUES (5, '3000000000042', 1); INSERT INTO critcode (no_critcode, no_code, no_critmod, no_libtaille) VALUES (5, 5, 3, 3);"
+					+ "INSERT INTO article (no_article, no_critmod, no_magasin, no_libtaille) VALUES (5, 3, 1, 3); INSERT INTO barreent (libelle, date_modif, no_magasin, typeent, coef_pa) VALUES ('Réception gare', '2026-12-05', 2, 1, 1);"
+					+ "INSERT INTO barrecode (no_barreent, code, qte) VALUES (1, '3000000000042', 2), (3, '3000000000028', 2)");
+				ContexteReplicateur ctx = new ContexteReplicateur(null, connection);
+				MetierBarre.MajApi(ctx, new RepDaemon.WebService2.SessionWeb(), 1);
+				MetierBarre.MajApi(ctx, new RepDaemon.WebService2.SessionWeb(), 3);
+				Assert.Equal("3000000000028|2 3000000000042|0", Rows(db, "SELECT code, qtemaj FROM barrecode ORDER BY 1"));
+				Assert.Equal("1|2|2", Rows(db, "SELECT no_critmod, no_libtaille, stock FROM article WHERE no_magasin = 2 AND no_libtaille = 2"));
+			}
+		}
+
+		// A model without code whose gencods are those of a model updates that model, whose code stays.
+		[Fact]
+		public void ModelImport_WithoutCode_UpdatesTheModelOfItsGencods()
+		{
+			using (TestDatabase db = new TestDatabase("stock.sql"))
+			{
+				db.Execute(Central);
+				string central = System.IO.Path.Combine(db.Folder, "metacentral.json");
+				System.IO.File.WriteAllText(central, "{\"ServeurLicenceID\":\"L1\",\"MetaComportement\":{\"Magasins\":[1,2]},\"Tags\":{\"501\":\"M-501\",\"701\":\"C-701\",\"301\":\"G-301\",\"401\":\"T-401\",\"402\":\"T-402\",\"901\":\"K-901\"}}");
+				Environment.SetEnvironmentVariable("POLARIS_METACENTRAL", central);
+				Daemon(db, url =>
+				{
+					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles));
+					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles.Replace("\"CodeModele\":\"Veste\",", "").Replace("Veste laine", "Veste en laine")));
+					Assert.Equal("101|veste|Veste en laine 102|gilet|Gilet", Rows(db, "SELECT no_modele, code_modele, libelle FROM modele WHERE no_modele > 100 ORDER BY 1"));
+				});
+			}
+		}
 	}
 }

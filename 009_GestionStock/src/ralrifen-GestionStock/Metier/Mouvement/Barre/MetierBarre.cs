@@ -366,12 +366,6 @@ namespace norteRo.Metier.Mouvement.Barre
                             int qte = data.DataReader.GetInt32(data.DataReader.GetOrdinal("t_qte"));
                             int qtemaj = data.DataReader.GetInt32(data.DataReader.GetOrdinal("t_qtemaj"));
                             long no_barrecode = data.DataReader.GetInt64(data.DataReader.GetOrdinal("t_no_code"));
-                            if (!diccode.Contains(no_barrecode))
-                            {
-                                ins.Add(new InsUpdateMagic("barrecode", new Field[] { new Field("qtemaj", qte) }, no_barrecode));
-
-                                diccode.Add(no_barrecode);
-                            }
 
                             if (reccde != null)
                             {
@@ -438,11 +432,9 @@ namespace norteRo.Metier.Mouvement.Barre
 
                                         long no_libtaille = data.DataReader.GetInt64(data.DataReader.GetOrdinal("cc_no_libtaille"));
                                         detail = ligne.AddDetail(ContexteMetier, null, no_libtaille, null);
-
-                                        return;
                                     }
-
-                                    detail = ligne.AddDetail(ContexteMetier, no_article);
+                                    else
+                                        detail = ligne.AddDetail(ContexteMetier, no_article);
 
                                     decimal pa = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pa"));
                                     decimal pv = data.DataReader.GetDecimal(data.DataReader.GetOrdinal("t_pv"));
@@ -499,6 +491,13 @@ namespace norteRo.Metier.Mouvement.Barre
                                         ULog.Warning(LoadResources.LoadPack.StringFormat("Code {0} du modèle {1} {2} {3} le stock est négatif", data.DataReader.GetString(data.DataReader.GetOrdinal("c_code")).Trim(), data.DataReader.GetString(data.DataReader.GetOrdinal("code_modele")).ToUpper(), FormatString.SansChaineVide(data.DataReader.GetString(data.DataReader.GetOrdinal("niv1")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv2")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv3")), data.DataReader.GetString(data.DataReader.GetOrdinal("niv4"))), data.DataReader.GetString(data.DataReader.GetOrdinal("taille")).ToUpper()));
                                     }
                                 }
+                            }
+
+                            if (!diccode.Contains(no_barrecode))
+                            {
+                                ins.Add(new InsUpdateMagic("barrecode", new Field[] { new Field("qtemaj", qte) }, no_barrecode));
+
+                                diccode.Add(no_barrecode);
                             }
                         });
                     }
@@ -624,6 +623,7 @@ namespace norteRo.Metier.Mouvement.Barre
             base.Sauvegarde(ContexteMetier, Reload);
             if (testChangementInventaire)
             {
+                testChangementInventaire = false;
                 if (sessionID == null)
                     if (NoBarreEnt != null)
                         sessionID = GetSession(NoBarreEnt.Value);
@@ -995,9 +995,12 @@ namespace norteRo.Metier.Mouvement.Barre
 
             lock (Lock)
             {
-                if (!listTraitement.Contains(NoBarreEnt.Value))
+                lock (olock)
                 {
-                    listTraitement.Add(NoBarreEnt.Value);
+                    if (!listTraitement.Contains(NoBarreEnt.Value))
+                    {
+                        listTraitement.Add(NoBarreEnt.Value);
+                    }
                 }
 
                 Uri webURI = null;
@@ -1039,9 +1042,12 @@ namespace norteRo.Metier.Mouvement.Barre
                     if (session != null)
                         session.SetData<object>(sessionID, null);
 
-                    if (listTraitement.Contains(NoBarreEnt.Value))
+                    lock (olock)
                     {
-                        listTraitement.Remove(NoBarreEnt.Value);
+                        if (listTraitement.Contains(NoBarreEnt.Value))
+                        {
+                            listTraitement.Remove(NoBarreEnt.Value);
+                        }
                     }
                 }
             }
@@ -1085,9 +1091,12 @@ namespace norteRo.Metier.Mouvement.Barre
 
             lock (Lock)
             {
-                if (!listTraitement.Contains(NoBarreEnt.Value))
+                lock (olock)
                 {
-                    listTraitement.Add(NoBarreEnt.Value);
+                    if (!listTraitement.Contains(NoBarreEnt.Value))
+                    {
+                        listTraitement.Add(NoBarreEnt.Value);
+                    }
                 }
 
                 try
@@ -1115,9 +1124,12 @@ namespace norteRo.Metier.Mouvement.Barre
                     if (session != null)
                         session.SetData<object>(sessionID, null);
 
-                    if (listTraitement.Contains(NoBarreEnt.Value))
+                    lock (olock)
                     {
-                        listTraitement.Remove(NoBarreEnt.Value);
+                        if (listTraitement.Contains(NoBarreEnt.Value))
+                        {
+                            listTraitement.Remove(NoBarreEnt.Value);
+                        }
                     }
                 }
                 return null;
@@ -1126,9 +1138,12 @@ namespace norteRo.Metier.Mouvement.Barre
 
         public static bool GetBarreClotureTermine(long noBarreEnt)
         {
-            if (listTraitement.Contains(noBarreEnt))
+            lock (olock)
             {
-                return true;
+                if (listTraitement.Contains(noBarreEnt))
+                {
+                    return true;
+                }
             }
             return false;
         }
@@ -1332,6 +1347,7 @@ WHERE be.no_barreent = '{0}' and (ic.qte <> ic.qtemaj or {3})  ", NoBarreEnt, no
                     catch (CancelException)
                     {
                         RollBack();
+                        throw;
                     }
                     catch
                     {
@@ -1497,9 +1513,17 @@ FROM code LEFT JOIN critcode USING(no_code) WHERE no_dispotaille = {1} and type 
                 }
             }
 
-            MetierBarre metiercompte = MetierBarre.LoadFromBarreEnt(ctx, NoBarreEnt);
+            try
+            {
+                MetierBarre metiercompte = MetierBarre.LoadFromBarreEnt(ctx, NoBarreEnt);
 
-            return metiercompte.Maj(ctx, session, sessionID, options);
+                return metiercompte.Maj(ctx, session, sessionID, options);
+            }
+            catch
+            {
+                session.SetData<object>(sessionID, null);
+                throw;
+            }
         }
 
         public static string GetSession(long NoBarreEnt)
