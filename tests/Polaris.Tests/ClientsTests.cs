@@ -154,5 +154,18 @@ namespace Polaris.Tests
 				Assert.Equal($"{carte.Valeur}|8|1", db.Execute("SELECT no_carte || '|' || n_point || '|' || count(*) OVER () FROM pointcarte"));
 			}
 		}
+
+		[Fact]
+		public void Client_UpdatedWithoutAddress_KeepsItsAddress()
+		{
+			using (TestDatabase db = new TestDatabase("clients.sql"))
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				long no = Import(ctx, Json).GetMembreNoMembre().Value;
+				Assert.Equal(no, Import(ctx, "{\"RefsExt\": [\"CRM-1042\"], \"Mobile\": {\"Numero\": \"06 11 22 33 44\"}}").GetMembreNoMembre());
+				Assert.Equal("12 rue Nationale|59000|Lille|1|0611223344", db.Execute("SELECT concat_ws('|', a.adresse1, a.code_postal, a.ville, a.no_pays, m.tel1) FROM membre m JOIN familleclient USING(no_familleclient) JOIN adresses a USING(no_adresses)"));
+			}
+		}
 	}
 }

@@ -216,7 +216,7 @@ namespace torbeZo
             /// Adresse principale du client
             /// </summary>
             [Description("Adresse principale du client")]
-            public FreepryAdresse Adresse = new FreepryAdresse();
+            public FreepryAdresse Adresse;
 
             /// <summary>
             /// Callback avant mise à jour du client
