@@ -148,6 +148,26 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
+		public void ConsoleModeUpdatesTheFrontEndBeside_EvenWhenOneOfItsProcessesEndsBeforeItsKill()
+		{
+			// Two front ends ("Polaris"), each ending when the other is killed; in a PID namespace of their own, where update.exe kills only them.
+			MakePatch(12);
+			Directory.CreateDirectory(Path.Combine(_Root, "FrontEnd"));
+			foreach (string d in new[] { "a", "b" })
+			{
+				Directory.CreateDirectory(Path.Combine(_Root, d));
+				File.Copy("/bin/cat", Path.Combine(_Root, d, "Polaris"));
+			}
+			string script = Path.Combine(_Root, "run.sh");
+			File.WriteAllText(script, "cd " + _Root + "; mkfifo f; a/Polaris < f | b/Polaris > f & sleep 1; mono \"" + typeof(UpdateParams).Assembly.Location + "\" "
+				+ Params(UpdateParams.ExecutingMethod.Console).CreateParams());
+			Assert.Equal(0, Run("unshare", "-p -f --mount-proc bash " + script, out _));
+			AssertUpdated();
+			Assert.True(File.Exists(Path.Combine(_Root, "FrontEnd", "f0.txt")));
+			Assert.Contains("Lancement effectué !", File.ReadAllText(Path.Combine(_Install, "update-polaris.txt")));
+		}
+
+		[Fact]
 		public void RepConfigVarsAreTheZonePathsOfTheConfiguration()
 		{
 			string conf = Path.Combine(_Root, "rep.conf");

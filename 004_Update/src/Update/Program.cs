@@ -510,8 +510,15 @@ namespace update
 									Logs(ex.ToString());
 								}
 								Logs("Kill : " + proc.ProcessName);
-								proc.Kill();
-								proc.WaitForExit(60 * 1000);
+								try
+								{
+									proc.Kill();
+									proc.WaitForExit(60 * 1000);
+								}
+								catch (Exception ex)
+								{
+									Logs("WRN : " + ex.Message, true);
+								}
 								Thread.Sleep(1000);
 							}
 							WriteUpdatebat(dossierFrontEnd, UpdateParams.ExecutingMethod.FrontEnd);
