@@ -280,7 +280,9 @@ namespace update
 			}
 			catch(Exception ex)
 			{
-				throw ex;
+				Logs("ERR : " + ex.Message, true);
+				StopUpdate(-1);
+				return;
 			}
 			Logs("---");
 			Logs("Mise à jour du " + DateTime.Now.ToString());
