@@ -234,7 +234,7 @@ namespace cyvaVia
 		{
 			Instruction Replication;
 			string tmpDateFin;
-			if(planGuelte._DateFin == new DateTime(2000, 1, 1) )
+			if(planGuelte._DateFin == new DateTime(2000, 1, 1) || planGuelte._DateFin == new DateTime(1, 1, 1))
 				tmpDateFin = "%nil%";
 			else
 				tmpDateFin = StringSQL.FormatSQLDate(planGuelte._DateFin);
