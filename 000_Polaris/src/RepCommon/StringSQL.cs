@@ -10,12 +10,12 @@ namespace RepCommon
 	{
 		public static string FormatSQLDate(DateTime Date)
 		{
-			return Date.ToString("yyyy-MM-dd");
+			return Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 		}
 
 		public static string FormatSQLDateTime(DateTime Date)
 		{
-			return Date.ToString("yyyy-MM-dd HH:mm:ss");
+			return Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 		}
 
 		// Une date lue en texte (UPPER(date) : aaaa-mm-jj), avec ou sans heure

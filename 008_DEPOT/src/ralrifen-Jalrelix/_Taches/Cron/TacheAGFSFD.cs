@@ -390,7 +390,7 @@ LEFT JOIN carte as c USING(no_carte)
 LEFT JOIN membre as m USING(no_membre)
 LEFT JOIN familleclient USING(no_familleclient)
 LEFT JOIN adresses as a USING(no_adresses) WHERE l.t_lastmodif >= '{0}' and e.date_vte >= '{2}' and e.no_magasin IN({1}) ",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), this.RefDateMax), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
 {
 	int pos = 0;
 	file.Write(date.DataReader.GetString(pos++));
@@ -440,7 +440,7 @@ FROM detvte as d
 LEFT JOIN ligvte as l USING(no_ligvte)
 LEFT JOIN entvte as e USING(no_entvte)
 LEFT JOIN article as a USING(no_article) WHERE d.t_lastmodif >= '{0}' and e.date_vte >= '{2}' and e.no_magasin IN({1})",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), this.RefDateMax), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
 {
 	int pos = 0;
 	file.Write(date.DataReader.GetString(pos++));
@@ -549,7 +549,7 @@ LEFT JOIN article as a USING(no_article) WHERE d.t_lastmodif >= '{0}' and e.date
 			zip.PutNextEntry(new ZipEntry(GetNameFile("PAI")));
 			using (var file = new System.IO.StreamWriter(new NonClosingStream(zip), System.Text.Encoding.UTF8, 512))
 			{
-				file.WriteLine("id;date_modification;id_vente;devise;montantdevise,;montant_euro;mode_reglement");
+				file.WriteLine("id;date_modification;id_vente;devise;montantdevise;montant_euro;mode_reglement");
 
 				ctx.SQLReader(String.Format(
 @"SELECT mr.no_modreg, mr.t_lastmodif, mr.no_ligvte, COALESCE(mm.code_int_a, mma.code_int_a) , mr.valeurdevise, mr.rg, r.libelle
@@ -560,7 +560,7 @@ LEFT JOIN monnaies As mm USING(no_monnaies)
 LEFT JOIN magasin as ma USING(no_magasin)
 LEFT JOIN monnaies As mma on(ma.no_monnaies = mma.no_monnaies)
 LEFT JOIN reglement as r USING(no_reglement) WHERE mr.t_lastmodif >= '{0}' and e.date_vte >= '{2}' and no_magasin IN({1})",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), this.RefDateMax), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
  {
 	 int pos = 0;
 	 file.Write(date.DataReader.GetString(pos++));
@@ -599,7 +599,7 @@ UNION
 SELECT 'T' || d.no_mvtdet, d.t_lastmodif, 'DEP', e.datevaleur, d.no_article, 'T' || e.no_mvtmagasin, d.qt_mvt * d.t_sens, d.qt_mvt*d.paht*d.t_sens 
 FROM mvtdet as d LEFT JOIN mvtlig USING(no_mvtlig) LEFT JOIN mvtmagasin as e USING(no_mvtmagasin) WHERE (typeent = 64 or typeent = 128) and e.maj = 2 and d.t_lastmodif >= '{0}' and e.no_magasin IN({1}) and e.datevaleur >= '{2}'",
 StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins),
-this.RefDateMax), date =>
+StringSQL.FormatSQLDate(this.RefDateMax)), date =>
 {
 	int pos = 0;
 	file.Write(date.DataReader.GetString(pos++));
