@@ -280,7 +280,9 @@ namespace update
 			}
 			catch(Exception ex)
 			{
-				throw ex;
+				Logs("ERR : " + ex.Message, true);
+				StopUpdate(-1);
+				return;
 			}
 			Logs("---");
 			Logs("Mise à jour du " + DateTime.Now.ToString());
@@ -510,8 +512,15 @@ namespace update
 									Logs(ex.ToString());
 								}
 								Logs("Kill : " + proc.ProcessName);
-								proc.Kill();
-								proc.WaitForExit(60 * 1000);
+								try
+								{
+									proc.Kill();
+									proc.WaitForExit(60 * 1000);
+								}
+								catch (Exception ex)
+								{
+									Logs("WRN : " + ex.Message, true);
+								}
 								Thread.Sleep(1000);
 							}
 							WriteUpdatebat(dossierFrontEnd, UpdateParams.ExecutingMethod.FrontEnd);
