@@ -77,7 +77,7 @@ namespace Factures.Facturation
             this.browseDebitsNoFact.Size = new System.Drawing.Size(377, 297);
             this.browseDebitsNoFact.SqlAddColSelect = "mag.no_monnaies";
             this.browseDebitsNoFact.SqlAddTable = resources.GetString("browseDebitsNoFact.SqlAddTable");
-            this.browseDebitsNoFact.SqlAddWhere = "l.no_ligvte NOT IN (SELECT no_ligvte FROM ligvtefacture LEFT JOIN facture ON (ligvtefacture.no_facture = facture.no_facture) WHERE facture.t_annulation = false and facture.no_last_facture is null))";
+            this.browseDebitsNoFact.SqlAddWhere = "l.no_ligvte NOT IN (SELECT no_ligvte FROM ligvtefacture LEFT JOIN facture ON (ligvtefacture.no_facture = facture.no_facture) WHERE facture.t_annulation = false and facture.no_last_facture is null)";
             this.browseDebitsNoFact.SqlChampDeReference = "l.no_ligvte";
             this.browseDebitsNoFact.SQLLien = "";
             this.browseDebitsNoFact.SqlManualGroupBy = "l.no_ligvte";
