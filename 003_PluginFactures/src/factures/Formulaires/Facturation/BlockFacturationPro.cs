@@ -18,6 +18,8 @@ namespace Factures.Facturation {
                 if (Parent != null && Visible) {
                     this.Invoke(new System.Threading.ThreadStart(() => {
                         switch (Metier.GetFactureTypeRecepteur()) {
+                            case MetierFacture.TypeRecepteurFacture.Aucun:
+                            case MetierFacture.TypeRecepteurFacture.Auto:
                             case MetierFacture.TypeRecepteurFacture.Personne:
                                 panelFacturationSociete1.SetMetier(Metier, true);
                                 break;
