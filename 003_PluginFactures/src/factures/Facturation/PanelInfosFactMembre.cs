@@ -216,7 +216,7 @@ namespace Factures.Facturation
                         // Action
                         c =>
                         {
-                            no_adrresse = (long)c.SQLReader(@"SELECT no_adresses FROM familleclient LEFT JOIN membre USING(no_familleclient) WHERE no_membre = " + no_membre);
+                            no_adrresse = (long?)c.SQLReader(@"SELECT no_adresses FROM familleclient LEFT JOIN membre USING(no_familleclient) WHERE no_membre = " + no_membre) ?? 0;
                             MetierClient = torbeZo.MetierClient.LoadFromClient(c, no_membre);
                         },
                         // Selon résultat
@@ -526,7 +526,7 @@ namespace Factures.Facturation
                             this.vTextBoxAddr3.Text = metier.GetAdressesAdresse3();
                             this.vTextBoxCodePostal.Text = metier.GetAdressesCodePostal();
                             this.vTextBoxVille.Text = metier.GetAdressesVille();
-                            this.avRechFilePays.ChoixNo = metier.GetAdressesNoPays().Value;
+                            this.avRechFilePays.ChoixNo = metier.GetAdressesNoPays() ?? 0;
                         }
                     }).BeginExecute(FindForm());
             }
