@@ -64,6 +64,11 @@ namespace Factures.Facturation
 							Controls.Add(_InnerUserControl = new PanelDetailsGros());
 							((PanelDetailsGros)_InnerUserControl).SetMetier((MetierFacture)Metier,true);
 							break;
+						case TypeRecepteurFacture.Magasin:
+						case TypeRecepteurFacture.Fournisseur:
+							Controls.Add(_InnerUserControl = new PanelFacturationSociete());
+							((PanelFacturationSociete)_InnerUserControl).SetMetier(Metier, Metier.GetFactureTypeRecepteur() == TypeRecepteurFacture.Magasin);
+							break;
 						default:
 							throw new NotImplementedException();
 					}
