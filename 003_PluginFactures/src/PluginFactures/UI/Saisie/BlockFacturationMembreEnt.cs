@@ -48,6 +48,7 @@ namespace Factures.Facturation
 			{
 				Invoke(new ThreadStart(() =>
 				{
+					_InnerUserControl?.Dispose();
 					Controls.Clear();
 					switch (Metier.GetFactureTypeRecepteur())
 					{

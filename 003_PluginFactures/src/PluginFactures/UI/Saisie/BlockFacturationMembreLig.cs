@@ -53,6 +53,7 @@ namespace Factures.Facturation
 			{
 				Invoke(new System.Threading.ThreadStart(() =>
 				{
+					_InnerUserControl?.Dispose();
 					Controls.Clear();
 					switch (Metier.GetFactureTypeRecepteur())
 					{
