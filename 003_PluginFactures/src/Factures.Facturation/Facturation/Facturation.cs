@@ -262,6 +262,7 @@ namespace Factures.Facturation
                 vButtonPrint.Enabled = false;
                 vButtonTemplateSeeFact.Enabled = false;
                 vButtonModif.Enabled = false;
+                vButtonCancel.Enabled = false;
             }
 
         }
@@ -391,6 +392,7 @@ namespace Factures.Facturation
                     if (!ok)
                     {
                         MessageBox.Show(this.FindForm(), LoadPack.Translate("Il est impossible d'annuler une facture saisie 'en mode école' et 'en mode normal' et inversement"), LoadPack.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                        _PrintPrintFacture(Form, "", annulFactures.ToArray(), browseFactures);
                     }
                     else
                     {
