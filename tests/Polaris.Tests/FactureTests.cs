@@ -760,5 +760,56 @@ namespace Polaris.Tests
 					db.Execute("SELECT string_agg(no_facture || ' ' || COALESCE(dateimpression::text, '-'), ',' ORDER BY no_facture) FROM facture"));
 			}
 		}
+
+		[Fact]
+		public void Creer_AClientOfNoFamily_HisMentionsFillIn()
+		{
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			{
+				db.Execute("INSERT INTO membre (no_membre, nom, prenom, siret) VALUES (3, 'Martin', 'Léa', '55566677700011')");
+				using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+				using (Reponse reponse = new Reponse(DialogResult.OK))
+				{
+					WaitFor(() => Liste(fenetre).Items.Count == 0);
+					Find<Button>(fenetre, "vButtonCreateFact").PerformClick();
+					Form fiche = Fiche(fenetre);
+					Valide(Find<AvTextBox.AvRechFile>(fiche, "avRechFileMembre").vSaisieText, "3");
+					WaitFor(() => Find<TextBox>(fiche, "vTextBoxSiret").Text != "" || reponse.Titre != null);
+					Assert.Null(reponse.Titre);
+					Assert.Equal("55566677700011", Find<TextBox>(fiche, "vTextBoxSiret").Text);
+				}
+			}
+		}
+
+		// The sales list of a client's invoice, as its panel first lists it, and a company's invoice window opened with no recipient
+		[Fact]
+		public void DebitsListOfItsOwnFilter_AndAnInvoiceWithNoRecipient_Show()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (Factures.Facturation.Facturation fenetre = OpenFacturation(db))
+			using (Reponse reponse = new Reponse(DialogResult.OK))
+			using (Form hote = new Form())
+			{
+				Factures.Facturation.PanelDetailsGros panel = new Factures.Facturation.PanelDetailsGros();
+				hote.Controls.Add(panel);
+				hote.Show();
+				Browse.Browse debits = Find<Browse.Browse>(panel, "browseDebitsNoFact");
+				debits.GeneListe();
+				WaitFor(() => !debits.EnCours);
+				Pump(200);
+				Assert.Null(reponse.Titre);
+				Assert.Equal(6, debits.Items.Count);
+
+				using (Factures.Facturation.SaisieFacturePro fiche = new Factures.Facturation.SaisieFacturePro())
+				{
+					fiche.LoadData("", false, "");
+					fiche.Show(fenetre);
+					Pump(300);
+					MetierFacture facture = ((TemplateRecord.Block.IBlockSaisie<MetierFacture>)Find<Control>(fiche, "panelFacturationSociete1").Parent).Metier;
+					Assert.Equal(1L, facture.GetFactureNoSocieteE());
+				}
+			}
+		}
 	}
 }
