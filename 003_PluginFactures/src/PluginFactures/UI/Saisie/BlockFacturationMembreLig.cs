@@ -53,6 +53,7 @@ namespace Factures.Facturation
 			{
 				Invoke(new System.Threading.ThreadStart(() =>
 				{
+					_InnerUserControl?.Dispose();
 					Controls.Clear();
 					switch (Metier.GetFactureTypeRecepteur())
 					{
@@ -63,6 +64,11 @@ namespace Factures.Facturation
 						case TypeRecepteurFacture.Société:
 							Controls.Add(_InnerUserControl = new PanelDetailsGros());
 							((PanelDetailsGros)_InnerUserControl).SetMetier((MetierFacture)Metier,true);
+							break;
+						case TypeRecepteurFacture.Magasin:
+						case TypeRecepteurFacture.Fournisseur:
+							Controls.Add(_InnerUserControl = new PanelFacturationSociete());
+							((PanelFacturationSociete)_InnerUserControl).SetMetier(Metier, Metier.GetFactureTypeRecepteur() == TypeRecepteurFacture.Magasin);
 							break;
 						default:
 							throw new NotImplementedException();
