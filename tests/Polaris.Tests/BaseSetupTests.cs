@@ -405,5 +405,28 @@ namespace Polaris.Tests
 				Assert.Equal(new[] { false, false, false, true }, new[] { "vButtonCreate", "vButtonModify", "vButtonDelete", "vButtonSelect" }.Select(b => Find<Button>(collections, b).Enabled));
 			}
 		}
+
+		// A price column with its currency's symbol, on a table whose alias starts with an underscore, keeps its value.
+		[Fact]
+		public void CurrencySymbolColumns_UnderAnUnderscoreAlias()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			using (AvForm.VForm form = new AvForm.VForm())
+			{
+				db.Execute("INSERT INTO monnaies (no_monnaies, symbole) VALUES (1, 'EUR'); INSERT INTO facture (pvtht, pvtttc, t_symbole) VALUES (10, 12, 'CHF')");
+				Browse.Browse browse = new Browse.Browse { Dock = DockStyle.Fill, SqlAddTable = "facture AS _f, monnaies AS _m", SqlChampDeReference = "_f.no_facture" };
+				Browse.BrowseColumnHeader ht = new Browse.BrowseColumnHeader { ChampSQL = "_f.pvtht", PosIndex = 0 }, ttc = new Browse.BrowseColumnHeader { ChampSQL = "_f.pvtttc", PosIndex = 1 };
+				Browse.AutoFormat.ForceFormat(ht, Browse.FormatHeaderType.SymboleMonnaies, "_m");
+				Browse.AutoFormat.ForceFormat(ttc, Browse.FormatHeaderType.AddSymboleMonnaies, "_f");
+				browse.Columns.Add(ht);
+				browse.Columns.Add(ttc);
+				form.Controls.Add(browse);
+				form.Show(fenetre);
+				browse.GeneListe();
+				WaitFor(() => !browse.EnCours && browse.Items.Count == 1);
+				Assert.Equal(new[] { "10.00 EUR", "12.00 CHF" }, new[] { ht, ttc }.Select((c, i) => Listes.BListView.Format(c, browse.Items[0].data[i].Donnee).Replace(',', '.')));
+			}
+		}
 	}
 }

@@ -222,7 +222,7 @@ namespace Browse
                     if (_ColSql != null)
                     {
                         if (alias.Length == 0 || alias[0].Length == 0) _ColSql.ChampSQL += ", symbole";
-                        else if (alias[0][0] == '_') _ColSql.ChampSQL = string.Format(", {0}.symbole", alias[0].Trim());
+                        else if (alias[0][0] == '_') _ColSql.ChampSQL += string.Format(", {0}.symbole", alias[0].Trim());
                         else _ColSql.ChampSQL += string.Format(", {0}.symbole", alias[0].Trim());
                     }
                     Column.FormatChamp = ColumnCasing.Prix;
@@ -494,7 +494,7 @@ namespace Browse
                     if (_ColSql != null)
                     {
                         if (alias.Length == 0 || alias[0].Length == 0) _ColSql.ChampSQL += ", t_symbole";
-                        else if (alias[0][0] == '_') _ColSql.ChampSQL = string.Format(", {0}.t_symbole", alias[0].Trim());
+                        else if (alias[0][0] == '_') _ColSql.ChampSQL += string.Format(", {0}.t_symbole", alias[0].Trim());
                         else _ColSql.ChampSQL += string.Format(", {0}.t_symbole", alias[0].Trim());
                     }
                     Column.FormatChamp = ColumnCasing.Prix;
