@@ -232,5 +232,28 @@ namespace Polaris.Tests
 				}
 			}
 		}
+
+		// A line that the host refuses to modify: alone, the click ends there; after another, the other one opens
+		[Fact]
+		public void ModifyAndClone_ARefusedLine()
+		{
+			using (Exemple e = new Exemple())
+			{
+				e.Liste.EventCanModif += (sender, args) => args.CanModify = args.NoRef != 2;
+				foreach (string bouton in new[] { "vButtonModifier", "vButtonCloner" })
+				{
+					e.Fenetre.Choisit(2);
+					WaitFor(() => e.Liste.IsSelect && e.Liste.ReturnLastSelect == 2);
+					e.Bouton(bouton).PerformClick();
+					Assert.Empty(e.Fenetre.OwnedForms.OfType<TemplateRecord.FenetreFiche>());
+					e.Fenetre.Choisit(1, 2);
+					WaitFor(() => e.Liste.IsSelectMulti);
+					e.Bouton(bouton).PerformClick();
+					Form fiche = e.Fenetre.OwnedForms.OfType<TemplateRecord.FenetreFiche>().Single();
+					Assert.Equal("Alpine Sports", ((TextBox)fiche.Controls.Find("vTextBoxRaisonSociale", true).Single()).Text);
+					fiche.Dispose();
+				}
+			}
+		}
 	}
 }

@@ -305,7 +305,7 @@ namespace Browse
                                 if (args.CanModify == false)
                                 {
                                     AnnuleSelectLast();
-                                    if (IsSelect)
+                                    if (IsSelect && ReturnLastSelect != args.NoRef)
                                         _BModifier.PerformClick();
                                     else
                                         RefreshList();
@@ -500,7 +500,7 @@ namespace Browse
                                 if (args.CanModify == false)
                                 {
                                     AnnuleSelectLast();
-                                    if (IsSelect)
+                                    if (IsSelect && ReturnLastSelect != args.NoRef)
                                         _BClone.PerformClick();
                                     else
                                         RefreshList();
