@@ -2262,7 +2262,7 @@ namespace Browse
 
                     tmpc = tmpcon.CreateCommand();
                     tmpc.CommandText = sql;
-                    tmpc.CommandTimeout = 120000;
+                    tmpc.CommandTimeout = 120;
                     _CommandeAnnulation = tmpc;
                 }
                 
