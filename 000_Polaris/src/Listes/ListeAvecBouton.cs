@@ -42,6 +42,7 @@ namespace Listes
 		private Traitment _Traitment;
 		private bool _Relance;
 		private bool _Charge;
+		private bool _CreerInterdit;
 		private IListBouton _BCreer, _BModifier, _BSupprimer, _BSelect, _BClone;
 		private System.Windows.Forms.Timer _Progression = new System.Windows.Forms.Timer { Interval = 1000 };
 
@@ -363,6 +364,7 @@ namespace Listes
 
 		public void DisableCreer()
 		{
+			_CreerInterdit = true;
 			if (_BCreer != null)
 				_BCreer.Enabled = false;
 		}
@@ -380,7 +382,7 @@ namespace Listes
 		{
 			bool selection = SelectValide();
 			if (_BCreer != null)
-				_BCreer.Enabled = AutorisationDeModification;
+				_BCreer.Enabled = AutorisationDeModification && !_CreerInterdit;
 			if (_BModifier != null)
 				_BModifier.Enabled = selection && AutorisationDeModification;
 			if (_BClone != null)
