@@ -124,5 +124,24 @@ namespace Polaris.Tests
 				Assert.Equal("Lille|Polaris SA", db.Execute("SELECT ville || '|' || ordrecheque FROM societe"));
 			}
 		}
+
+		// A client turned into a copy leaves the original's lines alone, the one removed from the copy included.
+		[Fact]
+		public void Client_Copy_WithALineRemoved_KeepsTheOriginalsLines()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				db.Execute("INSERT INTO adresses (no_adresses) VALUES (100); INSERT INTO familleclient (no_familleclient, no_adresses) VALUES (100, 100);"
+					+ "INSERT INTO membre (no_membre, no_familleclient, nom) VALUES (100, 100, 'Dupont'); INSERT INTO listediffusion (no_listediffusion, libelle) VALUES (1, 'Lettre'), (2, 'Promo');"
+					+ "INSERT INTO listediffusionmembre (no_listediffusion, no_membre) VALUES (1, 100), (2, 100)");
+				ContexteMetier ctx = new ContexteMetier(connection);
+				torbeZo.MetierClient client = torbeZo.MetierClient.LoadFromClient(ctx, 100);
+				client.RemoveListDiffustion(1);
+				client.DevientCopie();
+				client.Sauvegarde(ctx);
+				Assert.Equal("100:1,100:2,1:2", db.Execute("SELECT string_agg(no_membre || ':' || no_listediffusion, ',' ORDER BY no_listediffusionmembre) FROM listediffusionmembre"));
+			}
+		}
 	}
 }

@@ -108,7 +108,7 @@ namespace RepMetier
 			_Anciennes = null;
 			_Valeurs.Remove(Cle);
 			foreach (TClassTables tables in _Tables)
-				foreach (TClassTable fille in tables)
+				foreach (TClassTable fille in tables.Lignes)
 					fille.DevientNouvelle();
 		}
 

@@ -27,6 +27,12 @@ namespace RepMetier
 			get { return this.Count(); }
 		}
 
+		// Avec les lignes supprimées
+		internal List<TClassTable> Lignes
+		{
+			get { return _Lignes; }
+		}
+
 		public TClassTable AddNewClassTable()
 		{
 			TClassTable ligne = new TClassTable(Parent, Ref, Parent.ContexteCMetier);
