@@ -95,6 +95,7 @@ namespace TemplateRecord
 			if (_Reference == null)
 			{
 				_Metier = CreationMetier();
+				DataLoaded(_Metier);
 				OnOpeningCreation();
 				Titre = GetTitleOnCreate();
 			}
