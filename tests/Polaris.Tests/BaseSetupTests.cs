@@ -405,5 +405,38 @@ namespace Polaris.Tests
 				Assert.Equal(new[] { false, false, false, true }, new[] { "vButtonCreate", "vButtonModify", "vButtonDelete", "vButtonSelect" }.Select(b => Find<Button>(collections, b).Enabled));
 			}
 		}
+
+		// Créer, once disabled by the list, stays so when a row is clicked or the list is read again.
+		[Fact]
+		public void DisabledCreate_StaysDisabled_OnAClickAndARebuild()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				Browse.Browse browse = List(collections);
+				WaitFor(() => browse.Items.Count == 3 && !browse.EnCours);
+				browse.DisableCreer();
+				Click(browse, 10, browse.vPanelRecherche.Height + browse.TailleHeader + browse.Tailleligne + 5);
+				Assert.False(Find<Button>(collections, "vButtonCreate").Enabled);
+				browse.GeneListe();
+				WaitFor(() => !browse.EnCours);
+				Assert.False(Find<Button>(collections, "vButtonCreate").Enabled);
+			}
+		}
+
+		// Créer shows the new collection as its record gives it: its date, today.
+		[Fact]
+		public void CreateACollection_TheFormShowsTheNewRecord()
+		{
+			using (TestDatabase db = new TestDatabase())
+			using (FenetrePrincipale fenetre = Start(db))
+			{
+				ParamCollections collections = OpenCollections(fenetre);
+				WaitFor(() => !List(collections).EnCours);
+				Find<Button>(collections, "vButtonCreate").PerformClick();
+				Assert.Equal(DateTime.Today, Find<AvForm.AvDate>(collections.OwnedForms.Single(), "avDate1").Date);
+			}
+		}
 	}
 }
