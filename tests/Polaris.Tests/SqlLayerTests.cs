@@ -27,6 +27,7 @@ namespace Polaris.Tests
 				filter.XMLFilter = "<Filtre Quarantaine=\"OnlyNormal\">"
 					+ "<Critere Extraction=\"Date.Vte\" Table=\"entvte\" Champ=\"date_vte\" Operateur=\"&gt;=\"><Valeur>2024-01-01</Valeur></Critere>"
 					+ "<Critere Table=\"modele\" Champ=\"libelle\" Operateur=\"LIKE\"><Valeur>x%</Valeur></Critere>"
+					+ "<Critere Table=\"article\" Champ=\"code barre\"><Valeur>1</Valeur></Critere>"
 					+ "<Critere Table=\"ligvte\" Champ=\"n_debit\" Operateur=\"&lt;&gt;\"><Valeur>3</Valeur><Valeur>O'Neil</Valeur></Critere>"
 					+ "</Filtre>";
 

@@ -10,7 +10,7 @@ using Filters.Extractor;
 namespace Filters
 {
 	// Le filtre d'un utilisateur (son filtre imposé et le filtre choisi) traduit en condition SQL sur la requête que reçoit FilterQuery.
-	// Un critère porte sur une table de la requête, par son alias ; sur la clé no_<table> d'une table absente, par la première table de la requête qui a cette colonne ;
+	// Un critère porte sur une colonne d'une table de la requête, par son alias ; sur la clé no_<table> d'une table absente, par la première table de la requête qui a cette colonne ;
 	// sinon la requête ne peut l'extraire et il est écarté.
 	public class UserFilterComponent
 	{
@@ -124,7 +124,7 @@ namespace Filters
 		private string Colonne(string Table, string Champ)
 		{
 			foreach (KeyValuePair<string, string> table in _Tables)
-				if (table.Key == Table)
+				if (table.Key == Table && _Colonnes.Contains(Table + "." + Champ))
 					return table.Value + "." + Champ;
 			if (Champ == "no_" + Table)
 				foreach (KeyValuePair<string, string> table in _Tables)
