@@ -52,6 +52,12 @@ namespace AvForm
 				Size = new Size(contenu.Width + 16, Height),
 				BackColor = VegaControl.Block.MetroColor.FondFoncer()
 			};
+			// Fermée par l'utilisateur, elle n'est plus à fermer
+			_Toolbox.FormClosed += (sender, e) =>
+			{
+				if (_Toolbox == sender)
+					_Toolbox = null;
+			};
 			// Le contenu prend le fond sombre de la boîte et les préférences d'affichage de l'utilisateur
 			(contenu as VegaControl.VUserControl)?.UpdateIU(new TemplateObjet.UserConfort());
 			contenu.Dock = DockStyle.Fill;
