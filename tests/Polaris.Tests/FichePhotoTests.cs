@@ -162,6 +162,12 @@ namespace Polaris.Tests
 				e.Titre("onFiltreClear");
 				Assert.Equal("", e.Confort("XMLFilter"));
 				Assert.True(e.Carte(1));
+
+				// The filters' box closed by the user opens again
+				e.Titre("onFiltre", false);
+				e.Fenetre.OwnedForms.Single().Close();
+				e.Titre("onFiltre", false);
+				Assert.Single(e.Fenetre.OwnedForms);
 			}
 		}
 
@@ -229,6 +235,12 @@ namespace Polaris.Tests
 					string page = client.DownloadString(AppelApi.UriBrowse(e.Liste.ComAPIBrowser));
 					Assert.Contains("<div class=\"liste\">", page);
 					Assert.Equal(new[] { true, true }, new[] { "Alpine Sports", "Ancienne Soci&#233;t&#233;" }.Select(page.Contains));
+
+					// The page's rows are those of the filter the state carries
+					RepDaemon.WebService2.ConnecteurWebFrom.ComAPIBrowser etat = new RepDaemon.WebService2.ConnecteurWebFrom.ComAPIBrowser { Guid = e.Liste.ComAPIBrowser.Guid, IndiceVue = 1,
+						Height = 400, Width = 600, XMLFilter = "<Filtre><Critere Table=\"societe\" Champ=\"ville\"><Valeur>Lyon</Valeur></Critere></Filtre>" };
+					page = client.DownloadString(AppelApi.UriBrowse(etat));
+					Assert.Equal(new[] { false, true }, new[] { "Alpine Sports", "Ancienne Soci&#233;t&#233;" }.Select(page.Contains));
 				}
 			}
 		}

@@ -1,7 +1,7 @@
 namespace RepDaemon.WebService2.ConnecteurWebFrom
 {
 	// L'état d'une liste web (UFichePhoto) que la page /fichephoto montre : sa définition (Guid), sa vue, ses photos, sa page,
-	// la taille de la fenêtre, les lignes choisies et la condition du filtre (SQLWhere)
+	// la taille de la fenêtre, les lignes choisies et le filtre (XMLFilter ; SQLWhere, sa condition, sert à la liste)
 	public class ComAPIBrowser : ComAPI
 	{
 		public string Guid = "";
@@ -16,5 +16,6 @@ namespace RepDaemon.WebService2.ConnecteurWebFrom
 		public long[] NoSelection;
 		public bool IsFiltre;
 		public string SQLWhere = "";
+		public string XMLFilter = "";
 	}
 }

@@ -53,7 +53,11 @@ function choisit(carte, e) {
 		private static string Cartes(ContexteMetier ctx, ComAPIBrowser Etat)
 		{
 			string[] definition = ConnecteurWebFrom.InfoBrowse(ctx, Etat.Guid);
-			string from = " FROM " + definition[0] + (string.IsNullOrEmpty(Etat.SQLWhere) || Etat.SQLWhere == "normal" ? "" : " WHERE " + Etat.SQLWhere);
+			// La condition du filtre se fait ici, de son XML, comme la liste la fait avec le filtre imposé à l'utilisateur
+			Filters.FilterComponent filtre = new Filters.FilterComponent(ctx.Pool, ctx.UserParams, ctx.UserParams.XmlFilter);
+			filtre.FilterQuery("FROM " + definition[0]);
+			filtre.XMLFilter = Etat.XMLFilter;
+			string from = " FROM " + definition[0] + (filtre.SQLFilter == "" ? "" : " WHERE " + filtre.SQLFilter);
 			int taille = Etat.AffichePhoto ? 60 * Math.Max(1, (int)Etat.PhotoSize) : 0;
 			int parPage = Etat.IndiceVue == 0
 				? Math.Max(1, Etat.Width / (Math.Max(taille, 100) + 24)) * Math.Max(1, (Etat.Height - 60) / (taille + 50))

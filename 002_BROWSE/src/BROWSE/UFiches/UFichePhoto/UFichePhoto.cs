@@ -1109,6 +1109,7 @@ namespace Browse
                     ComAPIBrowser.SQLWhere = SQL;
                 else
                     ComAPIBrowser.SQLWhere = "";
+                ComAPIBrowser.XMLFilter = _FilterComponent.XMLFilter;
                 Parametre.CurrentUser.ConfortParams.SetParam(ComAPIBrowser.Guid, "XMLFilter", _FilterComponent.XMLFilter);
             }
         }
