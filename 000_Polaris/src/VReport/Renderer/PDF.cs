@@ -40,6 +40,8 @@ namespace VReport.Renderer
 			PdfDocument document = new PdfDocument();
 			document.Info.Title = _Formater.Title;
 			RenderInto(document);
+			if(!string.IsNullOrEmpty(MotDePasse))
+				document.SecuritySettings.UserPassword = MotDePasse;
 			document.Save(OutputFile);
 		}
 
