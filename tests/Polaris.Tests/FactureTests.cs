@@ -760,5 +760,24 @@ namespace Polaris.Tests
 					db.Execute("SELECT string_agg(no_facture || ' ' || COALESCE(dateimpression::text, '-'), ',' ORDER BY no_facture) FROM facture"));
 			}
 		}
+
+		// A customer's mail mistyped: the task fails once the summary is mailed, and its invoices stay printed, not mailed again at the next run
+		[Fact]
+		public void PrintTask_ACustomersMistypedMail_TheMailedInvoicesStayPrinted()
+		{
+			using (TestDatabase db = new TestDatabase("factures.sql"))
+			using (TestSmtpServer smtp = new TestSmtpServer())
+			using (NpgsqlConnection connection = db.Open())
+			{
+				ContexteMetier ctx = new ContexteMetier(connection);
+				Client(ctx, 1).Sauvegarde(ctx);
+				db.Execute("UPDATE membre SET mail = 'claire.durand' WHERE no_membre = 1");
+				string arguments = "<EditFactureArgs><WantedTypes><TypeRecepteurFacture>Membre</TypeRecepteurFacture></WantedTypes><SendToCustomers>true</SendToCustomers>"
+					+ "<MessageToCustomers>Voici votre facture.</MessageToCustomers><NoMagasinE /><NoSocieteE /><EmailAddress>compta@example.com</EmailAddress><EmailSubject>Factures</EmailSubject></EditFactureArgs>";
+				Assert.ThrowsAny<Exception>(() => typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(new CronEditFactures(), new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtp.Port)), connection), arguments, "1", DateTime.MinValue }));
+				Assert.Equal(DateTime.Today, db.Execute("SELECT dateimpression FROM facture"));
+			}
+		}
 	}
 }

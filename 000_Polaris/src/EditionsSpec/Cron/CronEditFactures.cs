@@ -34,6 +34,7 @@ namespace EditionsSpec.Cron
 
 			List<string> fichiers = new List<string>();
 			List<string> noms = new List<string>();
+			bool envoyees = false;
 			try
 			{
 				foreach (string no in nos)
@@ -55,11 +56,12 @@ namespace EditionsSpec.Cron
 					msg.AppendLine("<p>" + LoadPack.Translate("Le robot de tâches automatisées.") + "</p>");
 					SendFiles(ctx, null, _Configuration.EmailAddress, "", "", _Configuration.EmailSubject != "" ? _Configuration.EmailSubject : LoadPack.Translate("Factures éditées"),
 						msg.ToString(), fichiers.ToArray(), noms.ToArray(), false, false);
+					envoyees = true;
 					if (_Configuration.SendToCustomers)
 						_EnvoiClients(ctx, nos, fichiers, noms);
 				}
 			}
-			catch
+			catch when (!envoyees)
 			{
 				// Rien n'est parti : les factures restent à éditer au passage suivant
 				Instructions instructions = new Instructions();
