@@ -687,6 +687,13 @@ namespace Polaris.Tests
 			}
 		}
 
+		// The task run as the daemon runs it, on the database and the SMTP server of that port.
+		static object Execute(CronTache tache, TestDatabase db, NpgsqlConnection connection, int smtpPort, string arguments)
+		{
+			return typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtpPort)), connection), arguments, "1", DateTime.MinValue });
+		}
+
 		// Each attachment of each message the SMTP server printed: (recipient, text of the PDF).
 		static List<Tuple<string, string>> Attachments(string output, string folder)
 		{
@@ -742,11 +749,9 @@ namespace Polaris.Tests
 
 				// The daemon runs the task as it runs every declared one; a refused mail leaves the invoices to print at the next run.
 				CronTache tache = new CronEditFactures();
-				Assert.ThrowsAny<Exception>(() => typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(TestSmtpServer.FreePort())), connection), arguments, "1", DateTime.MinValue }));
+				Assert.ThrowsAny<Exception>(() => Execute(tache, db, connection, TestSmtpServer.FreePort(), arguments));
 				Assert.Equal(1L, db.Execute("SELECT count(*) FROM facture WHERE dateimpression IS NOT NULL"));
-				object sortie = typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(tache, new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtp.Port)), connection), arguments, "1", DateTime.MinValue });
+				object sortie = Execute(tache, db, connection, smtp.Port, arguments);
 				Assert.Equal("2 facture(s) éditée(s).", ((CronTache.CronTacheRunOutArgs)sortie).Message);
 
 				for (int i = 0; i < 50 && Regex.Matches(smtp.Messages(), "END MESSAGE").Count < 2; i++)
@@ -825,8 +830,7 @@ namespace Polaris.Tests
 				db.Execute("UPDATE membre SET mail = 'claire.durand' WHERE no_membre = 1");
 				string arguments = "<EditFactureArgs><WantedTypes><TypeRecepteurFacture>Membre</TypeRecepteurFacture></WantedTypes><SendToCustomers>true</SendToCustomers>"
 					+ "<MessageToCustomers>Voici votre facture.</MessageToCustomers><NoMagasinE /><NoSocieteE /><EmailAddress>compta@example.com</EmailAddress><EmailSubject>Factures</EmailSubject></EditFactureArgs>";
-				Assert.ThrowsAny<Exception>(() => typeof(CronTache).GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(new CronEditFactures(), new object[] { new ContexteReplicateur(new RepDaemon.RepDaemon(db.Conf(smtp.Port)), connection), arguments, "1", DateTime.MinValue }));
+				Assert.ThrowsAny<Exception>(() => Execute(new CronEditFactures(), db, connection, smtp.Port, arguments));
 				Assert.Equal(DateTime.Today, db.Execute("SELECT dateimpression FROM facture"));
 			}
 		}

@@ -29,6 +29,16 @@ namespace Polaris.Tests
 			}
 		}
 
+		// The daemon of the database, with the central server's state (the stand-in's file) for the model import.
+		static void CentralDaemon(TestDatabase db, Action<string> Job)
+		{
+			db.Execute(Central);
+			string central = System.IO.Path.Combine(db.Folder, "metacentral.json");
+			System.IO.File.WriteAllText(central, "{\"ServeurLicenceID\":\"L1\",\"MetaComportement\":{\"Magasins\":[1,2]},\"Tags\":{\"501\":\"M-501\",\"701\":\"C-701\",\"301\":\"G-301\",\"401\":\"T-401\",\"402\":\"T-402\",\"901\":\"K-901\"}}");
+			Environment.SetEnvironmentVariable("POLARIS_METACENTRAL", central);
+			Daemon(db, Job);
+		}
+
 		static string Rows(TestDatabase db, string sql)
 		{
 			using (NpgsqlConnection connection = db.Open())
@@ -243,11 +253,7 @@ namespace Polaris.Tests
 		{
 			using (TestDatabase db = new TestDatabase("stock.sql"))
 			{
-				db.Execute(Central);
-				string central = System.IO.Path.Combine(db.Folder, "metacentral.json");
-				System.IO.File.WriteAllText(central, "{\"ServeurLicenceID\":\"L1\",\"MetaComportement\":{\"Magasins\":[1,2]},\"Tags\":{\"501\":\"M-501\",\"701\":\"C-701\",\"301\":\"G-301\",\"401\":\"T-401\",\"402\":\"T-402\",\"901\":\"K-901\"}}");
-				Environment.SetEnvironmentVariable("POLARIS_METACENTRAL", central);
-				Daemon(db, url =>
+				CentralDaemon(db, url =>
 				{
 					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles));
 					Assert.Equal("101|veste|Veste laine|1|7|3|2 102|gilet|Gilet|1|7|3|", Rows(db, "SELECT no_modele, code_modele, libelle, no_marque, no_classification, no_grille_taille, tailleenachat FROM modele WHERE no_modele > 100 ORDER BY 1"));
@@ -264,7 +270,7 @@ namespace Polaris.Tests
 					Assert.Equal("bonnet|32768|1", Rows(db, "SELECT code_modele, no_saison, no_collection FROM modele JOIN critmod USING(no_modele) WHERE code_modele = 'bonnet'"));
 					Assert.Equal("1|1 2|1", Rows(db, "SELECT no_magasin, no_libtaille FROM article JOIN critmod USING(no_critmod) JOIN modele USING(no_modele) WHERE code_modele = 'bonnet' ORDER BY 1"));
 
-					System.IO.File.WriteAllText(central, "{\"MetaComportement\":{\"Magasins\":[]}}");
+					System.IO.File.WriteAllText(System.IO.Path.Combine(db.Folder, "metacentral.json"), "{\"MetaComportement\":{\"Magasins\":[]}}");
 					Assert.Contains("Aucun magasin de paramétré", WebServiceTests.Http(url + "Modele.Importation", Modeles));
 				});
 			}
@@ -367,11 +373,7 @@ namespace Polaris.Tests
 		{
 			using (TestDatabase db = new TestDatabase("stock.sql"))
 			{
-				db.Execute(Central);
-				string central = System.IO.Path.Combine(db.Folder, "metacentral.json");
-				System.IO.File.WriteAllText(central, "{\"ServeurLicenceID\":\"L1\",\"MetaComportement\":{\"Magasins\":[1,2]},\"Tags\":{\"501\":\"M-501\",\"701\":\"C-701\",\"301\":\"G-301\",\"401\":\"T-401\",\"402\":\"T-402\",\"901\":\"K-901\"}}");
-				Environment.SetEnvironmentVariable("POLARIS_METACENTRAL", central);
-				Daemon(db, url =>
+				CentralDaemon(db, url =>
 				{
 					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles));
 					Assert.Equal("false", WebServiceTests.Http(url + "Modele.Importation", Modeles.Replace("\"CodeModele\":\"Veste\",", "").Replace("Veste laine", "Veste en laine")));
