@@ -4,7 +4,7 @@ using Npgsql;
 
 namespace Polaris.Tests
 {
-	// A database of its own on the local PostgreSQL (role polaris, made by .ci/run), loaded with 000_Polaris/sql/polaris.sql, dropped after.
+	// A database of its own on the local PostgreSQL (role polaris, made by .ci/run), loaded with Polaris/sql/polaris.sql, dropped after.
 	public sealed class TestDatabase : IDisposable
 	{
 		public static readonly string Root = FindRoot();
@@ -15,7 +15,7 @@ namespace Polaris.Tests
 		{
 			Directory.CreateDirectory(Folder);
 			Execute("CREATE DATABASE " + Name, "postgres");
-			Execute(File.ReadAllText(Path.Combine(Root, "000_Polaris/sql/polaris.sql")));
+			Execute(File.ReadAllText(Path.Combine(Root, "Polaris/sql/polaris.sql")));
 			foreach (string file in dataFiles)
 			{
 				Execute(File.ReadAllText(Path.Combine(Root, "tests/Polaris.Tests/Data", file)));
