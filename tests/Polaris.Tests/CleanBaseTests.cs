@@ -70,7 +70,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job1_ConfiguredWithCleanOptions_PutsAsideWhatTheRulesSelect_Reports_Audits()
+		public void ConfiguredWithCleanOptions_PutsAsideWhatTheRulesSelect_Reports_Audits()
 		{
 			using (TestDatabase db = new TestDatabase("clean.sql"))
 			{
@@ -122,7 +122,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job2_GeneralResyncAfterTheCleanUp_OtherTasksStartOver()
+		public void GeneralResyncAfterTheCleanUp_OtherTasksStartOver()
 		{
 			using (TestDatabase db = new TestDatabase("clean.sql"))
 			{
@@ -138,7 +138,7 @@ namespace Polaris.Tests
 
 		// A selected collection without start date, a boundary less than six years old, no later collection: the run stops, nothing changes.
 		[Fact]
-		public void Job3_MissingStartDate_OrBoundaryUnderSixYears_StopTheRun_NothingChanges()
+		public void MissingStartDate_OrBoundaryUnderSixYears_StopTheRun_NothingChanges()
 		{
 			using (TestDatabase db = new TestDatabase("clean.sql"))
 			{
@@ -175,7 +175,7 @@ namespace Polaris.Tests
 		// In Tâches automatisées, the kind "Travaux de fin de saison" is offered only to a profile with SuppressionMagasinAlpine;
 		// it opens CleanOptions, which lists the collections, and the task saved there runs.
 		[Fact]
-		public void Job4_OnlyAProfileWithSuppressionMagasinAlpine_IsOfferedTheTask()
+		public void OnlyAProfileWithSuppressionMagasinAlpine_IsOfferedTheTask()
 		{
 			// As Polaris.exe's start does, the part name CleanBase is answered with Polaris.exe.
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "CleanBase" ? typeof(CleanOptions).Assembly : null;

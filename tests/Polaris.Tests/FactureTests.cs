@@ -180,7 +180,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job1_TheMenuOpensTheList_EachRadioButtonListsItsKind_WithAmountsDatesAndStatus()
+		public void TheMenuOpensTheList_EachRadioButtonListsItsKind_WithAmountsDatesAndStatus()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))
 			using (NpgsqlConnection connection = db.Open())
@@ -241,7 +241,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job2_CreerAClientsInvoice_AddressFillsIn_TwoSalesSavedAndPrinted_WholesaleWithoutClientRefused()
+		public void CreerAClientsInvoice_AddressFillsIn_TwoSalesSavedAndPrinted_WholesaleWithoutClientRefused()
 		{
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
 			using (TestDatabase db = new TestDatabase("factures.sql"))
@@ -308,7 +308,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job3_CreerAStoresInvoice_TwoTransfersToIt_SavedAndPrinted()
+		public void CreerAStoresInvoice_TwoTransfersToIt_SavedAndPrinted()
 		{
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
 			using (TestDatabase db = new TestDatabase("factures.sql"))
@@ -343,7 +343,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job4_VoirAnInvoice_ChangeItsNote_OnlyTheNoteIsSaved()
+		public void VoirAnInvoice_ChangeItsNote_OnlyTheNoteIsSaved()
 		{
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new AssemblyName(e.Name).Name == "Factures" ? typeof(MetierFacture).Assembly : null;
 			using (TestDatabase db = new TestDatabase("factures.sql"))
@@ -368,7 +368,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job5_TickingTheActionBoxOfTwoInvoices_SavesAndReadsItBack()
+		public void TickingTheActionBoxOfTwoInvoices_SavesAndReadsItBack()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))
 			using (NpgsqlConnection connection = db.Open())
@@ -393,7 +393,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job6_Editer_AsksTheMotif_TheReprintCarriesIt_DateimpressionShows()
+		public void Editer_AsksTheMotif_TheReprintCarriesIt_DateimpressionShows()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))
 			using (NpgsqlConnection connection = db.Open())
@@ -423,7 +423,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job7_Annuler_CreatesTheLinkedCancellation_PrintsIt_TheCancelledOneCanNoLongerChange()
+		public void Annuler_CreatesTheLinkedCancellation_PrintsIt_TheCancelledOneCanNoLongerChange()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))
 			using (NpgsqlConnection connection = db.Open())
@@ -449,7 +449,7 @@ namespace Polaris.Tests
 		}
 
 		[Fact]
-		public void Job8_ForcerLaFacturationAuto_CreatesTheInvoicesItsParametersCallFor()
+		public void ForcerLaFacturationAuto_CreatesTheInvoicesItsParametersCallFor()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))
 			{
@@ -468,7 +468,7 @@ namespace Polaris.Tests
 		// Outils > Tâches automatisées > Editions > Édition des factures: the task's control, no type chosen shows its balloon;
 		// saved with a type, the daemon runs it and mails the PDFs of the unprinted invoices of that type.
 		[Fact]
-		public void Job9_ThePrintTaskCreatedInTachesAutomatisees_TheDaemonMailsThePdfs()
+		public void ThePrintTaskCreatedInTachesAutomatisees_TheDaemonMailsThePdfs()
 		{
 			using (TestDatabase db = new TestDatabase("factures.sql"))
 			using (TestSmtpServer smtp = new TestSmtpServer())

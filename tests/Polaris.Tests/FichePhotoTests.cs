@@ -113,7 +113,7 @@ namespace Polaris.Tests
 		}
 
 
-		// Job 1: the definition asked, the page posted with the user's saved filter, view and photo size; its cards are the rows
+		// The definition asked, the page posted with the user's saved filter, view and photo size; its cards are the rows
 		[Fact]
 		public void Load_PostsTheSavedState_TheCardsAreTheFilteredRows()
 		{
@@ -128,7 +128,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Job 2: the page's events
+		// The page's events
 		[Fact]
 		public void PageEvents_SelectView_PhotoSize_Page_Filter()
 		{
@@ -171,7 +171,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Job 3: the buttons open 001's window of a company; a row in quarantine is not modified; Supprimer puts the row in quarantine
+		// The buttons open 001's window of a company; a row in quarantine is not modified; Supprimer puts the row in quarantine
 		[Fact]
 		public void Buttons_CreateFiltersOnTheNewRow_QuarantineRefused_DeleteQuarantines()
 		{
@@ -219,7 +219,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Job 4: AppelApi's URLs carry the state as the server reads it
+		// AppelApi's URLs carry the state as the server reads it
 		[Fact]
 		public void AppelApi_TheUrlsCarryTheState()
 		{

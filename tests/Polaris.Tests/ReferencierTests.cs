@@ -42,7 +42,7 @@ namespace Polaris.Tests
 			Application.DoEvents();
 		}
 
-		// Job 1: each deletion goes through the template named by type; the last one leaves a blank row
+		// Each deletion goes through the template named by type; the last one leaves a blank row
 		[Fact]
 		public void Delete_RemovesTheRowsObject_TheLastLeavesABlankRow()
 		{

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Polaris.Tests
 {
-	// 009_GestionStock's barcode entries and the stock they move, through the daemon's web service (issues 13 and 14).
+	// 009_GestionStock's barcode entries and the stock they move, through the daemon's web service.
 	public class StockTests
 	{
 		// The daemon of the database, its URL given to Job, killed after.
@@ -52,7 +52,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Issue 13 job 1: AddBarres adds the quantities of its codes (the same code twice adds up), AddBarre with an Id sets the
+		// AddBarres adds the quantities of its codes (the same code twice adds up), AddBarre with an Id sets the
 		// quantity, SetBarre by size puts it on the first code of the size; a non-numeric entry number is refused.
 		[Fact]
 		public void BarcodeLines_AddedSetBySize_NonNumericIdRefused()
@@ -72,7 +72,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Issue 13 job 2: BarreEnt.Load pages the entries filtered by type, text and store code, with the store names;
+		// BarreEnt.Load pages the entries filtered by type, text and store code, with the store names;
 		// by Id, one entry with its linked documents; BarreCode.Load the lines of an entry.
 		[Fact]
 		public void Entries_ListedFilteredWithStores_OneWithItsLinks_ItsLines()
@@ -98,7 +98,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Issue 13 job 3: the entry's header, loaded, linked to transfers and saved; its checks refuse a transfer without
+		// The entry's header, loaded, linked to transfers and saved; its checks refuse a transfer without
 		// emitting store (2) or to the same store (4), and any other entry without store (1).
 		[Fact]
 		public void Header_SavedWithLinks_ChecksRefuseMissingOrSameStore()
@@ -150,7 +150,7 @@ namespace Polaris.Tests
 		const string Inventaire = "INSERT INTO invent (no_invent, libelle) VALUES (1, 'inventaire 2026'); INSERT INTO invmagasin (no_invent, no_magasin) VALUES (1, 1); INSERT INTO invnewcritmod (no_invent, no_critmod) VALUES (1, 1);"
 			+ "UPDATE barreent SET no_invent = 1 WHERE no_barreent = 2; INSERT INTO barrecode (no_barreent, code, qte) VALUES (2, '3000000000011', 3), (2, '3000000000028', 2), (2, '3000000000035', 1), (2, 'XYZ', 4);";
 
-		// Issue 14 job 1: an inventory entry applied: the counted quantities of the codes of its models go to invnewarticle.qsi,
+		// An inventory entry applied: the counted quantities of the codes of its models go to invnewarticle.qsi,
 		// the log (its URL answered and kept in urllog) lists the unknown code and the model not in the inventory; applied again, only the differences count.
 		[Fact]
 		public void InventoryEntry_Applied_QsiGrows_LogListsRefused_AgainOnlyDifferences()
@@ -174,7 +174,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Issue 14 job 2: a reception of two suppliers' articles makes one closed stock entry per supplier, the stock grows and
+		// A reception of two suppliers' articles makes one closed stock entry per supplier, the stock grows and
 		// barrecode.qtemaj follows; a reception against an order makes its entry on the order; an adjustment and a supplier return their types.
 		[Fact]
 		public void Receptions_OnePerSupplier_AgainstOrder_AdjustmentAndReturn()
@@ -199,7 +199,7 @@ namespace Polaris.Tests
 			}
 		}
 	
-		// Issue 14 job 3: a transfer entry between two stores writes the emission (stock leaves the emitting store) and the reception
+		// A transfer entry between two stores writes the emission (stock leaves the emitting store) and the reception
 		// to control; a control entry against it receives what it counts, the rest left to receive; a second MajApi of the caller while
 		// the first runs answers nothing.
 		[Fact]
@@ -245,7 +245,7 @@ namespace Polaris.Tests
 			+ "{\"NoModele\":2,\"CodeModele\":\"Gilet\",\"LibelleModele\":\"Gilet\",\"Niveau1\":\"Rouge\",\"NoMarque\":501,\"NoClassification\":701,\"NoGrilleTaille\":301,\"NoCollection\":901,\"Saison\":\"hiver\","
 			+ "\"Tailles\":[{\"NoLibTaille\":401,\"Gencods\":[\"3100000000031\"],\"PCF\":15,\"PVA\":35}]}]}";
 
-		// Issue 14 job 4: two models imported from a JSON list with the central server's state (the stand-in's file): the models,
+		// Two models imported from a JSON list with the central server's state (the stand-in's file): the models,
 		// their sizes, gencods and articles for the configured stores; imported again, updated; a model without season, with a size
 		// without number (a warning), is imported with its other sizes; no configured store is refused.
 		[Fact]
@@ -282,7 +282,7 @@ namespace Polaris.Tests
 			+ "INSERT INTO detmvt (no_detmvt, no_ligmvt, no_article, qt_liv, pa, t_flag_type, t_maj) VALUES (60, 60, 60, 10, 10, 11, 2), (61, 61, 60, 10, 16, 11, 2);"
 			+ "INSERT INTO entvte (no_entvte, no_magasin, date_vte) VALUES (60, 2, '2026-11-10'); INSERT INTO ligvte (no_ligvte, no_entvte) VALUES (60, 60); INSERT INTO detvte (no_detvte, no_ligvte, no_article, qt_vte) VALUES (60, 60, 60, 5);";
 
-		// Issue 14 job 5: after receptions of 10 at 10 and 10 at 16 and a sale of 5, Calcul writes the weighted average 13 on the sale line and article.pamp.
+		// After receptions of 10 at 10 and 10 at 16 and a sale of 5, Calcul writes the weighted average 13 on the sale line and article.pamp.
 		[Fact]
 		public void TemporalPurchasePrice_WeightedAverageOnSaleAndArticle()
 		{

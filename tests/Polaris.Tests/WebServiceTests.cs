@@ -60,7 +60,7 @@ namespace Polaris.Tests
 			}
 		}
 
-		// Job 4 of issue 13: WebConnectSaison.Load pages the seasons, filtered by numbers and last change, called by path
+		// WebConnectSaison.Load pages the seasons, filtered by numbers and last change, called by path
 		// with its arguments from the query string or the JSON body; the front end calls it at the URL of parametre WebServiceURI.
 		[Fact]
 		public void Seasons_ServedByPath_ArgumentsFromQueryOrBody_FrontEndCallsIt()
