@@ -64,7 +64,7 @@ namespace Polaris.Tests
 			});
 		}
 
-		// Jobs 2 and 3: a number typed in the editor that the cell's type gives lands in the parameter (a wrong text leaves it), in the field's column
+		// A number typed in the editor that the cell's type gives lands in the parameter (a wrong text leaves it), in the field's column
 		[Fact]
 		public void Edit_TheNumberTyped_LandsInTheObject()
 		{
