@@ -608,7 +608,7 @@ ALTER TABLE article ADD FOREIGN KEY (no_critmod) REFERENCES critmod ON DELETE CA
 	ADD FOREIGN KEY (no_libtaille) REFERENCES libtaille;
 ALTER TABLE detvte ADD FOREIGN KEY (no_article) REFERENCES article ON DELETE CASCADE;
 
--- Listes (issue 10) : les préférences des utilisateurs pour leurs listes (TemplateObjet.ConfortParams), les filtres gardés des profils
+-- Listes : les préférences des utilisateurs pour leurs listes (TemplateObjet.ConfortParams), les filtres gardés des profils
 CREATE TABLE confortparam (
 	no_confortparam bigserial PRIMARY KEY,
 	login text NOT NULL,
