@@ -11,7 +11,7 @@ namespace logger
 		private List<string> _Lignes = new List<string>();
 
 		// Le journal du poste de travail (sur la sortie d'erreur)
-		public static readonly ULog AppLog = new ULog((AuditNF525)null, null);
+		public static readonly ULog AppLog = new ULog(null, null);
 
 		// Le journal du fil : celui de sa connexion à la base du poste de travail
 		public static ULog ThreadLog
