@@ -4,7 +4,7 @@ using VegaGecko64;
 
 namespace Gecko
 {
-	// Stand-in du document GeckoFx : la page gardée par VegaGecko64.WebBrowser, son titre et ses éléments par id
+	// Remplaçant du document GeckoFx : la page gardée par VegaGecko64.WebBrowser, son titre et ses éléments par id
 	public class GeckoDomDocument
 	{
 		private WebBrowser _Navigateur;

@@ -1,6 +1,6 @@
 namespace Gecko
 {
-	// Stand-in d'un élément GeckoFx : un élément de la page, par son id
+	// Remplaçant d'un élément GeckoFx : un élément de la page, par son id
 	public class GeckoElement
 	{
 		protected readonly GeckoDomDocument _Document;

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace Gecko
 {
-	// Stand-in d'un élément HTML GeckoFx : son contenu (InnerHtml), lu et posé dans la page ; un clic sur un lien (href) y navigue
+	// Remplaçant d'un élément HTML GeckoFx : son contenu (InnerHtml), lu et posé dans la page ; un clic sur un lien (href) y navigue
 	public class GeckoHtmlElement : GeckoElement
 	{
 		internal GeckoHtmlElement(GeckoDomDocument Document, string Id) : base(Document, Id)

@@ -1,4 +1,4 @@
-// Stand-in du serveur central « MetaCentral » de l'éditeur (non reconstruit) : l'état du serveur (magasins
+// Remplaçant du serveur central « MetaCentral » de l'éditeur : l'état du serveur (magasins
 // paramétrés pour l'import des modèles, critères de rapprochement, identifiant de licence) et les tags des identifiants
 // centraux sont lus d'un fichier JSON local : la variable d'environnement POLARIS_METACENTRAL, sinon metacentral.json
 // à côté de Polaris.exe. Exemple :

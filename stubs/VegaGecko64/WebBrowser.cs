@@ -9,7 +9,7 @@ using TemplateObjet;
 
 namespace VegaGecko64
 {
-	// Stand-in du navigateur intégré (VegaGecko64 sur GeckoFx), qui ne se reconstruit pas : Navigate envoie la requête
+	// Remplaçant du navigateur intégré (VegaGecko64 sur GeckoFx) : Navigate envoie la requête
 	// (POST si des données sont données) avec les cookies posés par Cookie, et garde la page reçue ; Document y trouve les
 	// éléments par leur id ; le titre (que poseraient les scripts de la page) lève DocumentTitleChanged.
 	// Aucun script n'est exécuté ; la page est montrée en texte.
