@@ -57,7 +57,7 @@ namespace Listes
 				if (_Selected == value)
 					return;
 				_Selected = value;
-				Visible_(value);
+				MontreLigne(value);
 				Invalidate();
 				OnSelectedIndexChanged();
 			}
@@ -191,7 +191,7 @@ namespace Listes
 			_Defilement.Value = Math.Min(_Premiere, _Defilement.Maximum);
 		}
 
-		private void Visible_(int Index)
+		private void MontreLigne(int Index)
 		{
 			if (Index < 0)
 				return;
