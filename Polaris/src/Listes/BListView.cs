@@ -432,9 +432,9 @@ namespace Listes
 
 		protected void Trie()
 		{
-			object reference = SelectValide() ? _Items[_Selected] : null;
+			BListViewItem reference = SelectValide() ? _Items[_Selected] : null;
 			_Items.Sort(_myComparer);
-			_Selected = reference == null ? -1 : _Items.IndexOf((BListViewItem)reference);
+			_Selected = reference == null ? -1 : _Items.IndexOf(reference);
 			Invalidate();
 		}
 
