@@ -28,9 +28,8 @@ namespace TemplateObjet
 
 		public void SetParam(string Guid, string Nom, object Valeur)
 		{
-			ContexteFrontEnd ctx = new ContexteFrontEnd(null);
 			string no = null;
-			ctx.SQLReader("SELECT no_confortparam FROM confortparam WHERE " + Condition(Guid, Nom), data => no = data.DataReader.GetString(0));
+			new ContexteFrontEnd(null).SQLReader("SELECT no_confortparam FROM confortparam WHERE " + Condition(Guid, Nom), data => no = data.DataReader.GetString(0));
 			string valeur = Convert.ToString(Valeur, CultureInfo.InvariantCulture) ?? "";
 			Instructions instructions = new Instructions();
 			if (no == null)
