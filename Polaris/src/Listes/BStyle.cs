@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace Listes
 {
-	// Style d'une cellule (BListViewItem.StyleCase : l'index dans StyleCase de la liste)
+	// Style d'une cellule (BListViewData.Apparence - 2 : l'index dans StyleCase de la liste)
 	public class BStyle
 	{
 		public Color BackColor { get; set; } = Color.White;
