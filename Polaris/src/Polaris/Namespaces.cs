@@ -16,7 +16,6 @@ namespace RepMetier.Metier { }
 namespace RepMetier.Common { }
 namespace RepMetier.Attributes { }
 namespace BaseFiltre { }
-namespace CustomReports { }
 namespace LUGEPA { }
 namespace Send.GenFlux.Financier { }
 namespace Send.GenFlux.Distribution { }
@@ -25,7 +24,6 @@ namespace MetierCommon { }
 namespace ralrifen_Systemes.MetaInfo { }
 namespace RepClient.Metier { }
 namespace RepGestionBase.Interfaces { }
-namespace AvSaisie { }
 namespace LectureCodeBarres { }
 namespace Port { }
 namespace FicheStock { }
