@@ -57,7 +57,7 @@ namespace Listes
 				if (_Selected == value)
 					return;
 				_Selected = value;
-				Visible_(value);
+				MontreLigne(value);
 				Invalidate();
 				OnSelectedIndexChanged();
 			}
@@ -191,7 +191,7 @@ namespace Listes
 			_Defilement.Value = Math.Min(_Premiere, _Defilement.Maximum);
 		}
 
-		private void Visible_(int Index)
+		private void MontreLigne(int Index)
 		{
 			if (Index < 0)
 				return;
@@ -432,9 +432,9 @@ namespace Listes
 
 		protected void Trie()
 		{
-			object reference = SelectValide() ? _Items[_Selected] : null;
+			BListViewItem reference = SelectValide() ? _Items[_Selected] : null;
 			_Items.Sort(_myComparer);
-			_Selected = reference == null ? -1 : _Items.IndexOf((BListViewItem)reference);
+			_Selected = reference == null ? -1 : _Items.IndexOf(reference);
 			Invalidate();
 		}
 
