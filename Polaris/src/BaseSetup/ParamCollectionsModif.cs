@@ -59,7 +59,7 @@ namespace BaseSetup
 
 		protected override CMetier ModificationMetier(SQLDirectReader LoadingTraitment)
 		{
-			_MetierCollection = (MetierCollection)MetierCollection.LoadFromCollection(new ContexteFrontEnd(LoadingTraitment), Convert.ToString(_Reference), null);
+			_MetierCollection = MetierCollection.LoadFromCollection(new ContexteFrontEnd(LoadingTraitment), Convert.ToString(_Reference), null);
 			return _MetierCollection;
 		}
 
