@@ -4,7 +4,7 @@ using PlugIns;
 
 namespace BaseSetup
 {
-	// Les fenêtres de 001 dans le menu : les collections et les sociétés (la fenêtre demande le droit Write pour les modifier)
+	// Les fenêtres de BaseSetup dans le menu : les collections et les sociétés (la fenêtre demande le droit Write pour les modifier)
 	public class PluginBaseSetup : Plugin
 	{
 		protected override PluginEntry[] GetEntries()
