@@ -161,17 +161,17 @@ namespace BaseSetup
             {
                 switch (e.Erreur)
                 {
-                    case MetierSociete.SOC_EToCheckData.NomInvalide: new VCtrlHotSpot(vTextBoxRaisonSociale, 150994945); break;
+                    case MetierSociete.SOC_EToCheckData.NomInvalide: new VCtrlHotSpot(vTextBoxRaisonSociale, (long)EnumMessages.DonneeInvalide); break;
                     case MetierSociete.SOC_EToCheckData.NoPaysInvalide: avPays1.CheckMustExist(true); break;
-                    case MetierSociete.SOC_EToCheckData.SiretTropLong: new VCtrlHotSpot(vTextBoxSiret, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.NAFTropLong: new VCtrlHotSpot(schemaTextBoxNAF, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.TVATropLong: new VCtrlHotSpot(schemaTextBoxTVAIntra, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.PrefixeTropLong: new VCtrlHotSpot(schemaTextFacture, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.DateExerciceInvalide: new VCtrlHotSpot(avDateFinEx, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.FormeJuridiqueInvalid: new VCtrlHotSpot(schformejuridique, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.CapitalSocialInvalid: new VCtrlHotSpot(schcapitalsocial, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.VilleDuGreffeInvalid: new VCtrlHotSpot(schvilledugreffe, 150994945); break;
-                    case MetierSociete.SOC_EToCheckData.RCSInvalid: new VCtrlHotSpot(schrcs, 150994945); break;
+                    case MetierSociete.SOC_EToCheckData.SiretTropLong: new VCtrlHotSpot(vTextBoxSiret, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.NAFTropLong: new VCtrlHotSpot(schemaTextBoxNAF, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.TVATropLong: new VCtrlHotSpot(schemaTextBoxTVAIntra, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.PrefixeTropLong: new VCtrlHotSpot(schemaTextFacture, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.DateExerciceInvalide: new VCtrlHotSpot(avDateFinEx, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.FormeJuridiqueInvalid: new VCtrlHotSpot(schformejuridique, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.CapitalSocialInvalid: new VCtrlHotSpot(schcapitalsocial, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.VilleDuGreffeInvalid: new VCtrlHotSpot(schvilledugreffe, (long)EnumMessages.DonneeInvalide); break;
+                    case MetierSociete.SOC_EToCheckData.RCSInvalid: new VCtrlHotSpot(schrcs, (long)EnumMessages.DonneeInvalide); break;
                 }
             });
         }
