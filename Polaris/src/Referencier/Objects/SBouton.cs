@@ -130,13 +130,13 @@ namespace Referencier.Objects
                         s = "";
                     }
 
-                    string i = TagEdi.Return(r.Imp);
-                    if (i == "")
+                    string norme = TagEdi.Return(r.Imp);
+                    if (norme == "")
                     {
                         MessageBox.Show(this.FindForm(), LoadPack.Translate("Edi non supporté"), LoadPack.Translate("Information"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
-                    f = new ParametrageEDI(i,s);
+                    f = new ParametrageEDI(norme,s);
                     break;
             }
             if (f is RefMappage)
