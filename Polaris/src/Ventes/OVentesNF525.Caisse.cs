@@ -22,7 +22,7 @@ namespace Ventes
     {
         readonly FenetreVente _FenetreVente;
         readonly MetierJourneeVente _MetierJourneeVente;
-        readonly GestionnaireRecherche gh;
+        readonly GestionnaireRecherche _GestionnaireRecherche;
         MetierDebit _MetierDebit;
         // Le dernier débit clôturé, dont le ticket peut être renvoyé
         long? _DernierDebit;
@@ -36,7 +36,7 @@ namespace Ventes
         {
             _FenetreVente = FenetreVente;
             _MetierJourneeVente = MetierJourneeVente;
-            gh = new GestionnaireRecherche
+            _GestionnaireRecherche = new GestionnaireRecherche
             {
                 Trouve = (q, r) =>
                 {

@@ -90,7 +90,7 @@ namespace Ventes
 
             SendKeys.Flush();
             c.P100 = p100;
-            c.Rechercher(control, gh, Recherche);
+            c.Rechercher(control, _GestionnaireRecherche, Recherche);
 
         }
 
