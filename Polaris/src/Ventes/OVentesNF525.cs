@@ -98,7 +98,7 @@ namespace Ventes
         {
             if (ParamVente.OptionVente.RefuserLesArticleInexistant)
             {
-                VCtrlHotSpot hotspot = new VCtrlHotSpot(_FenetreVente.ControlRecherche, 150994986);
+                VCtrlHotSpot hotspot = new VCtrlHotSpot(_FenetreVente.ControlRecherche, (long)EnumMessages.ArticleInexistant);
                 return;
             }
 
@@ -460,13 +460,13 @@ namespace Ventes
             MetierDebit.ModReg regCompte = _MetierDebit.RechercherReg(ComportementReglement.CompteClient, null);
             if ((ParamVente.OptionVente.ForceLaSaisieDUnClient || serviceSuivi) && !_MetierDebit.IsCarte() && regCompte == null)
             {
-                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error(150995057));
+                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error((int)EnumMessages.VenteSansClient));
                 return;
             }
 
             if (_FenetreVente.Ticket == 2 && _MetierDebit.IsMembre() && !_MetierDebit.MetierCarteClient.IsFacture())
             {
-                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error(150995083));
+                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error((int)EnumMessages.CarteNonFacturable));
                 return;
             }
 
