@@ -560,7 +560,7 @@ namespace Ventes
                 {
                     foreach (MetierDebit.ModReg modreg in metierdebit.GetModRegs(true, null))
                     {
-                        if ((int)modreg.TypeReglement == TYPE_REGLEMENT_CHEQUE)
+                        if (modreg.TypeReglement == TYPE_REGLEMENT_CHEQUE)
                         {
                             if (ParamIDirect.OptionIDirect.PortCheque.IsParametrage)
                             {
