@@ -586,7 +586,7 @@ namespace Ventes
                             }
                         }
 
-                        if (((int)modreg.ComportementReglement & 0x40) == 0x40)
+                        if ((modreg.ComportementReglement & ComportementReglement.Differe) == ComportementReglement.Differe)
                         {   //Imprime Ticket reglement différé
                             if (ParamIDirect.OptionIDirect.PortTicket.IsParametrage)
                             {
