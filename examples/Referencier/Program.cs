@@ -5,7 +5,7 @@ using Npgsql;
 
 namespace ReferencierExemple
 {
-	// Exemple : les listes du référencier (010_Objets) dans une fenêtre, comme ses fenêtres les hébergeraient.
+	// Exemple : les listes du référencier (Referencier.Objects) dans une fenêtre, comme ses fenêtres les hébergeraient.
 	// ReferencierExemple.exe host=H port=P user=U pass=W [base=polaris]
 	internal static class Program
 	{
