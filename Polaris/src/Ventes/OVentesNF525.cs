@@ -90,7 +90,7 @@ namespace Ventes
 
             SendKeys.Flush();
             c.P100 = p100;
-            c.Rechercher(control, gh, Recherche);
+            c.Rechercher(control, _GestionnaireRecherche, Recherche);
 
         }
 
@@ -98,7 +98,7 @@ namespace Ventes
         {
             if (ParamVente.OptionVente.RefuserLesArticleInexistant)
             {
-                VCtrlHotSpot hotspot = new VCtrlHotSpot(_FenetreVente.ControlRecherche, 150994986);
+                VCtrlHotSpot hotspot = new VCtrlHotSpot(_FenetreVente.ControlRecherche, (long)EnumMessages.ArticleInexistant);
                 return;
             }
 
@@ -460,13 +460,13 @@ namespace Ventes
             MetierDebit.ModReg regCompte = _MetierDebit.RechercherReg(ComportementReglement.CompteClient, null);
             if ((ParamVente.OptionVente.ForceLaSaisieDUnClient || serviceSuivi) && !_MetierDebit.IsCarte() && regCompte == null)
             {
-                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error(150995057));
+                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error((int)EnumMessages.VenteSansClient));
                 return;
             }
 
             if (_FenetreVente.Ticket == 2 && _MetierDebit.IsMembre() && !_MetierDebit.MetierCarteClient.IsFacture())
             {
-                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error(150995083));
+                new VCtrlHotSpot(_FenetreVente.ControlRecherche, new UEG_Error((int)EnumMessages.CarteNonFacturable));
                 return;
             }
 
@@ -560,7 +560,7 @@ namespace Ventes
                 {
                     foreach (MetierDebit.ModReg modreg in metierdebit.GetModRegs(true, null))
                     {
-                        if ((int)modreg.TypeReglement == TYPE_REGLEMENT_CHEQUE)
+                        if (modreg.TypeReglement == TYPE_REGLEMENT_CHEQUE)
                         {
                             if (ParamIDirect.OptionIDirect.PortCheque.IsParametrage)
                             {
@@ -586,7 +586,7 @@ namespace Ventes
                             }
                         }
 
-                        if (((int)modreg.ComportementReglement & 0x40) == 0x40)
+                        if ((modreg.ComportementReglement & ComportementReglement.Differe) == ComportementReglement.Differe)
                         {   //Imprime Ticket reglement différé
                             if (ParamIDirect.OptionIDirect.PortTicket.IsParametrage)
                             {
