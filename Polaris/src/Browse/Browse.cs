@@ -2657,7 +2657,7 @@ namespace Browse
                                                 }
                                                 break;
                                             case ColumnCasing.HeureFr:
-                                                tmpitem.data[x].Donnee = (DateTime)myReader.GetDateTime(y);
+                                                tmpitem.data[x].Donnee = myReader.GetDateTime(y);
                                                 break;
                                             case ColumnCasing.Entier:
                                             case ColumnCasing.EntierNegatif:
