@@ -637,10 +637,10 @@ namespace Browse
 
                     string Url = this.DocumentTitle;
                     if (Url == "") return;
-                    ((Gecko.GeckoDomDocument)this.Document).Title = "";
+                    this.Document.Title = "";
                     if (Url != "" && Url.LastIndexOf("onSelected") >= 0)
                     {
-                        GeckoElement Texte = ((Gecko.GeckoDomDocument)this.Document).GetElementById("idselect");
+                        GeckoElement Texte = this.Document.GetElementById("idselect");
                         List<long> _nosselect = new List<long>();
                         string nosselect = ((GeckoHtmlElement)Texte).InnerHtml.Split(new char[] { '=', '&' })[1];
                         if (nosselect != "")
@@ -1031,7 +1031,7 @@ namespace Browse
 
         private void Reload()
         {
-            GeckoElement input = ((Gecko.GeckoDomDocument)this.Document).GetElementById("idrefresh");
+            GeckoElement input = this.Document.GetElementById("idrefresh");
             ((GeckoHtmlElement)input).Click();
 
             if (IsSelect)
@@ -1040,7 +1040,7 @@ namespace Browse
 
         private void ReloadAuto()
         {
-            GeckoElement input = ((Gecko.GeckoDomDocument)this.Document).GetElementById("idrefreshauto");
+            GeckoElement input = this.Document.GetElementById("idrefreshauto");
             ((GeckoHtmlElement)input).Click();
 
             if (IsSelect)
@@ -1050,11 +1050,11 @@ namespace Browse
         private object[] GetItemsSelect()
         {
             // Pour forcer la maj des cochages
-            GeckoElement input2 = ((Gecko.GeckoDomDocument)this.Document).GetElementById("iditemsaction");
+            GeckoElement input2 = this.Document.GetElementById("iditemsaction");
             if (input2 != null)
                 ((GeckoHtmlElement)input2).Click();
 
-            GeckoElement input = ((Gecko.GeckoDomDocument)this.Document).GetElementById("iditems");
+            GeckoElement input = this.Document.GetElementById("iditems");
             if (input == null)
                 return new object[] { };
             string[] items = ((GeckoHtmlElement)input).InnerHtml.Split(new char[] { '=', '&' });
@@ -1094,7 +1094,7 @@ namespace Browse
                     delegate (Control ctrl)
                     {
                         if (EvOpenMenu != null)
-                            EvOpenMenu((Control)ctrl, EventArgs.Empty);
+                            EvOpenMenu(ctrl, EventArgs.Empty);
                     }
                 );
             }
