@@ -861,9 +861,9 @@ namespace Browse
         {
             if (items.Length > index)
             {
-                Dictionary<string, object> oo = (Dictionary<string, object>)items[index];
-                if (oo.ContainsKey(valeur))
-                    return oo[valeur];
+                Dictionary<string, object> ligne = (Dictionary<string, object>)items[index];
+                if (ligne.ContainsKey(valeur))
+                    return ligne[valeur];
             }
             return null;
         }
