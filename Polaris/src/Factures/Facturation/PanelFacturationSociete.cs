@@ -226,16 +226,16 @@ namespace Factures.Facturation
         {
             if (Errs.Contains(3))
             {
-                new VCtrlHotSpot(browseTraNoFact, 150994985);
+                new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.AucuneLigneAFacturer);
             }
             if (Errs.Contains(8))
             {
-                new VCtrlHotSpot(browseTraNoFact, 150995087);
+                new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.EmetteurFactureInvalide);
             }
             if (Errs.Contains(18) || Errs.Contains(19)
                 || Errs.Contains(20) || Errs.Contains(21))
             {
-                new VCtrlHotSpot(browseTraNoFact, 150995098);
+                new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.InformationManquante);
             }
         }
 

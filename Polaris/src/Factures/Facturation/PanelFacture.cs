@@ -192,10 +192,10 @@ namespace Factures.Facturation
 		public void ShowErrors(List<int> Errs)
 		{
             if (Errs.Contains(2))
-                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, 150994945);
+                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, (long)LoadResources.EnumMessages.DonneeInvalide);
 
             if (Errs.Contains(18) || Errs.Contains(19) || Errs.Contains(20) || Errs.Contains(21))
-                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, 150995098);
+                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, (long)LoadResources.EnumMessages.InformationManquante);
 		}
 
 		private void vTextBoxNote_Validated(object sender, EventArgs e)

@@ -261,13 +261,13 @@ namespace Factures.Facturation
         {
             if (this.avComboBoxEnumTypeFact.SelectedItem == null)
             {
-                new VCtrlHotSpot(avComboBoxEnumTypeFact, 150994945);
+                new VCtrlHotSpot(avComboBoxEnumTypeFact, (long)EnumMessages.DonneeInvalide);
                 return false;
             }
 
             if (_TypeFact == TypeFacturationMembre.VteEnGros && !this.avRechFileMembre.IsSelect())
             {
-                new VCtrlHotSpot(avRechFileMembre, 150994945);
+                new VCtrlHotSpot(avRechFileMembre, (long)EnumMessages.DonneeInvalide);
                 return false;
             }
 
@@ -281,21 +281,21 @@ namespace Factures.Facturation
 
                     if (p != "" && "allemagne, autriche, belgique, bulgarie, chypre, croatie, danemark, espagne, estonie, finlande, france, grece, hongrie, irlande, italie, lettonie, lituanie, luxembourg, malte, pays-bas, pologne, portugal, republique tcheque, roumanie, slovaquie, slovenie, suede".Contains(p))
                     {
-                        new VCtrlHotSpot(vTextBoxTVA, 150995098);
+                        new VCtrlHotSpot(vTextBoxTVA, (long)EnumMessages.InformationManquante);
                         return false;
                     }
                 }
 
                 if (this.vTextBoxAddr1.Text == "")
                 {
-                    new VCtrlHotSpot(vTextBoxAddr1, 150995098);
+                    new VCtrlHotSpot(vTextBoxAddr1, (long)EnumMessages.InformationManquante);
                     return false;
                 }
 
 
                 if (vRaisonSociale.Text == "")
                 {
-                    new VCtrlHotSpot(vRaisonSociale, 150995098);
+                    new VCtrlHotSpot(vRaisonSociale, (long)EnumMessages.InformationManquante);
                     return false;
                 }
             }
@@ -324,25 +324,25 @@ namespace Factures.Facturation
                 // On a pas sélectionner une adresse client existante, on doit renseigner manuellement toute les informations d'addresse.
                 if (this.vTextBoxNomClient.Text == "")
                 {
-                    new VCtrlHotSpot(vTextBoxNomClient, 150994945);
+                    new VCtrlHotSpot(vTextBoxNomClient, (long)EnumMessages.DonneeInvalide);
                     return false;
                 }
 
                 if (this.vTextBoxCodePostal.Text == "")
                 {
-                    new VCtrlHotSpot(vTextBoxCodePostal, 150994945);
+                    new VCtrlHotSpot(vTextBoxCodePostal, (long)EnumMessages.DonneeInvalide);
                     return false;
                 }
 
                 if (this.vTextBoxVille.Text == "")
                 {
-                    new VCtrlHotSpot(vTextBoxVille, 150994945);
+                    new VCtrlHotSpot(vTextBoxVille, (long)EnumMessages.DonneeInvalide);
                     return false;
                 }
 
                 if (this.avRechFilePays.ChoixNo <= 0)
                 {
-                    new VCtrlHotSpot(avRechFilePays, 150994945);
+                    new VCtrlHotSpot(avRechFilePays, (long)EnumMessages.DonneeInvalide);
                     return false;
                 }
             }
