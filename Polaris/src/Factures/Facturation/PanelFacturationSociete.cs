@@ -224,16 +224,16 @@ namespace Factures.Facturation
 
         public void ShowErrors(List<int> Errs)
         {
-            if (Errs.Contains(3))
+            if (Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.AucuneLigne))
             {
                 new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.AucuneLigneAFacturer);
             }
-            if (Errs.Contains(8))
+            if (Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.EmetteurInvalide))
             {
                 new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.EmetteurFactureInvalide);
             }
-            if (Errs.Contains(18) || Errs.Contains(19)
-                || Errs.Contains(20) || Errs.Contains(21))
+            if (Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.LigneDejaFacturee) || Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.MonnaiesDifferentes)
+                || Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.LigneAnnulee) || Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.LigneAutreEmetteur))
             {
                 new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.InformationManquante);
             }

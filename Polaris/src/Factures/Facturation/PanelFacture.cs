@@ -191,10 +191,10 @@ namespace Factures.Facturation
 
 		public void ShowErrors(List<int> Errs)
 		{
-            if (Errs.Contains(2))
+            if (Errs.Contains((int)MetierFacture.FAC_EToCheckData.DateExigibiliteInvalide))
                 new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, (long)LoadResources.EnumMessages.DonneeInvalide);
 
-            if (Errs.Contains(18) || Errs.Contains(19) || Errs.Contains(20) || Errs.Contains(21))
+            if (Errs.Contains((int)MetierFacture.FAC_EToCheckData.LigneDejaFacturee) || Errs.Contains((int)MetierFacture.FAC_EToCheckData.MonnaiesDifferentes) || Errs.Contains((int)MetierFacture.FAC_EToCheckData.LigneAnnulee) || Errs.Contains((int)MetierFacture.FAC_EToCheckData.LigneAutreEmetteur))
                 new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, (long)LoadResources.EnumMessages.InformationManquante);
 		}
 
