@@ -62,7 +62,7 @@ namespace Factures.Facturation
 							}
 
 							Controls.Add(_InnerUserControl);
-							((PanelInfosMembre)_InnerUserControl).SetMetier(Metier, Metier.GetFactureTypeRecepteur() == TypeRecepteurFacture.Société);
+							_InnerUserControl.SetMetier(Metier, Metier.GetFactureTypeRecepteur() == TypeRecepteurFacture.Société);
 							break;
 						default:
 							throw new NotImplementedException();

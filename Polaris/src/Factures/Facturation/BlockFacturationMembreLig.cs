@@ -63,7 +63,7 @@ namespace Factures.Facturation
 							break;
 						case TypeRecepteurFacture.Société:
 							Controls.Add(_InnerUserControl = new PanelDetailsGros());
-							((PanelDetailsGros)_InnerUserControl).SetMetier((MetierFacture)Metier,true);
+							((PanelDetailsGros)_InnerUserControl).SetMetier(Metier,true);
 							break;
 						case TypeRecepteurFacture.Magasin:
 						case TypeRecepteurFacture.Fournisseur:

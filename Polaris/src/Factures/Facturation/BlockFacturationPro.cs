@@ -38,7 +38,7 @@ namespace Factures.Facturation {
 
         public override bool CheckData() {
             List<int> errors = new List<int>();
-            Metier.CheckData(new ContexteFrontEnd(new ProgressTraitment((ULog)null)), out errors);
+            Metier.CheckData(new ContexteFrontEnd(new ProgressTraitment(null)), out errors);
             if (errors.Count > 0) {
                 switch (Metier.GetFactureTypeRecepteur()) {
                     case MetierFacture.TypeRecepteurFacture.Aucun:

@@ -103,7 +103,7 @@ namespace Factures.Facturation
 
 
 
-            ((BColumnHeader)browseColumnHeaderTypeFact).procStyle = PTypeFact;
+            browseColumnHeaderTypeFact.procStyle = PTypeFact;
 
             browseFactures.procGT += AddCheck;
 

@@ -304,7 +304,7 @@ namespace Factures.Facturation
                                     {
                                         if (browseDebitsNoFact.GetCustomData(select, 0).ToString() == _NoMonnaies)
                                         {
-                                            mtTot += Convert.ToDecimal(mt);
+                                            mtTot += mt;
                                             noDebit = Convert.ToInt64(browseDebitsNoFact.GetNoReference(select));
                                         }
                                         else
@@ -325,7 +325,7 @@ namespace Factures.Facturation
                                     {
                                         if (browseTraNoFact.GetCustomData(select, 0).ToString() == _NoMonnaies)
                                         {
-                                            mtTot += Convert.ToDecimal(mt);
+                                            mtTot += mt;
                                             noDebit = Convert.ToInt64(browseTraNoFact.GetNoReference(select));
                                         }
                                         else

@@ -204,7 +204,7 @@ namespace Factures.Facturation
                     Traitment traitment = new Traitment();
                     traitment.TraitmentProc += (Source, Stats) =>
                     {
-                        ContexteFrontEnd context = new ContexteFrontEnd((ProgressTraitment)Source);
+                        ContexteFrontEnd context = new ContexteFrontEnd(Source);
                         foreach (long no in toAdd)
                         {
                             _MetierFacture.AddMvtMagasin(context, no);

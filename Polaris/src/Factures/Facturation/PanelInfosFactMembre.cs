@@ -512,7 +512,7 @@ namespace Factures.Facturation
                 new DesignProgress.Traitment()
                     .OnDo((source, stats) =>
                     {
-                        ContexteFrontEnd sgbdm = new ContexteFrontEnd((ProgressTraitment)source);
+                        ContexteFrontEnd sgbdm = new ContexteFrontEnd(source);
                         metier = torbeZo.MetierAdresses.LoadFromAdresses(sgbdm, Convert.ToInt64(noAddr));
                         _MetierFacture.SelectedAddr = long.Parse(noAddr);
                     })

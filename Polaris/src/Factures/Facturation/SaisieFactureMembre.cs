@@ -34,7 +34,7 @@ namespace Factures.Facturation
             {
                 e.Metier = new MetierFacture();
                 if (Data is MetierFacture.TypeRecepteurFacture r)
-                    e.Metier.SetTypeRecepteurFacture((MetierFacture.TypeRecepteurFacture)r);
+                    e.Metier.SetTypeRecepteurFacture(r);
                 else if (Data is MetierFacture.SaisieFactureArgsDet args)
                 {
                     var rec = args;
