@@ -73,8 +73,7 @@ namespace Factures.Facturation
 			List<norteRo.Metier.Mouvement.MetierFacture.TypeRecepteurFacture> types_fact = new List<norteRo.Metier.Mouvement.MetierFacture.TypeRecepteurFacture>();
 			foreach (object entry in controlListTypesFact.RawValue)
 			{
-				norteRo.Metier.Mouvement.MetierFacture.TypeRecepteurFacture typefact = (norteRo.Metier.Mouvement.MetierFacture.TypeRecepteurFacture)entry;
-				types_fact.Add(typefact);
+				types_fact.Add((norteRo.Metier.Mouvement.MetierFacture.TypeRecepteurFacture)entry);
 			}
 			_Args.WantedTypes = types_fact.ToArray();
 			_Args.SendToCustomers = vCheckBoxSendByMail.Checked;

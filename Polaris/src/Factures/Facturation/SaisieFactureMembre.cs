@@ -37,46 +37,44 @@ namespace Factures.Facturation
                     e.Metier.SetTypeRecepteurFacture(r);
                 else if (Data is MetierFacture.SaisieFactureArgsDet args)
                 {
-                    var rec = args;
-                    e.Metier.SetTypeRecepteurFacture(rec.Type);
-                    if (rec.ModeMembre == MetierFacture.ModeFacturationMembre.SurMagasin)
-                        e.Metier.SetFactureNoMagasinE(rec.NoEmet);
+                    e.Metier.SetTypeRecepteurFacture(args.Type);
+                    if (args.ModeMembre == MetierFacture.ModeFacturationMembre.SurMagasin)
+                        e.Metier.SetFactureNoMagasinE(args.NoEmet);
                     else
-                        e.Metier.SetFactureNoSocieteE(rec.NoEmet);
-                    foreach (var n in rec.Nos)
+                        e.Metier.SetFactureNoSocieteE(args.NoEmet);
+                    foreach (var n in args.Nos)
                     {
                         e.Metier.AddLigVte(e.ContexteMetier, long.Parse(n));
                     }
-                    if (rec.Type == MetierFacture.TypeRecepteurFacture.Membre)
-                        e.Metier.SetFactureNoMembre(rec.NoRecept);
+                    if (args.Type == MetierFacture.TypeRecepteurFacture.Membre)
+                        e.Metier.SetFactureNoMembre(args.NoRecept);
                     else
-                        e.Metier.SetFactureNoFamilleClient(rec.NoRecept);
-                    blockEnt.PreSelectedRecept = rec.NoRecept.ToString();
+                        e.Metier.SetFactureNoFamilleClient(args.NoRecept);
+                    blockEnt.PreSelectedRecept = args.NoRecept.ToString();
                 }
                 else if (Data is MetierFacture.SaisieFactureArgsTra argst)
                 {
                     choixDebits.TitreBouton = LoadPack.Translate("Transferts à facturer");
                     choixDebits.Information = LoadPack.Translate("Choisissez les transferts à facturer");
-                    var rec = argst;
-                    e.Metier.SetTypeRecepteurFacture(rec.Type);
-                    if (rec.ModeTra == MetierFacture.ModeFacturationTra.SurMagasin)
-                        e.Metier.SetFactureNoMagasinE(rec.NoEmet);
+                    e.Metier.SetTypeRecepteurFacture(argst.Type);
+                    if (argst.ModeTra == MetierFacture.ModeFacturationTra.SurMagasin)
+                        e.Metier.SetFactureNoMagasinE(argst.NoEmet);
                     else
-                        e.Metier.SetFactureNoSocieteE(rec.NoEmet);
-                    foreach (var n in rec.Nos)
+                        e.Metier.SetFactureNoSocieteE(argst.NoEmet);
+                    foreach (var n in argst.Nos)
                     {
                         e.Metier.AddMvtMagasin(e.ContexteMetier, long.Parse(n));
                     }
-                    switch (rec.Type)
+                    switch (argst.Type)
                     {
                         case MetierFacture.TypeRecepteurFacture.Membre:
-                            e.Metier.SetFactureNoMembre(rec.NoRecept);
+                            e.Metier.SetFactureNoMembre(argst.NoRecept);
                             break;
                         case MetierFacture.TypeRecepteurFacture.Non_Tiers:
-                            e.Metier.SetFactureNoMagasin(rec.NoRecept);
+                            e.Metier.SetFactureNoMagasin(argst.NoRecept);
                             break;
                         case MetierFacture.TypeRecepteurFacture.Societe:
-                            e.Metier.SetFactureNoSociete(rec.NoRecept);
+                            e.Metier.SetFactureNoSociete(argst.NoRecept);
                             break;
                         default:
                             throw new NotImplementedException();
