@@ -245,15 +245,15 @@ namespace Factures.Facturation
             {
                 return;
             }
-            object toc = _MetierFacture.GetFactureNoMagasinE();
-            object tof = _MetierFacture.GetFactureNoSocieteE();
+            object noMagE = _MetierFacture.GetFactureNoMagasinE();
+            object noSocE = _MetierFacture.GetFactureNoSocieteE();
 
             if (!_MetierFacture.IsCreation())
             {
                 return;
             }
 
-            if(avRechFileMembre.Choix == "" || (toc == null && tof == null))
+            if(avRechFileMembre.Choix == "" || (noMagE == null && noSocE == null))
             {
                 return;
             }
@@ -277,14 +277,14 @@ namespace Factures.Facturation
                 fil = " AND m.no_magasinlien IN (SELECT no_magasin FROM magasin WHERE no_societe = " + noChoix + ")";
                 filX = " AND m.no_magasinlien IN (SELECT no_magasin FROM magasin WHERE no_societe = " + noChoix + ")";
             }
-            if(toc != null)
+            if(noMagE != null)
             {
-                mf += " AND mag.no_magasin = " + toc.ToString();
+                mf += " AND mag.no_magasin = " + noMagE.ToString();
 
             }
             else
             {
-                mf += " AND mag.no_societe = " + tof.ToString();
+                mf += " AND mag.no_societe = " + noSocE.ToString();
 
             }
             string fi = "";
