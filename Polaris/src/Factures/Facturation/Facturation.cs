@@ -287,17 +287,17 @@ namespace Factures.Facturation
                 {
                     if (mdf.DialogResult == DialogResult.OK)
                     {
-                        _PrintPrintFacture(Form, mdf.Motif, noFactures, browse);
+                        _PrintFacture(Form, mdf.Motif, noFactures, browse);
                     }
                 };
                 mdf.ShowOwned(Form);
             }
             else
             {
-                _PrintPrintFacture(Form, "", noFactures, browse);
+                _PrintFacture(Form, "", noFactures, browse);
             }
         }
-        private static void _PrintPrintFacture(AvForm.VForm Form, string Motif, string[] noFactures, Listes.ListeAvecBouton browse)
+        private static void _PrintFacture(AvForm.VForm Form, string Motif, string[] noFactures, Listes.ListeAvecBouton browse)
         {
             if (noFactures.Length > 0)
             {
@@ -392,11 +392,11 @@ namespace Factures.Facturation
                     if (!ok)
                     {
                         MessageBox.Show(this.FindForm(), LoadPack.Translate("Il est impossible d'annuler une facture saisie 'en mode école' et 'en mode normal' et inversement"), LoadPack.Translate("Attention"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
-                        _PrintPrintFacture(Form, "", annulFactures.ToArray(), browseFactures);
+                        _PrintFacture(Form, "", annulFactures.ToArray(), browseFactures);
                     }
                     else
                     {
-						_PrintPrintFacture(Form, "", annulFactures.ToArray(), browseFactures);
+						_PrintFacture(Form, "", annulFactures.ToArray(), browseFactures);
 					}
                 };
                 t.BeginExecute(this);
