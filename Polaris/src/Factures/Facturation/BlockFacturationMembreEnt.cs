@@ -53,7 +53,7 @@ namespace Factures.Facturation
 					switch (Metier.GetFactureTypeRecepteur())
 					{
 						case TypeRecepteurFacture.Client:
-						case TypeRecepteurFacture.Société:
+						case TypeRecepteurFacture.Familleclient:
 							_InnerUserControl = new PanelInfosMembre();
 
 							if (_PreSelectedRecept != "")
@@ -62,7 +62,7 @@ namespace Factures.Facturation
 							}
 
 							Controls.Add(_InnerUserControl);
-							_InnerUserControl.SetMetier(Metier, Metier.GetFactureTypeRecepteur() == TypeRecepteurFacture.Société);
+							_InnerUserControl.SetMetier(Metier, Metier.GetFactureTypeRecepteur() == TypeRecepteurFacture.Familleclient);
 							break;
 						default:
 							throw new NotImplementedException();

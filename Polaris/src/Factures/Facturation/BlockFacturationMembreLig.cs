@@ -61,7 +61,7 @@ namespace Factures.Facturation
 							Controls.Add(_InnerUserControl = new PanelDetailsGros());
 							((PanelDetailsGros)_InnerUserControl).SetMetier(Metier, false);
 							break;
-						case TypeRecepteurFacture.Société:
+						case TypeRecepteurFacture.Familleclient:
 							Controls.Add(_InnerUserControl = new PanelDetailsGros());
 							((PanelDetailsGros)_InnerUserControl).SetMetier(Metier,true);
 							break;
@@ -100,7 +100,7 @@ namespace Factures.Facturation
 				switch (Metier.GetFactureTypeRecepteur())
 				{
 					case TypeRecepteurFacture.Client:
-					case TypeRecepteurFacture.Société:
+					case TypeRecepteurFacture.Familleclient:
 						((PanelDetailsGros)_InnerUserControl).ShowErrors(errors);
 						break;
 					case TypeRecepteurFacture.Magasin:

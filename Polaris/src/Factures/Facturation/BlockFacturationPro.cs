@@ -20,7 +20,7 @@ namespace Factures.Facturation {
                         switch (Metier.GetFactureTypeRecepteur()) {
                             case MetierFacture.TypeRecepteurFacture.Aucun:
                             case MetierFacture.TypeRecepteurFacture.Auto:
-                            case MetierFacture.TypeRecepteurFacture.Personne:
+                            case MetierFacture.TypeRecepteurFacture.Magasin:
                                 panelFacturationSociete1.SetMetier(Metier, true);
                                 break;
                             case MetierFacture.TypeRecepteurFacture.Societe:
@@ -45,7 +45,7 @@ namespace Factures.Facturation {
                     case MetierFacture.TypeRecepteurFacture.Auto:
                         panelFacturationSociete1.ShowErrors(errors);
                         break;
-                    case MetierFacture.TypeRecepteurFacture.Personne:
+                    case MetierFacture.TypeRecepteurFacture.Magasin:
                     case MetierFacture.TypeRecepteurFacture.Societe:
                         panelFacturationSociete1.ShowErrors(errors);
                         break;
