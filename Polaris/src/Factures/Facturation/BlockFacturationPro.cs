@@ -20,7 +20,7 @@ namespace Factures.Facturation {
                         switch (Metier.GetFactureTypeRecepteur()) {
                             case MetierFacture.TypeRecepteurFacture.Aucun:
                             case MetierFacture.TypeRecepteurFacture.Auto:
-                            case MetierFacture.TypeRecepteurFacture.Personne:
+                            case MetierFacture.TypeRecepteurFacture.Magasin:
                                 panelFacturationSociete1.SetMetier(Metier, true);
                                 break;
                             case MetierFacture.TypeRecepteurFacture.Societe:
@@ -38,14 +38,14 @@ namespace Factures.Facturation {
 
         public override bool CheckData() {
             List<int> errors = new List<int>();
-            Metier.CheckData(new ContexteFrontEnd(new ProgressTraitment((ULog)null)), out errors);
+            Metier.CheckData(new ContexteFrontEnd(new ProgressTraitment(null)), out errors);
             if (errors.Count > 0) {
                 switch (Metier.GetFactureTypeRecepteur()) {
                     case MetierFacture.TypeRecepteurFacture.Aucun:
                     case MetierFacture.TypeRecepteurFacture.Auto:
                         panelFacturationSociete1.ShowErrors(errors);
                         break;
-                    case MetierFacture.TypeRecepteurFacture.Personne:
+                    case MetierFacture.TypeRecepteurFacture.Magasin:
                     case MetierFacture.TypeRecepteurFacture.Societe:
                         panelFacturationSociete1.ShowErrors(errors);
                         break;

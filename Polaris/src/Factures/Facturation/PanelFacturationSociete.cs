@@ -204,7 +204,7 @@ namespace Factures.Facturation
                     Traitment traitment = new Traitment();
                     traitment.TraitmentProc += (Source, Stats) =>
                     {
-                        ContexteFrontEnd context = new ContexteFrontEnd((ProgressTraitment)Source);
+                        ContexteFrontEnd context = new ContexteFrontEnd(Source);
                         foreach (long no in toAdd)
                         {
                             _MetierFacture.AddMvtMagasin(context, no);
@@ -224,18 +224,18 @@ namespace Factures.Facturation
 
         public void ShowErrors(List<int> Errs)
         {
-            if (Errs.Contains(3))
+            if (Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.AucuneLigne))
             {
-                new VCtrlHotSpot(browseTraNoFact, 150994985);
+                new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.AucuneLigneAFacturer);
             }
-            if (Errs.Contains(8))
+            if (Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.EmetteurInvalide))
             {
-                new VCtrlHotSpot(browseTraNoFact, 150995087);
+                new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.EmetteurFactureInvalide);
             }
-            if (Errs.Contains(18) || Errs.Contains(19)
-                || Errs.Contains(20) || Errs.Contains(21))
+            if (Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.LigneDejaFacturee) || Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.MonnaiesDifferentes)
+                || Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.LigneAnnulee) || Errs.Contains((int)norteRo.Metier.Mouvement.MetierFacture.FAC_EToCheckData.LigneAutreEmetteur))
             {
-                new VCtrlHotSpot(browseTraNoFact, 150995098);
+                new VCtrlHotSpot(browseTraNoFact, (long)EnumMessages.InformationManquante);
             }
         }
 
@@ -245,15 +245,15 @@ namespace Factures.Facturation
             {
                 return;
             }
-            object toc = _MetierFacture.GetFactureNoMagasinE();
-            object tof = _MetierFacture.GetFactureNoSocieteE();
+            object noMagE = _MetierFacture.GetFactureNoMagasinE();
+            object noSocE = _MetierFacture.GetFactureNoSocieteE();
 
             if (!_MetierFacture.IsCreation())
             {
                 return;
             }
 
-            if(avRechFileMembre.Choix == "" || (toc == null && tof == null))
+            if(avRechFileMembre.Choix == "" || (noMagE == null && noSocE == null))
             {
                 return;
             }
@@ -277,14 +277,14 @@ namespace Factures.Facturation
                 fil = " AND m.no_magasinlien IN (SELECT no_magasin FROM magasin WHERE no_societe = " + noChoix + ")";
                 filX = " AND m.no_magasinlien IN (SELECT no_magasin FROM magasin WHERE no_societe = " + noChoix + ")";
             }
-            if(toc != null)
+            if(noMagE != null)
             {
-                mf += " AND mag.no_magasin = " + toc.ToString();
+                mf += " AND mag.no_magasin = " + noMagE.ToString();
 
             }
             else
             {
-                mf += " AND mag.no_societe = " + tof.ToString();
+                mf += " AND mag.no_societe = " + noSocE.ToString();
 
             }
             string fi = "";

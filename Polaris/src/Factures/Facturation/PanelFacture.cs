@@ -191,11 +191,11 @@ namespace Factures.Facturation
 
 		public void ShowErrors(List<int> Errs)
 		{
-            if (Errs.Contains(2))
-                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, 150994945);
+            if (Errs.Contains((int)MetierFacture.FAC_EToCheckData.DateExigibiliteInvalide))
+                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, (long)LoadResources.EnumMessages.DonneeInvalide);
 
-            if (Errs.Contains(18) || Errs.Contains(19) || Errs.Contains(20) || Errs.Contains(21))
-                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, 150995098);
+            if (Errs.Contains((int)MetierFacture.FAC_EToCheckData.LigneDejaFacturee) || Errs.Contains((int)MetierFacture.FAC_EToCheckData.MonnaiesDifferentes) || Errs.Contains((int)MetierFacture.FAC_EToCheckData.LigneAnnulee) || Errs.Contains((int)MetierFacture.FAC_EToCheckData.LigneAutreEmetteur))
+                new AvForm.VCtrlHotSpot(vDateTimePickerDateExi, (long)LoadResources.EnumMessages.InformationManquante);
 		}
 
 		private void vTextBoxNote_Validated(object sender, EventArgs e)
