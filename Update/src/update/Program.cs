@@ -482,9 +482,9 @@ namespace update
 
 				}
 
-				bool avecService = false;
+				bool copieEchouee = false;
 				DeleteDossier(Params.WorkingDir, Params.ExeMode);
-				if (!avecService)
+				if (!copieEchouee)
 				{
 					//copie
 					//si on a le fontend, dans le dossier d'a cote
@@ -546,7 +546,7 @@ namespace update
 						}
 						if (UpdateFile(f.Replace(dossierUpdate, ""), dossierUpdate, Params.WorkingDir))
 						{
-							avecService = true;
+							copieEchouee = true;
 						}
 						if (dossierFrontEnd != "")
 						{
@@ -575,7 +575,7 @@ namespace update
 						}
 					}
 				}
-				if (!avecService)
+				if (!copieEchouee)
 				{
                     try
                     {
