@@ -660,7 +660,7 @@ namespace update
 								.AddArgument("action", "viewConversation")
 								.AddArgument("conversationId", 9813)
 								.AddText("Mise à jour de Polaris est maintenant  terminé")
-								.AddText("Vous pouvez relancer Polaris", new Microsoft.Toolkit.Uwp.Notifications.AdaptiveTextStyle?(), default(bool?), default(int?), default(int?), new Microsoft.Toolkit.Uwp.Notifications.AdaptiveTextAlign?(), default(string))
+								.AddText("Vous pouvez relancer Polaris")
 								.Show();
 						}
 						else
