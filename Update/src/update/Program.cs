@@ -482,9 +482,9 @@ namespace update
 
 				}
 
-				bool avecService = false;
+				bool copieEchouee = false;
 				DeleteDossier(Params.WorkingDir, Params.ExeMode);
-				if (!avecService)
+				if (!copieEchouee)
 				{
 					//copie
 					//si on a le fontend, dans le dossier d'a cote
@@ -546,7 +546,7 @@ namespace update
 						}
 						if (UpdateFile(f.Replace(dossierUpdate, ""), dossierUpdate, Params.WorkingDir))
 						{
-							avecService = true;
+							copieEchouee = true;
 						}
 						if (dossierFrontEnd != "")
 						{
@@ -575,7 +575,7 @@ namespace update
 						}
 					}
 				}
-				if (!avecService)
+				if (!copieEchouee)
 				{
                     try
                     {
@@ -660,7 +660,7 @@ namespace update
 								.AddArgument("action", "viewConversation")
 								.AddArgument("conversationId", 9813)
 								.AddText("Mise à jour de Polaris est maintenant  terminé")
-								.AddText("Vous pouvez relancer Polaris", new Microsoft.Toolkit.Uwp.Notifications.AdaptiveTextStyle?(), default(bool?), default(int?), default(int?), new Microsoft.Toolkit.Uwp.Notifications.AdaptiveTextAlign?(), default(string))
+								.AddText("Vous pouvez relancer Polaris")
 								.Show();
 						}
 						else
