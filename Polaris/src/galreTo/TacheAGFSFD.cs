@@ -177,18 +177,18 @@ namespace galreTo
 				file.WriteLine("id;date_modification;fournisseur;gln;code");
 				ctx.SQLReader(String.Format(
 @"SELECT no_fournisseur, t_lastmodif, nom,  gln, siret FROM fournisseur WHERE t_lastmodif >= '{0}'", 
-						StringSQL.FormatSQLDateTime(this.RefDateFull)), date =>
+						StringSQL.FormatSQLDateTime(this.RefDateFull)), data =>
 				{
 					int pos = 0;
-					file.Write(date.DataReader.GetString(pos++));
+					file.Write(data.DataReader.GetString(pos++));
 					file.Write(";");
-					file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+					file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.WriteLine(GetChaine(date.DataReader.GetString(pos++)));
+					file.WriteLine(GetChaine(data.DataReader.GetString(pos++)));
 				});
 			};
 		}
@@ -253,28 +253,28 @@ cn10 = m.no_classification) WHERE GREATEST(m.t_lastmaj, c.t_lastmaj) >= '{2}' or
 FROM article as a
 LEFT JOIN critmod as c USING(no_critmod)
 LEFT JOIN modele as m USING(no_modele)
- WHERE a.t_lastmodif >= '{2}') ", _Configuration.Couleur == 0 ? 2 : _Configuration.Couleur, _Configuration.Matiere == 0 ? 1 : _Configuration.Matiere, StringSQL.FormatSQLDateTime(this.RefDateFull)), date =>
+ WHERE a.t_lastmodif >= '{2}') ", _Configuration.Couleur == 0 ? 2 : _Configuration.Couleur, _Configuration.Matiere == 0 ? 1 : _Configuration.Matiere, StringSQL.FormatSQLDateTime(this.RefDateFull)), data =>
 				{
 					int pos = 0;
-					file.Write(date.DataReader.GetString(pos++));
+					file.Write(data.DataReader.GetString(pos++));
 					file.Write(";");
-					file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+					file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.Write(date.DataReader.GetString(pos++));
+					file.Write(data.DataReader.GetString(pos++));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.Write(GetMontantTVA(date.DataReader.GetDecimal(pos++)));
+					file.Write(GetMontantTVA(data.DataReader.GetDecimal(pos++)));
 					file.Write(";");
 					if (_Configuration.Couleur > 0)
 					{
-						file.Write(GetChaine(date.DataReader.GetString(pos++)));
+						file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					}
 					else
 					{
@@ -283,7 +283,7 @@ LEFT JOIN modele as m USING(no_modele)
 					file.Write(";");
 					if (_Configuration.Matiere > 0)
 					{
-						file.Write(GetChaine(date.DataReader.GetString(pos++)));
+						file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					}
 					else
 					{
@@ -292,7 +292,7 @@ LEFT JOIN modele as m USING(no_modele)
 					file.Write(";");
 					for (int i = 0; i < 10; i++)
 					{
-						writerClassification(ctx, file, date.DataReader, ref pos);
+						writerClassification(ctx, file, data.DataReader, ref pos);
 					}
 
 					file.WriteLine();
@@ -330,40 +330,40 @@ LEFT JOIN magasin USING(no_magasin)
 LEFT JOIN libtaille as lt USING(no_libtaille)
 LEFT JOIN critmod as c USING(no_critmod)
 LEFT JOIN modele as m USING(no_modele)
-LEFT JOIN niveau{0} as n USING(no_niveau{0}) WHERE a.t_lastmodif >= '{1}' and a.no_magasin IN({2})", _Configuration.TailleBis == 0 ? 4 : _Configuration.TailleBis, StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins)), date =>
+LEFT JOIN niveau{0} as n USING(no_niveau{0}) WHERE a.t_lastmodif >= '{1}' and a.no_magasin IN({2})", _Configuration.TailleBis == 0 ? 4 : _Configuration.TailleBis, StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins)), data =>
 		{
 			int pos = 0;
-			file.Write(date.DataReader.GetString(pos++));
+			file.Write(data.DataReader.GetString(pos++));
 			file.Write(";");
-			file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+			file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 			file.Write(";");
-			file.Write(date.DataReader.GetString(pos++));
+			file.Write(data.DataReader.GetString(pos++));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
-			file.Write(date.DataReader.GetString(pos++));
+			file.Write(data.DataReader.GetString(pos++));
 			file.Write(";");
-			file.Write(GetBoolean(date.DataReader.GetBoolean(pos++)));
+			file.Write(GetBoolean(data.DataReader.GetBoolean(pos++)));
 			file.Write(";");
-			file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+			file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 			file.Write(";");
-			file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+			file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 			file.Write(";");
-			file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+			file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 			file.Write(";");
-			file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+			file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
 			if (_Configuration.TailleBis > 0)
 			{
-				file.Write(GetChaine(date.DataReader.GetString(pos++)));
+				file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			}
 			else
 			{
@@ -390,38 +390,38 @@ LEFT JOIN carte as c USING(no_carte)
 LEFT JOIN membre as m USING(no_membre)
 LEFT JOIN familleclient USING(no_familleclient)
 LEFT JOIN adresses as a USING(no_adresses) WHERE l.t_lastmodif >= '{0}' and e.date_vte >= '{2}' and e.no_magasin IN({1}) ",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), data =>
 {
 	int pos = 0;
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	file.Write(GetChaine(date.DataReader.GetString(pos++)));
+	file.Write(GetChaine(data.DataReader.GetString(pos++)));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetChaine(date.DataReader.GetString(pos++)));
+	file.Write(GetChaine(data.DataReader.GetString(pos++)));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.WriteLine(GetBoolean(date.DataReader.GetBoolean(pos++)));
+	file.WriteLine(GetBoolean(data.DataReader.GetBoolean(pos++)));
 
 });
 			};
@@ -440,43 +440,43 @@ FROM detvte as d
 LEFT JOIN ligvte as l USING(no_ligvte)
 LEFT JOIN entvte as e USING(no_entvte)
 LEFT JOIN article as a USING(no_article) WHERE d.t_lastmodif >= '{0}' and e.date_vte >= '{2}' and e.no_magasin IN({1})",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), data =>
 {
 	int pos = 0;
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	file.Write(GetChaine(date.DataReader.GetString(pos++)));
+	file.Write(GetChaine(data.DataReader.GetString(pos++)));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
 
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontantTVA(date.DataReader.GetDecimal(pos++) - 1));
+	file.Write(GetMontantTVA(data.DataReader.GetDecimal(pos++) - 1));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.Write(GetBoolean(date.DataReader.GetBoolean(pos++)));
+	file.Write(GetBoolean(data.DataReader.GetBoolean(pos++)));
 	file.Write(";");
-	file.WriteLine(GetBoolean(date.DataReader.GetBoolean(pos++)));
+	file.WriteLine(GetBoolean(data.DataReader.GetBoolean(pos++)));
 });
 			};
 		}
@@ -488,18 +488,18 @@ LEFT JOIN article as a USING(no_article) WHERE d.t_lastmodif >= '{0}' and e.date
 			{
 				file.WriteLine("id;date_modification;code_postal;ville;pays");
 				ctx.SQLReader(String.Format(
-@"SELECT m.no_membre, GREATEST(m.t_lastmaj, a.t_lastmaj, p.t_lastmodif), a.code_postal, a.ville, p.iso_3166a3 FROM membre as m LEFT JOIN familleclient USING(no_familleclient) LEFT JOIN adresses as a USING(no_adresses) LEFT JOIN pays as p USING(no_pays) WHERE GREATEST(m.t_lastmaj, a.t_lastmaj, p.t_lastmodif) >= '{0}'", StringSQL.FormatSQLDateTime(RefDateFull)), date =>
+@"SELECT m.no_membre, GREATEST(m.t_lastmaj, a.t_lastmaj, p.t_lastmodif), a.code_postal, a.ville, p.iso_3166a3 FROM membre as m LEFT JOIN familleclient USING(no_familleclient) LEFT JOIN adresses as a USING(no_adresses) LEFT JOIN pays as p USING(no_pays) WHERE GREATEST(m.t_lastmaj, a.t_lastmaj, p.t_lastmodif) >= '{0}'", StringSQL.FormatSQLDateTime(RefDateFull)), data =>
 		{
 			int pos = 0;
-			file.Write(date.DataReader.GetString(pos++));
+			file.Write(data.DataReader.GetString(pos++));
 			file.Write(";");
-			file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+			file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
-			file.Write(GetChaine(date.DataReader.GetString(pos++)));
+			file.Write(GetChaine(data.DataReader.GetString(pos++)));
 			file.Write(";");
-			file.WriteLine(GetChaine(date.DataReader.GetString(pos++)));
+			file.WriteLine(GetChaine(data.DataReader.GetString(pos++)));
 		});
 			};
 		}
@@ -512,34 +512,34 @@ LEFT JOIN article as a USING(no_article) WHERE d.t_lastmodif >= '{0}' and e.date
 				file.WriteLine("id;date_modification;id_client;type_carte;date_emission;date_fin_validite;date_dernière_utilisation;nb_utilisations;active;nb_points");
 				ctx.SQLReader(String.Format(
 @"SELECT c.no_carte, c.t_lastmodif, c.no_membre, tc.libelle, c.date_emit, c.date_validite, c.date_passage, c.total_passage, (c.quarantaine + tc.quarantaine) = 0 and (c.date_validite is null or c.date_validite >= now()), c.n_point  FROM carte as c LEFT JOIN typecarte as tc USING(no_typecarte) WHERE c.t_lastmodif >= '{0}'",
-						StringSQL.FormatSQLDateTime(this.RefDateFull)), date =>
+						StringSQL.FormatSQLDateTime(this.RefDateFull)), data =>
 				{
 					int pos = 0;
-					file.Write(date.DataReader.GetString(pos++));
+					file.Write(data.DataReader.GetString(pos++));
 					file.Write(";");
-					file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+					file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 					file.Write(";");
-					file.Write(date.DataReader.GetString(pos++));
+					file.Write(data.DataReader.GetString(pos++));
 					file.Write(";");
-					file.Write(GetChaine(date.DataReader.GetString(pos++)));
+					file.Write(GetChaine(data.DataReader.GetString(pos++)));
 					file.Write(";");
-					file.Write(GetDate(date.DataReader.GetDateTime(pos++)));
+					file.Write(GetDate(data.DataReader.GetDateTime(pos++)));
 					file.Write(";");
-					if (!date.DataReader.IsDBNull(pos++))
+					if (!data.DataReader.IsDBNull(pos++))
 					{
-						file.Write(GetDate(date.DataReader.GetDateTime(pos - 1)));
+						file.Write(GetDate(data.DataReader.GetDateTime(pos - 1)));
 					}
 					file.Write(";");
-					if (!date.DataReader.IsDBNull(pos++))
+					if (!data.DataReader.IsDBNull(pos++))
 					{
-						file.Write(GetDate(date.DataReader.GetDateTime(pos - 1)));
+						file.Write(GetDate(data.DataReader.GetDateTime(pos - 1)));
 					}
 					file.Write(";");
-					file.Write(date.DataReader.GetString(pos++));
+					file.Write(data.DataReader.GetString(pos++));
 					file.Write(";");
-					file.Write(GetBoolean(date.DataReader.GetBoolean(pos++)));
+					file.Write(GetBoolean(data.DataReader.GetBoolean(pos++)));
 					file.Write(";");
-					file.WriteLine(GetChaine(date.DataReader.GetString(pos++)));
+					file.WriteLine(GetChaine(data.DataReader.GetString(pos++)));
 				});
 			};
 		}
@@ -560,22 +560,22 @@ LEFT JOIN monnaies As mm USING(no_monnaies)
 LEFT JOIN magasin as ma USING(no_magasin)
 LEFT JOIN monnaies As mma on(ma.no_monnaies = mma.no_monnaies)
 LEFT JOIN reglement as r USING(no_reglement) WHERE mr.t_lastmodif >= '{0}' and e.date_vte >= '{2}' and no_magasin IN({1})",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), data =>
  {
 	 int pos = 0;
-	 file.Write(date.DataReader.GetString(pos++));
+	 file.Write(data.DataReader.GetString(pos++));
 	 file.Write(";");
-	 file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	 file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	 file.Write(";");
-	 file.Write(date.DataReader.GetString(pos++));
+	 file.Write(data.DataReader.GetString(pos++));
 	 file.Write(";");
-	 file.Write(GetChaine(date.DataReader.GetString(pos++)));
+	 file.Write(GetChaine(data.DataReader.GetString(pos++)));
 	 file.Write(";");
-	 file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	 file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	 file.Write(";");
-	 file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	 file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	 file.Write(";");
-	 file.WriteLine(GetChaine(date.DataReader.GetString(pos++)));
+	 file.WriteLine(GetChaine(data.DataReader.GetString(pos++)));
  });
 			};
 		}
@@ -599,24 +599,24 @@ UNION
 SELECT 'T' || d.no_mvtdet, d.t_lastmodif, 'DEP', e.datevaleur, d.no_article, 'T' || e.no_mvtmagasin, d.qt_mvt * d.t_sens, d.qt_mvt*d.paht*d.t_sens 
 FROM mvtdet as d LEFT JOIN mvtlig USING(no_mvtlig) LEFT JOIN mvtmagasin as e USING(no_mvtmagasin) WHERE (typeent = 64 or typeent = 128) and e.maj = 2 and d.t_lastmodif >= '{0}' and e.no_magasin IN({1}) and e.datevaleur >= '{2}'",
 StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins),
-StringSQL.FormatSQLDate(this.RefDateMax)), date =>
+StringSQL.FormatSQLDate(this.RefDateMax)), data =>
 {
 	int pos = 0;
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	file.Write(GetChaine(date.DataReader.GetString(pos++)));
+	file.Write(GetChaine(data.DataReader.GetString(pos++)));
 	file.Write(";");
-	file.Write(GetDate(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDate(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.WriteLine(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.WriteLine(GetMontant(data.DataReader.GetDecimal(pos++)));
 });
 			};
 		}
@@ -628,14 +628,14 @@ StringSQL.FormatSQLDate(this.RefDateMax)), date =>
 			{
 				file.WriteLine("id;date_modification;statut;id_fournisseur;date_commande;bon_commande;quantite;montant_achat_ht;montant_achat_ttc");
 				ctx.SQLReader(String.Format(@"SELECT e.no_entcde, e.t_lastmodif, e.annulation, no_fournisseur, e.date_ent, e.tag, e.qt_cde - e.qt_ann, e.pa - e.patheo_ann, (SELECT sum(d.pa * (d.qt_cde - d.qt_ann) * d.t_taxe1) FROM detcde as d LEFT JOIN ligcde as l using(no_ligcde) where l.no_entcde = e.no_entcde)  FROM entcde as e where maj = 2 and e.t_lastmodif >= '{0}' and e.no_magasin IN({1}) and e.date_ent >= '{2}' or e.no_entcde IN(SELECT e.no_entcde FROM entmvt as e WHERE flag_type <= 63 and maj = 2 and e.t_lastmodif >= '{0}' and e.no_magasin IN({1}) and e.date_ent >= '{2}' and e.no_entcde is not null)",
-StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
+StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), data =>
 {
 	int pos = 0;
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	if (!date.DataReader.GetBoolean(pos++))
+	if (!data.DataReader.GetBoolean(pos++))
 	{
 		file.Write(GetChaine("ENV"));
 	}
@@ -644,17 +644,17 @@ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration
 		file.Write(GetChaine("ANN"));
 	}
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetDate(date.DataReader.GetDateTime(pos++)));
+	file.Write(GetDate(data.DataReader.GetDateTime(pos++)));
 	file.Write(";");
-	file.Write(GetChaine(date.DataReader.GetString(pos++)));
+	file.Write(GetChaine(data.DataReader.GetString(pos++)));
 	file.Write(";");
-	file.Write(date.DataReader.GetString(pos++));
+	file.Write(data.DataReader.GetString(pos++));
 	file.Write(";");
-	file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	file.Write(";");
-	file.WriteLine(GetMontant(date.DataReader.GetDecimal(pos++)));
+	file.WriteLine(GetMontant(data.DataReader.GetDecimal(pos++)));
 });
 			};
 		}
@@ -667,14 +667,14 @@ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration
 				file.WriteLine("id;date_modification;statut;id_commande;id_fournisseur;date_livraison;quantite;montant_achat_ht;montant_achat_ttc");
 				ctx.SQLReader(String.Format(
 @"SELECT e.no_entmvt, e.t_lastmodif, e.annulation, e.no_entcde, no_fournisseur, e.date_ent, e.qt_liv, e.pa, (SELECT sum(d.pa * (d.qt_liv) * d.t_taxe1) FROM detmvt as d LEFT JOIN ligmvt as l using(no_ligmvt) where l.no_entmvt = e.no_entmvt)   FROM entmvt as e WHERE flag_type <= 63 and maj = 2 and e.t_lastmodif >= '{0}' and e.no_magasin IN({1}) and e.date_ent >= '{2}' ",
- StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), date =>
+ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration.AdherentSync.Magasins), StringSQL.FormatSQLDate(this.RefDateMax)), data =>
  {
 	 int pos = 0;
-	 file.Write(date.DataReader.GetString(pos++));
+	 file.Write(data.DataReader.GetString(pos++));
 	 file.Write(";");
-	 file.Write(GetDateHeure(date.DataReader.GetDateTime(pos++)));
+	 file.Write(GetDateHeure(data.DataReader.GetDateTime(pos++)));
 	 file.Write(";");
-	 if (!date.DataReader.GetBoolean(pos++))
+	 if (!data.DataReader.GetBoolean(pos++))
 	 {
 		 file.Write(GetChaine("REC"));
 	 }
@@ -683,21 +683,21 @@ StringSQL.FormatSQLDateTime(this.RefDate), StringSQL.GenerationIN(_Configuration
 		 file.Write(GetChaine("ANN"));
 	 }
 	 file.Write(";");
-	 if (!date.DataReader.IsDBNull(pos++))
+	 if (!data.DataReader.IsDBNull(pos++))
 	 {
-		 file.Write(date.DataReader.GetString(pos - 1));
+		 file.Write(data.DataReader.GetString(pos - 1));
 	 }
 	 file.Write(";");
-	 file.Write(date.DataReader.GetString(pos++));
+	 file.Write(data.DataReader.GetString(pos++));
 	 file.Write(";");
-	 file.Write(GetDate(date.DataReader.GetDateTime(pos++)));
+	 file.Write(GetDate(data.DataReader.GetDateTime(pos++)));
 	 file.Write(";");
-	 file.Write(date.DataReader.GetString(pos++));
+	 file.Write(data.DataReader.GetString(pos++));
 	 file.Write(";");
-	 file.Write(GetMontant(date.DataReader.GetDecimal(pos++)));
+	 file.Write(GetMontant(data.DataReader.GetDecimal(pos++)));
 	 file.Write(";");
 
-	 file.WriteLine(GetMontant(date.DataReader.GetDecimal(pos++)));
+	 file.WriteLine(GetMontant(data.DataReader.GetDecimal(pos++)));
  });
 			};
 		}
