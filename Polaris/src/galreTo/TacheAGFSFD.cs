@@ -60,7 +60,7 @@ namespace galreTo
 				_Configuration.TailleBis = 0;
 			}
 
-			String file = ((VNWDaemon)ctx.Daemon).GetNewTmpFilename();
+			String file = ctx.Daemon.GetNewTmpFilename();
 			using (var fos = new FileStream(file, FileMode.Create))
 			using (var zos = new ZipOutputStream(fos))
 			{
