@@ -103,7 +103,7 @@ namespace solreVo
 													" LEFT JOIN marque AS ma ON (ma.no_marque =  m.no_marque)" +
 													" WHERE c.no_critmod IN (" + StringSQL.GenerationIN(instructQuar.ListNo) + ")" +
 													" GROUP BY ma.nom, m.code_modele, c.no_critmod, n1.libelle, n2.libelle, n3.libelle, n4.libelle" +
-													" ORDER BY ma.nom, m.code_modele, c.no_critmod ") { QueryTimeOut = 172800000 };
+													" ORDER BY ma.nom, m.code_modele, c.no_critmod ") { QueryTimeOut = TacheTFS.TimeOut };
 								SDR.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 								{
 									string NomMarqueEnCours = "";
@@ -143,7 +143,7 @@ namespace solreVo
 													" LEFT JOIN collection AS col ON (e.no_collection=col.no_collection)" +
 													" WHERE e.no_entcde IN (" + StringSQL.GenerationIN(instructQuar.ListNo) + ")" +
 													" GROUP BY e.no_collection, code_ent, e.date_ent, col.libelle" +
-													" ORDER BY e.date_ent") { QueryTimeOut = 172800000 };
+													" ORDER BY e.date_ent") { QueryTimeOut = TacheTFS.TimeOut };
 								SDR2.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 								{
 									while (SqlDataResult.DataReader.Read())
@@ -177,7 +177,7 @@ namespace solreVo
 													" LEFT JOIN collection AS col ON (e.no_collection=col.no_collection)" +
 													" WHERE e.no_entmvt IN (" + StringSQL.GenerationIN(instructQuar.ListNo) + ")" +
 													" GROUP BY e.no_collection, e.code_ent, e.date_ent, col.libelle" +
-													" ORDER BY e.date_ent") { QueryTimeOut = 172800000 };
+													" ORDER BY e.date_ent") { QueryTimeOut = TacheTFS.TimeOut };
 								SDR31.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 								{
 									while (SqlDataResult.DataReader.Read())
@@ -212,7 +212,7 @@ namespace solreVo
 													" LEFT JOIN collection AS col ON (e.no_collection=col.no_collection)" +
 													" WHERE e.no_mvtent IN (" + StringSQL.GenerationIN(instructQuar.ListNo) + ")" +
 													" GROUP BY e.no_collection, mm.code_ent, mm.datevaleur, col.libelle" +
-													" ORDER BY mm.datevaleur") { QueryTimeOut = 172800000 };
+													" ORDER BY mm.datevaleur") { QueryTimeOut = TacheTFS.TimeOut };
 								SDR32.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 								{
 									while (SqlDataResult.DataReader.Read())
@@ -244,7 +244,7 @@ namespace solreVo
 								SQLDirectReader SDR4 = new SQLDirectReader(_SqlConnection, "SELECT nom, prenom" +
 													" FROM membre AS m" +
 													" WHERE m.no_membre IN (" + StringSQL.GenerationIN(instructQuar.ListNo) + ")" +
-													" ORDER BY m.nom, m.prenom") { QueryTimeOut = 172800000 };
+													" ORDER BY m.nom, m.prenom") { QueryTimeOut = TacheTFS.TimeOut };
 								SDR4.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 								{
 									StringBuilder ChaineMembre = new StringBuilder();
@@ -270,7 +270,7 @@ namespace solreVo
 													" FROM bon AS b" +
 													" LEFT JOIN code AS c ON (b.no_code = c.no_code)" +
 													" WHERE b.no_bon IN (" + StringSQL.GenerationIN(instructQuar.ListNo) + ")" +
-													" ORDER BY c.code") { QueryTimeOut = 172800000 };
+													" ORDER BY c.code") { QueryTimeOut = TacheTFS.TimeOut };
 								SDR5.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 								{
 									StringBuilder ChaineBon = new StringBuilder();
@@ -367,7 +367,7 @@ namespace solreVo
 			if (_DonneeTFS.TraitementArticle)
 			{
 				//Vérification que les collections contiennent une date de début.
-				SQLDirectReader SDR1 = new SQLDirectReader(_SqlConnection, string.Format("SELECT date_debut FROM collection WHERE no_collection IN({0})", StringSQL.GenerationIN(_DonneeTFS.ListeDesCollection))) { QueryTimeOut = 172800000 };
+				SQLDirectReader SDR1 = new SQLDirectReader(_SqlConnection, string.Format("SELECT date_debut FROM collection WHERE no_collection IN({0})", StringSQL.GenerationIN(_DonneeTFS.ListeDesCollection))) { QueryTimeOut = TacheTFS.TimeOut };
 				SDR1.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 				{
 					while (SqlDataResult.DataReader.Read())
@@ -382,7 +382,7 @@ namespace solreVo
 				SDR1.Execute(_Traitment);
 
 				// On cherche une collection avec une date supérieur aux collections choisies!
-				SQLDirectReader SDR2 = new SQLDirectReader(_SqlConnection, string.Format("SELECT UPPER(MIN(date_debut)) FROM collection WHERE COALESCE(date_debut,  '0001-01-01'::date) > (SELECT MAX(COALESCE(date_debut,  '0001-01-01'::date)) FROM collection WHERE no_collection IN({0}))", StringSQL.GenerationIN(_DonneeTFS.ListeDesCollection))) { QueryTimeOut = 172800000 };
+				SQLDirectReader SDR2 = new SQLDirectReader(_SqlConnection, string.Format("SELECT UPPER(MIN(date_debut)) FROM collection WHERE COALESCE(date_debut,  '0001-01-01'::date) > (SELECT MAX(COALESCE(date_debut,  '0001-01-01'::date)) FROM collection WHERE no_collection IN({0}))", StringSQL.GenerationIN(_DonneeTFS.ListeDesCollection))) { QueryTimeOut = TacheTFS.TimeOut };
 				SDR2.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 				{
 					_WorkDate = DateTime.MaxValue;
@@ -722,7 +722,7 @@ namespace solreVo
 
 			#endregion // Définition de formules //
 
-			SQLDirectReader SDR = new SQLDirectReader(_SqlConnection, build.ToString()) { QueryTimeOut = 172800000 };
+			SQLDirectReader SDR = new SQLDirectReader(_SqlConnection, build.ToString()) { QueryTimeOut = TacheTFS.TimeOut };
 			SDR.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 			{
 				string stockMemo = "";

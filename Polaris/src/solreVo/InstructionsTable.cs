@@ -67,7 +67,7 @@ namespace solreVo
         public Instructions InstructionsWrite(ProgressTraitment Traitment, DbConnection SqlConnection)
         {
             SQLDirectReader sqlReader = new SQLDirectReader(SqlConnection, _Query);
-            sqlReader.QueryTimeOut = 172800000;
+            sqlReader.QueryTimeOut = TacheTFS.TimeOut;
             sqlReader.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
             {
                 Instructions retour = new Instructions();
