@@ -75,7 +75,7 @@ namespace solreVo
 
 				for (int pass = 1; pass <= Phase; pass++)
 				{
-					List<InstructionsTable> instructionsAttente = _CalCulQuarantaine(new SqlDirectConnection((ISqlConnectionsPool)_RepEnvironment.Daemon.SqlPool, SqlConnection), _RepEnvironment.UserParams, pass);
+					List<InstructionsTable> instructionsAttente = _CalCulQuarantaine(new SqlDirectConnection(_RepEnvironment.Daemon.SqlPool, SqlConnection), _RepEnvironment.UserParams, pass);
 
 					Instructions InstQuarMasse = new Instructions();
 					foreach (InstructionsTable ins in instructionsAttente)

@@ -27,7 +27,7 @@ namespace solreVo
                 Nettoyage.Traitement(ctx.ProgressTraitment,ctx.RepEnvironment,ctx.SqlConnection);
                 if (_Configuration.GeneralResyncAfterTraitment)
                 {
-                    ((RepDaemon.RepDaemon)(object)ctx.Daemon).GeneralResync(ctx);
+                    ((RepDaemon.RepDaemon)ctx.Daemon).GeneralResync(ctx);
                 }
             }
             catch (System.Exception ex)
