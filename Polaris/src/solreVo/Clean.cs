@@ -725,7 +725,7 @@ namespace solreVo
 			SQLDirectReader SDR = new SQLDirectReader(_SqlConnection, build.ToString()) { QueryTimeOut = TacheTFS.TimeOut };
 			SDR.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
 			{
-				string stockMemo = "";
+				string lbdCritmodMemo = "";
 				string lbdtailleMemo = "";
 
 				while (SqlDataResult.DataReader.Read())
@@ -733,10 +733,10 @@ namespace solreVo
 					string lbdCritmod = SqlDataResult.DataReader.GetString(1);
 					string lbdtaille = SqlDataResult.DataReader.GetString(2);
 
-					if (stockMemo != "" && stockMemo == lbdCritmod && lbdtailleMemo != "" && lbdtailleMemo == lbdtaille)
+					if (lbdCritmodMemo != "" && lbdCritmodMemo == lbdCritmod && lbdtailleMemo != "" && lbdtailleMemo == lbdtaille)
 						res.Add(SqlDataResult.DataReader.GetString(0));
 
-					stockMemo = lbdCritmod;
+					lbdCritmodMemo = lbdCritmod;
 					lbdtailleMemo = lbdtaille;
 				}
 			};
