@@ -377,7 +377,7 @@ namespace cyvaVia
 						SQLDirectReader readerPM = new SQLDirectReader(SqlPool, query);
 						readerPM.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(SQLDirectReader.ReadScalarDataTraitment);
 						readerPM.Execute(Source);
-						workEnv.PanierMoyen = readerPM.ContextReturnData == null ? 0m : (decimal)(object)readerPM.ContextReturnData;
+						workEnv.PanierMoyen = readerPM.ContextReturnData == null ? 0m : (decimal)readerPM.ContextReturnData;
 					}
 					break;
 
