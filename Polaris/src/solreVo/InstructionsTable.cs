@@ -78,15 +78,13 @@ namespace solreVo
                     Nos.Add(SqlDataResult.DataReader.GetString(0));
                     if (Nos.Count >= 20)
                     {
-                        InstQuarantaineMasse temp = new InstQuarantaineMasse(_Table, Nos);
-                        retour.Add(temp);
+                        retour.Add(new InstQuarantaineMasse(_Table, Nos));
                         Nos = new List<string>();
                     }
                 }
                 if (Nos.Count > 0)
                 {
-                    InstQuarantaineMasse temp = new InstQuarantaineMasse(_Table, Nos);
-                    retour.Add(temp);
+                    retour.Add(new InstQuarantaineMasse(_Table, Nos));
                 }
                 Reader.ContextReturnData = retour;
             };
