@@ -256,8 +256,7 @@ namespace cyvaVia
 			{
 				if(tmpPalier.Deleted)
 				{
-					InstructionDelete supInstruc = new InstructionDelete("palierguelte", tmpPalier.NoPalier);
-					Replication.Instructions.Add(supInstruc);
+					Replication.Instructions.Add(new InstructionDelete("palierguelte", tmpPalier.NoPalier));
 				}
 				else
 				{
