@@ -67,7 +67,7 @@ namespace solreVo
         public Instructions InstructionsWrite(ProgressTraitment Traitment, DbConnection SqlConnection)
         {
             SQLDirectReader sqlReader = new SQLDirectReader(SqlConnection, _Query);
-            sqlReader.QueryTimeOut = 172800000;
+            sqlReader.QueryTimeOut = TacheTFS.TimeOut;
             sqlReader.DatasTraitment += delegate (SQLDirectReader Reader, SQLReaderResult SqlDataResult)
             {
                 Instructions retour = new Instructions();
@@ -78,15 +78,13 @@ namespace solreVo
                     Nos.Add(SqlDataResult.DataReader.GetString(0));
                     if (Nos.Count >= 20)
                     {
-                        InstQuarantaineMasse temp = new InstQuarantaineMasse(_Table, Nos);
-                        retour.Add(temp);
+                        retour.Add(new InstQuarantaineMasse(_Table, Nos));
                         Nos = new List<string>();
                     }
                 }
                 if (Nos.Count > 0)
                 {
-                    InstQuarantaineMasse temp = new InstQuarantaineMasse(_Table, Nos);
-                    retour.Add(temp);
+                    retour.Add(new InstQuarantaineMasse(_Table, Nos));
                 }
                 Reader.ContextReturnData = retour;
             };

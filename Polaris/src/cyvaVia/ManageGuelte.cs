@@ -256,8 +256,7 @@ namespace cyvaVia
 			{
 				if(tmpPalier.Deleted)
 				{
-					InstructionDelete supInstruc = new InstructionDelete("palierguelte", tmpPalier.NoPalier);
-					Replication.Instructions.Add(supInstruc);
+					Replication.Instructions.Add(new InstructionDelete("palierguelte", tmpPalier.NoPalier));
 				}
 				else
 				{
@@ -377,7 +376,7 @@ namespace cyvaVia
 						SQLDirectReader readerPM = new SQLDirectReader(SqlPool, query);
 						readerPM.DatasTraitment += new SQLDirectReader.DataTraitmentEventHandler(SQLDirectReader.ReadScalarDataTraitment);
 						readerPM.Execute(Source);
-						workEnv.PanierMoyen = readerPM.ContextReturnData == null ? 0m : (decimal)(object)readerPM.ContextReturnData;
+						workEnv.PanierMoyen = readerPM.ContextReturnData == null ? 0m : (decimal)readerPM.ContextReturnData;
 					}
 					break;
 
