@@ -546,9 +546,9 @@ namespace norteRo.Metier.Mouvement.Barre
             {
                 case TypeBarres.Reception:
                     if (LienCount > 0)
-                        metierentrer.SetAllFlagType((TypeMvt)11);
+                        metierentrer.SetAllFlagType(TypeMvt.MvtEntrer);
                     else
-                        metierentrer.SetAllFlagType((TypeMvt)11);
+                        metierentrer.SetAllFlagType(TypeMvt.MvtEntrer);
 
                     metierentrer.SetAllCoefPa(CoefPa.Value);
                     metierentrer.SetAllNoFournisseur(No_Fournisseur);
