@@ -374,9 +374,7 @@ namespace norteRo.Metier.Mouvement.Barre
                             }
                             else
                             {
-                                long? _no_critmod = no_critmod;
-
-                                if (_no_critmod != old_no_critmod)
+                                if (no_critmod != old_no_critmod)
                                 {
                                     // si le critmod change, on sauvegarde avant.
                                     if (old_no_critmod != null)
@@ -410,7 +408,7 @@ namespace norteRo.Metier.Mouvement.Barre
                                     metierentrer = dicFournisseur[no_fournisseur];
                                 }
 
-                                if (_no_critmod != old_no_critmod)
+                                if (no_critmod != old_no_critmod)
                                 {
                                     old_no_critmod = no_critmod;
                                     lines = metierentrer.AddLigne(ContexteMetier, null, no_critmod, null, true);
@@ -1111,8 +1109,7 @@ namespace norteRo.Metier.Mouvement.Barre
                             if (NoInvent != null && NoMagasin != null)
                             {
                                 var msg = MAJInvBar(ctx, session, NoInvent, NoMagasin, sessionID, options).GetLienURL(false);
-                                var webURI = ctx.WebAPI.CreateURI(msg);
-                                return webURI;
+                                return ctx.WebAPI.CreateURI(msg);
                             }
                             break;
                         default:
@@ -1801,9 +1798,7 @@ FROM code LEFT JOIN critcode USING(no_code) WHERE no_dispotaille = {1} and type 
                 }
                 pager.Sort = "-CodeId,-Id";
 
-                var pagerReslut = PagedQuery<BarreCode>.Run(ctx, query, pager);
-
-                return pagerReslut;
+                return PagedQuery<BarreCode>.Run(ctx, query, pager);
             }
         }
     }
