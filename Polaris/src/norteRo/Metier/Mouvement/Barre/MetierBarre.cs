@@ -588,11 +588,11 @@ namespace norteRo.Metier.Mouvement.Barre
             EvAvantSauvegarde += delegate(object sender, ContexteMetierEventArgs e)
             {
                 DateModification = DateTime.UtcNow;
-                noMagasin = (long?)_BarreEnt.GetOldValue("no_magasin");
-                noInvent = (long?)_BarreEnt.GetOldValue("no_invent");
+                noMagasinOld = (long?)_BarreEnt.GetOldValue("no_magasin");
+                noInventOld = (long?)_BarreEnt.GetOldValue("no_invent");
 
-                if ((noInvent != null && _BarreEnt.GetIsModifDonnee("no_invent")) ||
-                    (noMagasin != null && _BarreEnt.GetIsModifDonnee("no_magasin")))
+                if ((noInventOld != null && _BarreEnt.GetIsModifDonnee("no_invent")) ||
+                    (noMagasinOld != null && _BarreEnt.GetIsModifDonnee("no_magasin")))
                 {
                     testChangementInventaire = true;
                 }
@@ -613,8 +613,8 @@ namespace norteRo.Metier.Mouvement.Barre
 
             return new TClassTable[] { _BarreEnt };
         }
-        private long? noMagasin;
-        private long? noInvent;
+        private long? noMagasinOld;
+        private long? noInventOld;
 
         public override void Sauvegarde(ContexteMetier ContexteMetier, bool Reload = false)
         {
@@ -625,7 +625,7 @@ namespace norteRo.Metier.Mouvement.Barre
                 if (sessionID == null)
                     if (NoBarreEnt != null)
                         sessionID = GetSession(NoBarreEnt.Value);
-                MajMove(ContexteMetier, session, noInvent, noMagasin, sessionID);
+                MajMove(ContexteMetier, session, noInventOld, noMagasinOld, sessionID);
             }
         }
 
