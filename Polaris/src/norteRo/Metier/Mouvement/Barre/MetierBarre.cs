@@ -177,7 +177,7 @@ namespace norteRo.Metier.Mouvement.Barre
                 MetierEntrer metierentrer = null;
 
                 // pour l'ajustement
-                bool bEt = false;
+                bool ajustement = false;
                 if (reccde == null)
                 {
                     string allMagasin = String.Format(@"SELECT distinct m.no_magasin
@@ -191,8 +191,8 @@ namespace norteRo.Metier.Mouvement.Barre
                             WHERE no_barreent = {1} and m.quarantaine = 0", ConditionCode.RetourWhereArticle("c"), NoBarreEnt, ContexteMetier.UserParams.LocalComportement.ParamCodeBarres.Partiel ? " or (c.code = substr(t.code, 1, length(btrim(t.code)) - 1) and c.type = 2)":"", ContexteMetier.UserParams.LocalComportement.ParamCodeBarres.PrologBase ? " or (c.code = calcodage(t.code) and c.type =   2)" : "");
 
                     metierentrer = addenteteMAJBar(ContexteMetier, null, allMagasin);
-                    bEt = metierentrer.GetAllMvtFlagType() == TypeMvt.StkAjustementEntree;
-                    if (bEt)
+                    ajustement = metierentrer.GetAllMvtFlagType() == TypeMvt.StkAjustementEntree;
+                    if (ajustement)
                         dicFournisseur.Add(0, metierentrer);
                 }
 
@@ -381,7 +381,7 @@ namespace norteRo.Metier.Mouvement.Barre
                                         metierentrer.Sauvegarde(ContexteMetier, true);
                                 }
 
-                                if (!bEt)
+                                if (!ajustement)
                                 {
                                     // réception ou retour
                                     long no_fournisseur = 0;
