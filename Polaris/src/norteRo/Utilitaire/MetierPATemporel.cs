@@ -66,7 +66,7 @@ namespace norteRo.Utilitaire
             {
                 ContexteMetier.Logs.DoStep($"Boucle : {boucle} ");
                 DateTime dateexercice = MetierParametre.DateExercice(ContexteMetier);
-                List<long> noaticles = new List<long>();
+                List<long> noArticles = new List<long>();
 
                 if (!dateRef.HasValue || dateRef.Value < new DateTime(1980, 1, 1))
                     dateRef = dateexercice;
@@ -77,16 +77,16 @@ namespace norteRo.Utilitaire
                 ContexteMetier.Logs.Info("Modifier les bons de transfert récepteur si c'est possible : {0}", ParametrePATemporel.reclaculTransfertFull ? "oui" : "non");
 
                 // On parcours d'abbord les mouvments modifié pour avoir la liste des articles
-                noaticles = ContexteMetier.SqlQueryListInt64($"SELECT no_article FROM detmvt WHERE t_lastmodif >= '{StringSQL.FormatSQLDate(dateRef.Value)}' and t_datevaleur is not null and t_datevaleur >= '{StringSQL.FormatSQLDate(dateexercice)}' and t_flag_type <= 127 UNION " +
+                noArticles = ContexteMetier.SqlQueryListInt64($"SELECT no_article FROM detmvt WHERE t_lastmodif >= '{StringSQL.FormatSQLDate(dateRef.Value)}' and t_datevaleur is not null and t_datevaleur >= '{StringSQL.FormatSQLDate(dateexercice)}' and t_flag_type <= 127 UNION " +
                                                             $"SELECT no_article FROM mvtdet WHERE t_lastmodif >= '{StringSQL.FormatSQLDate(dateRef.Value)}' and t_datevaleur is not null and t_datevaleur >= '{StringSQL.FormatSQLDate(dateexercice)}' UNION " +
                                                             $"SELECT no_article FROM detvte WHERE t_lastmodif >= '{StringSQL.FormatSQLDate(dateRef.Value)}' and date_vte is not null and date_vte >= '{StringSQL.FormatSQLDate(dateexercice)}'");
 
-                cptmodif = _ReCalCul(ContexteMetier, ParametrePATemporel, noaticles, dateexercice, boucle);
+                cptmodif = _ReCalCul(ContexteMetier, ParametrePATemporel, noArticles, dateexercice, boucle);
             }
             return cptmodif;
         }
 
-        public int ReCalCul(ContexteMetier ContexteMetier, ParametrePATemporel ParametrePATemporel, List<long> noaticles, int boucle = 1)
+        public int ReCalCul(ContexteMetier ContexteMetier, ParametrePATemporel ParametrePATemporel, List<long> noArticles, int boucle = 1)
         {
             int cptmodif = 0;
             if (!ContexteMetier.IsTLR)
@@ -102,13 +102,13 @@ namespace norteRo.Utilitaire
                 ContexteMetier.Logs.Info("Modifier les données antérieures à la date de fin d'exercice : {0}", ParametrePATemporel.modifFinExercice ? "oui" : "non");
                 ContexteMetier.Logs.Info("Modifier les bons de transfert récepteur si c'est possible : {0}", ParametrePATemporel.reclaculTransfertFull ? "oui" : "non");
 
-                cptmodif = _ReCalCul(ContexteMetier, ParametrePATemporel, noaticles, dateexercice, boucle);
+                cptmodif = _ReCalCul(ContexteMetier, ParametrePATemporel, noArticles, dateexercice, boucle);
             }
             return cptmodif;
         }
 
 
-        public int _ReCalCul(ContexteMetier ContexteMetier, ParametrePATemporel ParametrePATemporel, List<long> noaticles, DateTime dateexercice, int boucle = 1)
+        public int _ReCalCul(ContexteMetier ContexteMetier, ParametrePATemporel ParametrePATemporel, List<long> noArticles, DateTime dateexercice, int boucle = 1)
         {
             int cptmodif = 0;
 
@@ -117,35 +117,35 @@ namespace norteRo.Utilitaire
             sBuilder.Append("SELECT type, no, paht, qte, datevaleur, keytlr, no_magasin, no_article, pamp, isfacture, iscloture, no_mvtdetc, coef_pa, manuel,  politiqueprixcession, pcf, soustype, paliv, coef_pa_taxe  FROM (");
 
             // Valeurs de départ des articles
-            sBuilder.AppendFormat("SELECT -1 as type, 0 as no, d.pa as paht, d.stock as qte, '1900-01-01'::date as datevaleur, 0 as keytlr, d.no_magasin, d.no_article, d.pamp as pamp, false as isfacture, false as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, pa_hc as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM article as d \r\nWHERE d.no_article IN({0})", StringSQL.GenerationIN(noaticles));
+            sBuilder.AppendFormat("SELECT -1 as type, 0 as no, d.pa as paht, d.stock as qte, '1900-01-01'::date as datevaleur, 0 as keytlr, d.no_magasin, d.no_article, d.pamp as pamp, false as isfacture, false as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, pa_hc as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM article as d \r\nWHERE d.no_article IN({0})", StringSQL.GenerationIN(noArticles));
             sBuilder.Append(" UNION ALL ");
 
             // Bons de réceptions d'articles modifiés
-            sBuilder.AppendFormat("SELECT 0 as type, no_detmvt as no, d.pa as paht, d.qt_liv as qte, e.date_ent as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, pa_hc as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM detmvt as d \r\nLEFT JOIN ligmvt AS l USING(no_ligmvt)\r\nLEFT JOIN entmvt As e USING(no_entmvt)\r\nWHERE d.t_flag_type <= 127 and d.t_maj = 2 and e.annulation = false and d.no_article IN({0})", StringSQL.GenerationIN(noaticles));
+            sBuilder.AppendFormat("SELECT 0 as type, no_detmvt as no, d.pa as paht, d.qt_liv as qte, e.date_ent as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, pa_hc as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM detmvt as d \r\nLEFT JOIN ligmvt AS l USING(no_ligmvt)\r\nLEFT JOIN entmvt As e USING(no_entmvt)\r\nWHERE d.t_flag_type <= 127 and d.t_maj = 2 and e.annulation = false and d.no_article IN({0})", StringSQL.GenerationIN(noArticles));
             sBuilder.Append(" UNION ALL ");
 
             // Dev stock
-            sBuilder.AppendFormat("SELECT 1 as type, no_detmvt as no, d.pa as paht, d.qt_liv as qte, e.date_ent as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe  \r\nFROM detmvt as d \r\nLEFT JOIN ligmvt AS l USING(no_ligmvt)\r\nLEFT JOIN entmvt As e USING(no_entmvt)\r\nWHERE d.t_flag_type > 127 and d.t_flag_type < 256 and d.t_maj = 2 and e.annulation = false and NOT(t_flag_type >= 133 and t_flag_type <= 134) and d.no_article IN({0})", StringSQL.GenerationIN(noaticles));
+            sBuilder.AppendFormat("SELECT 1 as type, no_detmvt as no, d.pa as paht, d.qt_liv as qte, e.date_ent as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe  \r\nFROM detmvt as d \r\nLEFT JOIN ligmvt AS l USING(no_ligmvt)\r\nLEFT JOIN entmvt As e USING(no_entmvt)\r\nWHERE d.t_flag_type > 127 and d.t_flag_type < 256 and d.t_maj = 2 and e.annulation = false and NOT(t_flag_type >= 133 and t_flag_type <= 134) and d.no_article IN({0})", StringSQL.GenerationIN(noArticles));
             sBuilder.Append(" UNION ALL ");
 
             // Dev casse, bris
-            sBuilder.AppendFormat("SELECT 2 as type, no_detmvt as no, d.pa as paht, d.qt_liv as qte, e.date_ent as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM detmvt as d \r\nLEFT JOIN ligmvt AS l USING(no_ligmvt)\r\nLEFT JOIN entmvt As e USING(no_entmvt)\r\nWHERE d.t_flag_type >= 133 and d.t_flag_type <= 134 and d.t_maj = 2 and e.annulation = false and d.no_article IN({0})", StringSQL.GenerationIN(noaticles));
+            sBuilder.AppendFormat("SELECT 2 as type, no_detmvt as no, d.pa as paht, d.qt_liv as qte, e.date_ent as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM detmvt as d \r\nLEFT JOIN ligmvt AS l USING(no_ligmvt)\r\nLEFT JOIN entmvt As e USING(no_entmvt)\r\nWHERE d.t_flag_type >= 133 and d.t_flag_type <= 134 and d.t_maj = 2 and e.annulation = false and d.no_article IN({0})", StringSQL.GenerationIN(noArticles));
             sBuilder.Append(" UNION ALL ");
 
             // Détail mouvement de vente
-            sBuilder.AppendFormat("SELECT 5 as type, no_detvte as no, pamp as paht, d.qt_vte as qte, e.date_vte as datevaleur, l.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, false as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM detvte as d \r\nLEFT JOIN ligvte AS l USING(no_ligvte)\r\nLEFT JOIN entvte As e USING(no_entvte) \r\nWHERE d.maj = 2 and d.no_article IN({0})", StringSQL.GenerationIN(noaticles));
+            sBuilder.AppendFormat("SELECT 5 as type, no_detvte as no, pamp as paht, d.qt_vte as qte, e.date_vte as datevaleur, l.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, false as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel, 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM detvte as d \r\nLEFT JOIN ligvte AS l USING(no_ligvte)\r\nLEFT JOIN entvte As e USING(no_entvte) \r\nWHERE d.maj = 2 and d.no_article IN({0})", StringSQL.GenerationIN(noArticles));
             sBuilder.Append(" UNION ALL ");
 
             // Dev faisant partie d'un mouvements entrée (tra, ret)
             // Les transferts à coef varies alors que les transferts à prix pf sont calculé comme l'origine.
-            sBuilder.AppendFormat("SELECT 4 as type, d.no_mvtdet as no, d.paht as paht, d.qt_mvt * d.t_sens as qte, e.datevaleur as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, (SELECT count(*) FROM mvtmagasinfacture as mf LEFT JOIN facture as f USING(no_facture) WHERE mf.no_mvtmagasin = e.no_mvtmagasin and t_annulation = false) != 0 as isfacture, e.maj = 2 as iscloture, d2.no_mvtdet as no_mvtdetc, e.coef_pa as coef_pa, d.manuel, me.politiqueprixcession, 0 as pcf,  d.t_soustype as soustype, COALESCE((select SDIV(SUM(dl.qt_liv * dl.pa), SUM(dl.qt_liv)) from mvtcde as er LEFT JOIN entmvt as el on((el.no_entmvt = getentmvtclone(er.no_entmvt)) and el.annulation = false) LEFT JOIN ligmvt ON(ligmvt.no_entmvt = el.no_entmvt) LEFT JOIN detmvt as dl USING(no_ligmvt) WHERE dl.no_article = a.no_article and er.no_magasinrec = e.no_magasin and me.no_mvtent = er.no_mvtent), 0) as paliv, COALESCE(e.coef_pa_taxe, 1) as coef_pa_taxe\r\nFROM mvtdet as d \r\nLEFT JOIN article as a USING(no_article)\r\nLEFT JOIN mvtlig AS l USING(no_mvtlig)\r\nLEFT JOIN mvtmagasin As e USING(no_mvtmagasin) \r\nLEFT JOIN mvtent as me USING(no_mvtent)\r\nLEFT JOIN mvtmagasin as mm2 ON(mm2.no_mvtent = e.no_mvtent and mm2.no_magasin = e.no_magasinlien and mm2.no_magasinlien = e.no_magasin and (mm2.typeent = {2} or mm2.soustype = {4}))\r\nLEFT JOIN mvtlig as l2 ON(l2.no_mvtmagasin = mm2.no_mvtmagasin and l2.no_critmod = l.no_critmod)\r\nLEFT JOIN article as a2 ON(a2.no_libtaille = a.no_libtaille and a2.no_magasin = mm2.no_magasin and a2.no_critmod = l2.no_critmod)\r\nLEFT JOIN mvtdet as d2 ON(d2.no_mvtlig = l2.no_mvtlig and d2.no_article = a2.no_article)\r\nWHERE d.t_maj = 2 and e.annulation = false and (e.soustype & 65535) != 65535 and (d.t_typeent = {1} or d.t_soustype = {3}) and d.no_article IN({0})", StringSQL.GenerationIN(noaticles), (int)RepCommon.TypeMvt.TypeEntree_Transfert, (int)RepCommon.TypeMvt.TypeSortie_Transfert, (int)MetierMvt.TypeUniversalMvt.SortieRet, (int)MetierMvt.TypeUniversalMvt.EntreeRet);
+            sBuilder.AppendFormat("SELECT 4 as type, d.no_mvtdet as no, d.paht as paht, d.qt_mvt * d.t_sens as qte, e.datevaleur as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, (SELECT count(*) FROM mvtmagasinfacture as mf LEFT JOIN facture as f USING(no_facture) WHERE mf.no_mvtmagasin = e.no_mvtmagasin and t_annulation = false) != 0 as isfacture, e.maj = 2 as iscloture, d2.no_mvtdet as no_mvtdetc, e.coef_pa as coef_pa, d.manuel, me.politiqueprixcession, 0 as pcf,  d.t_soustype as soustype, COALESCE((select SDIV(SUM(dl.qt_liv * dl.pa), SUM(dl.qt_liv)) from mvtcde as er LEFT JOIN entmvt as el on((el.no_entmvt = getentmvtclone(er.no_entmvt)) and el.annulation = false) LEFT JOIN ligmvt ON(ligmvt.no_entmvt = el.no_entmvt) LEFT JOIN detmvt as dl USING(no_ligmvt) WHERE dl.no_article = a.no_article and er.no_magasinrec = e.no_magasin and me.no_mvtent = er.no_mvtent), 0) as paliv, COALESCE(e.coef_pa_taxe, 1) as coef_pa_taxe\r\nFROM mvtdet as d \r\nLEFT JOIN article as a USING(no_article)\r\nLEFT JOIN mvtlig AS l USING(no_mvtlig)\r\nLEFT JOIN mvtmagasin As e USING(no_mvtmagasin) \r\nLEFT JOIN mvtent as me USING(no_mvtent)\r\nLEFT JOIN mvtmagasin as mm2 ON(mm2.no_mvtent = e.no_mvtent and mm2.no_magasin = e.no_magasinlien and mm2.no_magasinlien = e.no_magasin and (mm2.typeent = {2} or mm2.soustype = {4}))\r\nLEFT JOIN mvtlig as l2 ON(l2.no_mvtmagasin = mm2.no_mvtmagasin and l2.no_critmod = l.no_critmod)\r\nLEFT JOIN article as a2 ON(a2.no_libtaille = a.no_libtaille and a2.no_magasin = mm2.no_magasin and a2.no_critmod = l2.no_critmod)\r\nLEFT JOIN mvtdet as d2 ON(d2.no_mvtlig = l2.no_mvtlig and d2.no_article = a2.no_article)\r\nWHERE d.t_maj = 2 and e.annulation = false and (e.soustype & 65535) != 65535 and (d.t_typeent = {1} or d.t_soustype = {3}) and d.no_article IN({0})", StringSQL.GenerationIN(noArticles), (int)RepCommon.TypeMvt.TypeEntree_Transfert, (int)RepCommon.TypeMvt.TypeSortie_Transfert, (int)MetierMvt.TypeUniversalMvt.SortieRet, (int)MetierMvt.TypeUniversalMvt.EntreeRet);
             sBuilder.Append(" UNION ALL ");
 
-            sBuilder.AppendFormat("SELECT 3 as type, no_mvtdet as no, d.paht as paht, d.qt_mvt * d.t_sens as qte, e.datevaleur as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel , 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM mvtdet as d \r\nLEFT JOIN mvtlig AS l USING(no_mvtlig)\r\nLEFT JOIN mvtmagasin As e USING(no_mvtmagasin) \r\nWHERE d.t_maj = 2 and d.t_typeent = {1} and e.annulation = false and (e.soustype & 65535) != 65535 and d.no_article IN({0})", StringSQL.GenerationIN(noaticles), (int)RepCommon.TypeMvt.TypeSortie_Transfert);
+            sBuilder.AppendFormat("SELECT 3 as type, no_mvtdet as no, d.paht as paht, d.qt_mvt * d.t_sens as qte, e.datevaleur as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, false as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc , 0 as coef_pa, 0 as manuel , 0 as politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, 0 as coef_pa_taxe\r\nFROM mvtdet as d \r\nLEFT JOIN mvtlig AS l USING(no_mvtlig)\r\nLEFT JOIN mvtmagasin As e USING(no_mvtmagasin) \r\nWHERE d.t_maj = 2 and d.t_typeent = {1} and e.annulation = false and (e.soustype & 65535) != 65535 and d.no_article IN({0})", StringSQL.GenerationIN(noArticles), (int)RepCommon.TypeMvt.TypeSortie_Transfert);
             sBuilder.Append(" UNION ALL ");
 
             // Tous les mouvements de sorties non commandés (prix figés)
-            sBuilder.AppendFormat("SELECT 6 as type, no_mvtdet as no, d.paht as paht, d.qt_mvt * d.t_sens as qte, e.datevaleur as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, (SELECT count(*) FROM mvtmagasinfacture as mf LEFT JOIN facture as f USING(no_facture) WHERE mf.no_mvtmagasin = e.no_mvtmagasin and t_annulation = false) != 0 as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc, e.coef_pa as coef_pa, d.manuel, me.politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, COALESCE(e.coef_pa_taxe, 1) as coef_pa_taxe  \r\nFROM mvtdet as d \r\nLEFT JOIN mvtlig AS l USING(no_mvtlig)\r\nLEFT JOIN mvtmagasin As e USING(no_mvtmagasin) \r\nLEFT JOIN mvtent as me USING(no_mvtent)\r\nWHERE d.t_maj = 2 and e.annulation = false and (e.soustype & 65535) != 65535 and d.t_typeent = {1} and d.no_article IN({0})", StringSQL.GenerationIN(noaticles), (int)TypeRealMvt.VenteClient);
+            sBuilder.AppendFormat("SELECT 6 as type, no_mvtdet as no, d.paht as paht, d.qt_mvt * d.t_sens as qte, e.datevaleur as datevaleur, e.keytlr as keytlr, e.no_magasin, d.no_article, 0 as pamp, (SELECT count(*) FROM mvtmagasinfacture as mf LEFT JOIN facture as f USING(no_facture) WHERE mf.no_mvtmagasin = e.no_mvtmagasin and t_annulation = false) != 0 as isfacture, e.maj = 2 as iscloture, 0 as no_mvtdetc, e.coef_pa as coef_pa, d.manuel, me.politiqueprixcession, 0 as pcf, 0 as soustype, 0 as paliv, COALESCE(e.coef_pa_taxe, 1) as coef_pa_taxe  \r\nFROM mvtdet as d \r\nLEFT JOIN mvtlig AS l USING(no_mvtlig)\r\nLEFT JOIN mvtmagasin As e USING(no_mvtmagasin) \r\nLEFT JOIN mvtent as me USING(no_mvtent)\r\nWHERE d.t_maj = 2 and e.annulation = false and (e.soustype & 65535) != 65535 and d.t_typeent = {1} and d.no_article IN({0})", StringSQL.GenerationIN(noArticles), (int)TypeRealMvt.VenteClient);
 
             sBuilder.Append(") as liste ORDER BY no_article, datevaleur, type, keytlr, no");
 
@@ -177,9 +177,9 @@ namespace norteRo.Utilitaire
                     if (_no_article != no_article)
                     {
                         cpt1++;
-                        if (p100 != Math.Truncate((decimal)cpt1 / noaticles.Count * 1000))
+                        if (p100 != Math.Truncate((decimal)cpt1 / noArticles.Count * 1000))
                         {
-                            p100 = Math.Truncate((decimal)cpt1 / noaticles.Count * 1000);
+                            p100 = Math.Truncate((decimal)cpt1 / noArticles.Count * 1000);
                             ContexteMetier.Logs.DoStep($"Boucle : {boucle} -> {p100 / 1000:p} ");
                         }
 
