@@ -326,8 +326,8 @@ ORDER BY e.date_ent, e.code_ent
             }
             detmodif.AddRange(detenplus);
 
-            var souscialdet = new List<long>();
-            var sousmvtdet = new List<long>();
+            var detmvtModifies = new List<long>();
+            var detvteModifies = new List<long>();
             var battrans = new List<long>();
 
             if ((no_article != null) && detmodif.Count > 0)
@@ -347,13 +347,13 @@ ORDER BY e.date_ent, e.code_ent
                         case 1: // Plus
                         case 2: // Plus
                             inst.Add(new InsUpdateMagic("detmvt", new Field("pa", d.NewPA), d.No));
-                            souscialdet.Add(d.No);
+                            detmvtModifies.Add(d.No);
                             if (!d.IsCloture)
                                 nonClotureRecep.Add(d.No);
                             break;
                         case 5: // Moins
                             inst.Add(new InsUpdateMagic("detvte", new Field("pamp", d.NewPA), d.No));
-                            sousmvtdet.Add(d.No);
+                            detvteModifies.Add(d.No);
                             break;
 
                         case 4:
@@ -408,7 +408,7 @@ ORDER BY e.date_ent, e.code_ent
                 if (inst.Count != 0)
                 {
                     ContexteMetier.SendToReplicateur(100, inst, RepPriorities.TLR, JobTypes.FullPrty, new string[] { no_magasin.ToString()});
-                    if (souscialdet.Count > 0)
+                    if (detmvtModifies.Count > 0)
                     {
                         string chaine = "";
                         ContexteMetier.SQLReader($@"SELECT distinct code_modele, n1.libelle, n2.libelle, n3.libelle, n4.libelle, lt.libelle, e.code_ent, col.libelle, ma.code_magasin, e.flag_type, e.date_ent
@@ -425,7 +425,7 @@ LEFT JOIN detmvt as d USING(no_article)
 LEFT JOIN ligmvt as l USING(no_ligmvt)
 LEFT JOIN entmvt as e USING(no_entmvt)
 LEFT JOIN collection as col on(col.no_collection = e.no_collection)
-WHERE d.no_detmvt IN({StringSQL.GenerationIN(souscialdet)})
+WHERE d.no_detmvt IN({StringSQL.GenerationIN(detmvtModifies)})
 ORDER BY e.date_ent, e.code_ent
 ", (SQLReaderResult data) =>
                         {
@@ -491,7 +491,7 @@ ORDER BY e.datevaleur, e.code_ent
                         ContexteMetier.Logs.Info(chaine.Substring(0, chaine.Length - 2));
                     }
 
-                    if (sousmvtdet.Count > 0)
+                    if (detvteModifies.Count > 0)
                     {
                         string chaine = "";
                         ContexteMetier.SQLReader($@"SELECT distinct code_modele, n1.libelle, n2.libelle, n3.libelle, n4.libelle, lt.libelle, l.no_ligvte, e.date_vte, ma.code_magasin, e.caisse
@@ -507,7 +507,7 @@ LEFT JOIN libtaille as lt USING(no_libtaille)
 LEFT JOIN detvte as d USING(no_article)
 LEFT JOIN ligvte as l USING(no_ligvte)
 LEFT JOIN entvte as e USING(no_entvte)
-WHERE d.no_detvte IN({StringSQL.GenerationIN(sousmvtdet)})
+WHERE d.no_detvte IN({StringSQL.GenerationIN(detvteModifies)})
 ORDER BY e.date_vte, e.caisse
 ", (SQLReaderResult data) =>
                         {
