@@ -177,7 +177,7 @@ namespace norteRo.Metier.Mouvement.Barre
                 MetierEntrer metierentrer = null;
 
                 // pour l'ajustement
-                bool bEt = false;
+                bool ajustement = false;
                 if (reccde == null)
                 {
                     string allMagasin = String.Format(@"SELECT distinct m.no_magasin
@@ -191,8 +191,8 @@ namespace norteRo.Metier.Mouvement.Barre
                             WHERE no_barreent = {1} and m.quarantaine = 0", ConditionCode.RetourWhereArticle("c"), NoBarreEnt, ContexteMetier.UserParams.LocalComportement.ParamCodeBarres.Partiel ? " or (c.code = substr(t.code, 1, length(btrim(t.code)) - 1) and c.type = 2)":"", ContexteMetier.UserParams.LocalComportement.ParamCodeBarres.PrologBase ? " or (c.code = calcodage(t.code) and c.type =   2)" : "");
 
                     metierentrer = addenteteMAJBar(ContexteMetier, null, allMagasin);
-                    bEt = metierentrer.GetAllMvtFlagType() == TypeMvt.StkAjustementEntree;
-                    if (bEt)
+                    ajustement = metierentrer.GetAllMvtFlagType() == TypeMvt.StkAjustementEntree;
+                    if (ajustement)
                         dicFournisseur.Add(0, metierentrer);
                 }
 
@@ -374,16 +374,14 @@ namespace norteRo.Metier.Mouvement.Barre
                             }
                             else
                             {
-                                long? _no_critmod = no_critmod;
-
-                                if (_no_critmod != old_no_critmod)
+                                if (no_critmod != old_no_critmod)
                                 {
                                     // si le critmod change, on sauvegarde avant.
                                     if (old_no_critmod != null)
                                         metierentrer.Sauvegarde(ContexteMetier, true);
                                 }
 
-                                if (!bEt)
+                                if (!ajustement)
                                 {
                                     // réception ou retour
                                     long no_fournisseur = 0;
@@ -410,7 +408,7 @@ namespace norteRo.Metier.Mouvement.Barre
                                     metierentrer = dicFournisseur[no_fournisseur];
                                 }
 
-                                if (_no_critmod != old_no_critmod)
+                                if (no_critmod != old_no_critmod)
                                 {
                                     old_no_critmod = no_critmod;
                                     lines = metierentrer.AddLigne(ContexteMetier, null, no_critmod, null, true);
@@ -546,9 +544,9 @@ namespace norteRo.Metier.Mouvement.Barre
             {
                 case TypeBarres.Reception:
                     if (LienCount > 0)
-                        metierentrer.SetAllFlagType((TypeMvt)11);
+                        metierentrer.SetAllFlagType(TypeMvt.MvtEntrer);
                     else
-                        metierentrer.SetAllFlagType((TypeMvt)11);
+                        metierentrer.SetAllFlagType(TypeMvt.MvtEntrer);
 
                     metierentrer.SetAllCoefPa(CoefPa.Value);
                     metierentrer.SetAllNoFournisseur(No_Fournisseur);
@@ -590,11 +588,11 @@ namespace norteRo.Metier.Mouvement.Barre
             EvAvantSauvegarde += delegate(object sender, ContexteMetierEventArgs e)
             {
                 DateModification = DateTime.UtcNow;
-                noMagasin = (long?)_BarreEnt.GetOldValue("no_magasin");
-                noInvent = (long?)_BarreEnt.GetOldValue("no_invent");
+                noMagasinOld = (long?)_BarreEnt.GetOldValue("no_magasin");
+                noInventOld = (long?)_BarreEnt.GetOldValue("no_invent");
 
-                if ((noInvent != null && _BarreEnt.GetIsModifDonnee("no_invent")) ||
-                    (noMagasin != null && _BarreEnt.GetIsModifDonnee("no_magasin")))
+                if ((noInventOld != null && _BarreEnt.GetIsModifDonnee("no_invent")) ||
+                    (noMagasinOld != null && _BarreEnt.GetIsModifDonnee("no_magasin")))
                 {
                     testChangementInventaire = true;
                 }
@@ -615,8 +613,8 @@ namespace norteRo.Metier.Mouvement.Barre
 
             return new TClassTable[] { _BarreEnt };
         }
-        private long? noMagasin;
-        private long? noInvent;
+        private long? noMagasinOld;
+        private long? noInventOld;
 
         public override void Sauvegarde(ContexteMetier ContexteMetier, bool Reload = false)
         {
@@ -627,7 +625,7 @@ namespace norteRo.Metier.Mouvement.Barre
                 if (sessionID == null)
                     if (NoBarreEnt != null)
                         sessionID = GetSession(NoBarreEnt.Value);
-                MajMove(ContexteMetier, session, noInvent, noMagasin, sessionID);
+                MajMove(ContexteMetier, session, noInventOld, noMagasinOld, sessionID);
             }
         }
 
@@ -1111,8 +1109,7 @@ namespace norteRo.Metier.Mouvement.Barre
                             if (NoInvent != null && NoMagasin != null)
                             {
                                 var msg = MAJInvBar(ctx, session, NoInvent, NoMagasin, sessionID, options).GetLienURL(false);
-                                var webURI = ctx.WebAPI.CreateURI(msg);
-                                return webURI;
+                                return ctx.WebAPI.CreateURI(msg);
                             }
                             break;
                         default:
@@ -1801,9 +1798,7 @@ FROM code LEFT JOIN critcode USING(no_code) WHERE no_dispotaille = {1} and type 
                 }
                 pager.Sort = "-CodeId,-Id";
 
-                var pagerReslut = PagedQuery<BarreCode>.Run(ctx, query, pager);
-
-                return pagerReslut;
+                return PagedQuery<BarreCode>.Run(ctx, query, pager);
             }
         }
     }
